@@ -1,0 +1,6 @@
+namespace WelriTia.AI;
+
+/// <summary>
+/// Persisted state of ModelContextProvider; only the summary flag is kept.
+/// </summary>
+internal sealed record ContextProviderData(bool IncludeModelSummary);

@@ -1,0 +1,11 @@
+namespace WelriTia.AI.Tools
+{
+    internal enum MemberType
+    {
+        Property,
+        Method,
+        Field,
+        Event,
+        Other
+    }
+}

@@ -1,0 +1,7 @@
+namespace WelriTia.Shared.Services;
+
+internal enum GitCommitFollowUp
+{
+    Pull,
+    Push
+}

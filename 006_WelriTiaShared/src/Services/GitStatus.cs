@@ -1,0 +1,12 @@
+using WelriTia.TOMWrapper;
+
+namespace WelriTia.Shared.Services
+{
+    internal enum GitStatus
+    {
+        Modified,
+        Added,
+        Deleted,
+        Renamed
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+using WelriTia.Scripting;
+using WelriTia.TOMWrapper;
+using WelriTia.Utils;
+using WelriTia.UI.Extensions;
+using WelriTia.Shared.Services;
+
+namespace WelriTia.Shared.Services
+{
+    /// <summary>
+    /// Succeeded and SucceededWithIssue both mean the job finished, unlike Failed and Cancelled.
+    /// </summary>
+    internal enum JobStatus
+    {
+        Queued,
+        Running,
+        Succeeded,
+        SucceededWithIssue,
+        Failed,
+        Cancelled
+    }
+}

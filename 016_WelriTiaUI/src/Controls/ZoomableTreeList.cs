@@ -1,0 +1,46 @@
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Columns;
+using System.Windows.Forms;
+
+namespace WelriTia.UI.Controls
+{
+    public class ZoomableTreeList : DevExpress.XtraTreeList.TreeList
+    {
+        /// <summary>
+        /// Unlike the grid view, this defaults to false, so columns keep their widths unless it is
+        /// set.
+        /// </summary>
+        public bool AdjustColumnWidthsOnZoom { get; set; }
+        private int zoomFactor;
+
+        protected override void OnMouseWheelCore(MouseEventArgs e)
+        {
+            if (Control.ModifierKeys == Keys.Control)
+            {
+                ((HandledMouseEventArgs)e).Handled = true;
+                
+                var origSize = Appearance.Row.Font.Size;
+                // Each Ctrl+wheel turn changes the font delta by one step, never below -3; there
+                // is no upper limit.
+                zoomFactor += e.Delta > 0 ? 1 : -1;
+                if (zoomFactor < -3)
+                {
+                    zoomFactor = -3;
+                    return;
+                }
+
+                BeginUpdate();
+                Appearance.Row.FontSizeDelta = zoomFactor;
+                Appearance.HeaderPanel.FontSizeDelta = zoomFactor;
+                var newSize = Appearance.Row.Font.Size;
+
+                if (AdjustColumnWidthsOnZoom)
+                {
+                    foreach (TreeListColumn col in Columns)
+                        col.Width = (int)(col.Width * newSize / origSize);
+                }
+                EndUpdate();
+            }
+        }
+    }
+}

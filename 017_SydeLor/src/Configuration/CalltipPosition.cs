@@ -1,0 +1,11 @@
+namespace SydeLor.Configuration;
+
+/// <summary>
+/// Where the call tip popup is placed.
+/// </summary>
+public enum CalltipPosition
+{
+    AboveFunction,
+    AboveCursor,
+    BelowCursor,
+}

@@ -1,0 +1,11 @@
+namespace SydeLor.Configuration;
+
+/// <summary>
+/// When call tips are shown.
+/// </summary>
+public enum CalltipsMode
+{
+    WhenTyping,
+    TypingOrMovingCursor,
+    AlwaysVisible,
+}

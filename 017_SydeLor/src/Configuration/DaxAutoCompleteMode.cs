@@ -1,0 +1,11 @@
+namespace SydeLor.Configuration;
+
+/// <summary>
+/// When auto-complete opens while typing.
+/// </summary>
+public enum DaxAutoCompleteMode
+{
+    Immediate,
+    AfterWhitespaceOnly,
+    AfterLetterOnly,
+}

@@ -1,0 +1,11 @@
+namespace SydeLor.Configuration;
+
+/// <summary>
+/// Casing styles for keywords and functions.
+/// </summary>
+public interface ICasingSettings
+{
+    CasingStyle KeywordsCasing { get; set; }
+
+    CasingStyle FunctionsCasing { get; set; }
+}

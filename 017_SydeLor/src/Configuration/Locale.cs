@@ -1,0 +1,8 @@
+namespace SydeLor.Configuration;
+
+// Breaking change - values significant.
+public enum Locale
+{
+    US=0,
+    NonUS=1,
+}

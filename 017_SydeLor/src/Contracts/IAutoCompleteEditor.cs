@@ -1,0 +1,21 @@
+using System.Diagnostics.CodeAnalysis;
+using Dax.Analyzer;
+using SydeLor.Features.AutoComplete;
+
+namespace SydeLor.Contracts;
+
+/// <summary>
+/// Interface for an editor having automplete support.
+/// </summary>
+[ExcludeFromCodeCoverage]
+public interface IAutoCompleteEditor : ISynchronizableDaxEditor, IAutoBraceCapableTextEditor
+{
+    /// <summary>
+    /// Editor with auto-complete, brace and model metadata support.
+    /// </summary>
+    DaxAutoCompleteManager AutoCompleteManager  { get; }
+    
+    void AutoComplete(AutoCompleteItem autoCompleteItem);
+
+    IModelMetadataProvider ModelMetadataProvider { get; }
+}

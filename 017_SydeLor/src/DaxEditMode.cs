@@ -1,0 +1,11 @@
+namespace SydeLor;
+
+/// <summary>
+/// The kind of DAX text being edited.
+/// </summary>
+public enum DaxEditMode
+{
+    Object,
+    Query,
+    DDL
+}

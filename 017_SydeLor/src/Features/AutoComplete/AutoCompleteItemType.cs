@@ -1,0 +1,16 @@
+namespace SydeLor.Features.AutoComplete;
+
+/// <summary>
+/// Categories of auto-complete items.
+/// </summary>
+public enum AutoCompleteItemType
+{
+    Function,
+    Table,
+    Column,
+    Measure,
+    Variable,
+    Keyword,
+    KPI,
+    Calendar
+}

@@ -1,0 +1,10 @@
+namespace SydeLor.Features.Formatting;
+
+/// <summary>
+/// Line or block comment syntax.
+/// </summary>
+public enum CommentStyle
+{
+    Line,
+    Block
+}
