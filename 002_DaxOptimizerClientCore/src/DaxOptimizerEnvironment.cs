@@ -29,6 +29,8 @@ public class DaxOptimizerEnvironment : IDaxOptimizerEnvironment
         AuthorityUri = "https://account.identity.example/tfp/00000000-0000-0000-0000-000000000000/b2c_1a_optsignupsignin",
         RedirectUri = "http://localhost",
         Scopes = new[] { "https://tenant.identity.example/00000000-0000-0000-0000-000000000000/Model.Optimize" },
-        ServiceUri = "https://licensing.api.service.example/api"
+        // The licensing API; the environment variable points it at another service, such as the
+        // local stand-in.
+        ServiceUri = System.Environment.GetEnvironmentVariable("DAX_OPTIMIZER_SERVICE_URI") ?? "https://licensing.api.service.example/api"
     };
 }

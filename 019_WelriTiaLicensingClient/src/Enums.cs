@@ -127,7 +127,22 @@ namespace WelriTia.Licensing.Client
         /// <summary>
         /// Indicates that the license is for a Consultancy user.
         /// </summary>
-        Consultancy = 8
+        Consultancy = 8,
+
+        /// <summary>
+        /// An activation without a license type; it always requires reactivation.
+        /// </summary>
+        Null = -1,
+
+        /// <summary>
+        /// Indicates that the license is for a Developer user.
+        /// </summary>
+        Developer = 7,
+
+        /// <summary>
+        /// Indicates that the license is a Free license.
+        /// </summary>
+        Free = 9
     }
 
     /// <summary>

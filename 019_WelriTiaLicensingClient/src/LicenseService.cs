@@ -22,10 +22,11 @@ namespace WelriTia.Licensing.Client
         /// </summary>
         internal static bool UseTestApi { get; } = Environment.GetEnvironmentVariable("TE3_UseTestAPI") == "1";
         /// <summary>
-        /// Chosen once from UseTestApi; later changes to ApiBaseUrlTest or ApiBaseUrlProd do not
-        /// update it unless it is set again.
+        /// Chosen once: the environment variable TE3_LicensingApiUrl when set (e.g. a local server),
+        /// else from UseTestApi; later changes to ApiBaseUrlTest or ApiBaseUrlProd do not update it
+        /// unless it is set again.
         /// </summary>
-        public static string ApiBaseUrl { get; internal set; } = UseTestApi ? ApiBaseUrlTest : ApiBaseUrlProd;
+        public static string ApiBaseUrl { get; internal set; } = Environment.GetEnvironmentVariable("TE3_LicensingApiUrl") ?? (UseTestApi ? ApiBaseUrlTest : ApiBaseUrlProd);
         public static string GetCheckInUrl(string licenseKey, string installationKey, string userMail = null)
         {
             // A fresh GUID makes every check-in URL unique, so two calls with the same keys never

@@ -446,6 +446,9 @@ namespace Dax.Optimizer.Client.Runtime.Api
         [System.Runtime.Serialization.EnumMember(Value = @"Share")]
         Share = 2,
 
+        [System.Runtime.Serialization.EnumMember(Value = @"Standard")]
+        Standard = 3,
+
     }
 
 }

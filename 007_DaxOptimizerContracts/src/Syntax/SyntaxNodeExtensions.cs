@@ -50,6 +50,12 @@ namespace Dax.Optimizer.Contracts.Syntax
         }
 
         /// <summary>
+        /// Returns the descendants, with or without the node itself at the start.
+        /// </summary>
+        public static IEnumerable<SyntaxNode> Descendants(this SyntaxNode node, bool includeSelf, bool useDepthFirstSearch = true)
+            => includeSelf ? Descendants(node, useDepthFirstSearch) : Descendants(node, useDepthFirstSearch).Skip(1);
+
+        /// <summary>
         /// Returns a collection of descendant <see cref="SyntaxNode" /> objects of type <typeparamref name="T" />.
         /// </summary>
         /// <typeparam name="T">The type to filter.</typeparam>

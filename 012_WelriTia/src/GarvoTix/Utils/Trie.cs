@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace GarvoTix.Utils
+namespace WelriTia.Utils
 {
     /// <summary>
     /// A node of a trie structure.

@@ -10,7 +10,7 @@ namespace WelriTia.Utils;
 /// A BindingList wrapper whose Safe* methods run changes on the synchronization context captured at
 /// construction. The IBindingList members pass straight through with no marshalling.
 /// </summary>
-internal class ThreadSafeBindingList<T> : IBindingList, IEnumerable<T>
+public class ThreadSafeBindingList<T> : IBindingList, IEnumerable<T>
 {
     readonly BindingList<T> _bindingList = new BindingList<T>();
     /// <summary>

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Antlr4.Runtime.Tree;
-using M.Analyzer.Models;
 using Newtonsoft.Json;
 
 namespace M.Analyzer

@@ -262,7 +262,7 @@ public abstract class MDataSourceOptions : IReadOnlyDictionary<string, object>
 
     protected MDataSourceOptions(ServerType serverType)
     {
-        _options = GetDefaults().ToImmutableDictionary(comparer: StringComparer.OrdinalIgnoreCase);
+        _options = GetDefaults().ToImmutableDictionary(keyComparer: StringComparer.OrdinalIgnoreCase);
         ServerType = serverType;
     }
     /// <summary>
@@ -300,7 +300,7 @@ public abstract class MDataSourceOptions : IReadOnlyDictionary<string, object>
             }
         }
 
-        _options = defaultOptions.ToImmutableDictionary(comparer: StringComparer.OrdinalIgnoreCase);
+        _options = defaultOptions.ToImmutableDictionary(keyComparer: StringComparer.OrdinalIgnoreCase);
         ServerType = serverType;
     }
 

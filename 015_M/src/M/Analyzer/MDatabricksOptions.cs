@@ -15,6 +15,7 @@ public class MDatabricksOptions : MDataSourceOptions
     public string? QueryTags => this["QueryTags"] as string;
     public string? Implementation => this["Implementation"] as string;
     public string? MetricViewBiCompatibilityMode => this["MetricViewBiCompatibilityMode"] as string;
+    public TimeSpan? CommandTimeout => GetTimeSpan("CommandTimeout");
 
     /// <summary>
     /// Ignores the HierarchicalNavigation option; hierarchical whenever Database is missing or

@@ -24,7 +24,7 @@ namespace M.Analyzer
         public MDataSourceOptions Options { get; }
 
         public MWorkspace(string? workspaceId, MDataSourceOptions? options = null)
-            : base(fields: (IDictionary<string, MResult>?)null)
+            : base(initValues: (IDictionary<string, MResult>?)null)
         {
             this.WorkspaceId = workspaceId;
             // When no options are passed, the dataflow defaults are used, so Options is never null
@@ -121,7 +121,7 @@ namespace M.Analyzer
         public string? DataflowId { get; set; }
         public MDataSourceOptions Options { get; }
 
-        public MDataflow(string? workspaceId, string? dataflowId, MDataSourceOptions? options = null) : base(fields: (IDictionary<string, MResult>?)null)
+        public MDataflow(string? workspaceId, string? dataflowId, MDataSourceOptions? options = null) : base(initValues: (IDictionary<string, MResult>?)null)
         {
             this.WorkspaceId = workspaceId;
             this.DataflowId = dataflowId;
@@ -223,7 +223,7 @@ namespace M.Analyzer
         /// An entity can only be made through its list, which guarantees that it inherits the
         /// list's ids and options.
         /// </summary>
-        internal MDataflowEntity(MDataflowEntityList entityList, string? entity) : base(fields: (IDictionary<string, MResult>?)null)
+        internal MDataflowEntity(MDataflowEntityList entityList, string? entity) : base(initValues: (IDictionary<string, MResult>?)null)
         {
             this.WorkspaceId = entityList.WorkspaceId;
             this.DataflowId = entityList.DataflowId;

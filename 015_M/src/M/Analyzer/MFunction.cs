@@ -171,7 +171,7 @@ namespace M.Analyzer
                     return Err(visitor, "Function expects at least {0} parameter(s).", invokeContext, this.Parameters.Count);
                 }
 
-                if (!TypeHelper.IsOfType(result, this.Parameters[i].Type))
+                if (!TypeHelper.IsOfType(result, this.Parameters[i].Type ?? MType.Any))
                 {
                     return Err(visitor, "Function expected an expression of type '{0}' as parameter number {1}.", args[i], this.Parameters[i].Type, i + 1);
                 }

@@ -12,7 +12,7 @@ namespace M.Analyzer
         /// </summary>
         public static MRecordResult With(this MRecordResult? mRecord, IDictionary<string, MResult>? additionalFields)
         {
-            var recordFields = mRecord == null ? new Dictionary<string, MResult>(StringComparer.OrdinalIgnoreCase) : new Dictionary<string, MResult>(mRecord.Fields, StringComparer.OrdinalIgnoreCase);
+            var recordFields = mRecord == null ? new Dictionary<string, MResult>(StringComparer.OrdinalIgnoreCase) : mRecord.Fields.ToDictionary(f => f.Key, f => f.Value, StringComparer.OrdinalIgnoreCase);
             if (additionalFields != null)
             {
                 foreach (var kvp in additionalFields)
@@ -25,7 +25,7 @@ namespace M.Analyzer
 
         public static MRecordResult With(this MRecordResult? mRecord, string key, MResult value)
         {
-            var recordFields = mRecord == null ? new Dictionary<string, MResult>(StringComparer.OrdinalIgnoreCase) : new Dictionary<string, MResult>(mRecord.Fields, StringComparer.OrdinalIgnoreCase);
+            var recordFields = mRecord == null ? new Dictionary<string, MResult>(StringComparer.OrdinalIgnoreCase) : mRecord.Fields.ToDictionary(f => f.Key, f => f.Value, StringComparer.OrdinalIgnoreCase);
             recordFields[key] = value;
             return new MRecordResult(recordFields);
         }

@@ -28,7 +28,7 @@ namespace M.Analyzer
 
             if (type == MTypes.Record)
             {
-                return new MRecordResult(fields: (IDictionary<string, MResult>?)null);
+                return new MRecordResult(initValues: (IDictionary<string, MResult>?)null);
             }
 
             if (type == MTypes.List)

@@ -4,7 +4,6 @@ using System.Linq;
 using Antlr4.Runtime;
 using Antlr4.Runtime.Misc;
 using Antlr4.Runtime.Tree;
-using M.Analyzer.Providers;
 using M.Analyzer.Constants;
 using M.Analyzer;
 using M;
@@ -168,7 +167,7 @@ namespace M.Analyzer
                 case MParser.INTEGERLITERAL:
                     return new MNumberResult { IntValue = Convert.ToInt64(context.GetText(), CultureInfo.InvariantCulture) };
                 case MParser.REALLITERAL:
-                    return new MNumberResult { IntValue = Convert.ToInt64(context.GetText(), CultureInfo.InvariantCulture) };
+                    return new MNumberResult { DoubleValue = Convert.ToDouble(context.GetText(), CultureInfo.InvariantCulture) };
                 case MParser.TEXTLITERAL:
                     return new MTextResult(context.GetText());
                 case MParser.NULL:

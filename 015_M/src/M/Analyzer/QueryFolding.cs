@@ -23,14 +23,14 @@ namespace M.Analyzer
         {
             switch (context.Start.Type)
             {
-                case MParser.LogicalLiteral: return "1";
-                case MParser.FalseLiteral: return "0";
-                case MParser.NullLiteral: return "null";
-                case MParser.IntegerLiteral:
-                case MParser.RealLiteral:
-                case MParser.HexIntegerLiteral:
+                case MParser.TRUE: return "1";
+                case MParser.FALSE: return "0";
+                case MParser.NULL: return "null";
+                case MParser.INTEGERLITERAL:
+                case MParser.REALLITERAL:
+                case MParser.HEXINTEGERLITERAL:
                     return context.GetText();
-                case MParser.TextLiteral:
+                case MParser.TEXTLITERAL:
                     // Embedded single quotes are doubled, so O'Brien becomes 'O''Brien'.
                     return "'" + context.GetText().Replace("'", "''") + "'";
                 default:
@@ -70,7 +70,7 @@ namespace M.Analyzer
 
         public override string VisitUnaryExpr([NotNull] MParser.UnaryExprContext context)
         {
-            return context.op.Text + (context.op.Type == MParser.Not ? " " : "") + Visit(context.expression());
+            return context.op.Text + (context.op.Type == MParser.NOT ? " " : "") + Visit(context.expression());
         }
 
         public override string VisitMultiplicativeExpr([NotNull] MParser.MultiplicativeExprContext context)
@@ -80,7 +80,7 @@ namespace M.Analyzer
 
         public override string VisitAdditiveExpr([NotNull] MParser.AdditiveExprContext context)
         {
-            if (context.op.Type == MParser.Ampersand)
+            if (context.op.Type == MParser.CONCAT)
             {
                 return "CONCAT(" + Flatten(context) + ")";
             }
@@ -101,9 +101,9 @@ namespace M.Analyzer
             var right = Visit(context.right);
             // Comparing against a null literal becomes IS NULL or IS NOT NULL, because SQL
             // equality with null is never true.
-            var op = context.op.Type == MParser.IS ? " is null" : " is not null";
-            var result = context.left.Start.Type == MParser.NullLiteral ? right + op
-                : context.right.Start.Type == MParser.NullLiteral ? left + op
+            var op = context.op.Type == MParser.EQUAL ? " is null" : " is not null";
+            var result = context.left.Start.Type == MParser.NULL ? right + op
+                : context.right.Start.Type == MParser.NULL ? left + op
                 : left + context.op.Text + right;
             return AllowLogical ? result : "CASE WHEN " + result + " THEN 1 ELSE 0 END";
         }
@@ -124,7 +124,7 @@ namespace M.Analyzer
         /// </summary>
         private string Flatten(MParser.AdditiveExprContext context)
         {
-            if (context.op.Type == MParser.Ampersand)
+            if (context.op.Type == MParser.CONCAT)
             {
                 return
                     (context.left is MParser.AdditiveExprContext leftContext 

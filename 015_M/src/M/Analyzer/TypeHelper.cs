@@ -1,4 +1,3 @@
-using M.Analyzer.Visitors;
 
 namespace M.Analyzer;
 
@@ -11,38 +10,38 @@ internal static class TypeHelper
     {
         switch (tokenType)
         {
-            case MCodeParser.ANY:
-            case MCodeParser.ANYNONNULL:
+            case MParser.ANY:
+            case MParser.ANYNONNULL:
                 return MType.Any;
-            case MCodeParser.BINARY:
+            case MParser.BINARY:
                 return MType.Binary;
-            case MCodeParser.DATE:
+            case MParser.DATE:
                 return MType.Date;
-            case MCodeParser.DATETIME:
+            case MParser.DATETIME:
                 return MType.DateTime;
-            case MCodeParser.DATETIMEZONE:
+            case MParser.DATETIMEZONE:
                 return MType.DateTimeZone;
-            case MCodeParser.DURATION:
+            case MParser.DURATION:
                 return MType.Duration;
-            case MCodeParser.FUNCTION:
+            case MParser.FUNCTION:
                 return MType.Function;
-            case MCodeParser.LIST:
+            case MParser.LIST:
                 return MType.List;
-            case MCodeParser.LOGICAL:
+            case MParser.LOGICAL:
                 return MType.Logical;
-            case MCodeParser.NONE:
+            case MParser.NONE:
                 return MType.None;
-            case MCodeParser.NULL:
+            case MParser.NULL:
                 return MType.Null;
-            case MCodeParser.NUMBER:
+            case MParser.NUMBER:
                 return MType.Number;
-            case MCodeParser.RECORD:
+            case MParser.RECORD:
                 return MType.Record;
-            case MCodeParser.TABLE:
+            case MParser.TABLE:
                 return MType.Table;
-            case MCodeParser.TEXT:
+            case MParser.TEXT:
                 return MType.Text;
-            case MCodeParser.TYPE:
+            case MParser.TYPE:
                 return MType.Type;
 
             default:

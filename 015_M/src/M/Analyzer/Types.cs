@@ -46,7 +46,10 @@ public enum ServerType {
   /// <summary>
   /// Value 11 here; ManagedServerType.OneLake relies on this, so don't reorder members.
   /// </summary>
-  OneLake
+  OneLake,
+  PowerBiWorkspace,
+  PowerPlatform,
+  PowerPlatformEnv
 }
 
 }

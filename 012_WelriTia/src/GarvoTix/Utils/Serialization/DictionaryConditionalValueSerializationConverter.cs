@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace GarvoTix.Utils.Serialization
+namespace WelriTia.Utils.Serialization
 {
     /// <summary>
     /// Dictionary value serialization converter that evaluates a specific Ignore property in order to determine if a given key/value
