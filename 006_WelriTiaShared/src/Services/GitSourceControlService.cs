@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GitCliWrapper;
+using Git = GitCliWrapper.Git;
 
 namespace WelriTia.Shared.Services;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using GitCliWrapper;
+using Git = GitCliWrapper.Git;
 using WelriTia.PropertyGridUI;
 using WelriTia.TOMWrapper;
 
