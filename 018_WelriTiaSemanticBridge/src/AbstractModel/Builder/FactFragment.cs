@@ -373,7 +373,7 @@ public class FactFragment : BaseFragment, IHasFieldsFragment
                     // copy bound to builtFact replaces each.
                     IField newField = field switch
                     {
-                        global::WelriTia.SemanticBridge.AbstractModel.Model.Field f => new global::WelriTia.SemanticBridge.AbstractModel.Model.Field(f.Name, f.TechnicalName, f.Description,builtFact, f.DataType),
+                        global::WelriTia.SemanticBridge.AbstractModel.Field f => new global::WelriTia.SemanticBridge.AbstractModel.Field(f.Name, f.TechnicalName, f.Description,builtFact, f.DataType),
                         DerivedField d => new DerivedField(d.Name, d.TechnicalName, d.Description, builtFact, d.DataType, d.SourceExpressions),
                         _ => throw new InvalidOperationException($"Unknown field type: {field.GetType()}")
                     };

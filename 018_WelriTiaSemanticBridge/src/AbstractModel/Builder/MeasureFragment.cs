@@ -115,16 +115,16 @@ public class MeasureFragment : BaseFragment
             var model = Builder.GetFragment<IModelFragment>(field.TableLikeKey!);
 
             modelObject = new SimpleMeasure(
-                Name: Name,
-                TechnicalName: TechnicalName ?? Name,
-                Description: Description ?? "",
-                Format: Format,
-                DataType: DataType,
-                FieldName: Builder.BuiltObjects[FieldKey].TechnicalName!,
-                TableName: model.TechnicalName ?? model.Name,
-                Additivity: Additivity,
-                AdditiveOver: [.. AdditiveOverDimensionKeys.Select(d => (Dimension)Builder.BuiltObjects[d])],
-                AggregationType: AggregationType ?? throw new InvalidOperationException(Strings.MeasureFragment_Build_AggregationType_is_not_set_for_simple_measure)
+                name: Name,
+                technicalName: TechnicalName ?? Name,
+                description: Description ?? "",
+                format: Format,
+                dataType: DataType,
+                fieldName: Builder.BuiltObjects[FieldKey].TechnicalName!,
+                tableName: model.TechnicalName ?? model.Name,
+                additive: Additivity,
+                additiveOverDimensions: [.. AdditiveOverDimensionKeys.Select(d => (Dimension)Builder.BuiltObjects[d])],
+                aggregationType: AggregationType ?? throw new InvalidOperationException(Strings.MeasureFragment_Build_AggregationType_is_not_set_for_simple_measure)
             );
             errors = errorList;
             return errorList.Count == 0 ? BuildResultKind.Success : BuildResultKind.PartialModelWithErrors;
@@ -132,12 +132,12 @@ public class MeasureFragment : BaseFragment
         else if (!string.IsNullOrWhiteSpace(Expression))
         {
             modelObject = new CalculatedMeasure(
-                Name: Name,
-                TechnicalName: TechnicalName ?? Name,
-                Description: Description ?? "",
-                Format: Format,
-                DataType: DataType,
-                Expression: new Dictionary<string, string>{{ Builder.Platform, Expression}}
+                name: Name,
+                technicalName: TechnicalName ?? Name,
+                description: Description ?? "",
+                format: Format,
+                dataType: DataType,
+                expressions: new Dictionary<string, string>{{ Builder.Platform, Expression}}
             );
             errors = errorList;  
             return errorList.Count == 0 ? BuildResultKind.Success : BuildResultKind.PartialModelWithErrors;

@@ -86,7 +86,7 @@ public class RelationshipFragment : BaseFragment
             {
                 // An explicit FilterDirection is kept; otherwise it points at the dimension side,
                 // e.g. dimension on the left gives Left.
-                FilterDirection ??= leftIsDimension ? FilterDirection.Left : FilterDirection.Right;
+                FilterDirection ??= leftIsDimension ? AbstractModel.FilterDirection.LeftFiltersRight : AbstractModel.FilterDirection.RightFiltersLeft;
             }
             else
                 errors.Add(new BuildError(Key, this, Strings.RelationshipFragment_Resolve_Relationship_must_be_between_a_fact_and_a_dimension_));

@@ -29,7 +29,7 @@ internal class AbstractModelBuilderVisitor : IMetricViewVisitor<IAbstractModelBu
     private AbstractModelBuilder Builder { get; } = new("Databricks");
 
     // Fixed-key fragments that don't come from the metric view artifact itself
-    private readonly FactFragment _fact = new() { Key = "Fact" };
+    private readonly FactFragment _fact = new() { Key = "Fact", FieldKeys = [], MeasureKeys = [], DimensionReferenceKeys = [] };
     private readonly SourceSystemFragment _sourceSystem = new() { Key = "Databricks" };
 
     // Diagnostic messages to report to the user

@@ -251,9 +251,9 @@ internal static partial class ColumnReferenceParser
             }
 
             results.Add(new ColumnReferenceWithSpan(
-                Reference: r,
-                Start: startPos,
-                Length: endPos - startPos));
+                reference: r,
+                start: startPos,
+                length: endPos - startPos));
         }
 
         while (pos < srcLength) {
