@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices.Marshalling;
 using ScintillaNET;
 using SydeLor.Contracts;
 

@@ -301,7 +301,7 @@ namespace SydeLor
 				{
 					// Stroke width is sent as a raw message because the library wrapper has no
 					// property for it.
-					scintilla.DirectMessage(Msg.SCI_INDICSETSTROKEWIDTH, new nint(indicator), new nint(style.StrokeWidth.Value)); // not exposed by library
+					scintilla.DirectMessage(Msg.SCI_INDICSETSTROKEWIDTH, (nint)indicator, (nint)style.StrokeWidth.Value); // not exposed by library
 				}
 			}
 		}

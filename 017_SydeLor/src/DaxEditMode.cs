@@ -7,5 +7,11 @@ public enum DaxEditMode
 {
     Object,
     Query,
-    DDL
+    DDL,
+    DMV,
+    Normal,
+    DAXExpression,
+    Model = Object,
+    DAXQueries = Query,
+    DAXDesigner = DDL,
 }

@@ -76,9 +76,9 @@ public static class BaseCommands
 
 public abstract class DaxscillaCommandBase : ICommand
 {
-    protected SydeLor;
+    protected Daxscilla Editor;
 
-    public DaxscillaCommandBase(Sydelor)
+    public DaxscillaCommandBase(Daxscilla editor)
     {
         Editor = editor;
     }
@@ -215,7 +215,7 @@ public static class DaxscillaCommands
         /// </summary>
         public override string Name => Editor.RefactorManager.RenameInfo switch
         {
-            RenameInfo.None => Strings.CommandRefactor,
+            RenameInfo.NA => Strings.CommandRefactor,
             _ => Editor.RefactorManager.RenameInfo.GetDescription()
         };
 
@@ -250,7 +250,7 @@ public static class DaxscillaCommands
     /// Flips the fold display text on every line before all folds are changed, so collapsed headers
     /// show the ellipsis.
     /// </summary>
-    private static void ToggleAllFoldsShowText(Sydelor)
+    private static void ToggleAllFoldsShowText(Daxscilla editor)
     {
         foreach (var line in editor.Lines)
         {
@@ -258,7 +258,7 @@ public static class DaxscillaCommands
         }
     }
 
-    private static void FoldAll(Sydelor, FoldAction action)
+    private static void FoldAll(Daxscilla editor, FoldAction action)
     {
         ToggleAllFoldsShowText(editor);
         editor.FoldAll(action);
@@ -315,9 +315,9 @@ public static class DaxscillaCommands
         }
     }
 
-    private static Line CurrentLine(Sydelor) => editor.Lines[editor.CurrentLine];
+    private static Line CurrentLine(Daxscilla editor) => editor.Lines[editor.CurrentLine];
 
-    private static void FoldLine(Sydelor, FoldAction action)
+    private static void FoldLine(Daxscilla editor, FoldAction action)
     {
         var line = CurrentLine(editor);
         // A fold level above the base value means the line is nested inside a fold.

@@ -14,5 +14,5 @@ public class DaxSettings
     }
 
     public Locale Locale { get; set; }
-    internal DaxLocale DaxLocale => Locale;
+    internal DaxLocale DaxLocale => (DaxLocale)Locale;
 }

@@ -1,4 +1,3 @@
-using Dax.Model;
 
 namespace SydeLor.Configuration;
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Data;
 using SydeLor.Contracts;
 using SydeLor.Features.AutoComplete;
-using SydeLor.Features.CodeAssist;
 using Microsoft.AnalysisServices.Tabular;
 
 namespace SydeLor.PopupControl;

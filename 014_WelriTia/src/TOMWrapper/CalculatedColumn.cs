@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Dax.Analyzer;
 using WelriTia.TOMWrapper.Undo;
-using WelriTia.Properties;
 using WelriTia.TOMWrapper.Serialization;
 using WelriTia.TOMWrapper.Utils;
 

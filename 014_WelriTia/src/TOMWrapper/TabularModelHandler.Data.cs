@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using WelriTia.TOMWrapper.Management;
 namespace WelriTia.TOMWrapper
 {
     /// <summary>

@@ -7,5 +7,6 @@ public enum AutoCompleteFilterMode
 {
     ExactOnly,
     ExactAndFirstLetter,
-    ExactAndIncrementalLetter
+    ExactAndIncrementalLetter,
+    ExactMatch = ExactOnly,
 }

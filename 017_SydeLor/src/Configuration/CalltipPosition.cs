@@ -8,4 +8,6 @@ public enum CalltipPosition
     AboveFunction,
     AboveCursor,
     BelowCursor,
+    FunctionName = AboveFunction,
+    Cursor = AboveCursor,
 }

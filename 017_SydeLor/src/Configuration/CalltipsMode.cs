@@ -8,4 +8,6 @@ public enum CalltipsMode
     WhenTyping,
     TypingOrMovingCursor,
     AlwaysVisible,
+    OnKeyboardNavigation = TypingOrMovingCursor,
+    OnCaretPositionChange = AlwaysVisible,
 }

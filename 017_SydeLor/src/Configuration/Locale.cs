@@ -5,4 +5,7 @@ public enum Locale
 {
     US=0,
     NonUS=1,
+    en_US = US,
+    English = US,
+    European = NonUS,
 }

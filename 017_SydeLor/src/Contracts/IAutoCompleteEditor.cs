@@ -7,7 +7,7 @@ namespace SydeLor.Contracts;
 /// <summary>
 /// Interface for an editor having automplete support.
 /// </summary>
-[ExcludeFromCodeCoverage]
+
 public interface IAutoCompleteEditor : ISynchronizableDaxEditor, IAutoBraceCapableTextEditor
 {
     /// <summary>

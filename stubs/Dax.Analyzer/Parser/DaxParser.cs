@@ -308,37 +308,15 @@ public partial class DaxParser : Parser {
 			case TOKEN_DATETIME:
 			case REAL_LITERAL:
 			case INTEGER_LITERAL:
-			case UNTERMINATED_STRING:
 			case STRING_LITERAL:
 			case TABLE_QUOTED:
 			case COLUMN_REF:
 			case ID:
-			case DOT:
 			case LCURLY:
-			case RCURLY:
 			case LPAREN:
-			case RPAREN:
-			case COMMA:
-			case COLON:
 			case PLUS:
 			case MINUS:
-			case STAR:
-			case SLASH:
-			case CARET:
-			case AMP:
-			case EQ:
-			case NEQ:
-			case LT:
-			case GT:
-			case LTE:
-			case GTE:
-			case AND:
-			case OR:
-			case EQEQ:
 			case NOT:
-			case BLOCK_COMMENT:
-			case UNTERMINATED_QUOTED:
-			case UNTERMINATED_BRACKET:
 				EnterOuterAlt(_localctx, 2);
 				{
 				State = 41;
@@ -389,7 +367,7 @@ public partial class DaxParser : Parser {
 			State = 45;
 			ErrorHandler.Sync(this);
 			_la = TokenStream.LA(1);
-			if ((((_la) & ~0x3f) == 0 && ((1L << _la) & -1294436L) != 0) || ((((_la - 64)) & ~0x3f) == 0 && ((1L << (_la - 64)) & -17451448556060673L) != 0) || ((((_la - 128)) & ~0x3f) == 0 && ((1L << (_la - 128)) & 115339263L) != 0)) {
+			if ((((_la) & ~0x3f) == 0 && ((1L << _la) & -1294436L) != 0) || ((((_la - 64)) & ~0x3f) == 0 && ((1L << (_la - 64)) & -4773252655059304449L) != 0) || ((((_la - 129)) & ~0x3f) == 0 && ((1L << (_la - 129)) & 2097201L) != 0)) {
 				{
 				State = 44;
 				expr(0);
@@ -780,8 +758,8 @@ public partial class DaxParser : Parser {
 			Match(LPAREN);
 			State = 103;
 			ErrorHandler.Sync(this);
-			switch ( Interpreter.AdaptivePredict(TokenStream,7,Context) ) {
-			case 1:
+			_la = TokenStream.LA(1);
+			if ((((_la) & ~0x3f) == 0 && ((1L << _la) & -3392484L) != 0) || ((((_la - 64)) & ~0x3f) == 0 && ((1L << (_la - 64)) & 2306405959167115255L) != 0)) {
 				{
 				State = 95;
 				udfParam();
@@ -802,8 +780,8 @@ public partial class DaxParser : Parser {
 					_la = TokenStream.LA(1);
 				}
 				}
-				break;
 			}
+
 			State = 105;
 			Match(RPAREN);
 			State = 106;
@@ -855,7 +833,6 @@ public partial class DaxParser : Parser {
 		EnterRule(_localctx, 12, RULE_udfParam);
 		int _la;
 		try {
-			int _alt;
 			EnterOuterAlt(_localctx, 1);
 			{
 			State = 110;
@@ -869,19 +846,17 @@ public partial class DaxParser : Parser {
 				Match(COLON);
 				State = 115;
 				ErrorHandler.Sync(this);
-				_alt = Interpreter.AdaptivePredict(TokenStream,8,Context);
-				while ( _alt!=2 && _alt!=global::Antlr4.Runtime.Atn.ATN.INVALID_ALT_NUMBER ) {
-					if ( _alt==1 ) {
-						{
-						{
-						State = 112;
-						udfType();
-						}
-						} 
+				_la = TokenStream.LA(1);
+				while ((((_la) & ~0x3f) == 0 && ((1L << _la) & -3392484L) != 0) || ((((_la - 64)) & ~0x3f) == 0 && ((1L << (_la - 64)) & 2306405959167115255L) != 0)) {
+					{
+					{
+					State = 112;
+					udfType();
+					}
 					}
 					State = 117;
 					ErrorHandler.Sync(this);
-					_alt = Interpreter.AdaptivePredict(TokenStream,8,Context);
+					_la = TokenStream.LA(1);
 				}
 				}
 			}
@@ -1230,36 +1205,6 @@ public partial class DaxParser : Parser {
 			else return visitor.VisitChildren(this);
 		}
 	}
-	public partial class VarDeclarationBlockExprContext : ExprContext {
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode RETURN() { return GetToken(DaxParser.RETURN, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ExprContext[] expr() {
-			return GetRuleContexts<ExprContext>();
-		}
-		[System.Diagnostics.DebuggerNonUserCode] public ExprContext expr(int i) {
-			return GetRuleContext<ExprContext>(i);
-		}
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode[] VAR() { return GetTokens(DaxParser.VAR); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode VAR(int i) {
-			return GetToken(DaxParser.VAR, i);
-		}
-		[System.Diagnostics.DebuggerNonUserCode] public NameContext[] name() {
-			return GetRuleContexts<NameContext>();
-		}
-		[System.Diagnostics.DebuggerNonUserCode] public NameContext name(int i) {
-			return GetRuleContext<NameContext>(i);
-		}
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode[] EQ() { return GetTokens(DaxParser.EQ); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode EQ(int i) {
-			return GetToken(DaxParser.EQ, i);
-		}
-		public VarDeclarationBlockExprContext(ExprContext context) { CopyFrom(context); }
-		[System.Diagnostics.DebuggerNonUserCode]
-		public override TResult Accept<TResult>(IParseTreeVisitor<TResult> visitor) {
-			IDaxParserVisitor<TResult> typedVisitor = visitor as IDaxParserVisitor<TResult>;
-			if (typedVisitor != null) return typedVisitor.VisitVarDeclarationBlockExpr(this);
-			else return visitor.VisitChildren(this);
-		}
-	}
 	public partial class DataTableExprContext : ExprContext {
 		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode DATATABLE() { return GetToken(DaxParser.DATATABLE, 0); }
 		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode LPAREN() { return GetToken(DaxParser.LPAREN, 0); }
@@ -1398,6 +1343,36 @@ public partial class DaxParser : Parser {
 			else return visitor.VisitChildren(this);
 		}
 	}
+	public partial class VarDeclarationBlockExprContext : ExprContext {
+		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode RETURN() { return GetToken(DaxParser.RETURN, 0); }
+		[System.Diagnostics.DebuggerNonUserCode] public ExprContext[] expr() {
+			return GetRuleContexts<ExprContext>();
+		}
+		[System.Diagnostics.DebuggerNonUserCode] public ExprContext expr(int i) {
+			return GetRuleContext<ExprContext>(i);
+		}
+		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode[] VAR() { return GetTokens(DaxParser.VAR); }
+		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode VAR(int i) {
+			return GetToken(DaxParser.VAR, i);
+		}
+		[System.Diagnostics.DebuggerNonUserCode] public NameContext[] name() {
+			return GetRuleContexts<NameContext>();
+		}
+		[System.Diagnostics.DebuggerNonUserCode] public NameContext name(int i) {
+			return GetRuleContext<NameContext>(i);
+		}
+		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode[] EQ() { return GetTokens(DaxParser.EQ); }
+		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode EQ(int i) {
+			return GetToken(DaxParser.EQ, i);
+		}
+		public VarDeclarationBlockExprContext(ExprContext context) { CopyFrom(context); }
+		[System.Diagnostics.DebuggerNonUserCode]
+		public override TResult Accept<TResult>(IParseTreeVisitor<TResult> visitor) {
+			IDaxParserVisitor<TResult> typedVisitor = visitor as IDaxParserVisitor<TResult>;
+			if (typedVisitor != null) return typedVisitor.VisitVarDeclarationBlockExpr(this);
+			else return visitor.VisitChildren(this);
+		}
+	}
 	public partial class PowerExprContext : ExprContext {
 		[System.Diagnostics.DebuggerNonUserCode] public ExprContext[] expr() {
 			return GetRuleContexts<ExprContext>();
@@ -1498,155 +1473,124 @@ public partial class DaxParser : Parser {
 				break;
 			case 2:
 				{
-				_localctx = new VarDeclarationBlockExprContext(_localctx);
+				_localctx = new DataTableExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 164;
-				ErrorHandler.Sync(this);
-				_la = TokenStream.LA(1);
-				do {
-					{
-					{
-					State = 159;
-					Match(VAR);
-					State = 160;
-					name();
-					State = 161;
-					Match(EQ);
-					State = 162;
-					expr(0);
-					}
-					}
-					State = 166;
-					ErrorHandler.Sync(this);
-					_la = TokenStream.LA(1);
-				} while ( _la==VAR );
-				State = 168;
-				Match(RETURN);
-				State = 169;
-				expr(19);
+				State = 159;
+				Match(DATATABLE);
+				State = 160;
+				Match(LPAREN);
+				State = 161;
+				arguments();
+				State = 162;
+				Match(RPAREN);
 				}
 				break;
 			case 3:
 				{
-				_localctx = new DataTableExprContext(_localctx);
+				_localctx = new FunctionCallExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 171;
-				Match(DATATABLE);
-				State = 172;
+				State = 164;
+				functionName();
+				State = 165;
 				Match(LPAREN);
-				State = 173;
+				State = 166;
 				arguments();
-				State = 174;
+				State = 167;
 				Match(RPAREN);
 				}
 				break;
 			case 4:
 				{
-				_localctx = new FunctionCallExprContext(_localctx);
+				_localctx = new ColumnRefExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 176;
-				functionName();
-				State = 177;
-				Match(LPAREN);
-				State = 178;
-				arguments();
-				State = 179;
-				Match(RPAREN);
+				State = 169;
+				tableName();
+				State = 170;
+				Match(COLUMN_REF);
 				}
 				break;
 			case 5:
 				{
-				_localctx = new ColumnRefExprContext(_localctx);
+				_localctx = new BracketRefExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 181;
-				tableName();
-				State = 182;
+				State = 172;
 				Match(COLUMN_REF);
 				}
 				break;
 			case 6:
 				{
-				_localctx = new BracketRefExprContext(_localctx);
+				_localctx = new QuotedTableExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 184;
-				Match(COLUMN_REF);
+				State = 173;
+				Match(TABLE_QUOTED);
 				}
 				break;
 			case 7:
 				{
-				_localctx = new QuotedTableExprContext(_localctx);
-				Context = _localctx;
-				_prevctx = _localctx;
-				State = 185;
-				Match(TABLE_QUOTED);
-				}
-				break;
-			case 8:
-				{
 				_localctx = new TableConstructorExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 186;
+				State = 174;
 				Match(LCURLY);
-				State = 195;
+				State = 183;
 				ErrorHandler.Sync(this);
-				switch ( Interpreter.AdaptivePredict(TokenStream,17,Context) ) {
-				case 1:
+				_la = TokenStream.LA(1);
+				if ((((_la) & ~0x3f) == 0 && ((1L << _la) & -1294436L) != 0) || ((((_la - 64)) & ~0x3f) == 0 && ((1L << (_la - 64)) & -4773252655059304449L) != 0) || ((((_la - 129)) & ~0x3f) == 0 && ((1L << (_la - 129)) & 2097201L) != 0)) {
 					{
-					State = 187;
+					State = 175;
 					expr(0);
-					State = 192;
+					State = 180;
 					ErrorHandler.Sync(this);
 					_la = TokenStream.LA(1);
 					while (_la==COMMA) {
 						{
 						{
-						State = 188;
+						State = 176;
 						Match(COMMA);
-						State = 189;
+						State = 177;
 						expr(0);
 						}
 						}
-						State = 194;
+						State = 182;
 						ErrorHandler.Sync(this);
 						_la = TokenStream.LA(1);
 					}
 					}
-					break;
 				}
-				State = 197;
+
+				State = 185;
 				Match(RCURLY);
 				}
 				break;
-			case 9:
+			case 8:
 				{
 				_localctx = new LiteralExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 198;
+				State = 186;
 				literal();
 				}
 				break;
-			case 10:
+			case 9:
 				{
 				_localctx = new NameExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 199;
+				State = 187;
 				name();
 				}
 				break;
-			case 11:
+			case 10:
 				{
 				_localctx = new UnaryExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 200;
+				State = 188;
 				((UnaryExprContext)_localctx).op = TokenStream.LT(1);
 				_la = TokenStream.LA(1);
 				if ( !(_la==PLUS || _la==MINUS) ) {
@@ -1656,19 +1600,50 @@ public partial class DaxParser : Parser {
 					ErrorHandler.ReportMatch(this);
 				    Consume();
 				}
-				State = 201;
-				expr(9);
+				State = 189;
+				expr(10);
 				}
 				break;
-			case 12:
+			case 11:
 				{
 				_localctx = new NotExprContext(_localctx);
 				Context = _localctx;
 				_prevctx = _localctx;
-				State = 202;
+				State = 190;
 				Match(NOT);
-				State = 203;
-				expr(3);
+				State = 191;
+				expr(4);
+				}
+				break;
+			case 12:
+				{
+				_localctx = new VarDeclarationBlockExprContext(_localctx);
+				Context = _localctx;
+				_prevctx = _localctx;
+				State = 197;
+				ErrorHandler.Sync(this);
+				_la = TokenStream.LA(1);
+				do {
+					{
+					{
+					State = 192;
+					Match(VAR);
+					State = 193;
+					name();
+					State = 194;
+					Match(EQ);
+					State = 195;
+					expr(0);
+					}
+					}
+					State = 199;
+					ErrorHandler.Sync(this);
+					_la = TokenStream.LA(1);
+				} while ( _la==VAR );
+				State = 201;
+				Match(RETURN);
+				State = 202;
+				expr(1);
 				}
 				break;
 			}
@@ -1690,11 +1665,11 @@ public partial class DaxParser : Parser {
 						_localctx = new PowerExprContext(new ExprContext(_parentctx, _parentState));
 						PushNewRecursionContext(_localctx, _startState, RULE_expr);
 						State = 206;
-						if (!(Precpred(Context, 10))) throw new FailedPredicateException(this, "Precpred(Context, 10)");
+						if (!(Precpred(Context, 11))) throw new FailedPredicateException(this, "Precpred(Context, 11)");
 						State = 207;
 						Match(CARET);
 						State = 208;
-						expr(10);
+						expr(11);
 						}
 						break;
 					case 2:
@@ -1702,7 +1677,7 @@ public partial class DaxParser : Parser {
 						_localctx = new BinaryExprContext(new ExprContext(_parentctx, _parentState));
 						PushNewRecursionContext(_localctx, _startState, RULE_expr);
 						State = 209;
-						if (!(Precpred(Context, 8))) throw new FailedPredicateException(this, "Precpred(Context, 8)");
+						if (!(Precpred(Context, 9))) throw new FailedPredicateException(this, "Precpred(Context, 9)");
 						State = 210;
 						((BinaryExprContext)_localctx).op = TokenStream.LT(1);
 						_la = TokenStream.LA(1);
@@ -1714,7 +1689,7 @@ public partial class DaxParser : Parser {
 						    Consume();
 						}
 						State = 211;
-						expr(9);
+						expr(10);
 						}
 						break;
 					case 3:
@@ -1722,7 +1697,7 @@ public partial class DaxParser : Parser {
 						_localctx = new BinaryExprContext(new ExprContext(_parentctx, _parentState));
 						PushNewRecursionContext(_localctx, _startState, RULE_expr);
 						State = 212;
-						if (!(Precpred(Context, 7))) throw new FailedPredicateException(this, "Precpred(Context, 7)");
+						if (!(Precpred(Context, 8))) throw new FailedPredicateException(this, "Precpred(Context, 8)");
 						State = 213;
 						((BinaryExprContext)_localctx).op = TokenStream.LT(1);
 						_la = TokenStream.LA(1);
@@ -1734,7 +1709,7 @@ public partial class DaxParser : Parser {
 						    Consume();
 						}
 						State = 214;
-						expr(8);
+						expr(9);
 						}
 						break;
 					case 4:
@@ -1742,11 +1717,11 @@ public partial class DaxParser : Parser {
 						_localctx = new BinaryExprContext(new ExprContext(_parentctx, _parentState));
 						PushNewRecursionContext(_localctx, _startState, RULE_expr);
 						State = 215;
-						if (!(Precpred(Context, 6))) throw new FailedPredicateException(this, "Precpred(Context, 6)");
+						if (!(Precpred(Context, 7))) throw new FailedPredicateException(this, "Precpred(Context, 7)");
 						State = 216;
 						((BinaryExprContext)_localctx).op = Match(AMP);
 						State = 217;
-						expr(7);
+						expr(8);
 						}
 						break;
 					case 5:
@@ -1754,7 +1729,7 @@ public partial class DaxParser : Parser {
 						_localctx = new BinaryExprContext(new ExprContext(_parentctx, _parentState));
 						PushNewRecursionContext(_localctx, _startState, RULE_expr);
 						State = 218;
-						if (!(Precpred(Context, 5))) throw new FailedPredicateException(this, "Precpred(Context, 5)");
+						if (!(Precpred(Context, 6))) throw new FailedPredicateException(this, "Precpred(Context, 6)");
 						State = 219;
 						((BinaryExprContext)_localctx).op = TokenStream.LT(1);
 						_la = TokenStream.LA(1);
@@ -1766,7 +1741,7 @@ public partial class DaxParser : Parser {
 						    Consume();
 						}
 						State = 220;
-						expr(6);
+						expr(7);
 						}
 						break;
 					case 6:
@@ -1774,7 +1749,7 @@ public partial class DaxParser : Parser {
 						_localctx = new InExprContext(new ExprContext(_parentctx, _parentState));
 						PushNewRecursionContext(_localctx, _startState, RULE_expr);
 						State = 221;
-						if (!(Precpred(Context, 4))) throw new FailedPredicateException(this, "Precpred(Context, 4)");
+						if (!(Precpred(Context, 5))) throw new FailedPredicateException(this, "Precpred(Context, 5)");
 						State = 223;
 						ErrorHandler.Sync(this);
 						_la = TokenStream.LA(1);
@@ -1788,7 +1763,7 @@ public partial class DaxParser : Parser {
 						State = 225;
 						Match(IN);
 						State = 226;
-						expr(5);
+						expr(6);
 						}
 						break;
 					case 7:
@@ -1796,11 +1771,11 @@ public partial class DaxParser : Parser {
 						_localctx = new BinaryExprContext(new ExprContext(_parentctx, _parentState));
 						PushNewRecursionContext(_localctx, _startState, RULE_expr);
 						State = 227;
-						if (!(Precpred(Context, 2))) throw new FailedPredicateException(this, "Precpred(Context, 2)");
+						if (!(Precpred(Context, 3))) throw new FailedPredicateException(this, "Precpred(Context, 3)");
 						State = 228;
 						((BinaryExprContext)_localctx).op = Match(AND);
 						State = 229;
-						expr(3);
+						expr(4);
 						}
 						break;
 					case 8:
@@ -1808,11 +1783,11 @@ public partial class DaxParser : Parser {
 						_localctx = new BinaryExprContext(new ExprContext(_parentctx, _parentState));
 						PushNewRecursionContext(_localctx, _startState, RULE_expr);
 						State = 230;
-						if (!(Precpred(Context, 1))) throw new FailedPredicateException(this, "Precpred(Context, 1)");
+						if (!(Precpred(Context, 2))) throw new FailedPredicateException(this, "Precpred(Context, 2)");
 						State = 231;
 						((BinaryExprContext)_localctx).op = Match(OR);
 						State = 232;
-						expr(2);
+						expr(3);
 						}
 						break;
 					}
@@ -1922,19 +1897,137 @@ public partial class DaxParser : Parser {
 		try {
 			State = 248;
 			ErrorHandler.Sync(this);
-			switch ( Interpreter.AdaptivePredict(TokenStream,23,Context) ) {
-			case 1:
+			switch (TokenStream.LA(1)) {
+			case MPARAMETER:
+			case CALCULATIONGROUP:
+			case CALCULATIONITEM:
+			case MEASURE:
+			case COLUMN:
+			case TABLE:
+			case EXPRESSION:
+			case WITH:
+			case CREATEORREPLACE:
+			case HIERARCHY:
+			case ASC:
+			case DESC:
+			case VAR:
+			case SKIP_:
+			case DENSE:
+			case BOTH:
+			case NONE:
+			case ONEWAY:
+			case ONEWAY_RIGHTFILTERSLEFT:
+			case ONEWAY_LEFTFILTERSRIGHT:
+			case INT64TYPE:
+			case DOUBLETYPE:
+			case STRINGTYPE:
+			case BOOLEANTYPE:
+			case DATETYPE:
+			case VARIANTTYPE:
+			case UNANNOTATEDTYPE:
+			case CURRENCYTYPE:
+			case DECIMALTYPE:
+			case NUMERICTYPE:
+			case SCALAR:
+			case ANYREF:
+			case ANYVAL:
+			case CALENDARREF:
+			case TABLEREF:
+			case COLUMNREF:
+			case MEASUREREF:
+			case VAL:
+			case EXPR:
+			case DISPLAYFOLDER:
+			case FORMATSTRING:
+			case DESCRIPTION:
+			case VISIBLE:
+			case DATATYPE:
+			case KPISTATUSEXPRESSION:
+			case KPISTATUSDESCRIPTION:
+			case KPISTATUSGRAPHIC:
+			case KPITRENDEXPRESSION:
+			case KPITRENDDESCRIPTION:
+			case KPITRENDGRAPHIC:
+			case KPITARGETEXPRESSION:
+			case KPITARGETDESCRIPTION:
+			case KPITARGETFORMATSTRING:
+			case PRECEDENCE:
+			case ORDINAL:
+			case TEXT_MATCHING:
+			case FUZZY_MATCHING:
+			case PHRASE_MATCHING:
+			case DATATABLE:
+			case PRECISE:
+			case EXTENDING:
+			case ENDALIGNED:
+			case ANCHORED:
+			case BLANKS:
+			case KEEP:
+			case FIRST:
+			case LAST:
+			case DEFAULT:
+			case REL:
+			case ABS_:
+			case AUTOMATIC:
+			case COERCEDTOZERO:
+			case PROPAGATENULL:
+			case EXACT:
+			case STRICT:
+			case IGNORE:
+			case INLINE:
+			case LEFTCORECOLUMNS:
+			case LEFTONLYCOLUMNS:
+			case LEVEL:
+			case OBJECT:
+			case ONE:
+			case ROLE:
+			case SINGLECOLUMN:
+			case SUBSET:
+			case TABLETYPE:
+			case VARIATION:
+			case ARRAY:
+			case BOOLEAN_ALT:
+			case YEAR:
+			case QUARTER:
+			case MONTH:
+			case WEEK:
+			case DAY:
+			case HOUR:
+			case MINUTE:
+			case SECOND:
+			case INDEX:
+			case RANK:
+			case CALENDAR:
+			case ALL:
+			case TRUE:
+			case FALSE:
+			case INT:
+			case TOKEN_DATETIME:
+			case REAL_LITERAL:
+			case INTEGER_LITERAL:
+			case STRING_LITERAL:
+			case TABLE_QUOTED:
+			case COLUMN_REF:
+			case ID:
+			case LCURLY:
+			case LPAREN:
+			case PLUS:
+			case MINUS:
+			case NOT:
 				EnterOuterAlt(_localctx, 1);
 				{
 				State = 246;
 				expr(0);
 				}
 				break;
-			case 2:
+			case RPAREN:
+			case COMMA:
 				EnterOuterAlt(_localctx, 2);
 				{
 				}
 				break;
+			default:
+				throw new NoViableAltException(this);
 			}
 		}
 		catch (RecognitionException re) {
@@ -2021,21 +2114,122 @@ public partial class DaxParser : Parser {
 		try {
 			State = 254;
 			ErrorHandler.Sync(this);
-			switch ( Interpreter.AdaptivePredict(TokenStream,24,Context) ) {
-			case 1:
+			switch (TokenStream.LA(1)) {
+			case TABLE_QUOTED:
 				EnterOuterAlt(_localctx, 1);
 				{
 				State = 252;
 				Match(TABLE_QUOTED);
 				}
 				break;
-			case 2:
+			case MPARAMETER:
+			case CALCULATIONGROUP:
+			case CALCULATIONITEM:
+			case EXPRESSION:
+			case WITH:
+			case CREATEORREPLACE:
+			case HIERARCHY:
+			case ASC:
+			case DESC:
+			case SKIP_:
+			case DENSE:
+			case BOTH:
+			case NONE:
+			case ONEWAY:
+			case ONEWAY_RIGHTFILTERSLEFT:
+			case ONEWAY_LEFTFILTERSRIGHT:
+			case INT64TYPE:
+			case DOUBLETYPE:
+			case STRINGTYPE:
+			case BOOLEANTYPE:
+			case DATETYPE:
+			case VARIANTTYPE:
+			case UNANNOTATEDTYPE:
+			case CURRENCYTYPE:
+			case DECIMALTYPE:
+			case NUMERICTYPE:
+			case SCALAR:
+			case ANYREF:
+			case ANYVAL:
+			case CALENDARREF:
+			case TABLEREF:
+			case COLUMNREF:
+			case MEASUREREF:
+			case VAL:
+			case EXPR:
+			case DISPLAYFOLDER:
+			case FORMATSTRING:
+			case DESCRIPTION:
+			case VISIBLE:
+			case DATATYPE:
+			case KPISTATUSEXPRESSION:
+			case KPISTATUSDESCRIPTION:
+			case KPISTATUSGRAPHIC:
+			case KPITRENDEXPRESSION:
+			case KPITRENDDESCRIPTION:
+			case KPITRENDGRAPHIC:
+			case KPITARGETEXPRESSION:
+			case KPITARGETDESCRIPTION:
+			case KPITARGETFORMATSTRING:
+			case PRECEDENCE:
+			case ORDINAL:
+			case TEXT_MATCHING:
+			case FUZZY_MATCHING:
+			case PHRASE_MATCHING:
+			case PRECISE:
+			case EXTENDING:
+			case ENDALIGNED:
+			case ANCHORED:
+			case BLANKS:
+			case KEEP:
+			case FIRST:
+			case LAST:
+			case DEFAULT:
+			case REL:
+			case ABS_:
+			case AUTOMATIC:
+			case COERCEDTOZERO:
+			case PROPAGATENULL:
+			case EXACT:
+			case STRICT:
+			case IGNORE:
+			case INLINE:
+			case LEFTCORECOLUMNS:
+			case LEFTONLYCOLUMNS:
+			case LEVEL:
+			case OBJECT:
+			case ONE:
+			case ROLE:
+			case SINGLECOLUMN:
+			case SUBSET:
+			case TABLETYPE:
+			case VARIATION:
+			case ARRAY:
+			case BOOLEAN_ALT:
+			case YEAR:
+			case QUARTER:
+			case MONTH:
+			case WEEK:
+			case DAY:
+			case HOUR:
+			case MINUTE:
+			case SECOND:
+			case INDEX:
+			case RANK:
+			case CALENDAR:
+			case ALL:
+			case TRUE:
+			case FALSE:
+			case INT:
+			case ID:
 				EnterOuterAlt(_localctx, 2);
 				{
 				State = 253;
 				name();
 				}
 				break;
+			default:
+				throw new NoViableAltException(this);
 			}
 		}
 		catch (RecognitionException re) {
@@ -2177,37 +2371,7 @@ public partial class DaxParser : Parser {
 			case TRUE:
 			case FALSE:
 			case INT:
-			case TOKEN_DATETIME:
-			case UNTERMINATED_STRING:
-			case STRING_LITERAL:
-			case TABLE_QUOTED:
-			case COLUMN_REF:
 			case ID:
-			case DOT:
-			case LCURLY:
-			case RCURLY:
-			case LPAREN:
-			case RPAREN:
-			case COMMA:
-			case COLON:
-			case PLUS:
-			case MINUS:
-			case STAR:
-			case SLASH:
-			case CARET:
-			case AMP:
-			case EQ:
-			case NEQ:
-			case LT:
-			case GT:
-			case LTE:
-			case GTE:
-			case AND:
-			case OR:
-			case EQEQ:
-			case BLOCK_COMMENT:
-			case UNTERMINATED_QUOTED:
-			case UNTERMINATED_BRACKET:
 				EnterOuterAlt(_localctx, 1);
 				{
 				State = 256;
@@ -2389,36 +2553,6 @@ public partial class DaxParser : Parser {
 			case TRUE:
 			case FALSE:
 			case INT:
-			case TOKEN_DATETIME:
-			case UNTERMINATED_STRING:
-			case STRING_LITERAL:
-			case TABLE_QUOTED:
-			case COLUMN_REF:
-			case DOT:
-			case LCURLY:
-			case RCURLY:
-			case LPAREN:
-			case RPAREN:
-			case COMMA:
-			case COLON:
-			case PLUS:
-			case MINUS:
-			case STAR:
-			case SLASH:
-			case CARET:
-			case AMP:
-			case EQ:
-			case NEQ:
-			case LT:
-			case GT:
-			case LTE:
-			case GTE:
-			case AND:
-			case OR:
-			case EQEQ:
-			case BLOCK_COMMENT:
-			case UNTERMINATED_QUOTED:
-			case UNTERMINATED_BRACKET:
 				EnterOuterAlt(_localctx, 2);
 				{
 				State = 264;
@@ -2540,36 +2674,6 @@ public partial class DaxParser : Parser {
 		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode TRUE() { return GetToken(DaxParser.TRUE, 0); }
 		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode FALSE() { return GetToken(DaxParser.FALSE, 0); }
 		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode INT() { return GetToken(DaxParser.INT, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode TOKEN_DATETIME() { return GetToken(DaxParser.TOKEN_DATETIME, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode STRING_LITERAL() { return GetToken(DaxParser.STRING_LITERAL, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode UNTERMINATED_STRING() { return GetToken(DaxParser.UNTERMINATED_STRING, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode TABLE_QUOTED() { return GetToken(DaxParser.TABLE_QUOTED, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode UNTERMINATED_QUOTED() { return GetToken(DaxParser.UNTERMINATED_QUOTED, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode COLUMN_REF() { return GetToken(DaxParser.COLUMN_REF, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode UNTERMINATED_BRACKET() { return GetToken(DaxParser.UNTERMINATED_BRACKET, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode DOT() { return GetToken(DaxParser.DOT, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode LCURLY() { return GetToken(DaxParser.LCURLY, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode RCURLY() { return GetToken(DaxParser.RCURLY, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode LPAREN() { return GetToken(DaxParser.LPAREN, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode RPAREN() { return GetToken(DaxParser.RPAREN, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode COMMA() { return GetToken(DaxParser.COMMA, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode COLON() { return GetToken(DaxParser.COLON, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode PLUS() { return GetToken(DaxParser.PLUS, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode MINUS() { return GetToken(DaxParser.MINUS, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode STAR() { return GetToken(DaxParser.STAR, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode SLASH() { return GetToken(DaxParser.SLASH, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode CARET() { return GetToken(DaxParser.CARET, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode AMP() { return GetToken(DaxParser.AMP, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode EQ() { return GetToken(DaxParser.EQ, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode EQEQ() { return GetToken(DaxParser.EQEQ, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode NEQ() { return GetToken(DaxParser.NEQ, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode LTE() { return GetToken(DaxParser.LTE, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode GTE() { return GetToken(DaxParser.GTE, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode LT() { return GetToken(DaxParser.LT, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode GT() { return GetToken(DaxParser.GT, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode AND() { return GetToken(DaxParser.AND, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode OR() { return GetToken(DaxParser.OR, 0); }
-		[System.Diagnostics.DebuggerNonUserCode] public ITerminalNode BLOCK_COMMENT() { return GetToken(DaxParser.BLOCK_COMMENT, 0); }
 		public SoftKeywordContext(ParserRuleContext parent, int invokingState)
 			: base(parent, invokingState)
 		{
@@ -2593,7 +2697,7 @@ public partial class DaxParser : Parser {
 			{
 			State = 267;
 			_la = TokenStream.LA(1);
-			if ( !((((_la) & ~0x3f) == 0 && ((1L << _la) & -3392484L) != 0) || ((((_la - 64)) & ~0x3f) == 0 && ((1L << (_la - 64)) & -2431380848826646537L) != 0) || ((((_la - 128)) & ~0x3f) == 0 && ((1L << (_la - 128)) & 111144959L) != 0)) ) {
+			if ( !((((_la) & ~0x3f) == 0 && ((1L << _la) & -3392484L) != 0) || ((((_la - 64)) & ~0x3f) == 0 && ((1L << (_la - 64)) & 562949953421303L) != 0)) ) {
 			ErrorHandler.RecoverInline(this);
 			}
 			else {
@@ -2621,14 +2725,14 @@ public partial class DaxParser : Parser {
 	}
 	private bool expr_sempred(ExprContext _localctx, int predIndex) {
 		switch (predIndex) {
-		case 0: return Precpred(Context, 10);
-		case 1: return Precpred(Context, 8);
-		case 2: return Precpred(Context, 7);
-		case 3: return Precpred(Context, 6);
-		case 4: return Precpred(Context, 5);
-		case 5: return Precpred(Context, 4);
-		case 6: return Precpred(Context, 2);
-		case 7: return Precpred(Context, 1);
+		case 0: return Precpred(Context, 11);
+		case 1: return Precpred(Context, 9);
+		case 2: return Precpred(Context, 8);
+		case 3: return Precpred(Context, 7);
+		case 4: return Precpred(Context, 6);
+		case 5: return Precpred(Context, 5);
+		case 6: return Precpred(Context, 3);
+		case 7: return Precpred(Context, 2);
 		}
 		return true;
 	}
@@ -2645,87 +2749,87 @@ public partial class DaxParser : Parser {
 		8,6,1,7,1,7,1,8,1,8,1,8,3,8,126,8,8,1,8,3,8,129,8,8,1,9,1,9,1,9,1,9,1,
 		9,5,9,136,8,9,10,9,12,9,139,9,9,1,10,1,10,3,10,143,8,10,1,11,1,11,1,11,
 		1,11,1,11,5,11,150,8,11,10,11,12,11,153,9,11,1,12,1,12,1,12,1,12,1,12,
-		1,12,1,12,1,12,1,12,1,12,4,12,165,8,12,11,12,12,12,166,1,12,1,12,1,12,
 		1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,
-		1,12,1,12,1,12,1,12,1,12,5,12,191,8,12,10,12,12,12,194,9,12,3,12,196,8,
-		12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,3,12,205,8,12,1,12,1,12,1,12,1,12,
+		1,12,1,12,1,12,1,12,1,12,5,12,179,8,12,10,12,12,12,182,9,12,3,12,184,8,
+		12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,4,12,198,
+		8,12,11,12,12,12,199,1,12,1,12,1,12,3,12,205,8,12,1,12,1,12,1,12,1,12,
 		1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,3,12,
 		224,8,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,1,12,5,12,234,8,12,10,12,12,
 		12,237,9,12,1,13,1,13,1,13,5,13,242,8,13,10,13,12,13,245,9,13,1,14,1,14,
 		3,14,249,8,14,1,15,1,15,1,16,1,16,3,16,255,8,16,1,17,1,17,1,17,1,17,1,
 		17,3,17,262,8,17,1,18,1,18,3,18,266,8,18,1,19,1,19,1,19,0,1,24,20,0,2,
 		4,6,8,10,12,14,16,18,20,22,24,26,28,30,32,34,36,38,0,6,1,0,18,19,1,0,133,
-		134,1,0,135,136,3,0,139,139,141,145,148,148,2,0,118,120,122,122,11,0,2,
-		4,10,13,18,19,22,66,68,112,118,118,121,124,126,139,141,148,151,151,153,
-		154,298,0,42,1,0,0,0,2,45,1,0,0,0,4,50,1,0,0,0,6,59,1,0,0,0,8,92,1,0,0,
-		0,10,94,1,0,0,0,12,110,1,0,0,0,14,120,1,0,0,0,16,122,1,0,0,0,18,130,1,
-		0,0,0,20,140,1,0,0,0,22,144,1,0,0,0,24,204,1,0,0,0,26,238,1,0,0,0,28,248,
-		1,0,0,0,30,250,1,0,0,0,32,254,1,0,0,0,34,261,1,0,0,0,36,265,1,0,0,0,38,
-		267,1,0,0,0,40,43,3,4,2,0,41,43,3,2,1,0,42,40,1,0,0,0,42,41,1,0,0,0,43,
-		1,1,0,0,0,44,46,3,24,12,0,45,44,1,0,0,0,45,46,1,0,0,0,46,47,1,0,0,0,47,
-		48,5,0,0,1,48,3,1,0,0,0,49,51,3,6,3,0,50,49,1,0,0,0,50,51,1,0,0,0,51,53,
-		1,0,0,0,52,54,3,16,8,0,53,52,1,0,0,0,54,55,1,0,0,0,55,53,1,0,0,0,55,56,
-		1,0,0,0,56,57,1,0,0,0,57,58,5,0,0,1,58,5,1,0,0,0,59,61,5,1,0,0,60,62,3,
-		8,4,0,61,60,1,0,0,0,62,63,1,0,0,0,63,61,1,0,0,0,63,64,1,0,0,0,64,7,1,0,
-		0,0,65,66,5,7,0,0,66,67,3,32,16,0,67,68,5,124,0,0,68,69,5,139,0,0,69,70,
-		3,24,12,0,70,93,1,0,0,0,71,72,5,8,0,0,72,73,3,32,16,0,73,74,5,124,0,0,
-		74,75,5,139,0,0,75,76,3,24,12,0,76,93,1,0,0,0,77,78,5,9,0,0,78,79,3,32,
-		16,0,79,80,5,139,0,0,80,81,3,24,12,0,81,93,1,0,0,0,82,83,5,21,0,0,83,84,
-		3,36,18,0,84,85,5,139,0,0,85,86,3,24,12,0,86,93,1,0,0,0,87,88,5,5,0,0,
-		88,89,3,36,18,0,89,90,5,139,0,0,90,91,3,10,5,0,91,93,1,0,0,0,92,65,1,0,
-		0,0,92,71,1,0,0,0,92,77,1,0,0,0,92,82,1,0,0,0,92,87,1,0,0,0,93,9,1,0,0,
-		0,94,103,5,129,0,0,95,100,3,12,6,0,96,97,5,131,0,0,97,99,3,12,6,0,98,96,
-		1,0,0,0,99,102,1,0,0,0,100,98,1,0,0,0,100,101,1,0,0,0,101,104,1,0,0,0,
-		102,100,1,0,0,0,103,95,1,0,0,0,103,104,1,0,0,0,104,105,1,0,0,0,105,106,
-		5,130,0,0,106,107,5,139,0,0,107,108,5,143,0,0,108,109,3,24,12,0,109,11,
-		1,0,0,0,110,118,3,36,18,0,111,115,5,132,0,0,112,114,3,14,7,0,113,112,1,
-		0,0,0,114,117,1,0,0,0,115,113,1,0,0,0,115,116,1,0,0,0,116,119,1,0,0,0,
-		117,115,1,0,0,0,118,111,1,0,0,0,118,119,1,0,0,0,119,13,1,0,0,0,120,121,
-		3,36,18,0,121,15,1,0,0,0,122,123,5,6,0,0,123,125,3,24,12,0,124,126,3,18,
-		9,0,125,124,1,0,0,0,125,126,1,0,0,0,126,128,1,0,0,0,127,129,3,22,11,0,
-		128,127,1,0,0,0,128,129,1,0,0,0,129,17,1,0,0,0,130,131,5,16,0,0,131,132,
-		5,17,0,0,132,137,3,20,10,0,133,134,5,131,0,0,134,136,3,20,10,0,135,133,
-		1,0,0,0,136,139,1,0,0,0,137,135,1,0,0,0,137,138,1,0,0,0,138,19,1,0,0,0,
-		139,137,1,0,0,0,140,142,3,24,12,0,141,143,7,0,0,0,142,141,1,0,0,0,142,
-		143,1,0,0,0,143,21,1,0,0,0,144,145,5,14,0,0,145,146,5,15,0,0,146,151,3,
-		24,12,0,147,148,5,131,0,0,148,150,3,24,12,0,149,147,1,0,0,0,150,153,1,
-		0,0,0,151,149,1,0,0,0,151,152,1,0,0,0,152,23,1,0,0,0,153,151,1,0,0,0,154,
-		155,6,12,-1,0,155,156,5,129,0,0,156,157,3,24,12,0,157,158,5,130,0,0,158,
-		205,1,0,0,0,159,160,5,21,0,0,160,161,3,36,18,0,161,162,5,139,0,0,162,163,
-		3,24,12,0,163,165,1,0,0,0,164,159,1,0,0,0,165,166,1,0,0,0,166,164,1,0,
-		0,0,166,167,1,0,0,0,167,168,1,0,0,0,168,169,5,20,0,0,169,170,3,24,12,19,
-		170,205,1,0,0,0,171,172,5,67,0,0,172,173,5,129,0,0,173,174,3,26,13,0,174,
-		175,5,130,0,0,175,205,1,0,0,0,176,177,3,34,17,0,177,178,5,129,0,0,178,
-		179,3,26,13,0,179,180,5,130,0,0,180,205,1,0,0,0,181,182,3,32,16,0,182,
-		183,5,124,0,0,183,205,1,0,0,0,184,205,5,124,0,0,185,205,5,123,0,0,186,
-		195,5,127,0,0,187,192,3,24,12,0,188,189,5,131,0,0,189,191,3,24,12,0,190,
-		188,1,0,0,0,191,194,1,0,0,0,192,190,1,0,0,0,192,193,1,0,0,0,193,196,1,
-		0,0,0,194,192,1,0,0,0,195,187,1,0,0,0,195,196,1,0,0,0,196,197,1,0,0,0,
-		197,205,5,128,0,0,198,205,3,30,15,0,199,205,3,36,18,0,200,201,7,1,0,0,
-		201,205,3,24,12,9,202,203,5,150,0,0,203,205,3,24,12,3,204,154,1,0,0,0,
-		204,164,1,0,0,0,204,171,1,0,0,0,204,176,1,0,0,0,204,181,1,0,0,0,204,184,
-		1,0,0,0,204,185,1,0,0,0,204,186,1,0,0,0,204,198,1,0,0,0,204,199,1,0,0,
-		0,204,200,1,0,0,0,204,202,1,0,0,0,205,235,1,0,0,0,206,207,10,10,0,0,207,
-		208,5,137,0,0,208,234,3,24,12,10,209,210,10,8,0,0,210,211,7,2,0,0,211,
-		234,3,24,12,9,212,213,10,7,0,0,213,214,7,1,0,0,214,234,3,24,12,8,215,216,
-		10,6,0,0,216,217,5,138,0,0,217,234,3,24,12,7,218,219,10,5,0,0,219,220,
-		7,3,0,0,220,234,3,24,12,6,221,223,10,4,0,0,222,224,5,150,0,0,223,222,1,
-		0,0,0,223,224,1,0,0,0,224,225,1,0,0,0,225,226,5,149,0,0,226,234,3,24,12,
-		5,227,228,10,2,0,0,228,229,5,146,0,0,229,234,3,24,12,3,230,231,10,1,0,
-		0,231,232,5,147,0,0,232,234,3,24,12,2,233,206,1,0,0,0,233,209,1,0,0,0,
-		233,212,1,0,0,0,233,215,1,0,0,0,233,218,1,0,0,0,233,221,1,0,0,0,233,227,
-		1,0,0,0,233,230,1,0,0,0,234,237,1,0,0,0,235,233,1,0,0,0,235,236,1,0,0,
-		0,236,25,1,0,0,0,237,235,1,0,0,0,238,243,3,28,14,0,239,240,5,131,0,0,240,
-		242,3,28,14,0,241,239,1,0,0,0,242,245,1,0,0,0,243,241,1,0,0,0,243,244,
-		1,0,0,0,244,27,1,0,0,0,245,243,1,0,0,0,246,249,3,24,12,0,247,249,1,0,0,
-		0,248,246,1,0,0,0,248,247,1,0,0,0,249,29,1,0,0,0,250,251,7,4,0,0,251,31,
-		1,0,0,0,252,255,5,123,0,0,253,255,3,36,18,0,254,252,1,0,0,0,254,253,1,
-		0,0,0,255,33,1,0,0,0,256,262,3,36,18,0,257,262,5,150,0,0,258,262,5,9,0,
-		0,259,262,5,8,0,0,260,262,5,7,0,0,261,256,1,0,0,0,261,257,1,0,0,0,261,
-		258,1,0,0,0,261,259,1,0,0,0,261,260,1,0,0,0,262,35,1,0,0,0,263,266,5,125,
-		0,0,264,266,3,38,19,0,265,263,1,0,0,0,265,264,1,0,0,0,266,37,1,0,0,0,267,
-		268,7,5,0,0,268,39,1,0,0,0,27,42,45,50,55,63,92,100,103,115,118,125,128,
-		137,142,151,166,192,195,204,223,233,235,243,248,254,261,265
+		134,1,0,135,136,3,0,139,139,141,145,148,148,2,0,118,120,122,122,5,0,2,
+		4,10,13,18,19,22,66,68,112,298,0,42,1,0,0,0,2,45,1,0,0,0,4,50,1,0,0,0,
+		6,59,1,0,0,0,8,92,1,0,0,0,10,94,1,0,0,0,12,110,1,0,0,0,14,120,1,0,0,0,
+		16,122,1,0,0,0,18,130,1,0,0,0,20,140,1,0,0,0,22,144,1,0,0,0,24,204,1,0,
+		0,0,26,238,1,0,0,0,28,248,1,0,0,0,30,250,1,0,0,0,32,254,1,0,0,0,34,261,
+		1,0,0,0,36,265,1,0,0,0,38,267,1,0,0,0,40,43,3,4,2,0,41,43,3,2,1,0,42,40,
+		1,0,0,0,42,41,1,0,0,0,43,1,1,0,0,0,44,46,3,24,12,0,45,44,1,0,0,0,45,46,
+		1,0,0,0,46,47,1,0,0,0,47,48,5,0,0,1,48,3,1,0,0,0,49,51,3,6,3,0,50,49,1,
+		0,0,0,50,51,1,0,0,0,51,53,1,0,0,0,52,54,3,16,8,0,53,52,1,0,0,0,54,55,1,
+		0,0,0,55,53,1,0,0,0,55,56,1,0,0,0,56,57,1,0,0,0,57,58,5,0,0,1,58,5,1,0,
+		0,0,59,61,5,1,0,0,60,62,3,8,4,0,61,60,1,0,0,0,62,63,1,0,0,0,63,61,1,0,
+		0,0,63,64,1,0,0,0,64,7,1,0,0,0,65,66,5,7,0,0,66,67,3,32,16,0,67,68,5,124,
+		0,0,68,69,5,139,0,0,69,70,3,24,12,0,70,93,1,0,0,0,71,72,5,8,0,0,72,73,
+		3,32,16,0,73,74,5,124,0,0,74,75,5,139,0,0,75,76,3,24,12,0,76,93,1,0,0,
+		0,77,78,5,9,0,0,78,79,3,32,16,0,79,80,5,139,0,0,80,81,3,24,12,0,81,93,
+		1,0,0,0,82,83,5,21,0,0,83,84,3,36,18,0,84,85,5,139,0,0,85,86,3,24,12,0,
+		86,93,1,0,0,0,87,88,5,5,0,0,88,89,3,36,18,0,89,90,5,139,0,0,90,91,3,10,
+		5,0,91,93,1,0,0,0,92,65,1,0,0,0,92,71,1,0,0,0,92,77,1,0,0,0,92,82,1,0,
+		0,0,92,87,1,0,0,0,93,9,1,0,0,0,94,103,5,129,0,0,95,100,3,12,6,0,96,97,
+		5,131,0,0,97,99,3,12,6,0,98,96,1,0,0,0,99,102,1,0,0,0,100,98,1,0,0,0,100,
+		101,1,0,0,0,101,104,1,0,0,0,102,100,1,0,0,0,103,95,1,0,0,0,103,104,1,0,
+		0,0,104,105,1,0,0,0,105,106,5,130,0,0,106,107,5,139,0,0,107,108,5,143,
+		0,0,108,109,3,24,12,0,109,11,1,0,0,0,110,118,3,36,18,0,111,115,5,132,0,
+		0,112,114,3,14,7,0,113,112,1,0,0,0,114,117,1,0,0,0,115,113,1,0,0,0,115,
+		116,1,0,0,0,116,119,1,0,0,0,117,115,1,0,0,0,118,111,1,0,0,0,118,119,1,
+		0,0,0,119,13,1,0,0,0,120,121,3,36,18,0,121,15,1,0,0,0,122,123,5,6,0,0,
+		123,125,3,24,12,0,124,126,3,18,9,0,125,124,1,0,0,0,125,126,1,0,0,0,126,
+		128,1,0,0,0,127,129,3,22,11,0,128,127,1,0,0,0,128,129,1,0,0,0,129,17,1,
+		0,0,0,130,131,5,16,0,0,131,132,5,17,0,0,132,137,3,20,10,0,133,134,5,131,
+		0,0,134,136,3,20,10,0,135,133,1,0,0,0,136,139,1,0,0,0,137,135,1,0,0,0,
+		137,138,1,0,0,0,138,19,1,0,0,0,139,137,1,0,0,0,140,142,3,24,12,0,141,143,
+		7,0,0,0,142,141,1,0,0,0,142,143,1,0,0,0,143,21,1,0,0,0,144,145,5,14,0,
+		0,145,146,5,15,0,0,146,151,3,24,12,0,147,148,5,131,0,0,148,150,3,24,12,
+		0,149,147,1,0,0,0,150,153,1,0,0,0,151,149,1,0,0,0,151,152,1,0,0,0,152,
+		23,1,0,0,0,153,151,1,0,0,0,154,155,6,12,-1,0,155,156,5,129,0,0,156,157,
+		3,24,12,0,157,158,5,130,0,0,158,205,1,0,0,0,159,160,5,67,0,0,160,161,5,
+		129,0,0,161,162,3,26,13,0,162,163,5,130,0,0,163,205,1,0,0,0,164,165,3,
+		34,17,0,165,166,5,129,0,0,166,167,3,26,13,0,167,168,5,130,0,0,168,205,
+		1,0,0,0,169,170,3,32,16,0,170,171,5,124,0,0,171,205,1,0,0,0,172,205,5,
+		124,0,0,173,205,5,123,0,0,174,183,5,127,0,0,175,180,3,24,12,0,176,177,
+		5,131,0,0,177,179,3,24,12,0,178,176,1,0,0,0,179,182,1,0,0,0,180,178,1,
+		0,0,0,180,181,1,0,0,0,181,184,1,0,0,0,182,180,1,0,0,0,183,175,1,0,0,0,
+		183,184,1,0,0,0,184,185,1,0,0,0,185,205,5,128,0,0,186,205,3,30,15,0,187,
+		205,3,36,18,0,188,189,7,1,0,0,189,205,3,24,12,10,190,191,5,150,0,0,191,
+		205,3,24,12,4,192,193,5,21,0,0,193,194,3,36,18,0,194,195,5,139,0,0,195,
+		196,3,24,12,0,196,198,1,0,0,0,197,192,1,0,0,0,198,199,1,0,0,0,199,197,
+		1,0,0,0,199,200,1,0,0,0,200,201,1,0,0,0,201,202,5,20,0,0,202,203,3,24,
+		12,1,203,205,1,0,0,0,204,154,1,0,0,0,204,159,1,0,0,0,204,164,1,0,0,0,204,
+		169,1,0,0,0,204,172,1,0,0,0,204,173,1,0,0,0,204,174,1,0,0,0,204,186,1,
+		0,0,0,204,187,1,0,0,0,204,188,1,0,0,0,204,190,1,0,0,0,204,197,1,0,0,0,
+		205,235,1,0,0,0,206,207,10,11,0,0,207,208,5,137,0,0,208,234,3,24,12,11,
+		209,210,10,9,0,0,210,211,7,2,0,0,211,234,3,24,12,10,212,213,10,8,0,0,213,
+		214,7,1,0,0,214,234,3,24,12,9,215,216,10,7,0,0,216,217,5,138,0,0,217,234,
+		3,24,12,8,218,219,10,6,0,0,219,220,7,3,0,0,220,234,3,24,12,7,221,223,10,
+		5,0,0,222,224,5,150,0,0,223,222,1,0,0,0,223,224,1,0,0,0,224,225,1,0,0,
+		0,225,226,5,149,0,0,226,234,3,24,12,6,227,228,10,3,0,0,228,229,5,146,0,
+		0,229,234,3,24,12,4,230,231,10,2,0,0,231,232,5,147,0,0,232,234,3,24,12,
+		3,233,206,1,0,0,0,233,209,1,0,0,0,233,212,1,0,0,0,233,215,1,0,0,0,233,
+		218,1,0,0,0,233,221,1,0,0,0,233,227,1,0,0,0,233,230,1,0,0,0,234,237,1,
+		0,0,0,235,233,1,0,0,0,235,236,1,0,0,0,236,25,1,0,0,0,237,235,1,0,0,0,238,
+		243,3,28,14,0,239,240,5,131,0,0,240,242,3,28,14,0,241,239,1,0,0,0,242,
+		245,1,0,0,0,243,241,1,0,0,0,243,244,1,0,0,0,244,27,1,0,0,0,245,243,1,0,
+		0,0,246,249,3,24,12,0,247,249,1,0,0,0,248,246,1,0,0,0,248,247,1,0,0,0,
+		249,29,1,0,0,0,250,251,7,4,0,0,251,31,1,0,0,0,252,255,5,123,0,0,253,255,
+		3,36,18,0,254,252,1,0,0,0,254,253,1,0,0,0,255,33,1,0,0,0,256,262,3,36,
+		18,0,257,262,5,150,0,0,258,262,5,9,0,0,259,262,5,8,0,0,260,262,5,7,0,0,
+		261,256,1,0,0,0,261,257,1,0,0,0,261,258,1,0,0,0,261,259,1,0,0,0,261,260,
+		1,0,0,0,262,35,1,0,0,0,263,266,5,125,0,0,264,266,3,38,19,0,265,263,1,0,
+		0,0,265,264,1,0,0,0,266,37,1,0,0,0,267,268,7,5,0,0,268,39,1,0,0,0,27,42,
+		45,50,55,63,92,100,103,115,118,125,128,137,142,151,180,183,199,204,223,
+		233,235,243,248,254,261,265
 	};
 
 	public static readonly ATN _ATN =

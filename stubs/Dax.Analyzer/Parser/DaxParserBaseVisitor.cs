@@ -211,17 +211,6 @@ public partial class DaxParserBaseVisitor<Result> : AbstractParseTreeVisitor<Res
 	/// <return>The visitor result.</return>
 	public virtual Result VisitParensExpr([NotNull] DaxParser.ParensExprContext context) { return VisitChildren(context); }
 	/// <summary>
-	/// Visit a parse tree produced by the <c>varDeclarationBlockExpr</c>
-	/// labeled alternative in <see cref="DaxParser.expr"/>.
-	/// <para>
-	/// The default implementation returns the result of calling <see cref="AbstractParseTreeVisitor{Result}.VisitChildren(IRuleNode)"/>
-	/// on <paramref name="context"/>.
-	/// </para>
-	/// </summary>
-	/// <param name="context">The parse tree.</param>
-	/// <return>The visitor result.</return>
-	public virtual Result VisitVarDeclarationBlockExpr([NotNull] DaxParser.VarDeclarationBlockExprContext context) { return VisitChildren(context); }
-	/// <summary>
 	/// Visit a parse tree produced by the <c>dataTableExpr</c>
 	/// labeled alternative in <see cref="DaxParser.expr"/>.
 	/// <para>
@@ -331,6 +320,17 @@ public partial class DaxParserBaseVisitor<Result> : AbstractParseTreeVisitor<Res
 	/// <param name="context">The parse tree.</param>
 	/// <return>The visitor result.</return>
 	public virtual Result VisitNotExpr([NotNull] DaxParser.NotExprContext context) { return VisitChildren(context); }
+	/// <summary>
+	/// Visit a parse tree produced by the <c>varDeclarationBlockExpr</c>
+	/// labeled alternative in <see cref="DaxParser.expr"/>.
+	/// <para>
+	/// The default implementation returns the result of calling <see cref="AbstractParseTreeVisitor{Result}.VisitChildren(IRuleNode)"/>
+	/// on <paramref name="context"/>.
+	/// </para>
+	/// </summary>
+	/// <param name="context">The parse tree.</param>
+	/// <return>The visitor result.</return>
+	public virtual Result VisitVarDeclarationBlockExpr([NotNull] DaxParser.VarDeclarationBlockExprContext context) { return VisitChildren(context); }
 	/// <summary>
 	/// Visit a parse tree produced by the <c>powerExpr</c>
 	/// labeled alternative in <see cref="DaxParser.expr"/>.

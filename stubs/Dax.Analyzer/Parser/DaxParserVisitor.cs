@@ -140,13 +140,6 @@ public interface IDaxParserVisitor<Result> : IParseTreeVisitor<Result> {
 	/// <return>The visitor result.</return>
 	Result VisitParensExpr([NotNull] DaxParser.ParensExprContext context);
 	/// <summary>
-	/// Visit a parse tree produced by the <c>varDeclarationBlockExpr</c>
-	/// labeled alternative in <see cref="DaxParser.expr"/>.
-	/// </summary>
-	/// <param name="context">The parse tree.</param>
-	/// <return>The visitor result.</return>
-	Result VisitVarDeclarationBlockExpr([NotNull] DaxParser.VarDeclarationBlockExprContext context);
-	/// <summary>
 	/// Visit a parse tree produced by the <c>dataTableExpr</c>
 	/// labeled alternative in <see cref="DaxParser.expr"/>.
 	/// </summary>
@@ -216,6 +209,13 @@ public interface IDaxParserVisitor<Result> : IParseTreeVisitor<Result> {
 	/// <param name="context">The parse tree.</param>
 	/// <return>The visitor result.</return>
 	Result VisitNotExpr([NotNull] DaxParser.NotExprContext context);
+	/// <summary>
+	/// Visit a parse tree produced by the <c>varDeclarationBlockExpr</c>
+	/// labeled alternative in <see cref="DaxParser.expr"/>.
+	/// </summary>
+	/// <param name="context">The parse tree.</param>
+	/// <return>The visitor result.</return>
+	Result VisitVarDeclarationBlockExpr([NotNull] DaxParser.VarDeclarationBlockExprContext context);
 	/// <summary>
 	/// Visit a parse tree produced by the <c>powerExpr</c>
 	/// labeled alternative in <see cref="DaxParser.expr"/>.

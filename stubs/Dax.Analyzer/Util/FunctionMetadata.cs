@@ -44,6 +44,9 @@ namespace Dax.Analyzer.Util
         /// <summary>True for the functions that only visual calculations may call.</summary>
         public bool VisualCalculationOnly { get; set; }
 
+        /// <summary>The first engine version (as a year) that has the function.</summary>
+        public int AsVersion { get; set; }
+
         /// <summary>False for the engine's internal functions, which auto-complete does not offer.</summary>
         public bool IsVisibleInAutoComplete { get; set; } = true;
 

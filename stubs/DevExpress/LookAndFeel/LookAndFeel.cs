@@ -12,6 +12,7 @@ namespace DevExpress.LookAndFeel
 
     public class UserLookAndFeel : Component
     {
+        public UserLookAndFeel ParentLookAndFeel { get; set; }
         static UserLookAndFeel defaultLookAndFeel;
         public static UserLookAndFeel Default => defaultLookAndFeel ??= new UserLookAndFeel(null);
         public UserLookAndFeel(object owner) { Owner = owner; }
@@ -64,6 +65,14 @@ namespace DevExpress.LookAndFeel
     }
     public static class LookAndFeelHelper
     {
+        /// <summary>The skin's colour for a system colour (looked up by its name, e.g. Control, Window); other colours come back unchanged.</summary>
+        public static Color GetSystemColor(object lookAndFeel, Color systemColor)
+        {
+            if (!systemColor.IsSystemColor) return systemColor;
+            var skin = DevExpress.Skins.CommonSkins.GetSkin(lookAndFeel as UserLookAndFeel ?? UserLookAndFeel.Default);
+            var c = skin.Colors.GetColor(systemColor.Name, systemColor);
+            return c == SystemColors.ControlText && systemColor.Name != "ControlText" ? systemColor : c;
+        }
         public static void ForceDefaultLookAndFeelChanged() => UserLookAndFeel.Default.SetSkinStyle(UserLookAndFeel.Default.SkinName, UserLookAndFeel.Default.ActiveSvgPaletteName);
     }
 }
@@ -116,6 +125,7 @@ namespace DevExpress.Skins
     }
     public static class CommonColors
     {
+        public static Color GetHyperlinkColor(object lookAndFeel) => SystemColors.HotTrack;
         public const string Critical = "Critical", Warning = "Warning", Information = "Information", Question = "Question", Success = "Success", Primary = "Primary", DisabledText = "DisabledText", WindowText = "WindowText", Window = "Window", ControlText = "ControlText", Control = "Control", Highlight = "Highlight", HighlightText = "HighlightText", HotTrackedColor = "HotTrackedColor", HideSelection = "HideSelection", ReadOnly = "ReadOnly", DisabledControl = "DisabledControl", InfoText = "InfoText", Info = "Info", Question2 = "Question";
     }
     public static class DXSkinColors

@@ -127,6 +127,7 @@ namespace DevExpress.Utils
     /// <summary>Image options of items and controls: keep the image, SVG image, index and size.</summary>
     public class ImageOptions
     {
+        public ContentAlignment Alignment { get; set; } = ContentAlignment.MiddleCenter;
         public Image Image { get; set; }
         public Image LargeImage { get; set; }
         public Svg.SvgImage SvgImage { get; set; }
@@ -186,6 +187,7 @@ namespace DevExpress.Utils
 
     public class ToolTipItem
     {
+        public int LeftIndent { get; set; }
         public string Text { get; set; }
         public bool AllowHtmlText { get; set; }
         public Image Image { get; set; }

@@ -65,6 +65,7 @@ namespace DevExpress.XtraEditors
     /// <summary>Base of the suite's controls: a Control with appearance, look-and-feel and a tool tip.</summary>
     public class BaseControl : Control
     {
+        public object StyleController { get; set; }
         string toolTip;
         public BaseControl() { SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true); }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel(null);
@@ -611,6 +612,9 @@ namespace DevExpress.XtraEditors
     /// <summary>Two panels split by a movable bar, over a SplitContainer.</summary>
     public class SplitContainerControl : SplitContainer
     {
+        public bool Collapsed { get => collapsedState; set { collapsedState = value; (CollapsePanel == SplitCollapsePanel.Panel1 ? Panel1 : Panel2).Visible = !value; } }
+        private bool collapsedState;
+        public SplitCollapsePanel CollapsePanel { get; set; } = SplitCollapsePanel.Panel2;
         SplitPanelVisibility panelVisibility;
         public SplitContainerControl() { }
         public SplitterPanel Panel1Ex => Panel1;

@@ -216,6 +216,7 @@ namespace DevExpress.XtraEditors.Repository
     }
     public class RepositoryItemCheckEdit : RepositoryItem
     {
+        public DevExpress.XtraEditors.Controls.StyleIndeterminate NullStyle { get; set; }
         string caption = ""; bool allowGrayed;
         public override string EditorTypeName => "CheckEdit";
         public string Caption { get => caption; set { caption = value ?? ""; OnPropertiesChanged(); } }

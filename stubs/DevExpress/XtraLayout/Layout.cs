@@ -93,6 +93,7 @@ namespace DevExpress.XtraLayout
     /// <summary>Holds one control with its caption.</summary>
     public class LayoutControlItem : BaseLayoutItem
     {
+        public HorzAlignment ContentHorzAlignment { get; set; }
         Control control;
         public LayoutControlItem() { }
         public LayoutControlItem(LayoutControl layoutControl, Control control) { Control = control; layoutControl?.Root.AddItem(this); }

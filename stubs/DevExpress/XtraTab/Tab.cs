@@ -26,6 +26,8 @@ namespace DevExpress.XtraTab
     /// <summary>Tab pages; SelectedPageChanging can cancel a switch.</summary>
     public class XtraTabControl : TabControl
     {
+        public TabOrientation HeaderOrientation { get; set; }
+        public bool UseDisabledStatePainter { get; set; } = true;
         XtraTabPage current;
         public XtraTabControl() { Selecting += OnSelecting; SelectedIndexChanged += (s, e) => { var prev = current; current = SelectedTabPage; SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(prev, current)); }; }
         void OnSelecting(object sender, TabControlCancelEventArgs e) { var a = new TabPageChangingEventArgs(current, e.TabPage as XtraTabPage); SelectedPageChanging?.Invoke(this, a); e.Cancel = a.Cancel; }

@@ -81,6 +81,7 @@ namespace DevExpress.XtraTreeList.Nodes
     /// <summary>A node: holds its values per column, its child nodes and its state.</summary>
     public class TreeListNode
     {
+        public void Expand() => Expanded = true;
         internal readonly Dictionary<object, object> values = new();
         bool expanded; CheckState checkState; internal bool? hasChildrenVirtual;
         internal TreeListNodes owner;
@@ -187,11 +188,13 @@ namespace DevExpress.XtraTreeList
     public enum FilterMode2 { Default }
     public enum TreeListScrollVisibility { Never, Always, Auto }
 
-    public class TreeListOptionsView { public bool ShowColumns { get; set; } = true; public bool ShowIndicator { get; set; } = true; public bool ShowHorzLines { get; set; } = true; public bool ShowVertLines { get; set; } = true; public bool ShowRoot { get; set; } = true; public bool ShowButtons { get; set; } = true; public bool ShowCheckBoxes { get; set; } public bool ShowFocusedFrame { get; set; } = true; public bool ShowIndentAsRowStyle { get; set; } public bool ShowTreeLines2 { get; set; } public DefaultBoolean ShowTreeLines { get; set; } public bool AutoWidth { get; set; } = true; public bool ShowAutoFilterRow { get; set; } public bool EnableAppearanceEvenRow { get; set; } public bool EnableAppearanceOddRow { get; set; } public bool ShowFilterPanelMode2 { get; set; } public ShowFilterPanelMode ShowFilterPanelMode { get; set; } public FocusRectStyle FocusRectStyle { get; set; } public bool ShowHierarchyIndentationLines2 { get; set; } public DefaultBoolean ShowHierarchyIndentationLines { get; set; } public bool ShowCaption { get; set; } public bool ShowSummaryFooter { get; set; } public bool ShowPreview { get; set; } public int RootCheckBoxStyle2 { get; set; } public NodeCheckBoxStyle RootCheckBoxStyle { get; set; } public NodeCheckBoxStyle CheckBoxStyle { get; set; } public bool AllowHtmlDrawHeaders { get; set; } public bool ShowRowFooterSummary { get; set; } public bool AnimationType2 { get; set; } public int TreeLineStyle2 { get; set; } public bool ShowFirstLines { get; set; } = true; public bool ShowBandsMode2 { get; set; } public bool BestFitNodes2 { get; set; } public TreeListBestFitNodes BestFitNodes { get; set; } public bool AllowHtmlDrawCells2 { get; set; } public DefaultBoolean AllowHtmlDrawCells { get; set; } public int BestFitMaxNodeCount { get; set; } public bool FocusRectStyle2 { get; set; } public bool ShowAutoFilterRow2 { get; set; } public DefaultBoolean AllowGlyphSkinning { get; set; } }
+    public class TreeListOptionsView {
+        public TreeListAnimationType AnimationType { get; set; } public bool ShowColumns { get; set; } = true; public bool ShowIndicator { get; set; } = true; public bool ShowHorzLines { get; set; } = true; public bool ShowVertLines { get; set; } = true; public bool ShowRoot { get; set; } = true; public bool ShowButtons { get; set; } = true; public bool ShowCheckBoxes { get; set; } public bool ShowFocusedFrame { get; set; } = true; public bool ShowIndentAsRowStyle { get; set; } public bool ShowTreeLines2 { get; set; } public DefaultBoolean ShowTreeLines { get; set; } public bool AutoWidth { get; set; } = true; public bool ShowAutoFilterRow { get; set; } public bool EnableAppearanceEvenRow { get; set; } public bool EnableAppearanceOddRow { get; set; } public bool ShowFilterPanelMode2 { get; set; } public ShowFilterPanelMode ShowFilterPanelMode { get; set; } public FocusRectStyle FocusRectStyle { get; set; } public bool ShowHierarchyIndentationLines2 { get; set; } public DefaultBoolean ShowHierarchyIndentationLines { get; set; } public bool ShowCaption { get; set; } public bool ShowSummaryFooter { get; set; } public bool ShowPreview { get; set; } public int RootCheckBoxStyle2 { get; set; } public NodeCheckBoxStyle RootCheckBoxStyle { get; set; } public NodeCheckBoxStyle CheckBoxStyle { get; set; } public bool AllowHtmlDrawHeaders { get; set; } public bool ShowRowFooterSummary { get; set; } public bool AnimationType2 { get; set; } public int TreeLineStyle2 { get; set; } public bool ShowFirstLines { get; set; } = true; public bool ShowBandsMode2 { get; set; } public bool BestFitNodes2 { get; set; } public TreeListBestFitNodes BestFitNodes { get; set; } public bool AllowHtmlDrawCells2 { get; set; } public DefaultBoolean AllowHtmlDrawCells { get; set; } public int BestFitMaxNodeCount { get; set; } public bool FocusRectStyle2 { get; set; } public bool ShowAutoFilterRow2 { get; set; } public DefaultBoolean AllowGlyphSkinning { get; set; } }
     public enum TreeListBestFitNodes { Default, All, Visible, Display }
     public enum ShowFilterPanelMode { Default, ShowAlways, Never }
     public enum FocusRectStyle { Default, None, Cell, Row, RowFullFocus, RowFocus }
-    public class TreeListOptionsBehavior { public bool Editable { get; set; } = true; public bool ReadOnly { get; set; } public bool AllowIncrementalSearch { get; set; } public bool AutoPopulateColumns { get; set; } = true; public bool AllowExpandOnDblClick { get; set; } = true; public bool EnableFiltering { get; set; } public bool PopulateServiceColumns { get; set; } public bool ImmediateEditor { get; set; } = true; public bool ShowToolTips { get; set; } = true; public bool KeepSelectedOnClick { get; set; } public bool CloseEditorOnLostFocus { get; set; } = true; public bool AllowRecursiveNodeChecking { get; set; } public bool AllowBoundCheckBoxesInVirtualMode { get; set; } public bool AllowCopyToClipboard { get; set; } = true; public bool AllowQuickHideColumns { get; set; } = true; public bool AutoNodeHeight { get; set; } = true; public bool ExpandNodesOnIncrementalSearch { get; set; } public bool ExpandNodeOnDrag { get; set; } = true; public bool SmartMouseHover { get; set; } public bool AutoScrollOnSorting { get; set; } public bool AllowIndeterminateCheckState { get; set; } public bool AllowPixelScrolling2 { get; set; } public DefaultBoolean AllowPixelScrolling { get; set; } public bool ShowEditorOnMouseUp { get; set; } public EditorShowMode EditorShowMode { get; set; } public bool AllowCopyToClipboard2 { get; set; } public bool CanCloneNodesOnDrop { get; set; } }
+    public class TreeListOptionsBehavior {
+        public DefaultBoolean AllowExpandAnimation { get; set; } public bool Editable { get; set; } = true; public bool ReadOnly { get; set; } public bool AllowIncrementalSearch { get; set; } public bool AutoPopulateColumns { get; set; } = true; public bool AllowExpandOnDblClick { get; set; } = true; public bool EnableFiltering { get; set; } public bool PopulateServiceColumns { get; set; } public bool ImmediateEditor { get; set; } = true; public bool ShowToolTips { get; set; } = true; public bool KeepSelectedOnClick { get; set; } public bool CloseEditorOnLostFocus { get; set; } = true; public bool AllowRecursiveNodeChecking { get; set; } public bool AllowBoundCheckBoxesInVirtualMode { get; set; } public bool AllowCopyToClipboard { get; set; } = true; public bool AllowQuickHideColumns { get; set; } = true; public bool AutoNodeHeight { get; set; } = true; public bool ExpandNodesOnIncrementalSearch { get; set; } public bool ExpandNodeOnDrag { get; set; } = true; public bool SmartMouseHover { get; set; } public bool AutoScrollOnSorting { get; set; } public bool AllowIndeterminateCheckState { get; set; } public bool AllowPixelScrolling2 { get; set; } public DefaultBoolean AllowPixelScrolling { get; set; } public bool ShowEditorOnMouseUp { get; set; } public EditorShowMode EditorShowMode { get; set; } public bool AllowCopyToClipboard2 { get; set; } public bool CanCloneNodesOnDrop { get; set; } }
     public enum EditorShowMode { Default, MouseDown, MouseUp, Click, MouseDownFocused, DoubleClick }
     public class TreeListOptionsSelection { public bool MultiSelect { get; set; } public TreeListMultiSelectMode MultiSelectMode { get; set; } public bool EnableAppearanceFocusedCell { get; set; } = true; public bool EnableAppearanceFocusedRow { get; set; } = true; public bool InvertSelection { get; set; } public bool UseIndicatorForSelection { get; set; } public bool SelectNodesOnRightClick { get; set; } public bool EnableAppearanceHotTrackedRow2 { get; set; } public DefaultBoolean EnableAppearanceHotTrackedRow { get; set; } public bool EnableAppearanceHideSelection { get; set; } = true; public bool KeepSelectedOnClick { get; set; } }
     public class TreeListOptionsCustomization { public bool AllowColumnMoving { get; set; } = true; public bool AllowColumnResizing { get; set; } = true; public bool AllowSort { get; set; } = true; public bool AllowFilter { get; set; } = true; public bool AllowQuickHideColumns { get; set; } = true; public bool AllowBandMoving { get; set; } public bool ShowBandsInCustomizationForm { get; set; } public bool AllowChangeColumnParent { get; set; } }
@@ -256,6 +259,29 @@ namespace DevExpress.XtraTreeList
     public class TreeListCustomColumnDataEventArgs : EventArgs { public TreeListCustomColumnDataEventArgs(TreeListColumn column, TreeListNode node, bool isGetData, object value) { Column = column; Node = node; IsGetData = isGetData; Value = value; } public TreeListColumn Column { get; } public TreeListNode Node { get; } public bool IsGetData { get; } public bool IsSetData => !IsGetData; public object Value { get; set; } public object Row => Node?.GetObject(); }
     public delegate void CustomColumnDataEventHandler(object sender, TreeListCustomColumnDataEventArgs e);
     public class CompareNodeValuesEventArgs : EventArgs { public TreeListNode Node1 { get; set; } public TreeListNode Node2 { get; set; } public object NodeValue1 { get; set; } public object NodeValue2 { get; set; } public TreeListColumn Column { get; set; } public SortOrder SortOrder { get; set; } public int Result { get; set; } }
+    public class CustomRowFilterEventArgs : EventArgs
+    {
+        public CustomRowFilterEventArgs(TreeListNode node) { Node = node; Visible = node.Visible; }
+        public TreeListNode Node { get; }
+        public object Row => Node.TreeList?.GetDataRecordByNode(Node);
+        public bool Visible { get; set; }
+        public bool Handled { get; set; }
+    }
+    public delegate void CustomRowFilterEventHandler(object sender, CustomRowFilterEventArgs e);
+    public class RowClickEventArgs : DevExpress.Utils.DXMouseEventArgs
+    {
+        public RowClickEventArgs(MouseEventArgs e, TreeListHitInfo hitInfo) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { HitInfo = hitInfo; }
+        public TreeListHitInfo HitInfo { get; }
+        public TreeListNode Node => HitInfo.Node;
+    }
+    public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
+    public class RowCellClickEventArgs : RowClickEventArgs
+    {
+        public RowCellClickEventArgs(MouseEventArgs e, TreeListHitInfo hitInfo) : base(e, hitInfo) { }
+        public TreeListColumn Column => HitInfo.Column;
+        public object CellValue => Node?.GetValue(Column);
+    }
+    public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
     public class FilterNodeEventArgs : NodeEventArgs { public FilterNodeEventArgs(TreeListNode node) : base(node) { } public bool Handled { get; set; } }
     public delegate void FilterNodeEventHandler(object sender, FilterNodeEventArgs e);
     public class CalcNodeHeightEventArgs : NodeEventArgs { public CalcNodeHeightEventArgs(TreeListNode node, int h) : base(node) { NodeHeight = h; } public int NodeHeight { get; set; } }
@@ -384,6 +410,9 @@ namespace DevExpress.XtraTreeList
         public event VirtualTreeSetCellValueEventHandler VirtualTreeSetCellValue;
         public event CustomColumnDataEventHandler CustomUnboundColumnData;
         public event FilterNodeEventHandler FilterNode;
+        public event CustomRowFilterEventHandler CustomRowFilter;
+        public event RowClickEventHandler RowClick;
+        public event RowCellClickEventHandler RowCellClick;
         public event CalcNodeHeightEventHandler CalcNodeHeight;
         public event NodeChangedEventHandler NodeChanged;
         public event NodeEventHandler NodesReloaded2;
@@ -670,6 +699,7 @@ namespace DevExpress.XtraTreeList
 
         bool PassesFilter(TreeListNode n)
         {
+            if (CustomRowFilter != null) { var rf = new CustomRowFilterEventArgs(n); CustomRowFilter(this, rf); if (rf.Handled) return rf.Visible; }
             if (FilterNode != null) { var e = new FilterNodeEventArgs(n); FilterNode(this, e); if (e.Handled) return n.Visible; }
             if (!n.Visible) return false;
             if (string.IsNullOrEmpty(FindFilterText)) return true;
@@ -780,6 +810,11 @@ namespace DevExpress.XtraTreeList
                     else SetFocusedNode(hi.Node);
                 }
                 if (hi.Column != null) focusedColumn = hi.Column;
+                if (hi.HitInfoType == TreeListHitInfoType.Cell)
+                {
+                    RowClick?.Invoke(this, new RowClickEventArgs(e, hi));
+                    if (hi.Column != null) RowCellClick?.Invoke(this, new RowCellClickEventArgs(e, hi));
+                }
             }
             base.OnMouseDown(e);
         }

@@ -130,7 +130,7 @@ public class DaxCalltipManager : ICalltipManager
         // The previous info is kept so ShowCalltipInternal can skip redrawing when nothing
         // changed.
         lastCalltipInfo = CalltipInfo;
-        CalltipInfo = CalltipDeterminer.GetCalltip(daxscilla.Tokens, daxscilla.Position, modelMetadataProvider: daxscilla.ModelMetadataProvider);
+        CalltipInfo = CalltipDeterminer.GetCalltip(daxscilla.Tokens, daxscilla.Position, parametersOnly: false, modelMetadataProvider: daxscilla.ModelMetadataProvider);
     }
 
     public void ShowCalltip()

@@ -8,7 +8,6 @@ using SydeLor.Configuration;
 using SydeLor.Contracts;
 using SydeLor.Features.Refactoring;
 using SydeLor.Utilities;
-using Daxscilla.Shared;
 using Dax.Analyzer;
 using Dax.Analyzer.Ast;
 using Dax.Analyzer.Internal;

@@ -8,6 +8,9 @@ using Microsoft.AnalysisServices.Tabular;
 
 namespace WelriTia.TOMWrapper.Serialization
 {
+    using Database = Microsoft.AnalysisServices.Tabular.Database;
+    using Model = Microsoft.AnalysisServices.Tabular.Model;
+
     internal static class TmdlObjectFileCasing
     {
         private const string Extension = ".tmdl";

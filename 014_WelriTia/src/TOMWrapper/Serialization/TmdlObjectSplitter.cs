@@ -10,6 +10,10 @@ using Microsoft.AnalysisServices.Tabular.Tmdl;
 
 namespace WelriTia.TOMWrapper.Serialization
 {
+    using Database = Microsoft.AnalysisServices.Tabular.Database;
+    using Model = Microsoft.AnalysisServices.Tabular.Model;
+    using Table = Microsoft.AnalysisServices.Tabular.Table;
+
     /// <summary>
     /// Physically decomposes a TMDL tree into per-object files, using DisambiguateNames for
     /// the file and folder names. Table and model categories are filtered by the levels to split.

@@ -10,7 +10,10 @@ internal enum ModelChangeKind
     Added,
 
     /// <summary>An object was removed from a collection. <c>Snapshot</c> holds the object and its position.</summary>
-    Removed
+    Removed,
+
+    /// <summary>Any other change: nothing to net.</summary>
+    Other
 }
 
 /// <summary>

@@ -22,7 +22,7 @@ internal sealed class NetPropertyChange
 //   None           not added or removed in this capture – an item that merely survived it.
 //   NetAdded       placed in the model during the capture.
 //   NetDetached    was in the model at capture start and is no longer reachable at its end.
-internal enum NetChangeKind { None, NetAdded, NetDetached }
+internal enum NetChangeKind { None, NetAdded, NetDetached, Added = NetAdded, Deleted = NetDetached, NameChanged, PropertiesChanged }
 
 /// <summary>The net change of one object over a capture window.
 ///

@@ -2,7 +2,6 @@ using Dax.Analyzer.Util;
 using SydeLor.Configuration;
 using SydeLor.Contracts;
 using SydeLor.Designer;
-using SydeLor.Scintilla;
 using SydeLor.Utilities;
 using System;
 using System.Collections.Generic;
@@ -219,8 +218,8 @@ namespace SydeLor.Features.AutoBrace
                         // Keeps the caret on the side it was on before wrapping, so the wrapped
                         // text stays selected in the same direction.
                         Editor.SetSelection(
-                        position: wrapCaretBeforeAnchor ? (wrapSelectionStart + ab.PaddingLeft + 1) /* start of selected text */: wrapSelectionEnd + ab.PaddingLeft + ab.PaddingRight + 1 /* end of selected text */ ,
-                        anchorPosition: wrapCaretBeforeAnchor ? (wrapSelectionEnd + ab.PaddingLeft + ab.PaddingRight + 1) /* end of selected text */ : wrapSelectionStart + ab.PaddingLeft + 1 /* start of selected text */ );
+                        caret: wrapCaretBeforeAnchor ? (wrapSelectionStart + ab.PaddingLeft + 1) /* start of selected text */: wrapSelectionEnd + ab.PaddingLeft + ab.PaddingRight + 1 /* end of selected text */ ,
+                        anchor: wrapCaretBeforeAnchor ? (wrapSelectionEnd + ab.PaddingLeft + ab.PaddingRight + 1) /* end of selected text */ : wrapSelectionStart + ab.PaddingLeft + 1 /* start of selected text */ );
                     }
                     else
                     {                        

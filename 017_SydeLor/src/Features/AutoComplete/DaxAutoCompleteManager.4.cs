@@ -1,10 +1,6 @@
 using Antlr4.Runtime;
 using SydeLor.Contracts;
-using SydeLor.Contracts.Util;
 using SydeLor.Features.Calltips;
-using SydeLor.Features.CodeActions.CreateVariable;
-using SydeLor.Features.Hover;
-using SydeLor.Features.LineageTracking;
 using SydeLor.Utilities;
 using Microsoft.AnalysisServices.Tabular;
 using System;
@@ -14,7 +10,6 @@ using System.Runtime.Versioning;
 using System.Security.Principal;
 using Column = Microsoft.AnalysisServices.Tabular.Column;
 using Model = Microsoft.AnalysisServices.Tabular.Model;
-using TomParser = SydeLor.Features.Hover.TomParser;
 using Dax.Analyzer;
 using Dax.Analyzer.Parser;
 using System.Data;
@@ -22,11 +17,7 @@ using Dax.Analyzer.Ast;
 using static Dax.Analyzer.Ast.BinaryNodeHelper;
 using Dax.Analyzer.Util;
 using Humanizer;
-using Dax.Analyzer.Diag;
-using SydeLor.Features.CodeActions.FormatDax;
 using Utf8StringInterpolation;
-using Dax.Analyzer.Catalog;
-using Dax.Analyzer.Symbols;
 
 namespace SydeLor.Features.AutoComplete
 {

@@ -5,7 +5,6 @@ using Dax.Analyzer.Ast.Visitor;
 using Dax.Analyzer.Parser;
 using SydeLor.Contracts;
 using SydeLor.Features.Calltips;
-using SydeLor.Utility;
 using Microsoft.AnalysisServices.Tabular;
 using System;
 using System.Collections.Generic;

@@ -87,7 +87,7 @@ namespace SydeLor.Features.AutoComplete {
 			=> GetACItemsForFunctions(priority, functions.Select(f => DaxMetadata.Functions[f]));
 
 		public void Complete(AutoCompleteItem item) {
-			if (State == State.Closed) return;
+			if (State == State.Hidden) return;
 
 			// Only a completed choice updates the history: the search map remembers which item was
 			// picked for a typed prefix, and the score map counts picks per display text, ignoring

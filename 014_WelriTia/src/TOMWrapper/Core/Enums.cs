@@ -1,0 +1,59 @@
+// The wrapper's own enumerations. TOM's enumerations that the wrapper passes through unchanged
+// (ModeType, DataType, RefreshType, RelationshipEndCardinality...) are named by the global
+// aliases below, so the files of this assembly that import no TOM namespace still see them.
+global using ModeType = Microsoft.AnalysisServices.Tabular.ModeType;
+global using RelationshipEndCardinality = Microsoft.AnalysisServices.Tabular.RelationshipEndCardinality;
+global using RefreshType = Microsoft.AnalysisServices.Tabular.RefreshType;
+global using DataType = Microsoft.AnalysisServices.Tabular.DataType;
+global using ObjectState = Microsoft.AnalysisServices.Tabular.ObjectState;
+global using ExtendedPropertyType = Microsoft.AnalysisServices.Tabular.ExtendedPropertyType;
+global using IFixupSettings = Dax.Analyzer.IFixupSettings;
+global using CrossFilteringBehavior = Microsoft.AnalysisServices.Tabular.CrossFilteringBehavior;
+
+namespace WelriTia.TOMWrapper
+{
+    /// <summary>The kinds of wrapper objects: TOM's object types (same values) plus the wrapper's own.</summary>
+    public enum ObjectType
+    {
+        Folder = -1, Group = -2, TableGroup = -3, Namespace = -4, CalendarCollection = -5, PartitionCollection = -6, CalculationItemCollection = -7,
+        Model = 1, DataSource = 2, Table = 3, Column = 4, Partition = 6, Relationship = 7, Measure = 8, Hierarchy = 9, Level = 10,
+        Annotation = 11, KPI = 12, Culture = 13, Perspective = 29, Role = 34, TablePermission = 36, Variation = 37, Set = 38,
+        ExtendedProperty = 40, Expression = 41, CalculationGroup = 46, CalculationItem = 47, AlternateOf = 48, QueryGroup = 51,
+        DataCoverageDefinition = 55, Calendar = 57, Function = 60, Database = 1000, CalculationGroupTable = 1001,
+    }
+
+    /// <summary>The expression properties of objects; below 100 DAX, above M or SQL.</summary>
+    public enum ExpressionProperty
+    {
+        Expression = 0, DetailRowsExpression = 1, TargetExpression = 2, StatusExpression = 3, TrendExpression = 4,
+        FormatStringExpression = 5, MultipleOrEmptySelectionExpression = 6, MultipleOrEmptySelectionFormatStringExpression = 7,
+        NoSelectionExpression = 8, NoSelectionFormatStringExpression = 9, DataCoverageDefinitionExpression = 10,
+        MExpression = 100, SourceExpression = 101, MSourceExpression = 102, MPollingExpression = 103, PollingExpression = 104,
+        Query = 105, SqlExpression = 106,
+    }
+
+    public enum ExpressionPropertyType { None, Dax, M, Sql }
+
+    public enum SemanticEngineFeatureOverride { Default, Always, Never }
+
+    public enum AsEngineVersionOverride { Default, SSAS2016, SSAS2017, SSAS2019, SSAS2022 }
+
+    public enum ProgressEventType { Begin, Current, End, Error, Rows }
+
+    public enum UndoAddRemoveActionType { Add, Remove }
+
+    internal enum CheckMoveObjectsResult { OK, NotAllowed }
+}
+
+namespace WelriTia.TOMWrapper
+{
+    /// <summary>The fields of the basic (simplified) property view: a plain property or a composite editor.</summary>
+    public enum BasicFieldKind
+    {
+        Property, Model, Table, Column, Measure, Hierarchy, Partition, Relationship, TablePermission, Calendar,
+        HomeTable, KeyColumn, StorageMode, Cardinality, RelationshipFrom, FromEnd, ToEnd, Levels, CalculationItems,
+        CalculationGroup, CalculationGroupPrecedence, FormatStringDefinition, PartitionQuery, PermissionTable,
+        RowLevelSecurity, ColumnMappings, CompatibilityLevel, CompatibilityMode, Cultures, Perspectives,
+        OpenPerspectiveEditor, OpenTranslationEditor,
+    }
+}

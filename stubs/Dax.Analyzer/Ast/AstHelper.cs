@@ -1,0 +1,166 @@
+// Stands in for the Dax.Analyzer library: parsing a DAX measure, query or user-defined function
+// into its syntax tree and analyzing it against a TOM model.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Dax.Analyzer.Internal;
+using TOM = Microsoft.AnalysisServices.Tabular;
+
+namespace Dax.Analyzer.Ast
+{
+    /// <summary>What kind of DAX text is parsed.</summary>
+    public enum ExpressionType { DaxExpression, DaxQuery, DaxUdf, DaxCalculatedColumn, DaxCalculatedTable, Auto }
+
+    public static partial class AstHelper
+    {
+        /// <summary>Parses a query (text starting with DEFINE or EVALUATE) or an expression, and analyzes it against the model.</summary>
+        public static SemanticAnalysis Parse(TOM.Model model, string dax) => Parse(model, dax, ExpressionType.Auto);
+
+        public static SemanticAnalysis Parse(TOM.Model model, string dax, ExpressionType type, IDependencyResolver resolver = null, TOM.Table table = null,
+            EvaluationContext context = null, bool expandMeasures = false, DaxLocale locale = DaxLocale.English, SemanticEngineFeatures features = null,
+            ReferencingObject referencingObject = null, bool rowContextOfTable = false, IEnumerable<VariableScope> scopes = null)
+        {
+            dax ??= "";
+            if (type == ExpressionType.Auto) type = IsQuery(dax, locale) ? ExpressionType.DaxQuery : ExpressionType.DaxExpression;
+            var messages = new List<DocumentMessage>();
+            var tree = AstBuilder.Build(dax, locale, type == ExpressionType.DaxQuery, messages, type == ExpressionType.DaxUdf);
+            VariableScope scope = null;
+            if (scopes != null)
+                foreach (var s in scopes.Reverse())
+                {
+                    var next = new VariableScope(scope);
+                    foreach (var v in s.Variables) next.Variables[v.Key] = v.Value;
+                    scope = next;
+                }
+            var analyzer = new DaxSemanticAnalyzer(model, table, features, messages) { RowContextForHome = rowContextOfTable || type == ExpressionType.DaxCalculatedColumn };
+            if (!messages.Any(m => m.SyntaxError)) analyzer.Analyze(tree, context, scope);
+            if (referencingObject != null) foreach (var m in messages) m.ReferencingObject = referencingObject;
+            return new SemanticAnalysis(dax, tree, messages) { References = analyzer.References, Model = model, ReferencingObject = referencingObject };
+        }
+
+        /// <summary>Analysis with the settings the debugger passes.</summary>
+        public static SemanticAnalysis AnalyzeDax(TOM.Model model, string dax, IDependencyResolver resolver, AnalyzerSettings settings, bool rowContextOfTable = false, TOM.Table table = null, EvaluationContext context = null)
+        {
+            var features = settings == null ? null : new SemanticEngineFeatures
+            {
+                AsVersion = settings.AsVersion,
+                AllowCalculateShortcutMeasuresAndAggFunctions = settings.AllowCalculateShortcutMeasuresAndAggFunctions,
+                AllowDateLiterals = settings.AllowDateLiterals,
+                AllowDirectionalCrossFilter = settings.AllowDirectionalCrossFilter,
+                AllowMultipleColumnPredicates = settings.AllowMultipleColumnPredicates,
+                AllowTableNamedVariables = settings.AllowTableNamedVariables,
+            };
+            var sa = Parse(model, dax, ExpressionType.Auto, resolver, table, context, settings?.ExpandMeasures == true, DaxLocale.English, features, null, rowContextOfTable);
+            return settings == null || settings.KeepMessages ? sa : new SemanticAnalysis(dax, sa.SemanticTree, Enumerable.Empty<DocumentMessage>()) { References = sa.References, Model = model };
+        }
+
+        private static bool IsQuery(string dax, DaxLocale locale)
+        {
+            var first = Tokenize(dax, locale).FirstOrDefault();
+            return first != null && first.Type is DaxLexer.DEFINE or DaxLexer.EVALUATE;
+        }
+
+        /// <summary>A measure's expression, analyzed with the measure's table as its home table.</summary>
+        public static SemanticAnalysis BuildMeasure(TOM.Model model, TOM.Table table, string expression) =>
+            Parse(model, expression, ExpressionType.DaxExpression, null, table);
+
+        public static SemanticAnalysis BuildQuery(TOM.Model model, string query) => Parse(model, query, ExpressionType.DaxQuery);
+
+        /// <summary>A user-defined function's expression: (params) => body.</summary>
+        public static SemanticAnalysis BuildUdf(TOM.Model model, string expression) => Parse(model, expression, ExpressionType.DaxUdf);
+
+        /// <summary>A query the debugger steps through; the outer filter columns form the query's filter context.</summary>
+        public static SemanticAnalysis ParseQueryDebug(TOM.Model model, string query, IEnumerable<TOM.Column> outerFilterColumns, SemanticEngineFeatures features) =>
+            Parse(model, query, ExpressionType.DaxQuery, null, null, OuterContext(outerFilterColumns), false, DaxLocale.English, features);
+
+        /// <summary>A measure the debugger steps through, as a DEFINE MEASURE declaration under a query node.</summary>
+        public static SemanticAnalysis ParseMeasureDebug(TOM.Model model, TOM.Measure measure, IEnumerable<TOM.Column> outerFilterColumns, SemanticEngineFeatures features)
+        {
+            var query = $"DEFINE MEASURE {Quote(measure.Table?.Name)}[{measure.Name.Replace("]", "]]")}] = {measure.Expression}\nEVALUATE {{ [{measure.Name.Replace("]", "]]")}] }}";
+            return Parse(model, query, ExpressionType.DaxQuery, null, null, OuterContext(outerFilterColumns), false, DaxLocale.English, features);
+        }
+
+        private static EvaluationContext OuterContext(IEnumerable<TOM.Column> columns)
+        {
+            var ctx = new EvaluationContext();
+            if (columns != null)
+            {
+                var f = new FilterContext();
+                f.Add(null, columns.Select(c => new DaxColumn(c)));
+                ctx.LocalContexts.Add(f);
+            }
+            return ctx;
+        }
+
+        internal static string Quote(string table) => "'" + (table ?? "").Replace("'", "''") + "'";
+
+        /// <summary>The innermost node whose text covers the position.</summary>
+        public static DaxBaseNode GetNodeAtPos(this DaxBaseNode root, int pos)
+        {
+            if (root == null) return null;
+            DaxBaseNode found = null;
+            var node = root;
+            while (node != null)
+            {
+                if (node.FromChar <= pos && pos <= node.ToChar) found = node;
+                var next = node.Children.FirstOrDefault(c => c.FromChar <= pos && pos <= c.ToChar);
+                node = next;
+            }
+            return found ?? (root.FromChar <= pos && pos <= root.ToChar + 1 ? root : null);
+        }
+
+        /// <summary>
+        /// Rewrites the unqualified column references [C] of an analyzed expression with the text
+        /// the caller gives for each column (usually 'T'[C]).
+        /// </summary>
+        public static string FixUnqualifiedColumns(string expression, DaxBaseNode tree, Func<DaxColumn, string> getColumnReference)
+        {
+            if (tree == null) return expression;
+            var sb = new StringBuilder(expression);
+            foreach (var c in tree.Dfs().OfType<ColumnRefNode>().Where(c => !c.IsFullyQualified && c.Column != null).OrderByDescending(c => c.FromChar))
+                sb.Remove(c.FromChar, c.ToChar - c.FromChar + 1).Insert(c.FromChar, getColumnReference(c.Column));
+            return sb.ToString();
+        }
+    }
+
+}
+
+namespace Dax.Analyzer
+{
+    public class AnalyzerSettings
+    {
+        public bool AllowCalculateShortcutMeasuresAndAggFunctions { get; set; } = true;
+        public bool AllowDateLiterals { get; set; } = true;
+        public bool AllowDirectionalCrossFilter { get; set; } = true;
+        public bool AllowMultipleColumnPredicates { get; set; } = true;
+        public bool AllowTableNamedVariables { get; set; } = true;
+        public int AsVersion { get; set; } = 9999;
+        public bool KeepMessages { get; set; } = true;
+        public bool ExpandMeasures { get; set; }
+        public bool KeepReferences { get; set; } = true;
+        public bool KeepSemanticTree { get; set; } = true;
+        public bool SkipCTCircularDependencyDetection { get; set; }
+    }
+
+    /// <summary>Finds the expressions of model objects (measures, functions) an analysis needs.</summary>
+    public interface IDependencyResolver
+    {
+        void ClearCache();
+    }
+
+    /// <summary>Reads dependencies straight from the TOM objects.</summary>
+    public sealed class TomOnlyDependencyResolver : IDependencyResolver
+    {
+        public static TomOnlyDependencyResolver Instance { get; } = new TomOnlyDependencyResolver();
+        public void ClearCache() { }
+    }
+
+    /// <summary>Reads dependencies from the analyses a model's semantic analyzer keeps.</summary>
+    public sealed class SemanticAnalyzerDependencyResolver : IDependencyResolver
+    {
+        public SemanticAnalyzerDependencyResolver(ISemanticAnalyzer analyzer) { Analyzer = analyzer; }
+        public ISemanticAnalyzer Analyzer { get; }
+        public void ClearCache() { }
+    }
+}
