@@ -6,6 +6,7 @@ using WelriTia.SemanticBridge.Platforms.Databricks.Mapping;
 using WelriTia.SemanticBridge.Platforms.Databricks.MetricView;
 using WelriTia.SemanticBridge.Platforms.Databricks.MetricView.Serialization;
 using WelriTia.SemanticBridge.Platforms.Databricks.MetricView.Serialization.Yaml;
+using WelriTia.SemanticBridge.Platforms.Tabular;
 
 namespace WelriTia.SemanticBridge;
 
@@ -35,8 +36,8 @@ public abstract record ServiceInitializationResult
 }
 
 /// <summary>
-/// Entry point of the semantic bridge: reads a Databricks metric view, checks it and maps it to the
-/// abstract model. Only created while the feature is enabled.
+/// Entry point of the semantic bridge: reads a Databricks metric view, checks it, maps it to the
+/// abstract model and writes that into a tabular model. Only created while the feature is enabled.
 /// </summary>
 public sealed partial class SemanticBridgeService
 {
@@ -102,5 +103,17 @@ public sealed partial class SemanticBridgeService
         var severity = result == BuildResultKind.ErrorsOnly ? DiagnosticSeverity.Error : DiagnosticSeverity.Warning;
         diagnostics.AddRange(errors.Select(e => new DiagnosticMessage(severity, e.Message, "ABSTRACT_MODEL_BUILD", null, e.Key)));
         return new TransformationResult<Root?>(result == BuildResultKind.ErrorsOnly ? null : root, diagnostics);
+    }
+
+    /// <summary>
+    /// The metric view import: YAML text to abstract model, written into <paramref name="model"/>.
+    /// The value is the imported abstract model, or null when nothing was written; the diagnostics
+    /// say why, and which parts had no tabular form. The caller wraps the call in one undo step.
+    /// </summary>
+    public TransformationResult<Root?> ImportMetricView(string metricViewYaml, TOMWrapper.Model model, string databricksHostName, string databricksHttpPath)
+    {
+        var built = BuildAbstractModel(metricViewYaml, databricksHostName, databricksHttpPath);
+        if (built.Value is null) return built;
+        return built with { Diagnostics = [.. built.Diagnostics!, .. TabularModelWriter.Write(built.Value, model)] };
     }
 }

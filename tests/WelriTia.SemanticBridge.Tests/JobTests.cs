@@ -2,6 +2,7 @@ using WelriTia.SemanticBridge.AbstractModel;
 using WelriTia.SemanticBridge.AbstractModel.Model;
 using WelriTia.SemanticBridge.Orchestration;
 using WelriTia.SemanticBridge.Platforms.Databricks.MetricView.Extensions;
+using WelriTia.TOMWrapper;
 using Xunit;
 
 namespace WelriTia.SemanticBridge.Tests;
@@ -18,6 +19,54 @@ public class JobTests
 
     internal static TransformationResult<Root?> Build(string yaml) =>
         Service().BuildAbstractModel(yaml, "adb-1.example.net", "/sql/1.0/warehouses/w1");
+
+    /// <summary>
+    /// A new model, made by the handler constructor the program's handler factory calls (internal to
+    /// the TOMWrapper, which opens its internals to the program but not to this test).
+    /// </summary>
+    internal static TabularModelHandler NewModel() =>
+        (TabularModelHandler)Activator.CreateInstance(typeof(TabularModelHandler), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
+            null, [1600, null, false, null], null);
+
+    [Fact]
+    public void MetricViewIsImportedIntoTabularModel()
+    {
+        var handler = NewModel();
+        handler.BeginUpdate("Import Metric View");
+        var result = Service().ImportMetricView(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sales.metricview.yaml")),
+            handler.Model, "adb-1.example.net", "/sql/1.0/warehouses/w1");
+        handler.EndUpdate();
+
+        Assert.NotNull(result.Value);
+        // Expressions in Databricks SQL have no DAX form: reported, not written.
+        Assert.Equal(
+            [
+                ("DERIVED_FIELD_NOT_IMPORTED", "Fact.Order Month"),
+                ("DERIVED_FIELD_NOT_IMPORTED", "customers.Customer Name"),
+                ("CALCULATED_MEASURE_NOT_IMPORTED", "Fact.Revenue per Order"),
+            ],
+            result.Diagnostics!.Select(d => (d.Code, d.Location)));
+        Assert.All(result.Diagnostics!, d => Assert.Equal(DiagnosticSeverity.Warning, d.Severity));
+
+        var model = handler.Model;
+        Assert.Equal(["Fact", "customers", "products"], model.Tables.Select(t => t.Name));
+        Assert.Equal("SELECT * FROM `main`.`sales`.`orders`", model.Tables["Fact"].Partitions[0].Expression);
+        var customers = model.Tables["customers"];
+        Assert.Equal(["id", "region", "first_name", "last_name"], customers.Columns.Select(c => c.Name));
+        Assert.True(customers.Columns["id"].IsKey);
+        Assert.Equal(("order_date", Microsoft.AnalysisServices.Tabular.DataType.String),
+            (((DataColumn)model.Tables["Fact"].Columns["Order Date"]).SourceColumn, model.Tables["Fact"].Columns["Order Date"].DataType));
+
+        Assert.Equal(
+            [
+                ("'Fact'[customer_id] --> 'customers'[id]", Microsoft.AnalysisServices.Tabular.RelationshipEndCardinality.Many, Microsoft.AnalysisServices.Tabular.RelationshipEndCardinality.One, Microsoft.AnalysisServices.Tabular.CrossFilteringBehavior.OneDirection),
+                ("'Fact'[product_id] --> 'products'[id]", Microsoft.AnalysisServices.Tabular.RelationshipEndCardinality.Many, Microsoft.AnalysisServices.Tabular.RelationshipEndCardinality.One, Microsoft.AnalysisServices.Tabular.CrossFilteringBehavior.OneDirection),
+            ],
+            model.Relationships.Select(r => (r.ToString(), r.FromCardinality, r.ToCardinality, r.CrossFilteringBehavior)));
+        Assert.Equal(
+            [("Total Revenue", "SUM('Fact'[amount])"), ("Order Count", "DISTINCTCOUNT('Fact'[order_id])"), ("Max Quantity", "MAX('Fact'[quantity])")],
+            model.Tables["Fact"].Measures.Select(m => (m.Name, m.Expression)));
+    }
 
     [Fact]
     public void MetricViewYamlBecomesAbstractModel()

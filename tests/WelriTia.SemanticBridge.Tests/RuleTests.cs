@@ -2,6 +2,9 @@ using WelriTia.SemanticBridge.AbstractModel;
 using WelriTia.SemanticBridge.AbstractModel.Builder;
 using WelriTia.SemanticBridge.Platforms.Databricks.MetricView;
 using WelriTia.SemanticBridge.Platforms.Databricks.MetricView.Extensions;
+using WelriTia.SemanticBridge.Orchestration;
+using WelriTia.SemanticBridge.Platforms.Tabular.Extensions;
+using WelriTia.TOMWrapper;
 using Xunit;
 
 namespace WelriTia.SemanticBridge.Tests;
@@ -86,5 +89,43 @@ public class RuleTests
             errors.Select(e => e.Message));
         Assert.Empty(root.Relationships);
         Assert.Equal(2, root.Dimensions.Count);
+    }
+
+    [Fact]
+    public void TryGenerateDaxRules()
+    {
+        var model = JobTests.NewModel().Model;
+        var sales = Table.CreateNew(model, "Sales");
+        var amount = DataColumn.CreateNew(sales, "Amount");
+        amount.SourceColumn = "amount";
+        SimpleMeasure Measure(string table, string field, AggregationType aggregation) =>
+            new("m", "m", "", "", DataType.Decimal, field, table, Additivity.Full, [], aggregation);
+        var map = new Dictionary<string, string> { ["Fact"] = "Sales" };
+
+        // The table goes through the map, the column is found by its source column.
+        Assert.Null(Measure("Fact", "amount", AggregationType.Average).TryGenerateDax(model, map, out var dax));
+        Assert.Equal("AVERAGE('Sales'[Amount])", dax);
+        // A name missing from the map is used as it is.
+        Assert.Null(Measure("Sales", "Amount", AggregationType.DistinctCount).TryGenerateDax(model, map, out dax));
+        Assert.Equal("DISTINCTCOUNT('Sales'[Amount])", dax);
+
+        // Errors: checked in the order table, column, aggregation; no DAX comes back.
+        Assert.Equal("MEASURE_TABLE_NOT_FOUND", Measure("Orders", "nope", (AggregationType)99).TryGenerateDax(model, map, out dax)!.Code);
+        Assert.Equal("MEASURE_COLUMN_NOT_FOUND", Measure("Fact", "nope", (AggregationType)99).TryGenerateDax(model, map, out dax)!.Code);
+        var unsupported = Measure("Fact", "amount", (AggregationType)99).TryGenerateDax(model, map, out dax)!;
+        Assert.Equal((DiagnosticSeverity.Error, "UNSUPPORTED_AGGREGATION_TYPE"), (unsupported.Severity, unsupported.Code));
+        Assert.Null(dax);
+    }
+
+    [Fact]
+    public void ImportOfABrokenViewWritesNothing()
+    {
+        var model = JobTests.NewModel().Model;
+
+        var result = JobTests.Service().ImportMetricView("source: a.b.c\nmeasures:\n  - {name: m, expr: ''}", model, "h", "/p");
+
+        Assert.Null(result.Value);
+        Assert.Equal("MeasureExprRequired", Assert.Single(result.Diagnostics!).Code);
+        Assert.Empty(model.Tables);
     }
 }

@@ -93,6 +93,13 @@ namespace Microsoft.AnalysisServices.Tabular
             foreach (var child in JsonSerializer.ChildObjects(this)) child.MarkRemoved();
         }
 
+        /// <summary>Clears the removed mark of this object and everything below it (it was added again).</summary>
+        internal void MarkRestored()
+        {
+            IsRemoved = false;
+            foreach (var child in JsonSerializer.ChildObjects(this)) child.MarkRestored();
+        }
+
         public override string ToString() => this is NamedMetadataObject n ? n.Name : ObjectType.ToString();
     }
 
@@ -135,7 +142,7 @@ namespace Microsoft.AnalysisServices.Tabular
             Validate(item);
             items.Add(item);
             item.Parent = Parent;
-            item.IsRemoved = false;
+            item.MarkRestored();
         }
 
         protected virtual void Validate(T item) { }

@@ -24,6 +24,8 @@ namespace Microsoft.AnalysisServices.Tabular
 
         public override ObjectType ObjectType => ObjectType.Model;
         public new Database Database => Parent as Database;
+        /// <summary>The server the model's database lives on (null for a model read from a file).</summary>
+        public Server Server => Database?.Server;
         public string Description { get; set; }
         public string Culture { get; set; }
         public string Collation { get; set; }
@@ -148,7 +150,7 @@ namespace Microsoft.AnalysisServices.Tabular
             if (ReferenceEquals(field, value)) return;
             if (field != null) { field.MarkRemoved(); field.Parent = null; }
             field = value;
-            if (value != null) { value.Parent = parent; value.IsRemoved = false; }
+            if (value != null) { value.Parent = parent; value.MarkRestored(); }
         }
     }
 
@@ -246,7 +248,7 @@ namespace Microsoft.AnalysisServices.Tabular
         [JsonName("sourceLineageTag")] public override string SourceLineageTag { get; set; }
         /// <summary>The engine infers a measure's type; the stand-in keeps what it is given.</summary>
         [NoJson] public DataType DataType { get; set; } = DataType.Unknown;
-        public KPI KPI { get => kpi; set => ChildObject.Set(this, ref kpi, value); }
+        [JsonName("kpi")] public KPI KPI { get => kpi; set => ChildObject.Set(this, ref kpi, value); }
         public DetailRowsDefinition DetailRowsDefinition { get => detailRows; set => ChildObject.Set(this, ref detailRows, value); }
         public FormatStringDefinition FormatStringDefinition { get => formatString; set => ChildObject.Set(this, ref formatString, value); }
         private KPI kpi;

@@ -43,6 +43,12 @@ namespace WelriTia.TOMWrapper
     public enum UndoAddRemoveActionType { Add, Remove }
 
     internal enum CheckMoveObjectsResult { OK, NotAllowed }
+
+    public static class ObjectTypeExtension
+    {
+        /// <summary>Tables of every kind (calculated and calculation group tables too).</summary>
+        public static bool IsTable(this ObjectType objectType) => objectType is ObjectType.Table or ObjectType.CalculationGroupTable;
+    }
 }
 
 namespace WelriTia.TOMWrapper

@@ -92,13 +92,6 @@ namespace WelriTia.TOMWrapper
 
         public static bool IsAzure(this Microsoft.AnalysisServices.Core.Server server) =>
             server != null && server.ServerLocation == Microsoft.AnalysisServices.ServerLocation.Azure;
-
-
-        extension(TOM.Model model)
-        {
-            /// <summary>The server the model's database lives on (null for a file model).</summary>
-            public TOM.Server Server => model.Database?.Server;
-        }
     }
 
     internal static class AnnotationHelper

@@ -57,7 +57,7 @@ namespace WelriTia.TOMWrapper
     }
 
     /// <summary>An object whose DAX refers to other objects.</summary>
-    public interface IDaxDependantObject : ITabularNamedObject
+    public interface IDaxDependantObject : IExpressionObject
     {
         DependsOnList DependsOn { get; }
     }

@@ -18,6 +18,8 @@ namespace WelriTia.TOMWrapper
             Roles = new WrapperCollection<ModelRole, TOM.ModelRole, TOM.Model>("Roles", this, () => MetadataObject.Roles);
             Expressions = new WrapperCollection<NamedExpression, TOM.NamedExpression, TOM.Model>("Expressions", this, () => MetadataObject.Expressions);
             DataSources = new WrapperCollection<DataSource, TOM.DataSource, TOM.Model>("DataSources", this, () => MetadataObject.DataSources);
+            Functions = new WrapperCollection<Function, TOM.Function, TOM.Model>("Functions", this, () => MetadataObject.Functions);
+            Groups = new LogicalGroups(this);
         }
 
         [Browsable(false)] public Database Database => Handler.WrapperDatabase;
@@ -29,6 +31,9 @@ namespace WelriTia.TOMWrapper
         public WrapperCollection<ModelRole, TOM.ModelRole, TOM.Model> Roles { get; }
         public WrapperCollection<NamedExpression, TOM.NamedExpression, TOM.Model> Expressions { get; }
         public WrapperCollection<DataSource, TOM.DataSource, TOM.Model> DataSources { get; }
+        /// <summary>The user-defined DAX functions (from compatibility level 1702).</summary>
+        public WrapperCollection<Function, TOM.Function, TOM.Model> Functions { get; }
+        [Browsable(false)] public LogicalGroups Groups { get; }
 
         [Browsable(false)] public IEnumerable<CalculationGroupTable> CalculationGroups => Tables.OfType<CalculationGroupTable>();
         [Browsable(false)] public IEnumerable<Partition> AllPartitions => Tables.SelectMany(t => t.Partitions);
@@ -51,6 +56,7 @@ namespace WelriTia.TOMWrapper
             foreach (TOM.ModelRole r in MetadataObject.Roles) WrapperFactory.Wrap(r, Roles);
             foreach (TOM.NamedExpression e in MetadataObject.Expressions) WrapperFactory.Wrap(e, Expressions);
             foreach (TOM.DataSource d in MetadataObject.DataSources) WrapperFactory.Wrap(d, DataSources);
+            foreach (TOM.Function f in MetadataObject.Functions) WrapperFactory.Wrap(f, Functions);
         }
     }
 
@@ -95,6 +101,7 @@ namespace WelriTia.TOMWrapper
             TOM.Table => typeof(Table),
             TOM.DataColumn => typeof(DataColumn),
             TOM.CalculatedTableColumn => typeof(CalculatedTableColumn),
+            TOM.CalculatedColumn => typeof(CalculatedColumn),
             TOM.Measure => typeof(Measure),
             TOM.KPI => typeof(KPI),
             TOM.Hierarchy => typeof(Hierarchy),
@@ -109,6 +116,7 @@ namespace WelriTia.TOMWrapper
             TOM.ProviderDataSource => typeof(ProviderDataSource),
             TOM.StructuredDataSource => typeof(StructuredDataSource),
             TOM.CalculationItem => typeof(CalculationItem),
+            TOM.Function => typeof(Function),
             _ => null,
         };
 

@@ -164,8 +164,8 @@ namespace WelriTia.TOMWrapper
         ExpressionProperty? IExpressionObject.DefaultExpressionProperty => ExpressionProperty.Expression;
     }
 
-    /// <summary>The KPI of a measure: an owned sub-object.</summary>
-    public sealed class KPI : TabularObject, IDescriptionObject
+    /// <summary>The KPI of a measure: an owned sub-object; it goes by its measure's name.</summary>
+    public sealed class KPI : TabularObject, IDescriptionObject, IDaxDependantObject, IDaxObject
     {
         internal new TOM.KPI MetadataObject { get => base.MetadataObject as TOM.KPI; set => base.MetadataObject = value; }
         private KPI(TOM.KPI kpi, TabularModelHandler handler) : base(kpi, handler) { }
@@ -175,6 +175,36 @@ namespace WelriTia.TOMWrapper
         public string StatusExpression { get => MetadataObject.StatusExpression; set => SetValue(nameof(StatusExpression), StatusExpression, value, v => MetadataObject.StatusExpression = v); }
         public string TrendExpression { get => MetadataObject.TrendExpression; set => SetValue(nameof(TrendExpression), TrendExpression, value, v => MetadataObject.TrendExpression = v); }
         public static KPI CreateNew(Measure measure) { var kpi = new KPI(new TOM.KPI(), measure.Handler); measure.KPI = kpi; return kpi; }
+
+        [Browsable(false)] public string DaxObjectName => Measure.DaxObjectName;
+        [Browsable(false)] public string DaxObjectFullName => Measure.DaxObjectFullName;
+        [Browsable(false)] public string DaxTableName => Measure.DaxTableName;
+        private Utils.ReferencedByList referencedBy;
+        [Browsable(false)] public Utils.ReferencedByList ReferencedBy => referencedBy ??= new Utils.ReferencedByList(this);
+        private Utils.DependsOnList dependsOn;
+        [Browsable(false)] public Utils.DependsOnList DependsOn => dependsOn ??= new Utils.DependsOnList(this);
+
+        string INamedObject.Name { get => Measure?.Name; set { } }
+        int ITabularNamedObject.MetadataIndex => -1;
+        bool ITabularNamedObject.CanDelete() => true;
+        bool ITabularNamedObject.CanDelete(out string message) { message = null; return true; }
+        bool ITabularNamedObject.CanEditName() => false;
+        void ITabularNamedObject.Delete() => Measure.KPI = null;
+        void ITabularNamedObject.RemoveReferences() { }
+
+        IEnumerable<ExpressionProperty> IExpressionObject.GetExpressionProperties() => new[] { ExpressionProperty.StatusExpression, ExpressionProperty.TargetExpression, ExpressionProperty.TrendExpression };
+        string IExpressionObject.GetExpression(ExpressionProperty p) { p.Validate(this); return p switch { ExpressionProperty.StatusExpression => StatusExpression, ExpressionProperty.TargetExpression => TargetExpression, _ => TrendExpression }; }
+        void IExpressionObject.SetExpression(ExpressionProperty p, string expression)
+        {
+            p.Validate(this);
+            switch (p)
+            {
+                case ExpressionProperty.StatusExpression: StatusExpression = expression; break;
+                case ExpressionProperty.TargetExpression: TargetExpression = expression; break;
+                default: TrendExpression = expression; break;
+            }
+        }
+        ExpressionProperty? IExpressionObject.DefaultExpressionProperty => null;
     }
 
     public sealed class Hierarchy : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, ITabularTableObject
@@ -352,8 +382,10 @@ namespace WelriTia.TOMWrapper
         }
     }
 
-    public sealed class TablePermission : TabularNamedObject, IExpressionObject, IAnnotationObject
+    public sealed class TablePermission : TabularNamedObject, IDaxDependantObject, IAnnotationObject
     {
+        private Utils.DependsOnList dependsOn;
+        [Browsable(false)] public Utils.DependsOnList DependsOn => dependsOn ??= new Utils.DependsOnList(this);
         internal new TOM.TablePermission MetadataObject { get => base.MetadataObject as TOM.TablePermission; set => base.MetadataObject = value; }
         private TablePermission(TOM.TablePermission tp, TabularModelHandler handler) : base(tp, handler) { }
         [Browsable(false)] public Table Table => Handler.GetWrapperObject(MetadataObject.Table) as Table;

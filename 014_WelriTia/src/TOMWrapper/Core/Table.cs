@@ -3,7 +3,7 @@ using TOM = Microsoft.AnalysisServices.Tabular;
 
 namespace WelriTia.TOMWrapper
 {
-    public class Table : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, ILineageTagObject
+    public class Table : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, IDaxDependantObject, ILineageTagObject
     {
         internal new TOM.Table MetadataObject { get => base.MetadataObject as TOM.Table; set => base.MetadataObject = value; }
 
@@ -32,6 +32,39 @@ namespace WelriTia.TOMWrapper
         [Browsable(false)] public string DaxTableName => DaxObjectName;
         private Utils.ReferencedByList referencedBy;
         [Browsable(false)] public Utils.ReferencedByList ReferencedBy => referencedBy ??= new Utils.ReferencedByList(this);
+
+        private Utils.DependsOnList dependsOn;
+        [Browsable(false)] public Utils.DependsOnList DependsOn => dependsOn ??= new Utils.DependsOnList(this);
+
+        private CalculationGroup calculationGroup;
+        /// <summary>The calculation group the table holds (null for other tables).</summary>
+        [Browsable(false)] public CalculationGroup CalculationGroup => MetadataObject.CalculationGroup == null ? null : calculationGroup ??= new CalculationGroup(this);
+
+        /// <summary>The DAX table expression that client tools show for drill-through on the table's measures.</summary>
+        public string DefaultDetailRowsExpression
+        {
+            get => MetadataObject.DefaultDetailRowsDefinition?.Expression;
+            set => SetValue(nameof(DefaultDetailRowsExpression), DefaultDetailRowsExpression, value?.Replace("\r", ""), v =>
+            {
+                if (string.IsNullOrEmpty(v)) MetadataObject.DefaultDetailRowsDefinition = null;
+                else (MetadataObject.DefaultDetailRowsDefinition ??= new TOM.DetailRowsDefinition()).Expression = v;
+            });
+        }
+
+        public virtual IEnumerable<ExpressionProperty> GetExpressionProperties() { yield return ExpressionProperty.DetailRowsExpression; }
+        public virtual ExpressionProperty? DefaultExpressionProperty => null;
+
+        public virtual string GetExpression(ExpressionProperty property)
+        {
+            property.Validate(this);
+            return DefaultDetailRowsExpression;
+        }
+
+        public virtual void SetExpression(ExpressionProperty property, string expression)
+        {
+            property.Validate(this);
+            DefaultDetailRowsExpression = expression;
+        }
 
         internal override void WrapChildren()
         {
@@ -80,7 +113,7 @@ namespace WelriTia.TOMWrapper
     }
 
     /// <summary>A table whose single partition is a DAX expression.</summary>
-    public sealed class CalculatedTable : Table, IExpressionObject
+    public sealed class CalculatedTable : Table
     {
         private CalculatedTable(TOM.Table table, TabularModelHandler handler) : base(table, handler) { }
 
@@ -95,10 +128,15 @@ namespace WelriTia.TOMWrapper
             return Add(parent, new CalculatedTable(tom, parent.Handler));
         }
 
-        IEnumerable<ExpressionProperty> IExpressionObject.GetExpressionProperties() { yield return ExpressionProperty.Expression; }
-        string IExpressionObject.GetExpression(ExpressionProperty p) => Expression;
-        void IExpressionObject.SetExpression(ExpressionProperty p, string expression) => Expression = expression;
-        ExpressionProperty? IExpressionObject.DefaultExpressionProperty => ExpressionProperty.Expression;
+        public override IEnumerable<ExpressionProperty> GetExpressionProperties() => new[] { ExpressionProperty.Expression, ExpressionProperty.DetailRowsExpression };
+        public override ExpressionProperty? DefaultExpressionProperty => ExpressionProperty.Expression;
+        public override string GetExpression(ExpressionProperty property) => property == ExpressionProperty.Expression ? Expression : base.GetExpression(property);
+
+        public override void SetExpression(ExpressionProperty property, string expression)
+        {
+            if (property == ExpressionProperty.Expression) Expression = expression;
+            else base.SetExpression(property, expression);
+        }
     }
 
     /// <summary>A table holding a calculation group and its items.</summary>
@@ -112,6 +150,53 @@ namespace WelriTia.TOMWrapper
         public override ObjectType ObjectType => ObjectType.CalculationGroupTable;
 
         public CalculationItemCollection CalculationItems { get; }
+
+        /// <summary>The selection expressions of the group (from level 1605), then the table's detail rows.</summary>
+        public override IEnumerable<ExpressionProperty> GetExpressionProperties()
+        {
+            if (Handler.CompatibilityLevel >= 1605)
+            {
+                yield return ExpressionProperty.MultipleOrEmptySelectionExpression;
+                yield return ExpressionProperty.MultipleOrEmptySelectionFormatStringExpression;
+                yield return ExpressionProperty.NoSelectionExpression;
+                yield return ExpressionProperty.NoSelectionFormatStringExpression;
+            }
+            yield return ExpressionProperty.DetailRowsExpression;
+        }
+
+        private TOM.CalculationGroupExpression SelectionExpression(ExpressionProperty p, bool create)
+        {
+            var cg = MetadataObject.CalculationGroup;
+            var multiple = p is ExpressionProperty.MultipleOrEmptySelectionExpression or ExpressionProperty.MultipleOrEmptySelectionFormatStringExpression;
+            var e = multiple ? cg.MultipleOrEmptySelectionExpression : cg.NoSelectionExpression;
+            if (e == null && create)
+            {
+                e = new TOM.CalculationGroupExpression();
+                if (multiple) cg.MultipleOrEmptySelectionExpression = e; else cg.NoSelectionExpression = e;
+            }
+            return e;
+        }
+
+        public override string GetExpression(ExpressionProperty property)
+        {
+            property.Validate(this);
+            if (property == ExpressionProperty.DetailRowsExpression) return DefaultDetailRowsExpression;
+            var e = SelectionExpression(property, false);
+            return property is ExpressionProperty.MultipleOrEmptySelectionExpression or ExpressionProperty.NoSelectionExpression ? e?.Expression : e?.FormatStringDefinition?.Expression;
+        }
+
+        public override void SetExpression(ExpressionProperty property, string expression)
+        {
+            property.Validate(this);
+            if (property == ExpressionProperty.DetailRowsExpression) { DefaultDetailRowsExpression = expression; return; }
+            SetValue(property.ToString(), GetExpression(property), expression?.Replace("\r", ""), v =>
+            {
+                var e = SelectionExpression(property, true);
+                if (property is ExpressionProperty.MultipleOrEmptySelectionExpression or ExpressionProperty.NoSelectionExpression) e.Expression = v;
+                else if (string.IsNullOrEmpty(v)) e.FormatStringDefinition = null;
+                else (e.FormatStringDefinition ??= new TOM.FormatStringDefinition()).Expression = v;
+            });
+        }
 
         public int CalculationGroupPrecedence
         {
@@ -174,8 +259,30 @@ namespace WelriTia.TOMWrapper
         public override IEnumerator<CalculationItem> GetEnumerator() => tom().Select(Handler.GetWrapperObject).OfType<CalculationItem>().ToList().GetEnumerator();
     }
 
-    public sealed class CalculationItem : TabularNamedObject, IExpressionObject, IDescriptionObject, IAnnotationObject
+    /// <summary>The calculation group of a calculation group table: an owned sub-object.</summary>
+    public sealed class CalculationGroup
     {
+        internal CalculationGroup(Table table) { Table = table; }
+        internal TOM.CalculationGroup MetadataObject => Table.MetadataObject.CalculationGroup;
+        public Table Table { get; }
+        public CalculationItemCollection CalculationItems => (Table as CalculationGroupTable)?.CalculationItems;
+    }
+
+    public sealed class CalculationItem : TabularNamedObject, IDaxDependantObject, IDescriptionObject, IAnnotationObject
+    {
+        private Utils.DependsOnList dependsOn;
+        [Browsable(false)] public Utils.DependsOnList DependsOn => dependsOn ??= new Utils.DependsOnList(this);
+
+        public string FormatStringExpression
+        {
+            get => MetadataObject.FormatStringDefinition?.Expression;
+            set => SetValue(nameof(FormatStringExpression), FormatStringExpression, value?.Replace("\r", ""), v =>
+            {
+                if (string.IsNullOrEmpty(v)) MetadataObject.FormatStringDefinition = null;
+                else (MetadataObject.FormatStringDefinition ??= new TOM.FormatStringDefinition()).Expression = v;
+            });
+        }
+
         internal new TOM.CalculationItem MetadataObject { get => base.MetadataObject as TOM.CalculationItem; set => base.MetadataObject = value; }
         private CalculationItem(TOM.CalculationItem item, TabularModelHandler handler) : base(item, handler) { }
 
@@ -192,9 +299,13 @@ namespace WelriTia.TOMWrapper
             return item;
         }
 
-        IEnumerable<ExpressionProperty> IExpressionObject.GetExpressionProperties() { yield return ExpressionProperty.Expression; }
-        string IExpressionObject.GetExpression(ExpressionProperty p) => Expression;
-        void IExpressionObject.SetExpression(ExpressionProperty p, string expression) => Expression = expression;
+        IEnumerable<ExpressionProperty> IExpressionObject.GetExpressionProperties() => new[] { ExpressionProperty.Expression, ExpressionProperty.FormatStringExpression };
+        string IExpressionObject.GetExpression(ExpressionProperty p) { p.Validate(this); return p == ExpressionProperty.Expression ? Expression : FormatStringExpression; }
+        void IExpressionObject.SetExpression(ExpressionProperty p, string expression)
+        {
+            p.Validate(this);
+            if (p == ExpressionProperty.Expression) Expression = expression; else FormatStringExpression = expression;
+        }
         ExpressionProperty? IExpressionObject.DefaultExpressionProperty => ExpressionProperty.Expression;
     }
 }

@@ -16,6 +16,7 @@ namespace WelriTia.TOMWrapper
         Serialization.SerializeOptions SerializeOptions { get; set; }
         TabularObject GetWrapperObject(TOM.MetadataObject obj);
         void BeginUpdate(string undoName);
+        void BeginUpdate(string undoName, Undo.UndoGroup group);
         void EndUpdate(bool undoable = true, bool rollback = false, bool cascade = false);
     }
 
@@ -27,10 +28,20 @@ namespace WelriTia.TOMWrapper
         ITabularModelHandler FromPath(string path, TabularModelHandlerSettings settings = null);
     }
 
-    /// <summary>Update locks of the object tree shown in the UI (updates are batched while a lock is held).</summary>
-    public sealed class TabularTree
+    /// <summary>
+    /// The object tree the UI shows: it is told of changed, inserted and removed nodes (a tree
+    /// without a view ignores them); updates are batched while a lock is held.
+    /// </summary>
+    public class TabularTree
     {
+        public TabularTree(TabularModelHandler handler) { Handler = handler; }
+        protected TabularModelHandler Handler { get; }
         public int UpdateLocks { get; internal set; }
+        public virtual void OnNodesChanged(ITabularObject nodeItem) { }
+        public virtual void OnNodesInserted(ITabularObject parent, params ITabularObject[] children) { }
+        public virtual void OnNodesRemoved(ITabularObject parent, params ITabularObject[] children) { }
+        /// <summary>An object's membership of a perspective changed.</summary>
+        public virtual void OnPerspectiveValueChanged(ITabularObject obj) => OnNodesChanged(obj);
     }
 
     /// <summary>What may be created in a model that Power BI Desktop edits.</summary>
@@ -62,7 +73,7 @@ namespace WelriTia.TOMWrapper
         public Model Model { get; private set; }
         internal Database WrapperDatabase { get; private set; }
         public UndoManager UndoManager { get; }
-        public TabularTree Tree { get; } = new TabularTree();
+        public TabularTree Tree { get; }
         public PowerBIGovernance PowerBIGovernance { get; }
         internal SemanticAnalysisCascader SemanticAnalysisCascader => cascader ??= new SemanticAnalysisCascader(this);
         private SemanticAnalysisCascader cascader;
@@ -92,6 +103,7 @@ namespace WelriTia.TOMWrapper
             Settings = settings ?? TabularModelHandlerSettings.Default;
             UndoManager = new UndoManager(this);
             PowerBIGovernance = new PowerBIGovernance(this);
+            Tree = new NullTree(this);
             Singleton = this;
         }
 
@@ -142,6 +154,7 @@ namespace WelriTia.TOMWrapper
             Model.WrapChildren();
             UndoManager.Clear();
             changes.Clear();
+            InvalidateSemantics();
         }
 
         public TabularObject GetWrapperObject(TOM.MetadataObject obj) => obj != null && WrapperLookup.TryGetValue(obj, out var w) ? w : null;
@@ -171,18 +184,21 @@ namespace WelriTia.TOMWrapper
 
         internal void DoObjectChanged(TabularObject obj, string propertyName, object oldValue, object newValue)
         {
+            InvalidateSemantics();
             changes.Add(new ModelChangeRecord(ModelChangeKind.PropertyChanged, obj, propertyName, oldValue, newValue, propertyName));
             ObjectChanged?.Invoke(this, new ObjectChangedEventArgs(obj, propertyName, oldValue, newValue));
         }
 
         internal void DoObjectAdded(TabularObject obj, ITabularObjectCollection collection)
         {
+            InvalidateSemantics();
             changes.Add(new ModelChangeRecord(ModelChangeKind.Added, obj, null, null, null, "Add", new ObjectSnapshot(obj, collection, collection.IndexOf(obj))));
             ObjectAdded?.Invoke(this, new ObjectAddedEventArgs(obj));
         }
 
         internal void DoObjectDeleted(TabularObject obj, ITabularObjectCollection collection, ObjectSnapshot snapshot)
         {
+            InvalidateSemantics();
             changes.Add(new ModelChangeRecord(ModelChangeKind.Removed, obj, null, null, null, "Delete", snapshot));
             ObjectDeleted?.Invoke(this, new ObjectDeletedEventArgs(obj));
         }

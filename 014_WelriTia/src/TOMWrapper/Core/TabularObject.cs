@@ -45,6 +45,8 @@ namespace WelriTia.TOMWrapper
         protected virtual void OnPropertyChanging(string propertyName, object newValue, ref bool undoable, ref bool cancel)
         {
             if (!IsEditable(propertyName) && !Handler.UndoManager.UndoInProgress) { cancel = true; return; }
+            // A rename rewrites the expressions that name the object: they are read as analysed before the rename.
+            if (propertyName == nameof(TabularNamedObject.Name) && !Handler.UndoManager.UndoInProgress) Handler.EnsureSemanticAnalysisComplete();
             PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
         }
 

@@ -12,11 +12,14 @@ namespace WelriTia.TOMWrapper.Undo
         bool Consequent { get; set; }
     }
 
+    /// <summary>How an update's undo step joins the steps around it (callers pass it with the step's name).</summary>
+    public enum UndoGroup { None, NoGrouping, Script }
+
     /// <summary>The actions of one BeginUpdate/EndUpdate: undone and redone together.</summary>
-    public sealed class UndoGroup : IUndoAction
+    public sealed class UndoBatchStep : IUndoAction
     {
         internal readonly List<IUndoAction> Actions = new List<IUndoAction>();
-        public UndoGroup(string name) { ActionName = name; }
+        public UndoBatchStep(string name) { ActionName = name; }
         public string ActionName { get; }
         public bool Consequent { get; set; }
         public int Count => Actions.Count;
@@ -31,7 +34,7 @@ namespace WelriTia.TOMWrapper.Undo
         private readonly TabularModelHandler handler;
         private readonly Stack<IUndoAction> undoStack = new Stack<IUndoAction>();
         private readonly Stack<IUndoAction> redoStack = new Stack<IUndoAction>();
-        private UndoGroup batch;
+        private UndoBatchStep batch;
 
         internal UndoManager(TabularModelHandler handler) { this.handler = handler; }
 
@@ -57,8 +60,10 @@ namespace WelriTia.TOMWrapper.Undo
 
         public void BeginBatch(string name)
         {
-            if (BatchDepth++ == 0) batch = new UndoGroup(name);
+            if (BatchDepth++ == 0) batch = new UndoBatchStep(name);
         }
+
+        public void BeginBatch(string name, bool cascade, UndoGroup group) => BeginBatch(name);
 
         /// <summary>Closes a batch; the outermost one becomes one undo step, or is undone on rollback.</summary>
         public void EndBatch(bool rollback = false)

@@ -18,7 +18,7 @@ namespace WelriTia.TOMWrapper.Utils
         /// </summary>
         public static IReadOnlyList<DaxToken> Tokenize(this IDaxDependantObject obj, ExpressionProperty property, bool includeHidden)
         {
-            if (property.GetExpressionType() != ExpressionType.DAX)
+            if (property.GetExpressionType() != ExpressionPropertyType.Dax)
             {
                 throw new ArgumentException($"{property} is not a DAX property", nameof(property));
             }
@@ -49,7 +49,7 @@ namespace WelriTia.TOMWrapper.Utils
             if (!daxProperty.HasValue)
             {
                 daxProperty = obj.GetDefaultOrFirstExpressionProperty();
-                if (!daxProperty.HasValue || daxProperty.Value.GetExpressionType() != ExpressionType.DAX)
+                if (!daxProperty.HasValue || daxProperty.Value.GetExpressionType() != ExpressionPropertyType.Dax)
                 {
                     return null;
                 }

@@ -1,0 +1,90 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Xunit;
+
+namespace WelriTia.TOMWrapper.Tests
+{
+    public class DaxDependencyTests
+    {
+        private static readonly TabularModelHandlerFactory Factory = new TabularModelHandlerFactory();
+        private static string DataFile([CallerFilePath] string here = "") => Path.Combine(Path.GetDirectoryName(here), "Data", "Model.bim");
+        private static TabularModelHandler Load() => (TabularModelHandler)Factory.FromPath(DataFile());
+
+        [Fact]
+        public void AMeasureKnowsWhatItReferencesWhatReferencesItAndItsErrors()
+        {
+            var h = Load();
+            var sales = h.Model.Tables["Sales"];
+            var total = sales.Measures["Total"];
+            var doubled = sales.Measures["Double Total"];
+            Assert.Equal(new IDaxObject[] { sales.Columns["Amount"] }, total.DependsOn.ToArray());
+            Assert.Equal(new IDaxObject[] { total }, doubled.DependsOn.ToArray());
+            Assert.Contains(doubled, total.ReferencedBy);
+            Assert.Contains(doubled.KPI, total.ReferencedBy);
+            Assert.Empty(total.GetErrors());
+
+            var broken = Measure.CreateNew(sales, "Broken", "SUM(Sales[NoSuchColumn]) + [Total]");
+            Assert.NotEmpty(broken.GetErrors());
+            Assert.True(broken.HasErrors());
+            Assert.Contains(broken, total.ReferencedBy);
+
+            broken.Expression = "[Double Total]";
+            Assert.Empty(broken.GetErrors());
+            Assert.DoesNotContain(broken, total.ReferencedBy);
+            h.UndoManager.Undo();
+            Assert.Contains(broken, total.ReferencedBy);
+        }
+
+        [Fact]
+        public void CalculatedColumnsAreWrappedOnLoadAndTakePartInDependencies()
+        {
+            var h = Load();
+            var product = h.Model.Tables["Product"];
+            var label = Assert.IsType<CalculatedColumn>(product.Columns["Label"]);
+            Assert.Equal(new IDaxObject[] { product.Columns["Category"], product.Columns["Name"] }, label.DependsOn.ToArray());
+            Assert.Contains(label, product.Columns["Name"].ReferencedBy);
+
+            var copy = CalculatedColumn.CreateNew(product, "Label2");
+            copy.Expression = "[Label]";
+            Assert.Contains(copy, label.ReferencedBy);
+        }
+
+        [Fact]
+        public void RenamingAFunctionRewritesItsCallsAsOneUndoStep()
+        {
+            var h = (TabularModelHandler)Factory.FromNewModel(1702);
+            var t = Table.CreateNew(h.Model, "T");
+            var f = Function.CreateNew(h.Model, "Sales.Twice");
+            f.Expression = "(x) => x * 2";
+            var m = Measure.CreateNew(t, "M", "Sales.Twice(21)");
+            Assert.Equal(new IDaxObject[] { f }, m.DependsOn.ToArray());
+            Assert.Equal("Sales", f.Namespace);
+
+            var steps = h.UndoManager.UndoSize;
+            f.Name = "Sales.Dup";
+            Assert.Equal("Sales.Dup(21)", m.Expression);
+            Assert.Equal(steps + 1, h.UndoManager.UndoSize);
+            h.UndoManager.Undo();
+            Assert.Equal("Sales.Twice", f.Name);
+            Assert.Equal("Sales.Twice(21)", m.Expression);
+
+            Assert.ThrowsAny<Exception>(() => f.Name = "Sales.1x");
+            Assert.Equal("Sales.Twice", f.Name);
+        }
+
+        [Fact]
+        public void ExpressionPropertiesAreCheckedAgainstTheObject()
+        {
+            var h = Load();
+            var label = (IExpressionObject)h.Model.Tables["Product"].Columns["Label"];
+            Assert.Throws<InvalidEnumArgumentException>(() => label.GetExpression(ExpressionProperty.DetailRowsExpression));
+            Assert.Equal(ExpressionPropertyType.M, ExpressionProperty.MExpression.GetExpressionType());
+            Assert.Equal(ExpressionPropertyType.Dax, ExpressionProperty.FormatStringExpression.GetExpressionType());
+            var cg = (CalculationGroupTable)h.Model.Tables["Time Intelligence"];
+            Assert.Equal(ExpressionProperty.DetailRowsExpression, cg.GetDefaultOrFirstExpressionProperty());
+        }
+    }
+}
