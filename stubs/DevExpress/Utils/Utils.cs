@@ -136,7 +136,7 @@ namespace DevExpress.Utils
         public int ImageIndex { get; set; } = -1;
         public int LargeImageIndex { get; set; } = -1;
         public object Images { get; set; }
-        public ImageAlignToText ImageToTextAlignment { get; set; }
+        public DevExpress.XtraEditors.ImageAlignToText ImageToTextAlignment { get; set; }
         public int ImageToTextIndent { get; set; }
         public Locations Location { get; set; }
         public bool AllowGlyphSkinning { get; set; }
@@ -151,7 +151,6 @@ namespace DevExpress.Utils
             return null;
         }
     }
-    public enum ImageAlignToText { None, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
 
     public class ImageCollectionImageOptions : ImageOptions { }
 
@@ -168,6 +167,8 @@ namespace DevExpress.Utils
         public Svg.SvgImage this[string name] { get { int i = names.IndexOf(name); return i < 0 ? null : images[i]; } }
         public void Add(string name, Svg.SvgImage image) { names.Add(name); images.Add(image); }
         public void Add(Svg.SvgImage image) => Add("", image);
+        /// <summary>Adds a resource object under a name; an object that is no SvgImage is added as an empty image.</summary>
+        public void Add(string name, object image) => Add(name, image as Svg.SvgImage ?? new Svg.SvgImage());
         public int IndexOf(string name) => names.IndexOf(name);
         public bool ContainsKey(string name) => names.Contains(name);
         public IList<string> Keys => names;

@@ -158,7 +158,7 @@ namespace DevExpress.XtraBars
         public BarItem(BarManager manager, string caption) : this() { Caption = caption; Manager = manager; }
         public BarManager Manager { get => manager; set { if (manager == value) return; manager?.Items.Remove(this); manager = value; if (value != null && !value.Items.Contains(this)) value.Items.Add(this); } }
         internal void SetManager(BarManager m) => manager = m;
-        public string Caption { get => caption; set { caption = value ?? ""; Update(); } }
+        public virtual string Caption { get => caption; set { caption = value ?? ""; Update(); } }
         public int Id { get; set; } = -1;
         public string Name { get; set; }
         public object Tag { get; set; }
@@ -300,7 +300,7 @@ namespace DevExpress.XtraBars
         public bool Checked { get => Down; set => Down = value; }
         public bool BindableChecked { get => Checked; set => Checked = value; }
         public CheckBoxVisibility CheckBoxVisibility { get; set; }
-        public CheckStyles CheckStyle { get; set; }
+        public BarCheckStyles CheckStyle { get; set; }
         public event ItemClickEventHandler CheckedChanged;
         protected override void OnDownChanged() { base.OnDownChanged(); CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, links.FirstOrDefault())); }
         protected override void OnClick(BarItemLink link) { if (GroupIndex > 0 && Checked && !AllowAllUp) return; Checked = !Checked; }
@@ -351,6 +351,8 @@ namespace DevExpress.XtraBars
         public RepositoryItem Edit { get => edit; set { edit = value; Update(); } }
         public object EditValue { get => editValue; set { if (Equals(editValue, value)) return; editValue = value; foreach (var h in ToolStripItems.OfType<ToolStripControlHost>()) if (h.Control is DevExpress.XtraEditors.BaseEdit be) be.EditValue = value; EditValueChanged?.Invoke(this, EventArgs.Empty); } }
         public int EditWidth { get; set; } = 100;
+        /// <summary>Largest width the editor takes in its bar (0: no limit).</summary>
+        public int MaxWidth { get; set; }
         public int EditHeight { get; set; }
         public bool AutoFillWidth { get; set; }
         public event EventHandler EditValueChanged;
@@ -362,9 +364,10 @@ namespace DevExpress.XtraBars
         internal override ToolStripItem CreateToolStripItem(BarItemLink link, bool inMenu)
         {
             var editor = edit?.CreateEditor() ?? new DevExpress.XtraEditors.TextEdit();
-            editor.Width = EditWidth; editor.EditValue = editValue;
+            var width = MaxWidth > 0 ? Math.Min(EditWidth, MaxWidth) : EditWidth;
+            editor.Width = width; editor.EditValue = editValue;
             editor.EditValueChanged += (s, e) => EditValue = editor.EditValue;
-            var host = new ToolStripControlHost(editor) { Tag = link, AutoSize = false, Width = EditWidth + 4 };
+            var host = new ToolStripControlHost(editor) { Tag = link, AutoSize = false, Width = width + 4 };
             Track(host);
             return host;
         }
@@ -470,6 +473,23 @@ namespace DevExpress.XtraBars
         public object WorkspaceManager { get; set; }
         public bool ShowCaptions2 { get; set; }
         public WorkspaceMenuItemOptions ItemOptions2 { get; } = new WorkspaceMenuItemOptions();
+        /// <summary>The items made by the last CreateItems, one per workspace.</summary>
+        protected readonly List<BarItem> subItems = new List<BarItem>();
+        internal override void OnPopup() { CreateItems(); base.OnPopup(); }
+        /// <summary>Fills the menu with one item per workspace of WorkspaceManager (its Workspaces' Names); a click applies it.</summary>
+        protected virtual void CreateItems()
+        {
+            ItemLinks.Clear(); subItems.Clear();
+            var wm = WorkspaceManager;
+            if (wm?.GetType().GetProperty("Workspaces")?.GetValue(wm) is not System.Collections.IEnumerable list) return;
+            foreach (var w in list)
+            {
+                var name = w?.GetType().GetProperty("Name")?.GetValue(w) as string; if (name == null) continue;
+                var item = new BarButtonItem(Manager, name);
+                item.ItemClick += (s, e) => wm.GetType().GetMethod("ApplyWorkspace", new[] { typeof(string) })?.Invoke(wm, new object[] { name });
+                subItems.Add(item); ItemLinks.Add(item);
+            }
+        }
     }
     public class WorkspaceMenuItemOptions { }
     public class SkinBarSubItem : BarSubItem { }
@@ -482,11 +502,16 @@ namespace DevExpress.XtraBars
         public string Name { get; set; }
         public Guid Guid { get; set; }
         public bool Visible { get; set; } = true;
+        internal BarManagerCategoryCollection Owner;
+        /// <summary>Position in the manager's category list (-1 when in none).</summary>
+        public int Index => Owner?.IndexOf(this) ?? -1;
     }
     public class BarManagerCategoryCollection : Collection<BarManagerCategory>
     {
         public void AddRange(BarManagerCategory[] c) { foreach (var i in c) Add(i); }
         public BarManagerCategory this[string name] => this.FirstOrDefault(c => c.Name == name);
+        protected override void InsertItem(int index, BarManagerCategory item) { base.InsertItem(index, item); item.Owner = this; }
+        protected override void RemoveItem(int index) { this[index].Owner = null; base.RemoveItem(index); }
     }
 
     public class BarAndDockingController : Component, ISupportInitialize
@@ -503,7 +528,7 @@ namespace DevExpress.XtraBars
         public void EndInit() { }
     }
     public class BarControllerPropertiesBar { public bool AllowLinkLighting { get; set; } public DefaultBoolean ShowLinkHints { get; set; } public bool ScaleIcons { get; set; } public int DefaultGlyphSize2 { get; set; } public Size DefaultGlyphSize { get; set; } public Size DefaultLargeGlyphSize { get; set; } public bool LargeIcons { get; set; } public int MenuAnimationType { get; set; } public DefaultBoolean AllowHtmlText { get; set; } }
-    public class BarControllerPropertiesDocking { public bool ShowAutoHideContainers2 { get; set; } public DefaultBoolean ShowAutoHideContainers { get; set; } public bool ShowPanelsInMenu { get; set; } }
+    public class BarControllerPropertiesDocking { public DefaultBoolean FloatWindowsAlwaysOnTop { get; set; } public bool ShowAutoHideContainers2 { get; set; } public DefaultBoolean ShowAutoHideContainers { get; set; } public bool ShowPanelsInMenu { get; set; } }
     public class BarControllerAppearances { public AppearanceObject Bar { get; } = new AppearanceObject(); public AppearanceObject ItemsFont2 { get; } = new AppearanceObject(); public Font ItemsFont { get; set; } public AppearanceObject Panel { get; } = new AppearanceObject(); public AppearanceObject PanelCaption { get; } = new AppearanceObject(); public AppearanceObject PanelCaptionActive { get; } = new AppearanceObject(); }
 
     public class BarOptions
@@ -537,6 +562,11 @@ namespace DevExpress.XtraBars
         public BarManager Manager { get => manager; set { if (manager == value) return; manager?.Bars.Remove(this); manager = value; if (value != null && !value.Bars.Contains(this)) value.Bars.Add(this); } }
         internal void SetManager(BarManager m) => manager = m;
         public string BarName { get; set; }
+        /// <summary>Spacing around the bar's items, in pixels (applied as the strip's item padding).</summary>
+        public int BarItemHorzIndent { get => horzIndent; set { horzIndent = value; ApplyIndents(); } }
+        public int BarItemVertIndent { get => vertIndent; set { vertIndent = value; ApplyIndents(); } }
+        int horzIndent = -1, vertIndent = -1;
+        void ApplyIndents() { if (Strip == null) return; foreach (ToolStripItem t in Strip.Items) t.Margin = new Padding(horzIndent >= 0 ? horzIndent : t.Margin.Left, vertIndent >= 0 ? vertIndent : t.Margin.Top, horzIndent >= 0 ? horzIndent : t.Margin.Right, vertIndent >= 0 ? vertIndent : t.Margin.Bottom); }
         public string Text { get => text; set { text = value ?? ""; if (Strip != null) Strip.Text = text; } }
         public int DockCol { get; set; }
         public int DockRow { get; set; }
@@ -581,6 +611,7 @@ namespace DevExpress.XtraBars
             foreach (var t in Strip.Items.Cast<ToolStripItem>().ToList()) t.Dispose();
             Strip.Items.Clear();
             BarManager.Fill(Strip.Items, ItemLinks, IsMainMenu);
+            ApplyIndents();
             Strip.ResumeLayout();
         }
     }

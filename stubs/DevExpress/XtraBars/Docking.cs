@@ -27,22 +27,28 @@ namespace DevExpress.XtraBars.Docking
     public class VisibilityChangedEventArgs : DockPanelEventArgs { public VisibilityChangedEventArgs(DockPanel panel, DockVisibility v, DockVisibility old) : base(panel) { Visibility = v; OldVisibility = old; } public DockVisibility Visibility { get; } public DockVisibility OldVisibility { get; } }
     public delegate void VisibilityChangedEventHandler(object sender, VisibilityChangedEventArgs e);
 
-    public class DockPanelOptions { public bool ShowCloseButton { get; set; } = true; public bool ShowMaximizeButton { get; set; } public bool ShowAutoHideButton { get; set; } = true; public bool AllowFloating { get; set; } = true; public bool AllowDockFill { get; set; } = true; public bool FloatOnDblClick { get; set; } = true; public bool ShowMinimizeButton { get; set; } }
+    public class DockPanelOptions { bool showClose = true; internal event EventHandler Changed; /// <summary>Whether the panel's caption shows its close button.</summary>
+        public bool ShowCloseButton { get => showClose; set { showClose = value; Changed?.Invoke(this, EventArgs.Empty); } } public bool ShowMaximizeButton { get; set; } public bool ShowAutoHideButton { get; set; } = true; public bool AllowFloating { get; set; } = true; public bool AllowDockFill { get; set; } = true; public bool FloatOnDblClick { get; set; } = true; public bool ShowMinimizeButton { get; set; } }
 
     /// <summary>A tool window docked to a side of its form, with a caption and a ControlContainer.</summary>
     public class DockPanel : Panel
     {
-        readonly Label caption = new Label { Dock = DockStyle.Top, Height = 20, TextAlign = ContentAlignment.MiddleLeft, BackColor = SystemColors.ActiveCaption, ForeColor = SystemColors.ActiveCaptionText };
+        readonly Panel captionBar = new Panel { Dock = DockStyle.Top, Height = 20, BackColor = SystemColors.ActiveCaption };
+        readonly Label caption = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft, ForeColor = SystemColors.ActiveCaptionText, BackColor = Color.Transparent };
+        readonly Button close = new Button { Dock = DockStyle.Right, Width = 20, FlatStyle = FlatStyle.Flat, TabStop = false, BackColor = Color.Transparent };
         DockVisibility visibility; DockingStyle dock = DockingStyle.Left; DockManager manager;
         public DockPanel()
         {
             ControlContainer = new ControlContainer { Dock = DockStyle.Fill };
             Controls.Add(ControlContainer);
-            Controls.Add(caption);
-            var close = new Button { Text = "×", Dock = DockStyle.Right, Width = 20, FlatStyle = FlatStyle.Flat };
+            Controls.Add(captionBar);
+            // The close button draws its own cross: the caption's font may lack a multiplication sign.
             close.FlatAppearance.BorderSize = 0;
+            close.Paint += (s, e) => { int m = 6, w = close.Width, h = close.Height; using var pen = new Pen(SystemColors.ActiveCaptionText, 1.6f); e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias; e.Graphics.DrawLine(pen, m, m, w - m, h - m); e.Graphics.DrawLine(pen, w - m, m, m, h - m); };
             close.Click += (s, e) => Close();
-            caption.Controls.Add(close);
+            captionBar.Controls.Add(caption);
+            captionBar.Controls.Add(close);
+            Options.Changed += (s, e) => close.Visible = Options.ShowCloseButton && (manager?.DockingOptions.ShowCloseButton ?? true);
             Size = new Size(200, 200);
         }
         public ControlContainer ControlContainer { get; }
@@ -394,6 +400,8 @@ namespace DevExpress.XtraBars.ToastNotifications
     public class ToastNotification : IToastNotificationProperties
     {
         public ToastNotification() { }
+        public ToastNotification(object id, Image image, Image svgImage, Image appLogoImage, Image appLogoSvgImage, Image heroImage, Image heroSvgImage, string header, string body, string body2, DateTime? time, ToastNotificationSound sound, ToastNotificationDuration duration, string attribution, AppLogoCrop crop, ToastNotificationTemplate template)
+        { ID = id; Image = image ?? svgImage; AppLogoImage = appLogoImage ?? appLogoSvgImage; Header = header; Body = body; Body2 = body2; Sound = sound; Duration = duration; Attribution = attribution; AppLogoImageCrop = crop; Template = template; }
         public ToastNotification(string id, Image image, string header, string body, string body2, ToastNotificationTemplate template) { ID = id; Image = image; Header = header; Body = body; Body2 = body2; Template = template; }
         public ToastNotification(string id, Image image, string attribution, string header, string body, string body2, DateTime? time, ToastNotificationDuration duration, ToastNotificationSound sound, Image appLogo, AppLogoCrop crop, ToastNotificationTemplate template) : this(id, image, header, body, body2, template) { Duration = duration; Sound = sound; AppLogoImage = appLogo; AppLogoImageCrop = crop; Attribution = attribution; }
         public object ID { get; set; }

@@ -237,6 +237,15 @@ namespace DevExpress.XtraDiagram
         public PointFloat EndPoint { get; set; }
         /// <summary>Intermediate points of the route, in document coordinates.</summary>
         public PointCollection Points { get; set; } = new PointCollection();
+        /// <summary>Texts drawn beside the begin and end of the connector, on its left side.</summary>
+        public string BeginLeftLabel { get; set; }
+        public string EndLeftLabel { get; set; }
+        public string BeginRightLabel { get; set; }
+        public string EndRightLabel { get; set; }
+        /// <summary>Whether the user may re-route the connector or drag its ends.</summary>
+        public bool CanChangeRoute { get; set; } = true;
+        public bool CanDragBeginPoint { get; set; } = true;
+        public bool CanDragEndPoint { get; set; } = true;
 
         /// <summary>Recomputes the route between the two ends from their connection points.</summary>
         public void UpdateRoute()
@@ -291,6 +300,24 @@ namespace DevExpress.XtraDiagram
             cache.Graphics.DrawLines(pen, pts);
             if (EndArrow != null && pts.Length > 1) DrawArrow(cache.Graphics, color, pts[pts.Length - 2], pts[pts.Length - 1], EndArrowSize);
             if (BeginArrow != null && pts.Length > 1) DrawArrow(cache.Graphics, color, pts[1], pts[0], BeginArrowSize);
+            var font = appearance.Font ?? SystemFonts.DefaultFont;
+            if (pts.Length > 1)
+            {
+                DrawLabel(cache.Graphics, BeginLeftLabel, font, color, pts[0], pts[1], true); DrawLabel(cache.Graphics, BeginRightLabel, font, color, pts[0], pts[1], false);
+                DrawLabel(cache.Graphics, EndLeftLabel, font, color, pts[pts.Length - 1], pts[pts.Length - 2], false); DrawLabel(cache.Graphics, EndRightLabel, font, color, pts[pts.Length - 1], pts[pts.Length - 2], true);
+            }
+        }
+
+        /// <summary>Draws a label next to an end of the route, offset to one side of the segment leaving that end.</summary>
+        private static void DrawLabel(Graphics g, string text, Font font, Color color, PointF end, PointF next, bool left)
+        {
+            if (string.IsNullOrEmpty(text)) return;
+            var size = g.MeasureString(text, font);
+            float dx = Math.Sign(next.X - end.X), dy = Math.Sign(next.Y - end.Y);
+            float side = left ? -1 : 1;
+            var at = new PointF(end.X + dx * 6 - dy * side * (size.Width / 2 + 4) - size.Width / 2, end.Y + dy * 6 + dx * side * (size.Height / 2 + 2) - size.Height / 2);
+            using var b = new SolidBrush(color);
+            g.DrawString(text, font, b, at);
         }
 
         private static void DrawArrow(Graphics g, Color color, PointF from, PointF to, SizeF size)
@@ -340,6 +367,7 @@ namespace DevExpress.XtraDiagram
     /// Diagram surface: holds items, draws them (background event, then connectors, then shapes), hit-tests,
     /// selects with the mouse and moves/resizes selected items by dragging.
     /// </summary>
+    public class DiagramOptionsView { readonly DiagramControl owner; internal DiagramOptionsView(DiagramControl owner) { this.owner = owner; } public float ZoomFactor { get => owner.ZoomFactor; set => owner.ZoomFactor = value; } }
     public class DiagramControl : Control
     {
         public PointF ScrollPos { get => offset; set { offset = value; Invalidate(); } }
@@ -371,6 +399,11 @@ namespace DevExpress.XtraDiagram
         public UserLookAndFeel LookAndFeel { get; }
         public MindMapTreeLayoutOptions OptionsMindMapTreeLayout { get; } = new MindMapTreeLayoutOptions();
         public float ZoomFactor { get => zoom; set { zoom = Math.Max(0.05f, value); Invalidate(); } }
+        DiagramOptionsView optionsView;
+        /// <summary>View options; its ZoomFactor is the control's.</summary>
+        public DiagramOptionsView OptionsView => optionsView ??= new DiagramOptionsView(this);
+        /// <summary>Recomputes the routes of the given connectors and repaints.</summary>
+        public void UpdateConnectorsRoute(IEnumerable<DiagramConnector> connectors) { foreach (var c in connectors) c.UpdateRoute(); Invalidate(); }
         public bool IsUpdateLocked => updateCount > 0;
 
         public event EventHandler<CustomDrawBackgroundEventArgs> CustomDrawBackground;

@@ -148,7 +148,12 @@ namespace DevExpress.XtraEditors
         public void SendKey(Message msg, KeyEventArgs e) => OnKeyDown(e);
         public void SendKey(object message, KeyEventArgs e) => OnKeyDown(e);
         public void SendMouse(MouseEventArgs e) => OnMouseDown(e);
-        protected internal void RaiseFormatEditValue(ConvertEditValueEventArgs e) => FormatEditValue?.Invoke(this, e);
+        protected internal void RaiseFormatEditValue(ConvertEditValueEventArgs e) { Properties.RaiseFormatEditValue(this, e); FormatEditValue?.Invoke(this, e); }
+        int updateCount;
+        /// <summary>Stops repainting until the matching EndUpdate.</summary>
+        public void BeginUpdate() { if (updateCount++ == 0) SuspendLayout(); }
+        public void EndUpdate() { if (updateCount == 0 || --updateCount > 0) return; ResumeLayout(); Invalidate(true); }
+        public bool IsUpdating => updateCount > 0;
         protected internal void RaiseParseEditValue(ConvertEditValueEventArgs e) => ParseEditValue?.Invoke(this, e);
         public virtual Size CalcBestSize() => new Size(TextRenderer.MeasureText(DisplayText, Font).Width + 8, Font.Height + 8);
         protected override void OnPaint(PaintEventArgs e)
@@ -173,7 +178,7 @@ namespace DevExpress.XtraEditors
             Controls.Add(Box);
             Size = new Size(100, 20);
             Box.TextChanged += (s, e) => { if (syncing) return; syncing = true; try { base.EditValue = ParseText(Box.Text); } finally { syncing = false; } OnTextChanged(EventArgs.Empty); };
-            Box.KeyDown += (s, e) => OnKeyDown(e);
+            Box.KeyDown += (s, e) => OnEditorKeyDown(e);
             Box.KeyUp += (s, e) => OnKeyUp(e);
             Box.KeyPress += (s, e) => OnKeyPress(e);
             Box.GotFocus += (s, e) => OnGotFocus(e);
@@ -188,6 +193,8 @@ namespace DevExpress.XtraEditors
         }
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemTextEdit();
         public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
+        /// <summary>A key pressed in the text box; the base raises the edit's KeyDown.</summary>
+        protected virtual void OnEditorKeyDown(KeyEventArgs e) => OnKeyDown(e);
         public TextBox MaskBox => Box;
         protected virtual object ParseText(string text)
         {
@@ -455,9 +462,13 @@ namespace DevExpress.XtraEditors
         public PaintStyles PaintStyle { get; set; }
         public ShowFocusRectangle ShowFocusRectangle { get; set; }
         public bool AutoWidthInLayoutControl { get; set; }
+        public object StyleController { get; set; }
+        /// <summary>The size that fits the caption and image.</summary>
+        public Size CalcBestSize() { var t = TextRenderer.MeasureText(Text ?? "", Font); var img = Image ?? ImageOptions.GetImage(); return new Size(t.Width + 16 + (img != null ? img.Width + 4 : 0), Math.Max(t.Height, img?.Height ?? 0) + 10); }
         protected override void OnCreateControl() { base.OnCreateControl(); var img = ImageOptions.GetImage(); if (img != null && Image == null) { Image = img; ImageAlign = ContentAlignment.MiddleLeft; TextImageRelation = TextImageRelation.ImageBeforeText; } if (Appearance.Options.UseFont) Font = Appearance.Font; if (Appearance.Options.UseForeColor) ForeColor = Appearance.ForeColor; if (Appearance.Options.UseBackColor) BackColor = Appearance.BackColor; }
     }
     public enum PaintStyles { Default, Light }
+    public enum ImageAlignToText { None, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
     public enum ShowFocusRectangle { Default, True, False }
     public class SimpleButtonImageOptions : ImageOptions { }
     public class DropDownButton : SimpleButton
@@ -498,6 +509,8 @@ namespace DevExpress.XtraEditors
         public LabelAutoSizeMode AutoSizeMode { get => autoSizeMode; set { autoSizeMode = value; AutoSize = value != LabelAutoSizeMode.None; if (value == LabelAutoSizeMode.Vertical) { AutoSize = false; } } }
         LabelAutoSizeMode autoSizeMode;
         public bool AllowHtmlString { get; set; }
+        public object StyleController { get; set; }
+        /// <summary>Where the image sits relative to the text.</summary>
         public LabelLineStyle LineStyle { get; set; }
         public LabelLineOrientation LineOrientation { get; set; }
         public bool LineVisible { get; set; }
@@ -656,7 +669,7 @@ namespace DevExpress.XtraEditors
         readonly Timer delay = new Timer();
         public SearchControl()
         {
-            delay.Tick += (s, e) => { delay.Stop(); (Client as ISearchControlClient)?.ApplyFindFilter(Text); };
+            delay.Tick += (s, e) => { delay.Stop(); ((Client ?? Properties.Client) as ISearchControlClient)?.ApplyFindFilter(Text); };
         }
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemSearchControl();
         public new RepositoryItemSearchControl Properties => (RepositoryItemSearchControl)base.Properties;
@@ -719,6 +732,9 @@ namespace DevExpress.XtraEditors
         public ImageListBoxControl() { Items.ListChanged += (s, e) => { base.Items.Clear(); foreach (var i in Items) base.Items.Add(i); }; }
         public new ImageListBoxItemCollection Items { get; } = new ImageListBoxItemCollection();
         public object ImageList { get; set; }
+        public int ItemCount => base.Items.Count;
+        /// <summary>Whether item text is drawn as HTML (kept only).</summary>
+        public DefaultBoolean AllowHtmlDraw { get; set; }
     }
     /// <summary>A list of check boxes over a CheckedListBox; raises ItemCheck/ItemChecking.</summary>
     public class CheckedListBoxControl : CheckedListBox
@@ -757,12 +773,28 @@ namespace DevExpress.XtraEditors
         public new bool GetItemChecked(int index) => Items[index].CheckState == CheckState.Checked;
         public object GetItemValue(int index) => Items[index].Value;
         public IList<object> CheckedItemsValues => Items.Where(i => i.CheckState == CheckState.Checked).Select(i => i.Value).ToList();
+        public object StyleController { get; set; }
+        public int CheckedItemsCount => Items.Count(i => i.CheckState == CheckState.Checked);
+        /// <summary>Flips the check state of the selected items (all checked when any was unchecked).</summary>
+        public void ToggleSelectedItems()
+        {
+            var sel = SelectedIndices.Cast<int>().ToList(); if (sel.Count == 0) return;
+            var state = sel.Any(i => Items[i].CheckState != CheckState.Checked) ? CheckState.Checked : CheckState.Unchecked;
+            foreach (var i in sel) SetItemCheckState(i, state);
+        }
+        public ViewInfo.CheckedListBoxViewInfo GetViewInfo() => new ViewInfo.CheckedListBoxViewInfo(this);
     }
 
     /// <summary>A drop-down editor whose popup is a PopupContainerControl.</summary>
-    public class PopupContainerEdit : PopupBaseEdit
+    public class PopupContainerEdit : PopupBaseEdit, DevExpress.Utils.Win.IPopupControl
     {
-        ToolStripDropDown host;
+        Popup.PopupContainerForm form;
+        public Control PopupWindow => form;
+        /// <summary>The popup form's size: the popup control's height and at least the edit's width.</summary>
+        protected virtual Size CalcPopupFormSize() { var c = Properties.PopupControl; var w = c?.Width ?? Width; if (Properties.PopupSizeable && w < Width) w = Width; return new Size(Math.Max(w, Properties.PopupFormMinSize.Width), Math.Max(c?.Height ?? 200, Properties.PopupFormMinSize.Height)); }
+        /// <summary>Takes the popup control off the popup form and drops the form.</summary>
+        protected virtual void DestroyPopupFormCore(bool dispose) { var f = form; form = null; if (f == null) return; f.Controls.Clear(); if (dispose) f.Dispose(); }
+        protected override void Dispose(bool disposing) { if (disposing) DestroyPopupFormCore(true); base.Dispose(disposing); }
         public PopupContainerEdit() { Properties.Buttons.Add(new EditorButton(ButtonPredefines.Combo)); }
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemPopupContainerEdit();
         public new RepositoryItemPopupContainerEdit Properties => (RepositoryItemPopupContainerEdit)base.Properties;
@@ -773,17 +805,21 @@ namespace DevExpress.XtraEditors
         {
             var c = Properties.PopupControl;
             if (c == null) return;
-            host = new ToolStripDropDown { AutoSize = false, Padding = Padding.Empty };
-            if (c.Width < Width && Properties.PopupSizeable) c.Width = Width;
-            host.Size = c.Size;
-            host.Items.Add(new ToolStripControlHost(c) { AutoSize = false, Size = c.Size, Margin = Padding.Empty, Padding = Padding.Empty });
-            host.Closing += (s, e) => { var q = new CancelEventArgs(); QueryCloseUp?.Invoke(this, q); if (q.Cancel && e.CloseReason != ToolStripDropDownCloseReason.CloseCalled) e.Cancel = true; };
-            host.Closed += (s, e) => { if (IsPopupOpen) ClosePopup(); };
-            c.Visible = true;
-            c.OwnerEdit = this;
-            host.Show(this, new Point(0, Height));
+            if (form == null || form.IsDisposed)
+            {
+                form = new Popup.PopupContainerForm(this);
+                form.Deactivate += (s, e) => { if (!IsPopupOpen || !Properties.CloseOnLostFocus) return; var q = new CancelEventArgs(); QueryCloseUp?.Invoke(this, q); if (!q.Cancel) ClosePopup(); };
+            }
+            var size = CalcPopupFormSize();
+            c.OwnerEdit = this; c.Visible = true; c.Dock = DockStyle.Fill;
+            if (c.Parent != form) form.Controls.Add(c);
+            var owner = FindForm();
+            var at = Visible ? PointToScreen(new Point(0, Height)) : Cursor.Position;
+            form.Bounds = new Rectangle(at, size);
+            if (!form.Visible) { if (owner != null && form.Owner == null) form.Owner = owner; form.Show(); }
+            if (Properties.FocusPopupControl) c.Focus(); else owner?.Activate();
         }
-        protected override void DoHidePopup() { var h = host; host = null; if (h != null) { h.Items.Clear(); h.Close(); h.Dispose(); } }
+        protected override void DoHidePopup() { if (form != null && !form.IsDisposed) form.Hide(); }
         protected override object GetPopupValue() { var e = new QueryResultValueEventArgs { Value = EditValue }; QueryResultValue?.Invoke(this, e); return e.Value; }
         public override string DisplayText { get { var e = new QueryDisplayTextEventArgs(EditValue, base.DisplayText); QueryDisplayText?.Invoke(this, e); return e.DisplayText; } }
     }
@@ -833,41 +869,17 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>File dialogs over the WinForms ones.</summary>
-    public class XtraOpenFileDialog : Component
+    public class XtraOpenFileDialog : FileDialogBase
     {
-        readonly OpenFileDialog d = new OpenFileDialog();
-        public XtraOpenFileDialog() { }
-        public XtraOpenFileDialog(IContainer container) { container?.Add(this); }
-        public string FileName { get => d.FileName; set => d.FileName = value; }
-        public string[] FileNames => d.FileNames;
-        public string Filter { get => d.Filter; set => d.Filter = value; }
-        public int FilterIndex { get => d.FilterIndex; set => d.FilterIndex = value; }
-        public string Title { get => d.Title; set => d.Title = value; }
-        public string InitialDirectory { get => d.InitialDirectory; set => d.InitialDirectory = value; }
-        public string DefaultExt { get => d.DefaultExt; set => d.DefaultExt = value; }
-        public bool Multiselect { get => d.Multiselect; set => d.Multiselect = value; }
-        public bool CheckFileExists { get => d.CheckFileExists; set => d.CheckFileExists = value; }
-        public bool RestoreDirectory { get => d.RestoreDirectory; set => d.RestoreDirectory = value; }
-        public bool AddExtension { get => d.AddExtension; set => d.AddExtension = value; }
-        public DialogResult ShowDialog() => d.ShowDialog();
-        public DialogResult ShowDialog(IWin32Window owner) => d.ShowDialog(owner);
+        public XtraOpenFileDialog() : base(new OpenFileDialog()) { }
+        public XtraOpenFileDialog(IContainer container) : this() { container?.Add(this); }
+        public bool Multiselect { get => ((OpenFileDialog)Dialog).Multiselect; set => ((OpenFileDialog)Dialog).Multiselect = value; }
     }
-    public class XtraSaveFileDialog : Component
+    public class XtraSaveFileDialog : FileDialogBase
     {
-        readonly SaveFileDialog d = new SaveFileDialog();
-        public XtraSaveFileDialog() { }
-        public XtraSaveFileDialog(IContainer container) { container?.Add(this); }
-        public string FileName { get => d.FileName; set => d.FileName = value; }
-        public string Filter { get => d.Filter; set => d.Filter = value; }
-        public int FilterIndex { get => d.FilterIndex; set => d.FilterIndex = value; }
-        public string Title { get => d.Title; set => d.Title = value; }
-        public string InitialDirectory { get => d.InitialDirectory; set => d.InitialDirectory = value; }
-        public string DefaultExt { get => d.DefaultExt; set => d.DefaultExt = value; }
-        public bool OverwritePrompt { get => d.OverwritePrompt; set => d.OverwritePrompt = value; }
-        public bool RestoreDirectory { get => d.RestoreDirectory; set => d.RestoreDirectory = value; }
-        public bool AddExtension { get => d.AddExtension; set => d.AddExtension = value; }
-        public DialogResult ShowDialog() => d.ShowDialog();
-        public DialogResult ShowDialog(IWin32Window owner) => d.ShowDialog(owner);
+        public XtraSaveFileDialog() : base(new SaveFileDialog()) { }
+        public XtraSaveFileDialog(IContainer container) : this() { container?.Add(this); }
+        public bool OverwritePrompt { get => ((SaveFileDialog)Dialog).OverwritePrompt; set => ((SaveFileDialog)Dialog).OverwritePrompt = value; }
     }
     public class XtraFolderBrowserDialog : Component
     {
@@ -887,6 +899,8 @@ namespace DevExpress.XtraEditors
     public static class WindowsFormsSettings
     {
         public static DefaultBoolean AllowDpiScale { get; set; }
+        /// <summary>Applies the settings the application's config file gives (appSettings keys "WindowsFormsSettings.Name").</summary>
+        public static void LoadApplicationSettings() => WindowsFormsSettingsLoader.Load();
         public static bool AllowAutoScale { get; set; }
         public static ScrollUIMode ScrollUIMode { get; set; }
         public static TouchUIMode TouchUIMode { get; set; }

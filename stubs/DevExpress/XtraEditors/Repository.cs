@@ -15,6 +15,9 @@ namespace DevExpress.XtraEditors.Repository
     {
         bool readOnly; string nullText = ""; bool locked;
         public RepositoryItem() { Appearance.Changed += (s, e) => OnPropertiesChanged(); }
+        /// <summary>Raised when an editor of this item turns its value into display text.</summary>
+        public event ConvertEditValueEventHandler FormatEditValue;
+        internal void RaiseFormatEditValue(object sender, ConvertEditValueEventArgs e) => FormatEditValue?.Invoke(sender, e);
         public BaseEdit OwnerEdit { get; internal set; }
         public virtual string EditorTypeName => "BaseEdit";
         public string Name { get; set; }
@@ -266,10 +269,12 @@ namespace DevExpress.XtraEditors.Repository
         public bool ShowMRUButton { get; set; }
         public bool ShowDefaultButtonsMode2 { get; set; }
         public ShowDefaultButtonsMode ShowDefaultButtonsMode { get; set; }
+        /// <summary>The control the search boxes made from this item filter.</summary>
+        public object Client { get; set; }
         public bool AllowAutoApply { get; set; }
         protected override BaseEdit CreateEditorCore() => new SearchControl();
     }
-    public enum ShowDefaultButtonsMode { Default, Always, AutoChangeSearchToClear, AutoShowClear }
+    public enum ShowDefaultButtonsMode { Default, Always, AutoChangeSearchToClear, AutoShowClear, Inside }
     public class RepositoryItemHypertextLabel : RepositoryItem
     {
         public override string EditorTypeName => "HypertextLabel";
@@ -299,6 +304,9 @@ namespace DevExpress.XtraEditors.Repository
         public PopupContainerControl PopupControl { get; set; }
         public bool ShowPopupCloseButton { get; set; }
         public bool CloseOnLostFocus { get; set; } = true;
+        /// <summary>Whether the popup control takes the keyboard focus when it opens.</summary>
+        public bool FocusPopupControl { get; set; } = true;
+        public bool CloseOnOuterMouseClick { get; set; } = true;
         protected override BaseEdit CreateEditorCore() => new PopupContainerEdit();
         public override void Assign(RepositoryItem item) { base.Assign(item); if (item is RepositoryItemPopupContainerEdit p) PopupControl = p.PopupControl; }
     }
@@ -311,6 +319,16 @@ namespace DevExpress.XtraEditors.Repository
     {
         public void AddRange(RepositoryItem[] items) { foreach (var i in items) Add(i); }
         public RepositoryItem this[string name] => this.FirstOrDefault(i => i.Name == name);
+        /// <summary>Creates, adds and returns the repository item of the editor with the given name (for example "ComboBoxEdit").</summary>
+        public RepositoryItem Add(string editorName)
+        {
+            var reg = DevExpress.XtraEditors.Registrator.EditorRegistrationInfo.Default.Editors[editorName];
+            var type = reg?.RepositoryType ?? typeof(RepositoryItem).Assembly.GetTypes().FirstOrDefault(t => typeof(RepositoryItem).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null && ((RepositoryItem)Activator.CreateInstance(t)).EditorTypeName == editorName);
+            if (type == null) throw new ArgumentException("Unknown editor: " + editorName, nameof(editorName));
+            var item = (RepositoryItem)Activator.CreateInstance(type);
+            Add(item);
+            return item;
+        }
     }
     public class PersistentRepository : Component
     {

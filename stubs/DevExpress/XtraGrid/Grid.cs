@@ -68,6 +68,8 @@ namespace DevExpress.XtraGrid.Columns
     /// <summary>A grid column bound to a field of the rows.</summary>
     public class GridColumn
     {
+        /// <summary>Whether filters compare the cell values or their display text.</summary>
+        public ColumnFilterMode FilterMode { get; set; }
         string caption; bool visible = true; int visibleIndex = -1, width = 75;
         internal GridView View;
         public GridColumn() { }
@@ -99,7 +101,7 @@ namespace DevExpress.XtraGrid.Columns
         public FixedStyle Fixed { get; set; }
         public Type ColumnType { get; internal set; } = typeof(object);
         public string FilterInfo2 { get; set; }
-        public DevExpress.Data.ColumnSortMode SortMode { get; set; }
+        public DevExpress.XtraGrid.ColumnSortMode SortMode { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public HorzAlignment ImageAlignment { get; set; }
         public GridView View2 => View;
@@ -123,7 +125,7 @@ namespace DevExpress.XtraGrid.Columns
     }
 }
 
-namespace DevExpress.Data { public enum ColumnSortMode { Default, Value, DisplayText, Custom } }
+namespace DevExpress.XtraGrid { public enum ColumnSortMode { Default, Value, DisplayText, Custom } }
 
 namespace DevExpress.XtraGrid.Views.Base
 {
@@ -143,6 +145,10 @@ namespace DevExpress.XtraGrid.Views.Base
     public delegate void CustomRowCellEditEventHandler(object sender, CustomRowCellEditEventArgs e);
     public class BaseContainerValidateEditorEventArgs : EventArgs { public object Value { get; set; } public bool Valid { get; set; } = true; public string ErrorText { get; set; } }
     public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
+    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+    /// <summary>Arguments of a custom-draw event: the cache and bounds to paint in.</summary>
+    public class CustomDrawEventArgs : EventArgs { public CustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject appearance) { Cache = cache; Bounds = bounds; Appearance = appearance; } public GraphicsCache Cache { get; } public Graphics Graphics => Cache.Graphics; public Rectangle Bounds { get; } public AppearanceObject Appearance { get; } public bool Handled { get; set; } public void DefaultDraw() { } }
+    public delegate void CustomDrawEventHandler(object sender, CustomDrawEventArgs e);
     public class ColumnView : BaseView { }
     public abstract class ColumnViewBase2 { }
 
@@ -193,7 +199,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
     public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedCell, ShowForFocusedRow, ShowOnlyInEditor }
     public class GridOptionsView { public bool ShowGroupPanel { get; set; } = true; public bool ShowIndicator { get; set; } = true; public bool ShowColumnHeaders { get; set; } = true; public bool ColumnAutoWidth { get; set; } = true; public bool ShowAutoFilterRow { get; set; } public bool ShowFooter { get; set; } public bool ShowHorizontalLines2 { get; set; } public DefaultBoolean ShowHorizontalLines { get; set; } public DefaultBoolean ShowVerticalLines { get; set; } public bool EnableAppearanceEvenRow { get; set; } public bool EnableAppearanceOddRow { get; set; } public bool RowAutoHeight { get; set; } public bool ShowDetailButtons { get; set; } = true; public bool ShowViewCaption { get; set; } public bool ColumnHeaderAutoHeight2 { get; set; } public DefaultBoolean ColumnHeaderAutoHeight { get; set; } public NewItemRowPosition NewItemRowPosition { get; set; } public bool ShowErrorPanel2 { get; set; } public DefaultBoolean ShowErrorPanel { get; set; } public DevExpress.XtraGrid.FilterPanelVisibility ShowFilterPanelMode2 { get; set; } public ShowFilterPanelMode ShowFilterPanelMode { get; set; } public bool AllowHtmlDrawHeaders { get; set; } public bool AllowCellMerge { get; set; } public bool ShowPreview { get; set; } public bool AnimationType2 { get; set; } public bool BestFitMaxRowCount2 { get; set; } public int BestFitMaxRowCount { get; set; } = -1; public bool WaitAnimationOptions2 { get; set; } public bool ShowButtonMode2 { get; set; } public ShowButtonModeEnum ShowButtonMode { get; set; } public bool AllowHtmlDrawGroups { get; set; } public bool EnableAppearanceFocusedCell { get; set; } = true; public bool ShowEmptyPriorityImage { get; set; } public bool ShowGroupExpandCollapseButtons { get; set; } = true; public bool AutoCalcPreviewLineCount { get; set; } public DefaultBoolean ShowPreviewRowLines { get; set; } public bool HeaderFilterButtonShowMode2 { get; set; } public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle2 { get; set; } public bool ShowGroupedColumns { get; set; } }
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
     public class GridOptionsBehavior {
         public DefaultBoolean AllowGroupExpandAnimation { get; set; } public bool Editable { get; set; } = true; public bool ReadOnly { get; set; } public bool AllowIncrementalSearch { get; set; } public bool AutoPopulateColumns { get; set; } = true; public bool AllowAddRows2 { get; set; } public DefaultBoolean AllowAddRows { get; set; } public DefaultBoolean AllowDeleteRows { get; set; } public bool CopyToClipboardWithColumnHeaders { get; set; } = true; public bool KeepFocusedRowOnUpdate { get; set; } = true; public bool AllowFixedGroups2 { get; set; } public DefaultBoolean AllowFixedGroups { get; set; } public bool ImmediateUpdateRowPosition { get; set; } = true; public bool SmartVertScrollBar { get; set; } = true; public bool AutoExpandAllGroups { get; set; } public bool AllowPixelScrolling2 { get; set; } public DefaultBoolean AllowPixelScrolling { get; set; } public bool FocusLeaveOnTab { get; set; } public bool KeepGroupExpandedOnSorting { get; set; } = true; public bool AllowValidationErrors { get; set; } = true; public DevExpress.XtraEditors.Controls.ShowButtonModeEnum EditorShowMode2 { get; set; } public DevExpress.XtraTreeList.EditorShowMode EditorShowMode { get; set; } public bool CacheValuesOnRowUpdating2 { get; set; } public bool AllowSortAnimation2 { get; set; } public DefaultBoolean AllowSortAnimation { get; set; } public bool AutoSelectAllInEditor { get; set; } = true; }
     public class GridOptionsSelection { public bool MultiSelect { get; set; } public GridMultiSelectMode MultiSelectMode { get; set; } public bool EnableAppearanceFocusedCell { get; set; } = true; public bool EnableAppearanceFocusedRow { get; set; } = true; public bool EnableAppearanceHideSelection { get; set; } = true; public bool InvertSelection { get; set; } public bool UseIndicatorForSelection { get; set; } = true; public bool ShowCheckBoxSelectorInColumnHeader2 { get; set; } public DefaultBoolean ShowCheckBoxSelectorInColumnHeader { get; set; } public DefaultBoolean ResetSelectionClickOutsideCheckboxSelector { get; set; } public int CheckBoxSelectorColumnWidth { get; set; } }
@@ -207,12 +212,13 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsLayoutColumns { public bool StoreAllOptions { get; set; } public bool StoreAppearance { get; set; } public bool StoreLayout { get; set; } = true; public bool AddNewColumns { get; set; } = true; public bool RemoveOldColumns { get; set; } = true; }
     public class GridOptionsDetail { public bool EnableMasterViewMode { get; set; } = true; public bool ShowDetailTabs { get; set; } = true; public bool AllowZoomDetail { get; set; } = true; }
     public class GridOptionsNavigation { public bool AutoFocusNewRow { get; set; } public bool AutoMoveRowFocus { get; set; } = true; public bool EnterMoveNextColumn { get; set; } public bool UseTabKey { get; set; } = true; }
+    public class GridOptionsEditForm { public int PopupEditFormWidth { get; set; } = 600; public int FormCaptionFormat2 { get; set; } public DefaultBoolean ShowOnDoubleClick { get; set; } public DefaultBoolean ShowOnEnterKey { get; set; } public DefaultBoolean ShowOnF2Key { get; set; } }
     public class GridOptionsScrollAnnotations { public DefaultBoolean ShowFocusedRow { get; set; } public DefaultBoolean ShowSelectedRows { get; set; } public DefaultBoolean ShowErrors { get; set; } public DefaultBoolean ShowCustomAnnotations { get; set; } }
     public class GridViewAppearances
     {
         public AppearanceObject Row { get; } = new AppearanceObject(); public AppearanceObject FocusedRow { get; } = new AppearanceObject(); public AppearanceObject FocusedCell { get; } = new AppearanceObject(); public AppearanceObject SelectedRow { get; } = new AppearanceObject(); public AppearanceObject HeaderPanel { get; } = new AppearanceObject(); public AppearanceObject Empty { get; } = new AppearanceObject(); public AppearanceObject EvenRow { get; } = new AppearanceObject(); public AppearanceObject OddRow { get; } = new AppearanceObject(); public AppearanceObject HideSelectionRow { get; } = new AppearanceObject(); public AppearanceObject GroupPanel { get; } = new AppearanceObject(); public AppearanceObject GroupRow { get; } = new AppearanceObject(); public AppearanceObject FooterPanel { get; } = new AppearanceObject(); public AppearanceObject ViewCaption { get; } = new AppearanceObject(); public AppearanceObject Preview { get; } = new AppearanceObject(); public AppearanceObject HorzLine { get; } = new AppearanceObject(); public AppearanceObject VertLine { get; } = new AppearanceObject(); public AppearanceObject TopNewRow { get; } = new AppearanceObject(); public AppearanceObject FilterPanel { get; } = new AppearanceObject(); public AppearanceObject HotTrackedRow { get; } = new AppearanceObject(); public AppearanceObject EmptySpace2 { get; } = new AppearanceObject();
     }
-    public class RowCellStyleEventArgs : EventArgs { public RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance) { RowHandle = rowHandle; Column = column; Appearance = appearance; } public int RowHandle { get; } public GridColumn Column { get; } public AppearanceObject Appearance { get; } public DevExpress.Utils.Drawing.ObjectState State { get; set; } }
+    public class RowCellStyleEventArgs : EventArgs { public RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance, object cellValue = null) { RowHandle = rowHandle; Column = column; Appearance = appearance; CellValue = cellValue; } public object CellValue { get; } public int RowHandle { get; } public GridColumn Column { get; } public AppearanceObject Appearance { get; } public DevExpress.Utils.Drawing.ObjectState State { get; set; } }
     public delegate void RowCellStyleEventHandler(object sender, RowCellStyleEventArgs e);
     public class RowStyleEventArgs : EventArgs { public RowStyleEventArgs(int rowHandle, AppearanceObject appearance) { RowHandle = rowHandle; Appearance = appearance; } public int RowHandle { get; } public AppearanceObject Appearance { get; } public bool HighPriority { get; set; } }
     public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
@@ -225,7 +231,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class CustomDrawRowIndicatorEventArgs : RowCellCustomDrawEventArgs { public CustomDrawRowIndicatorEventArgs(GraphicsCache c, Rectangle b, AppearanceObject a, int row) : base(c, b, a, row, null, null, null) { } public IndicatorInfo Info { get; } = new IndicatorInfo(); }
     public class IndicatorInfo { public string DisplayText { get; set; } public int ImageIndex { get; set; } = -1; }
     public delegate void RowIndicatorCustomDrawEventHandler(object sender, CustomDrawRowIndicatorEventArgs e);
-    public class FilterPopupExcelEventArgs : EventArgs { public GridColumn Column { get; set; } public bool ShowAdvancedMode { get; set; } = true; public bool ShowFilters { get; set; } = true; public bool ShowValues { get; set; } = true; public bool ShowCustomFilters { get; set; } = true; public bool ShowAggregates { get; set; } public bool ShowNulls { get; set; } public bool IsRadioMode { get; set; } }
+    public class FilterPopupExcelEventArgs : EventArgs { public GridColumn Column { get; set; } public bool ShowAdvancedMode { get; set; } = true; public bool ShowFilters { get; set; } = true; public bool ShowValues { get; set; } = true; public bool ShowCustomFilters { get; set; } = true; public bool ShowAggregates { get; set; } public bool ShowNulls { get; set; } public bool IsRadioMode { get; set; } public bool ShowComparisons { get; set; } = true; public bool ShowFiltersTab { get; set; } = true; public bool ShowLikeFilters { get; set; } = true; public bool ShowBlanks { get; set; } = true; public bool ShowPredefinedFilters { get; set; } = true; public bool ShowSequences { get; set; } = true; }
     public delegate void FilterPopupExcelEventHandler(object sender, FilterPopupExcelEventArgs e);
     public class SubstituteFilterEventArgs : EventArgs { public DevExpress.Data.Filtering.CriteriaOperator Filter { get; set; } }
     public class CustomRowFilterEventArgs : EventArgs { public CustomRowFilterEventArgs(int listSourceRow) { ListSourceRow = listSourceRow; } public int ListSourceRow { get; } public bool Visible { get; set; } = true; public bool Handled { get; set; } }
@@ -324,6 +330,23 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event EventHandler ColumnWidthChanged;
         public event EventHandler FocusedRowObjectChanged;
         public event EventHandler InvalidRowException;
+        public event MouseEventHandler MouseWheel;
+        public event CustomDrawEventHandler CustomDrawEmptyForeground;
+        /// <summary>Raised when the view paints itself without rows; the base raises CustomDrawEmptyForeground.</summary>
+        protected virtual void RaiseCustomDrawEmptyForeground(CustomDrawEventArgs e) => CustomDrawEmptyForeground?.Invoke(this, e);
+        public GridOptionsEditForm OptionsEditForm { get; } = new GridOptionsEditForm();
+        /// <summary>Images the view's HTML templates refer to (kept only).</summary>
+        public object HtmlImages { get; set; }
+        public object GetFocusedValue() => FocusedValue;
+        Label loadingPanel;
+        /// <summary>Covers the grid with a "Loading..." panel until HideLoadingPanel.</summary>
+        public void ShowLoadingPanel()
+        {
+            if (GridControl == null) return;
+            if (loadingPanel == null) { loadingPanel = new Label { Text = "Loading...", TextAlign = ContentAlignment.MiddleCenter, Dock = DockStyle.Fill, BackColor = SystemColors.Window }; GridControl.Controls.Add(loadingPanel); }
+            loadingPanel.Visible = true; loadingPanel.BringToFront();
+        }
+        public void HideLoadingPanel() { if (loadingPanel != null) loadingPanel.Visible = false; }
 
         internal override void Attach(GridControl grid)
         {
@@ -344,6 +367,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             Dgv.KeyPress += (s, e) => KeyPress?.Invoke(this, e);
             Dgv.MouseDown += (s, e) => MouseDown?.Invoke(this, e);
             Dgv.MouseMove += (s, e) => MouseMove?.Invoke(this, e);
+            Dgv.MouseWheel += (s, e) => MouseWheel?.Invoke(this, e);
+            Dgv.Paint += (s, e) => { if (Dgv.RowCount == 0) { var r = Dgv.DisplayRectangle; if (Dgv.ColumnHeadersVisible) { r.Y += Dgv.ColumnHeadersHeight; r.Height -= Dgv.ColumnHeadersHeight; } RaiseCustomDrawEmptyForeground(new CustomDrawEventArgs(new GraphicsCache(e), r, Appearance.Empty)); } };
             Dgv.Scroll += (s, e) => TopRowChanged?.Invoke(this, EventArgs.Empty);
             Dgv.ColumnWidthChanged += (s, e) => { var c = ColumnOf(e.Column.Index); if (c != null && !syncing) { syncing = true; c.Width = e.Column.Width; syncing = false; } ColumnWidthChanged?.Invoke(this, EventArgs.Empty); };
             Dgv.ColumnHeaderMouseClick += (s, e) => { if (e.Button != MouseButtons.Left || !OptionsCustomization.AllowSort) return; var c = ColumnOf(e.ColumnIndex); if (c == null) return; StartSorting?.Invoke(this, EventArgs.Empty); var next = c.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending ? DevExpress.Data.ColumnSortOrder.Descending : DevExpress.Data.ColumnSortOrder.Ascending; foreach (var o in Columns) o.SortOrder = DevExpress.Data.ColumnSortOrder.None; c.SortOrder = next; ApplySort(); EndSorting?.Invoke(this, EventArgs.Empty); };
@@ -355,6 +380,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 var menu = new DevExpress.XtraGrid.Menu.GridViewMenu(this);
                 var type = hi.InColumnPanel ? GridMenuType.Column : hi.InRow ? GridMenuType.Row : GridMenuType.User;
                 if (hi.InRow && hi.RowHandle >= 0 && !IsRowSelected(hi.RowHandle)) FocusedRowHandle = hi.RowHandle;
+                menu.MenuType = type;
                 var args = new PopupMenuShowingEventArgs(type, menu, e.Location, hi);
                 PopupMenuShowing?.Invoke(this, args);
                 if (args.Allow && menu.Items.Count > 0) menu.ShowPopup(Dgv, e.Location);
@@ -416,7 +442,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             e.Value = text; e.FormattingApplied = true;
             var app = new AppearanceObject(col.AppearanceCell);
             RowStyle?.Invoke(this, new RowStyleEventArgs(e.RowIndex, app));
-            RowCellStyle?.Invoke(this, new RowCellStyleEventArgs(e.RowIndex, col, app));
+            RowCellStyle?.Invoke(this, new RowCellStyleEventArgs(e.RowIndex, col, app, value));
             if (app.Options.UseBackColor) e.CellStyle.BackColor = app.BackColor;
             if (app.Options.UseForeColor) e.CellStyle.ForeColor = app.ForeColor;
             if (app.IsFontSet || app.FontStyleDelta != FontStyle.Regular) e.CellStyle.Font = new Font(app.Font, app.Font.Style | app.FontStyleDelta);
@@ -578,7 +604,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public DevExpress.XtraGrid.Columns.GridColumn Column { get; set; }
         public GridHitTest HitTest { get; set; }
         public Point HitPoint { get; set; }
-        public Views.Base.BaseView View { get; set; }
+        public GridView View { get; set; }
         public bool InRow => RowHandle >= 0 && HitTest is GridHitTest.RowCell or GridHitTest.RowIndicator or GridHitTest.Row;
         public bool InRowCell => HitTest == GridHitTest.RowCell;
         public bool InColumn => HitTest == GridHitTest.Column;
@@ -599,11 +625,11 @@ namespace DevExpress.XtraGrid.Menu
     {
         public GridViewMenu(GridView view) { View = view; }
         public GridView View { get; }
+        public GridMenuType MenuType { get; internal set; } = GridMenuType.User;
     }
     public class GridViewColumnMenu : GridViewMenu { public GridViewColumnMenu(GridView view) : base(view) { } public DevExpress.XtraGrid.Columns.GridColumn Column { get; set; } }
 }
 
-namespace DevExpress.XtraGrid.Views.Tile { }
 namespace DevExpress.XtraGrid.Views.Layout.ViewInfo { }
 namespace DevExpress.XtraGrid.Views.Diagram.ViewInfo { }
 namespace DevExpress.XtraGrid.Views.Card.Drawing { }

@@ -31,7 +31,6 @@ namespace DevExpress.XtraLayout
 {
     using DevExpress.XtraLayout.Utils;
     using Padding = DevExpress.XtraLayout.Utils.Padding;
-    public enum TextLocation { Default, Left, Top, Right, Bottom }
     public enum TextAlignModeItem { UseParentOptions, AutoSize, CustomSize, UseLayoutControlOptions }
     public enum TextAlignModeGroup { UseParentOptions, AlignLocal, AlignWithChildren, AutoSize, CustomSize }
     public enum SizeConstraintsType { Default, SupportHorzAlignment, Custom }
@@ -57,7 +56,7 @@ namespace DevExpress.XtraLayout
         public bool TextVisible { get; set; } = true;
         public Size TextSize { get; set; }
         public int TextToControlDistance { get; set; } = 5;
-        public TextLocation TextLocation { get; set; }
+        public DevExpress.Utils.Locations TextLocation { get; set; }
         public TextAlignModeItem TextAlignMode { get; set; }
         public LayoutVisibility Visibility { get => visibility; set { visibility = value; Owner?.LayoutItems(); } }
         public bool Visible => visibility is LayoutVisibility.Always or LayoutVisibility.OnlyInRuntime;
@@ -152,12 +151,16 @@ namespace DevExpress.XtraLayout
         public TabbedControlGroup AddTabbedGroup() { var g = new TabbedControlGroup(); Items.Add(g); return g; }
         public void Remove(BaseLayoutItem item) => Items.Remove(item);
         public void Clear() => Items.Clear();
+        /// <summary>Removes every item; with disposeItems the controls of the items are disposed too.</summary>
+        public void Clear(bool disposeItems) { var items = Items.ToList(); Items.Clear(); if (disposeItems) foreach (var c in items.OfType<LayoutControlItem>().Select(i => i.Control).Where(c => c != null)) c.Dispose(); }
         public void BeginUpdate() => Owner?.BeginUpdate();
         public void EndUpdate() => Owner?.EndUpdate();
     }
     public enum LayoutMode { Regular, Flow, Table }
+    public class OptionsItemText { public TextAlignModeGroup TextAlignMode { get; set; } public int TextToControlDistance { get; set; } = 5; }
     public class LayoutControlGroup : LayoutGroup
     {
+        public OptionsItemText OptionsItemText { get; } = new OptionsItemText();
         internal LayoutControl OwnerControl;
         public LayoutControlGroup() { }
         public bool TextVisible2 { get; set; }
@@ -173,12 +176,14 @@ namespace DevExpress.XtraLayout
     }
 
     public class OptionsView2 { public bool UseDefaultDragAndDropRendering { get; set; } = true; public bool AlwaysScrollActiveControlIntoView { get; set; } = true; public bool ShareLookAndFeelWithChildren { get; set; } = true; public bool UseParentAutoScaleFactor { get; set; } public bool DrawItemBorders { get; set; } public bool AllowItemSkinning { get; set; } = true; public DefaultBoolean AllowHotTrack { get; set; } public bool EnableIndentsInGroupsWithoutBorders2 { get; set; } public DefaultBoolean EnableIndentsInGroupsWithoutBorders { get; set; } public bool HighlightFocusedItem { get; set; } public bool ControlDefaultMaxSizeCalcMode2 { get; set; } public bool RightToLeftMirroringApplied { get; set; } public bool AutoSizeInLayoutControl2 { get; set; } public bool AutoSizeModeInLayoutControl2 { get; set; } public bool IsReadOnly2 { get; set; } public bool ItemBorderColor2 { get; set; } }
-    public class OptionsCustomizationForm { public bool ShowPropertyGrid { get; set; } public bool EnableUndoManager { get; set; } = true; public bool ShowLoadButton { get; set; } = true; public bool ShowSaveButton { get; set; } = true; public bool ShowRedoButton { get; set; } = true; public bool ShowUndoButton { get; set; } = true; public bool AllowHandleDeleteKey { get; set; } = true; public DefaultBoolean AllowUndoManager2 { get; set; } }
+    public class OptionsCustomizationForm { public System.Drawing.Rectangle DesignTimeCustomizationFormPositionAndSize { get; set; } public bool ShowPropertyGrid { get; set; } public bool EnableUndoManager { get; set; } = true; public bool ShowLoadButton { get; set; } = true; public bool ShowSaveButton { get; set; } = true; public bool ShowRedoButton { get; set; } = true; public bool ShowUndoButton { get; set; } = true; public bool AllowHandleDeleteKey { get; set; } = true; public DefaultBoolean AllowUndoManager2 { get; set; } }
     public class OptionsFocus { public bool EnableAutoTabOrder { get; set; } = true; public bool MoveFocusRightToLeft { get; set; } public bool AllowFocusGroups { get; set; } = true; public bool AllowFocusTabbedGroups { get; set; } = true; public bool AllowFocusControlOnLabelClick { get; set; } public bool AllowFocusReadonlyEditors { get; set; } = true; public bool ActivateSelectedControlOnGotFocus { get; set; } = true; }
 
     /// <summary>Lays out its Root group's items and shows their controls.</summary>
     public class LayoutControl : ContainerControl, ISupportInitialize
     {
+        /// <summary>Images the items' captions refer to by index (kept only).</summary>
+        public object Images { get; set; }
         int updating; bool laying;
         public LayoutControl() { Root = new LayoutControlGroup { OwnerControl = null }; Root.OwnerControl = this; Root.GroupBordersVisible = false; Size = new Size(300, 200); }
         public LayoutControlGroup Root { get; set; }
@@ -247,7 +252,7 @@ namespace DevExpress.XtraLayout
                     var c = ci.Control;
                     if (c.Parent != this) Controls.Add(c);
                     int tw = ci.TextVisible && !string.IsNullOrEmpty(ci.Text) ? (ci.TextSize.Width > 0 ? ci.TextSize.Width : TextRenderer.MeasureText(ci.Text, Font).Width) + ci.TextToControlDistance : 0;
-                    var cr = ci.TextLocation == TextLocation.Top && tw > 0 ? new Rectangle(r.X + 2, r.Y + Font.Height + 4, r.Width - 4, r.Height - Font.Height - 6) : new Rectangle(r.X + 2 + tw, r.Y + 2, r.Width - 4 - tw, r.Height - 4);
+                    var cr = ci.TextLocation == DevExpress.Utils.Locations.Top && tw > 0 ? new Rectangle(r.X + 2, r.Y + Font.Height + 4, r.Width - 4, r.Height - Font.Height - 6) : new Rectangle(r.X + 2 + tw, r.Y + 2, r.Width - 4 - tw, r.Height - 4);
                     c.Bounds = cr;
                     c.Visible = true;
                 }
@@ -260,7 +265,7 @@ namespace DevExpress.XtraLayout
             foreach (var ci in Items.OfType<LayoutControlItem>().Where(i => i.Visible && i.TextVisible && !string.IsNullOrEmpty(i.Text) && i.Control != null))
             {
                 var c = ci.Control;
-                var r = ci.TextLocation == TextLocation.Top ? new Rectangle(c.Left, c.Top - Font.Height - 2, c.Width, Font.Height + 2) : new Rectangle(c.Left - (ci.TextSize.Width > 0 ? ci.TextSize.Width : TextRenderer.MeasureText(ci.Text, Font).Width) - ci.TextToControlDistance, c.Top, (ci.TextSize.Width > 0 ? ci.TextSize.Width : TextRenderer.MeasureText(ci.Text, Font).Width), Math.Min(c.Height, Font.Height + 6));
+                var r = ci.TextLocation == DevExpress.Utils.Locations.Top ? new Rectangle(c.Left, c.Top - Font.Height - 2, c.Width, Font.Height + 2) : new Rectangle(c.Left - (ci.TextSize.Width > 0 ? ci.TextSize.Width : TextRenderer.MeasureText(ci.Text, Font).Width) - ci.TextToControlDistance, c.Top, (ci.TextSize.Width > 0 ? ci.TextSize.Width : TextRenderer.MeasureText(ci.Text, Font).Width), Math.Min(c.Height, Font.Height + 6));
                 var text = ci.AllowHtmlStringInCaption ? System.Text.RegularExpressions.Regex.Replace(ci.Text, "<[^>]*>", "") : ci.Text;
                 TextRenderer.DrawText(e.Graphics, text, ci.AppearanceItemCaption.IsFontSet ? ci.AppearanceItemCaption.Font : Font, r, ci.AppearanceItemCaption.Options.UseForeColor ? ci.AppearanceItemCaption.ForeColor : ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
             }

@@ -33,7 +33,9 @@ namespace DevExpress.XtraTab
         void OnSelecting(object sender, TabControlCancelEventArgs e) { var a = new TabPageChangingEventArgs(current, e.TabPage as XtraTabPage); SelectedPageChanging?.Invoke(this, a); e.Cancel = a.Cancel; }
         public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
         public int SelectedTabPageIndex { get => SelectedIndex; set => SelectedIndex = value; }
-        public IEnumerable<XtraTabPage> TabPages2 => TabPages.OfType<XtraTabPage>();
+        public IEnumerable<XtraTabPage> TabPages2 => base.TabPages.OfType<XtraTabPage>();
+        XtraTabPageCollection pages;
+        public new XtraTabPageCollection TabPages => pages ??= new XtraTabPageCollection(base.TabPages);
         public DevExpress.Utils.DefaultBoolean ShowTabHeader { get => showHeader; set { showHeader = value; if (value == DevExpress.Utils.DefaultBoolean.False) { Appearance = TabAppearance.FlatButtons; ItemSize = new System.Drawing.Size(0, 1); SizeMode = TabSizeMode.Fixed; } } }
         DevExpress.Utils.DefaultBoolean showHeader;
         public TabHeaderLocation HeaderLocation { get; set; }
@@ -43,6 +45,31 @@ namespace DevExpress.XtraTab
         public event TabPageChangingEventHandler SelectedPageChanging;
         public event TabPageChangedEventHandler SelectedPageChanged;
         public event EventHandler CloseButtonClick;
+    }
+}
+
+namespace DevExpress.XtraTab
+{
+    /// <summary>The pages of an XtraTabControl, over its TabPageCollection.</summary>
+    public class XtraTabPageCollection : IEnumerable<XtraTabPage>
+    {
+        readonly TabControl.TabPageCollection pages;
+        internal XtraTabPageCollection(TabControl.TabPageCollection pages) { this.pages = pages; }
+        public int Count => pages.Count;
+        public XtraTabPage this[int index] => (XtraTabPage)pages[index];
+        public XtraTabPage Add(string text) { var p = new XtraTabPage { Text = text }; pages.Add(p); return p; }
+        public void Add(XtraTabPage page) => pages.Add(page);
+        public void AddRange(XtraTabPage[] items) { foreach (var p in items) pages.Add(p); }
+        public void Insert(int index, XtraTabPage page) => pages.Insert(index, page);
+        public void Remove(XtraTabPage page) => pages.Remove(page);
+        /// <summary>Removes the page; with dispose the page and its controls are disposed.</summary>
+        public void Remove(XtraTabPage page, bool dispose) { pages.Remove(page); if (dispose) page.Dispose(); }
+        public void RemoveAt(int index) => pages.RemoveAt(index);
+        public void Clear() => pages.Clear();
+        public bool Contains(XtraTabPage page) => pages.Contains(page);
+        public int IndexOf(XtraTabPage page) => pages.IndexOf(page);
+        public IEnumerator<XtraTabPage> GetEnumerator() => pages.OfType<XtraTabPage>().GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }
 

@@ -48,7 +48,7 @@ namespace DevExpress.XtraTreeList.Columns
         public ColumnSortMode SortMode { get; set; }
         public FixedStyle Fixed { get; set; }
         public UnboundColumnType UnboundType { get; set; }
-        public Data.UnboundColumnType UnboundDataType { get; set; }
+        public Type UnboundDataType { get; set; }
         public Type ColumnType { get; set; } = typeof(object);
         public string ToolTip { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
@@ -179,7 +179,7 @@ namespace DevExpress.XtraTreeList.Nodes
 
 namespace DevExpress.XtraTreeList
 {
-    public enum TreeListHitInfoType { None, Cell, Column, ColumnEdge, Button, StateImage, SelectImage, NodeCheckBox, Empty, RowIndicator, Row }
+    public enum HitInfoType { None, Cell, Column, ColumnEdge, Button, StateImage, SelectImage, NodeCheckBox, Empty, RowIndicator, Row }
     public enum TreeListMultiSelectMode { RowSelect, CellSelect }
     public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedCell, ShowForFocusedRow, ShowOnlyInEditor }
     public enum TreeListFilterMode { Default, Standard, Smart, Extended, Matches, ParentBranch, EntireBranch }
@@ -190,7 +190,7 @@ namespace DevExpress.XtraTreeList
 
     public class TreeListOptionsView {
         public TreeListAnimationType AnimationType { get; set; } public bool ShowColumns { get; set; } = true; public bool ShowIndicator { get; set; } = true; public bool ShowHorzLines { get; set; } = true; public bool ShowVertLines { get; set; } = true; public bool ShowRoot { get; set; } = true; public bool ShowButtons { get; set; } = true; public bool ShowCheckBoxes { get; set; } public bool ShowFocusedFrame { get; set; } = true; public bool ShowIndentAsRowStyle { get; set; } public bool ShowTreeLines2 { get; set; } public DefaultBoolean ShowTreeLines { get; set; } public bool AutoWidth { get; set; } = true; public bool ShowAutoFilterRow { get; set; } public bool EnableAppearanceEvenRow { get; set; } public bool EnableAppearanceOddRow { get; set; } public bool ShowFilterPanelMode2 { get; set; } public ShowFilterPanelMode ShowFilterPanelMode { get; set; } public FocusRectStyle FocusRectStyle { get; set; } public bool ShowHierarchyIndentationLines2 { get; set; } public DefaultBoolean ShowHierarchyIndentationLines { get; set; } public bool ShowCaption { get; set; } public bool ShowSummaryFooter { get; set; } public bool ShowPreview { get; set; } public int RootCheckBoxStyle2 { get; set; } public NodeCheckBoxStyle RootCheckBoxStyle { get; set; } public NodeCheckBoxStyle CheckBoxStyle { get; set; } public bool AllowHtmlDrawHeaders { get; set; } public bool ShowRowFooterSummary { get; set; } public bool AnimationType2 { get; set; } public int TreeLineStyle2 { get; set; } public bool ShowFirstLines { get; set; } = true; public bool ShowBandsMode2 { get; set; } public bool BestFitNodes2 { get; set; } public TreeListBestFitNodes BestFitNodes { get; set; } public bool AllowHtmlDrawCells2 { get; set; } public DefaultBoolean AllowHtmlDrawCells { get; set; } public int BestFitMaxNodeCount { get; set; } public bool FocusRectStyle2 { get; set; } public bool ShowAutoFilterRow2 { get; set; } public DefaultBoolean AllowGlyphSkinning { get; set; } }
-    public enum TreeListBestFitNodes { Default, All, Visible, Display }
+    [Flags] public enum TreeListBestFitNodes { Default = 0, All = 1, Visible = 2, Display = 4, VisibleNodes = 8, HeaderPanel = 16 }
     public enum ShowFilterPanelMode { Default, ShowAlways, Never }
     public enum FocusRectStyle { Default, None, Cell, Row, RowFullFocus, RowFocus }
     public class TreeListOptionsBehavior {
@@ -236,19 +236,27 @@ namespace DevExpress.XtraTreeList
     public class CustomColumnDisplayTextEventArgs : EventArgs { public CustomColumnDisplayTextEventArgs(TreeListNode node, TreeListColumn column, object value, string text) { Node = node; Column = column; Value = value; DisplayText = text; } public TreeListNode Node { get; } public TreeListColumn Column { get; } public object Value { get; } public string DisplayText { get; set; } }
     public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
     public class CustomDrawEventArgs : EventArgs { public CustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject appearance) { Cache = cache; Bounds = bounds; Appearance = appearance; } public GraphicsCache Cache { get; } public Graphics Graphics => Cache.Graphics; public Rectangle Bounds { get; } public AppearanceObject Appearance { get; } public bool Handled { get; set; } public void DefaultDraw() { } }
-    public class CustomDrawNodeCellEventArgs : CustomDrawEventArgs { public CustomDrawNodeCellEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject app, TreeListNode node, TreeListColumn column, string text, object value) : base(cache, bounds, app) { Node = node; Column = column; CellText = text; CellValue = value; } public TreeListNode Node { get; } public TreeListColumn Column { get; } public string CellText { get; set; } public object CellValue { get; } public bool Focused { get; set; } public bool Selected { get; set; } public ViewInfo.CellInfo ObjectArgs { get; set; } public ViewInfo.EditorViewInfo2 EditViewInfo { get; set; } }
+    public class CustomDrawNodeCellEventArgs : CustomDrawEventArgs { public CustomDrawNodeCellEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject app, TreeListNode node, TreeListColumn column, string text, object value) : base(cache, bounds, app) { Node = node; Column = column; CellText = text; CellValue = value; } public TreeListNode Node { get; } public TreeListColumn Column { get; } public string CellText { get; set; } public object CellValue { get; } public bool Focused { get; set; } public bool Selected { get; set; } public ViewInfo.CellInfo ObjectArgs { get; set; } public ViewInfo.EditorViewInfo2 EditViewInfo { get; set; }
+        /// <summary>The cell's layout; DefaultDraw paints the text in its TextBounds.</summary>
+        public ViewInfo.CellInfo Info { get; set; }
+        internal Action DefaultDrawAction;
+        public new void DefaultDraw() => DefaultDrawAction?.Invoke(); }
     public delegate void CustomDrawNodeCellEventHandler(object sender, CustomDrawNodeCellEventArgs e);
     public class CustomDrawNodeImagesEventArgs : CustomDrawEventArgs { public CustomDrawNodeImagesEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject app, TreeListNode node) : base(cache, bounds, app) { Node = node; } public TreeListNode Node { get; } public int SelectImageIndex { get; set; } = -1; public int StateImageIndex { get; set; } = -1; public Rectangle SelectRect => Bounds; public Rectangle StateRect => Bounds; }
     public delegate void CustomDrawNodeImagesEventHandler(object sender, CustomDrawNodeImagesEventArgs e);
     public class CustomDrawNodeCheckBoxEventArgs : CustomDrawEventArgs { public CustomDrawNodeCheckBoxEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject app, TreeListNode node) : base(cache, bounds, app) { Node = node; } public TreeListNode Node { get; } }
     public delegate void CustomDrawNodeCheckBoxEventHandler(object sender, CustomDrawNodeCheckBoxEventArgs e);
-    public class CustomDrawNodeIndicatorEventArgs : CustomDrawEventArgs { public CustomDrawNodeIndicatorEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject app, TreeListNode node) : base(cache, bounds, app) { Node = node; } public TreeListNode Node { get; } public bool TopMost { get; set; } public int ImageIndex { get; set; } = -1; public ViewInfo.IndicatorObjectInfoArgs2 ObjectArgs { get; set; } }
+    public class CustomDrawNodeIndicatorEventArgs : CustomDrawEventArgs { public CustomDrawNodeIndicatorEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject app, TreeListNode node) : base(cache, bounds, app) { Node = node; } public TreeListNode Node { get; } public bool TopMost { get; set; } public int ImageIndex { get => Info.ImageIndex; set => Info.ImageIndex = value; } public ViewInfo.IndicatorObjectInfoArgs2 ObjectArgs { get; set; }
+        ViewInfo.IndicatorObjectInfoArgs info;
+        /// <summary>What the indicator cell shows: its bounds and the image index (0 is the focus arrow).</summary>
+        public ViewInfo.IndicatorObjectInfoArgs Info => info ??= new ViewInfo.IndicatorObjectInfoArgs(Cache, Bounds);
+        public ViewInfo.IndicatorObjectPainter Painter { get; } = new ViewInfo.IndicatorObjectPainter(); }
     public delegate void CustomDrawNodeIndicatorEventHandler(object sender, CustomDrawNodeIndicatorEventArgs e);
     public class CustomDrawColumnHeaderEventArgs : CustomDrawEventArgs { public CustomDrawColumnHeaderEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject app, TreeListColumn column) : base(cache, bounds, app) { Column = column; } public TreeListColumn Column { get; } public string Caption { get; set; } }
     public delegate void CustomDrawColumnHeaderEventHandler(object sender, CustomDrawColumnHeaderEventArgs e);
-    public class PopupMenuShowingEventArgs : EventArgs { public PopupMenuShowingEventArgs(DevExpress.XtraTreeList.Menu.TreeListMenu menu, Point point, TreeListHitInfo hitInfo) { Menu = menu; Point = point; HitInfo = hitInfo; } public DevExpress.XtraTreeList.Menu.TreeListMenu Menu { get; } public Point Point { get; } public TreeListHitInfo HitInfo { get; } public bool Allow { get; set; } = true; public MenuType MenuType { get; set; } public bool RestoreSelection { get; set; } }
+    public class PopupMenuShowingEventArgs : EventArgs { public PopupMenuShowingEventArgs(DevExpress.XtraTreeList.Menu.TreeListMenu menu, Point point, TreeListHitInfo hitInfo) { Menu = menu; Point = point; HitInfo = hitInfo; } public DevExpress.XtraTreeList.Menu.TreeListMenu Menu { get; } public Point Point { get; } public TreeListHitInfo HitInfo { get; } public bool Allow { get; set; } = true; public TreeListMenuType MenuType { get; set; } public bool RestoreSelection { get; set; } }
     public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
-    public enum MenuType { Column, Footer, Node, User, Row, AutoFilter, Summary }
+    public enum TreeListMenuType { Column, Footer, Node, User, Row, AutoFilter, Summary }
     public class VirtualTreeGetChildNodesInfo { public VirtualTreeGetChildNodesInfo(object node) { Node = node; } public object Node { get; } public IEnumerable Children { get; set; } }
     public delegate void VirtualTreeGetChildNodesEventHandler(object sender, VirtualTreeGetChildNodesInfo e);
     public class VirtualTreeGetCellValueInfo { public VirtualTreeGetCellValueInfo(object node, TreeListColumn column) { Node = node; Column = column; } public object Node { get; } public TreeListColumn Column { get; } public object CellData { get; set; } public bool IsCheckState { get; set; } }
@@ -293,16 +301,16 @@ namespace DevExpress.XtraTreeList
 
     public class TreeListHitInfo
     {
-        public TreeListHitInfoType HitInfoType { get; internal set; }
+        public HitInfoType HitInfoType { get; internal set; }
         public TreeListNode Node { get; internal set; }
         public TreeListColumn Column { get; internal set; }
         public Point MousePoint { get; internal set; }
         public bool InRow => Node != null;
         public bool InRowCell => Node != null && Column != null;
-        public bool InColumn => HitInfoType == TreeListHitInfoType.Column;
-        public bool InColumnPanel => HitInfoType is TreeListHitInfoType.Column or TreeListHitInfoType.ColumnEdge;
-        public bool IsValid => HitInfoType != TreeListHitInfoType.None;
-        public bool InRowIndicator => HitInfoType == TreeListHitInfoType.RowIndicator;
+        public bool InColumn => HitInfoType == HitInfoType.Column;
+        public bool InColumnPanel => HitInfoType is HitInfoType.Column or HitInfoType.ColumnEdge;
+        public bool IsValid => HitInfoType != HitInfoType.None;
+        public bool InRowIndicator => HitInfoType == HitInfoType.RowIndicator;
     }
 
     /// <summary>The tree list control: paints a header row and one row per visible node.</summary>
@@ -378,7 +386,17 @@ namespace DevExpress.XtraTreeList
         public bool IsVirtualMode => dataSource != null && (VirtualTreeGetChildNodes != null || dataSource is IVirtualTreeListData);
         public List<TreeListColumn> VisibleColumns => Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex < 0 ? int.MaxValue : c.VisibleIndex).ToList();
         public string ViewInfo2 => null;
-        public ViewInfo.TreeListViewInfo ViewInfo => new ViewInfo.TreeListViewInfo(this);
+        ViewInfo.TreeListViewInfo viewInfo;
+        public ViewInfo.TreeListViewInfo ViewInfo => viewInfo ??= CreateViewInfo();
+        protected virtual ViewInfo.TreeListViewInfo CreateViewInfo() => new ViewInfo.TreeListViewInfo(this);
+        /// <summary>Smallest width a column takes when it is sized (best fit, auto width).</summary>
+        public int MinWidth { get; set; } = 20;
+        /// <summary>Repaints the row of the node.</summary>
+        public void InvalidateNode(TreeListNode node) { int i = VisibleNodes.IndexOf(node) - TopVisibleNodeIndex; if (i >= 0 && updating == 0) base.Invalidate(new Rectangle(0, HeaderHeight + i * RowH, ClientSize.Width, RowH)); }
+        protected virtual bool RaiseBeforeExpand(TreeListNode node) { var e = new BeforeExpandEventArgs(node); BeforeExpand?.Invoke(this, e); return e.CanExpand; }
+        protected virtual void RaiseCustomDrawNodeCheckBox(CustomDrawNodeCheckBoxEventArgs e) => CustomDrawNodeCheckBox?.Invoke(this, e);
+        protected virtual void RaiseCustomDrawNodeImages(CustomDrawNodeImagesEventArgs e) => CustomDrawNodeImages?.Invoke(this, e);
+        protected virtual void OnMouseWheelCore(MouseEventArgs e) { int v = vscroll.Value - Math.Sign(e.Delta) * 3; vscroll.Value = Math.Max(0, Math.Min(Math.Max(0, vscroll.Maximum - vscroll.LargeChange + 1), v)); Invalidate(); }
         public object DataSource { get => dataSource; set { dataSource = value; RefreshDataSource(); } }
         public string DataMember { get; set; }
         public DevExpress.XtraTreeList.Menu.TreeListMenu2 Menu2 { get; }
@@ -434,7 +452,7 @@ namespace DevExpress.XtraTreeList
         public void BeginUpdate() => updating++;
         public void EndUpdate() { if (--updating <= 0) { updating = 0; Invalidate(); } }
         public void BeginUnboundLoad() => updating++;
-        public void EndUnboundLoad() => EndUpdate();
+        public virtual void EndUnboundLoad() => EndUpdate();
         public void LockReloadNodes() => updating++;
         public void UnlockReloadNodes() => EndUpdate();
         public void BeginSort() => updating++;
@@ -536,7 +554,7 @@ namespace DevExpress.XtraTreeList
         internal void RaiseAfterCheckNode(TreeListNode n) { AfterCheckNode?.Invoke(this, new NodeEventArgs(n)); NodeChanged?.Invoke(this, new NodeChangedEventArgs(n, NodeChangeTypeEnum.CheckedState)); }
         internal bool RaiseBeforeExpandCollapse(TreeListNode n, bool expand)
         {
-            if (expand) { var e = new BeforeExpandEventArgs(n); BeforeExpand?.Invoke(this, e); return e.CanExpand; }
+            if (expand) return RaiseBeforeExpand(n);
             var c = new BeforeCollapseEventArgs(n); BeforeCollapse?.Invoke(this, c); return c.CanCollapse;
         }
         internal void RaiseAfterExpandCollapse(TreeListNode n, bool expand) { if (expand) AfterExpand?.Invoke(this, new NodeEventArgs(n)); else AfterCollapse?.Invoke(this, new NodeEventArgs(n)); if (updating == 0) UpdateScroll(); }
@@ -545,7 +563,7 @@ namespace DevExpress.XtraTreeList
         internal object GetNodeValue(TreeListNode n, object column)
         {
             var col = column as TreeListColumn ?? (column is int i && i >= 0 && i < Columns.Count ? Columns[i] : column is string s ? Columns[s] : null);
-            if (col != null && col.UnboundDataType != Data.UnboundColumnType.Bound && CustomUnboundColumnData != null) { var e = new TreeListCustomColumnDataEventArgs(col, n, true, null); CustomUnboundColumnData(this, e); return e.Value; }
+            if (col != null && col.UnboundDataType != null && CustomUnboundColumnData != null) { var e = new TreeListCustomColumnDataEventArgs(col, n, true, null); CustomUnboundColumnData(this, e); return e.Value; }
             if (n.DataRecord != null && IsVirtualMode && col != null)
             {
                 var info = new VirtualTreeGetCellValueInfo(n.DataRecord, col);
@@ -647,7 +665,8 @@ namespace DevExpress.XtraTreeList
         internal void BestFitColumn(TreeListColumn c)
         {
             int w = TextRenderer.MeasureText(c.Caption ?? "", Font).Width + 16;
-            foreach (var n in VisibleNodes) w = Math.Max(w, TextRenderer.MeasureText(n.GetDisplayText(c), Font).Width + 12 + (c == VisibleColumns.FirstOrDefault() ? (n.Level + 1) * TreeLevelWidth + 16 : 0));
+            foreach (var n in (OptionsView.BestFitNodes & TreeListBestFitNodes.All) != 0 ? AllNodes() : VisibleNodes) w = Math.Max(w, TextRenderer.MeasureText(n.GetDisplayText(c), Font).Width + 12 + (c == VisibleColumns.FirstOrDefault() ? (n.Level + 1) * TreeLevelWidth + 16 : 0));
+            w = Math.Max(w, MinWidth);
             c.Width = Math.Min(w, 600);
         }
         public void PostEditor() { if (ActiveEditor != null && editNode != null && editColumn != null) SetCellValue(editNode, editColumn, ActiveEditor.EditValue); }
@@ -733,7 +752,7 @@ namespace DevExpress.XtraTreeList
         }
 
         internal int RowH => RowHeight > 0 ? RowHeight : Font.Height + 6;
-        int HeaderHeight => OptionsView.ShowColumns ? (ColumnPanelRowHeight > 0 ? ColumnPanelRowHeight : Font.Height + 8) : 0;
+        internal int HeaderHeight => OptionsView.ShowColumns ? (ColumnPanelRowHeight > 0 ? ColumnPanelRowHeight : Font.Height + 8) : 0;
         int IndicatorW => OptionsView.ShowIndicator ? (IndicatorWidth > 0 ? IndicatorWidth : 12) : 0;
         int Indent => LevelIndent >= 0 ? LevelIndent : TreeLevelWidth;
         void UpdateScroll()
@@ -774,35 +793,35 @@ namespace DevExpress.XtraTreeList
             var layout = ColumnLayout();
             var colHit = layout.FirstOrDefault(c => p.X >= c.x && p.X < c.x + c.w);
             hi.Column = colHit.col;
-            if (p.Y < HeaderHeight) { hi.HitInfoType = colHit.col != null ? TreeListHitInfoType.Column : TreeListHitInfoType.None; return hi; }
+            if (p.Y < HeaderHeight) { hi.HitInfoType = colHit.col != null ? HitInfoType.Column : HitInfoType.None; return hi; }
             int row = (p.Y - HeaderHeight) / RowH + vscroll.Value;
             var v = VisibleNodes;
-            if (row < 0 || row >= v.Count) { hi.HitInfoType = TreeListHitInfoType.Empty; return hi; }
+            if (row < 0 || row >= v.Count) { hi.HitInfoType = HitInfoType.Empty; return hi; }
             var n = v[row]; hi.Node = n;
-            if (p.X < IndicatorW) { hi.HitInfoType = TreeListHitInfoType.RowIndicator; return hi; }
+            if (p.X < IndicatorW) { hi.HitInfoType = HitInfoType.RowIndicator; return hi; }
             int bx = IndicatorW + n.Level * Indent;
-            if (p.X >= bx && p.X < bx + Indent && n.HasChildren) hi.HitInfoType = TreeListHitInfoType.Button;
-            else if (OptionsView.ShowCheckBoxes && p.X >= bx + Indent && p.X < bx + Indent + 16) hi.HitInfoType = TreeListHitInfoType.NodeCheckBox;
-            else hi.HitInfoType = TreeListHitInfoType.Cell;
+            if (p.X >= bx && p.X < bx + Indent && n.HasChildren) hi.HitInfoType = HitInfoType.Button;
+            else if (OptionsView.ShowCheckBoxes && p.X >= bx + Indent && p.X < bx + Indent + 16) hi.HitInfoType = HitInfoType.NodeCheckBox;
+            else hi.HitInfoType = HitInfoType.Cell;
             return hi;
         }
         public TreeListHitInfo CalcHitInfo(int x, int y) => CalcHitInfo(new Point(x, y));
 
         protected override void OnResize(EventArgs e) { base.OnResize(e); UpdateScroll(); Invalidate(); }
-        protected override void OnMouseWheel(MouseEventArgs e) { base.OnMouseWheel(e); int v = vscroll.Value - Math.Sign(e.Delta) * 3; vscroll.Value = Math.Max(0, Math.Min(Math.Max(0, vscroll.Maximum - vscroll.LargeChange + 1), v)); Invalidate(); }
+        protected override void OnMouseWheel(MouseEventArgs e) { base.OnMouseWheel(e); OnMouseWheelCore(e); }
         protected override void OnMouseDown(MouseEventArgs e)
         {
             Focus();
             var hi = CalcHitInfo(e.Location);
-            if (hi.HitInfoType == TreeListHitInfoType.Column && e.Button == MouseButtons.Left && hi.Column != null && OptionsCustomization.AllowSort && hi.Column.OptionsColumn.AllowSort)
+            if (hi.HitInfoType == HitInfoType.Column && e.Button == MouseButtons.Left && hi.Column != null && OptionsCustomization.AllowSort && hi.Column.OptionsColumn.AllowSort)
             {
                 var c = hi.Column; var next = c.SortOrder == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
                 foreach (var o in Columns) o.SortOrder = SortOrder.None; c.SortOrder = next; Invalidate();
             }
             if (hi.Node != null)
             {
-                if (hi.HitInfoType == TreeListHitInfoType.Button) hi.Node.Expanded = !hi.Node.Expanded;
-                else if (hi.HitInfoType == TreeListHitInfoType.NodeCheckBox) hi.Node.Checked = !hi.Node.Checked;
+                if (hi.HitInfoType == HitInfoType.Button) hi.Node.Expanded = !hi.Node.Expanded;
+                else if (hi.HitInfoType == HitInfoType.NodeCheckBox) hi.Node.Checked = !hi.Node.Checked;
                 if (e.Button == MouseButtons.Left || OptionsSelection.SelectNodesOnRightClick || !Selection.Contains(hi.Node))
                 {
                     if (OptionsSelection.MultiSelect && (ModifierKeys & Keys.Control) != 0) { multiSelecting = true; if (Selection.Contains(hi.Node)) Selection.Remove(hi.Node); else Selection.Add(hi.Node); SetFocusedNode(hi.Node); multiSelecting = false; }
@@ -810,7 +829,7 @@ namespace DevExpress.XtraTreeList
                     else SetFocusedNode(hi.Node);
                 }
                 if (hi.Column != null) focusedColumn = hi.Column;
-                if (hi.HitInfoType == TreeListHitInfoType.Cell)
+                if (hi.HitInfoType == HitInfoType.Cell)
                 {
                     RowClick?.Invoke(this, new RowClickEventArgs(e, hi));
                     if (hi.Column != null) RowCellClick?.Invoke(this, new RowCellClickEventArgs(e, hi));
@@ -824,15 +843,15 @@ namespace DevExpress.XtraTreeList
             if (e.Button != MouseButtons.Right) return;
             var hi = CalcHitInfo(e.Location);
             var menu = new DevExpress.XtraTreeList.Menu.TreeListMenu(this);
-            var args = new PopupMenuShowingEventArgs(menu, e.Location, hi) { MenuType = hi.InColumnPanel ? MenuType.Column : hi.Node != null ? MenuType.Node : MenuType.User };
+            var args = new PopupMenuShowingEventArgs(menu, e.Location, hi) { MenuType = hi.InColumnPanel ? TreeListMenuType.Column : hi.Node != null ? TreeListMenuType.Node : TreeListMenuType.User };
             PopupMenuShowing?.Invoke(this, args);
             if (args.Allow && menu.Items.Count > 0) menu.ShowPopup(this, e.Location);
         }
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
             var hi = CalcHitInfo(e.Location);
-            if (hi.Node != null && hi.HitInfoType == TreeListHitInfoType.Cell && OptionsBehavior.AllowExpandOnDblClick && hi.Node.HasChildren) hi.Node.Expanded = !hi.Node.Expanded;
-            else if (hi.Node != null && hi.HitInfoType == TreeListHitInfoType.Cell && OptionsBehavior.Editable && !OptionsBehavior.ReadOnly) ShowEditor();
+            if (hi.Node != null && hi.HitInfoType == HitInfoType.Cell && OptionsBehavior.AllowExpandOnDblClick && hi.Node.HasChildren) hi.Node.Expanded = !hi.Node.Expanded;
+            else if (hi.Node != null && hi.HitInfoType == HitInfoType.Cell && OptionsBehavior.Editable && !OptionsBehavior.ReadOnly) ShowEditor();
             base.OnMouseDoubleClick(e);
         }
         protected override bool IsInputKey(Keys keyData) => (keyData & Keys.KeyCode) is Keys.Up or Keys.Down or Keys.Left or Keys.Right or Keys.Home or Keys.End or Keys.PageUp or Keys.PageDown || base.IsInputKey(keyData);
@@ -877,7 +896,7 @@ namespace DevExpress.XtraTreeList
                     }
                 }
             }
-            var v = VisibleNodes; int rh = RowH;
+            var v = VisibleNodes; int rh = RowH; ViewInfo.RowsInfo.Clear();
             var firstCol = layout.FirstOrDefault().col;
             for (int row = vscroll.Value, y = hh; row < v.Count && y < ClientSize.Height; row++, y += rh)
             {
@@ -888,9 +907,9 @@ namespace DevExpress.XtraTreeList
                 if (IndicatorW > 0)
                 {
                     var ir = new Rectangle(0, y, IndicatorW, rh);
-                    var ia = new CustomDrawNodeIndicatorEventArgs(cache, ir, new AppearanceObject(), n);
+                    var ia = new CustomDrawNodeIndicatorEventArgs(cache, ir, new AppearanceObject(), n) { ImageIndex = foc ? 0 : -1 };
                     CustomDrawNodeIndicator?.Invoke(this, ia);
-                    if (!ia.Handled) { g.FillRectangle(SystemBrushes.Control, ir); if (foc) TextRenderer.DrawText(g, "▸", Font, ir, SystemColors.ControlText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter); }
+                    if (!ia.Handled) ia.Painter.DrawObject(ia.Info);
                 }
                 foreach (var (col, x, w) in layout)
                 {
@@ -909,25 +928,29 @@ namespace DevExpress.XtraTreeList
                         if (OptionsView.ShowCheckBoxes)
                         {
                             var cr = new Rectangle(cx + 1, y + (rh - 13) / 2, 13, 13);
-                            var ca = new CustomDrawNodeCheckBoxEventArgs(cache, cr, app, n); CustomDrawNodeCheckBox?.Invoke(this, ca);
-                            if (!ca.Handled) ControlPaint.DrawCheckBox(g, cr, n.CheckState == CheckState.Checked ? ButtonState.Checked : n.CheckState == CheckState.Indeterminate ? ButtonState.Checked | ButtonState.Inactive : ButtonState.Normal);
+                            var ri = new ViewInfo.RowInfo { Node = n, Bounds = new Rectangle(IndicatorW, y, ClientSize.Width - IndicatorW, rh) }; ViewInfo.CalcCheckBoxBoundsCore(ri, new Rectangle(bx, y, cx - bx, rh), cr); cr = ri.CheckBounds;
+                            var ca = new CustomDrawNodeCheckBoxEventArgs(cache, cr, app, n); if (!cr.IsEmpty) RaiseCustomDrawNodeCheckBox(ca);
+                            if (!cr.IsEmpty && !ca.Handled) ControlPaint.DrawCheckBox(g, cr, n.CheckState == CheckState.Checked ? ButtonState.Checked : n.CheckState == CheckState.Indeterminate ? ButtonState.Checked | ButtonState.Inactive : ButtonState.Normal);
                             cx += 16;
                         }
                         var gi = new GetStateImageEventArgs(n, n.StateImageIndex); GetStateImage?.Invoke(this, gi);
                         var si = new GetSelectImageEventArgs(n, n.ImageIndex, foc); GetSelectImage?.Invoke(this, si);
                         var imgs = new CustomDrawNodeImagesEventArgs(cache, new Rectangle(cx, y, 16, rh), app, n) { StateImageIndex = gi.NodeImageIndex, SelectImageIndex = si.NodeImageIndex };
-                        CustomDrawNodeImages?.Invoke(this, imgs);
+                        RaiseCustomDrawNodeImages(imgs);
                         var img = !imgs.Handled ? ImageFrom(StateImageList, imgs.StateImageIndex) ?? ImageFrom(SelectImageList, imgs.SelectImageIndex) : null;
                         if (img != null) { g.DrawImage(img, new Rectangle(cx, y + (rh - 16) / 2, 16, 16)); cx += 18; }
                         textRect = new Rectangle(cx, y, Math.Max(0, x + w - cx), rh);
                     }
                     var text = n.GetDisplayText(col);
-                    var cd = new CustomDrawNodeCellEventArgs(cache, textRect, app, n, col, text, n.GetValue(col)) { Focused = foc, Selected = sel };
+                    var cellInfo = new ViewInfo.CellInfo { Node = n, Column = col, Bounds = textRect, TextBounds = textRect }; ViewInfo.RowsInfo.Add(n, cellInfo);
+                    var font = app.IsFontSet ? app.Font : Font;
+                    if (app.FontStyleDelta != FontStyle.Regular) font = new Font(font, font.Style | app.FontStyleDelta);
+                    var fore = app.Options.UseForeColor ? app.ForeColor : ForeColor;
+                    var cd = new CustomDrawNodeCellEventArgs(cache, textRect, app, n, col, text, n.GetValue(col)) { Focused = foc, Selected = sel, Info = cellInfo };
+                    cd.DefaultDrawAction = () => TextRenderer.DrawText(g, cd.CellText, font, Rectangle.Inflate(cellInfo.TextBounds, -2, 0), fore, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.Left | TextFormatFlags.NoPrefix);
                     CustomDrawNodeCell?.Invoke(this, cd);
                     if (cd.Handled) continue;
                     if (col != firstCol && app.Options.UseBackColor) using (var b = new SolidBrush(app.BackColor)) g.FillRectangle(b, cell);
-                    var font = app.IsFontSet ? app.Font : Font;
-                    if (app.FontStyleDelta != FontStyle.Regular) font = new Font(font, font.Style | app.FontStyleDelta);
                     TextRenderer.DrawText(g, cd.CellText, font, Rectangle.Inflate(textRect, -2, 0), app.Options.UseForeColor ? app.ForeColor : ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.Left | TextFormatFlags.NoPrefix);
                     if (OptionsView.ShowVertLines) g.DrawLine(SystemPens.ControlLight, x + w - 1, y, x + w - 1, y + rh);
                 }
@@ -987,14 +1010,57 @@ namespace DevExpress.XtraTreeList.Menu
 
 namespace DevExpress.XtraTreeList.ViewInfo
 {
-    public class CellInfo { public Rectangle Bounds { get; set; } public Nodes.TreeListNode Node { get; set; } public Columns.TreeListColumn Column { get; set; } }
+    public class CellInfo
+    {
+        public Rectangle Bounds { get; set; } public Nodes.TreeListNode Node { get; set; } public Columns.TreeListColumn Column { get; set; }
+        /// <summary>Where the cell's text goes: the bounds less the padding given to SetBounds.</summary>
+        public Rectangle TextBounds { get; set; }
+        public void SetBounds(Rectangle bounds, Padding padding) { Bounds = bounds; TextBounds = new Rectangle(bounds.X + padding.Left, bounds.Y + padding.Top, Math.Max(0, bounds.Width - padding.Horizontal), Math.Max(0, bounds.Height - padding.Vertical)); }
+        public void CalcViewInfo(DevExpress.Utils.Drawing.GraphicsCache cache) { if (TextBounds.IsEmpty) TextBounds = Bounds; }
+    }
+    /// <summary>The row indicator cell: its bounds and image (0 draws the focus arrow, -1 none).</summary>
+    public class IndicatorObjectInfoArgs
+    {
+        public IndicatorObjectInfoArgs(DevExpress.Utils.Drawing.GraphicsCache cache, Rectangle bounds) { Cache = cache; Bounds = bounds; }
+        public DevExpress.Utils.Drawing.GraphicsCache Cache { get; }
+        public Rectangle Bounds { get; }
+        public int ImageIndex { get; set; } = -1;
+        public bool IsRowIndicator { get; set; } = true;
+    }
+    public class IndicatorObjectPainter
+    {
+        public void DrawObject(IndicatorObjectInfoArgs info)
+        {
+            var g = info.Cache.Graphics;
+            g.FillRectangle(SystemBrushes.Control, info.Bounds);
+            g.DrawLine(SystemPens.ControlDark, info.Bounds.Right - 1, info.Bounds.Top, info.Bounds.Right - 1, info.Bounds.Bottom);
+            if (info.ImageIndex >= 0) TextRenderer.DrawText(g, "▸", SystemFonts.DefaultFont, info.Bounds, SystemColors.ControlText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+        }
+    }
+    /// <summary>The cells laid out at the last paint, by node.</summary>
+    public class RowsInfoCollection
+    {
+        readonly Dictionary<Nodes.TreeListNode, RowInfo> rows = new();
+        public RowInfo this[Nodes.TreeListNode node] => rows.TryGetValue(node, out var r) ? r : null;
+        public int Count => rows.Count;
+        internal void Clear() => rows.Clear();
+        internal void Add(Nodes.TreeListNode node, CellInfo cell) { if (!rows.TryGetValue(node, out var r)) rows[node] = r = new RowInfo { Node = node }; r.Cells.Add(cell); }
+    }
     public class EditorViewInfo2 { }
     public class IndicatorObjectInfoArgs2 { }
-    public class RowInfo { public Nodes.TreeListNode Node { get; set; } public Rectangle Bounds { get; set; } public List<CellInfo> Cells { get; } = new(); }
+    public class RowInfo { public Nodes.TreeListNode Node { get; set; } public Rectangle Bounds { get; set; } public List<CellInfo> Cells { get; } = new(); public Rectangle CheckBounds { get; set; } }
     public class TreeListViewInfo
     {
         readonly TreeList tree;
         public TreeListViewInfo(TreeList tree) { this.tree = tree; }
+        public TreeList TreeList => tree;
+        public RowsInfoCollection RowsInfo { get; } = new RowsInfoCollection();
+        /// <summary>How many rows fit in the client area.</summary>
+        public int VisibleRowCount => Math.Max(0, Math.Min(tree.VisibleNodesCount - tree.TopVisibleNodeIndex, (tree.ClientSize.Height - tree.HeaderHeight + tree.RowH - 1) / Math.Max(1, tree.RowH)));
+        Rectangle defaultCheck;
+        internal void CalcCheckBoxBoundsCore(RowInfo rInfo, Rectangle indentBounds, Rectangle checkBounds) { defaultCheck = checkBounds; CalcCheckBoxBounds(rInfo, indentBounds); }
+        /// <summary>Places the node's check box; an empty CheckBounds hides it.</summary>
+        protected virtual void CalcCheckBoxBounds(RowInfo rInfo, Rectangle indentBounds) => rInfo.CheckBounds = defaultCheck;
         public Rectangle ViewRects2 => tree.ClientRectangle;
         public RowInfo GetRowInfoByPoint(Point p) { var hi = tree.CalcHitInfo(p); return hi.Node == null ? null : new RowInfo { Node = hi.Node }; }
         public int RowHeight => tree.RowH;

@@ -535,6 +535,8 @@ namespace DevExpress.XtraVerticalGrid
     /// <summary>Shows the caption and description of the property grid's focused row.</summary>
     public class PropertyDescriptionControl : Control
     {
+        /// <summary>The border drawn around the control (kept; the control paints flat).</summary>
+        public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
         private PropertyGridControl propertyGrid;
         private PropertyDescriptionViewInfo viewInfo;
 
