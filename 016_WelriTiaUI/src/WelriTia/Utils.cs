@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using DevExpress.XtraBars;
 
-namespace WelriTia;
+namespace WelriTia.UI.Utils;
 
 internal class CustomSkinPaletteDropDownButtonItem : SkinPaletteDropDownButtonItem
 {

@@ -1,0 +1,60 @@
+using System.Diagnostics;
+using DevExpress.XtraSplashScreen;
+using Microsoft.Extensions.DependencyInjection;
+using WelriTia.Licensing.Client;
+
+namespace WelriTia;
+
+/// <summary>
+/// Entry point: shows the splash screen, builds the service provider from
+/// <see cref="WelriTiaModule.ConfigureServices"/>, creates the main form, starts the licence check and
+/// runs the message loop.
+/// </summary>
+internal static class Program
+{
+    private static ServiceProvider? serviceProvider;
+
+    /// <summary>
+    /// True while no service provider has been built, that is when a form is created by a designer or a
+    /// test rather than by <see cref="Main"/>.
+    /// </summary>
+    public static bool DesignMode => serviceProvider == null;
+
+    /// <summary>
+    /// Resolves a service from the provider built at start (null when it is not registered).
+    /// </summary>
+    public static T DI<T>() => serviceProvider!.Get<T>();
+
+    /// <summary>
+    /// Builds the provider from the module's registrations and keeps it for <see cref="DI{T}"/>.
+    /// </summary>
+    internal static ServiceProvider BuildServices()
+    {
+        var services = new ServiceCollection();
+        WelriTiaModule.ConfigureServices(services);
+        serviceProvider = services.BuildServiceProvider();
+        return serviceProvider;
+    }
+
+    [STAThread]
+    private static void Main()
+    {
+        var stopwatch = Stopwatch.StartNew();
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+
+        SplashScreenManager.ShowForm(typeof(WelriTiaSplashScreen));
+
+        BuildServices();
+        var main = new WelriTia.Main();
+
+        // The licence check runs while the main window opens; its outcome reaches the form through
+        // IActivationFlow.ActivationStateChanged.
+        var activationTask = DI<IActivationFlow>().RunAsync();
+        main.StartupTelemetry(activationTask, stopwatch.Elapsed);
+
+        SplashScreenManager.CloseForm(false);
+        Application.Run(main);
+        serviceProvider.Dispose();
+    }
+}
