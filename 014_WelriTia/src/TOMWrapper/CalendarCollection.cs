@@ -5,13 +5,14 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Linq;
 using System.Windows.Forms.Design;
+using WelriTia.PropertyGridUI;
 
 namespace WelriTia.TOMWrapper
 {
     /// <summary>
     /// The collection of Calendar objects belonging to a Table.
     /// </summary>
-    public sealed class CalendarCollection: TabularNamedObjectCollection<Calendar>, ITabularTableObject
+    public sealed class CalendarCollection: TabularNamedObjectCollection<Calendar>, ITabularTableObject, ITabularObjectContainer
     {
         /// <summary>
         /// The underlying TOM collection that every TOM_* member reads and writes. Reinit swaps it

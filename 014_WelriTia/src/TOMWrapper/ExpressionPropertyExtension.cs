@@ -19,7 +19,7 @@ namespace WelriTia.TOMWrapper
 
         /// <summary>
         /// Determines whether the specified ExpressionProperty is of type "Dax" (<see cref="ExpressionPropertyType.Dax" />),
-        /// "Sql" (<see cref="ExpressionPropertyType.Sql" />) or "M" (<see cref="ExpressionPropertyType.M" />).
+        /// "Sql" (<see cref="ExpressionPropertyType.SqlExpression" />) or "M" (<see cref="ExpressionPropertyType.MExpression" />).
         /// </summary>
         /// <param name="expressionProperty">The expression property value to examine.</param>
         /// <returns>An ExpressionPropertyType enum value indicting the expression type, or "Dax"</returns>
@@ -31,8 +31,8 @@ namespace WelriTia.TOMWrapper
             if ((int)expressionProperty < 100) return ExpressionPropertyType.Dax;
             // Of the values at 100 or above, only SqlExpression is SQL. Everything else falls
             // through to M.
-            if (expressionProperty == ExpressionProperty.SqlExpression) return ExpressionPropertyType.Sql;
-            return ExpressionPropertyType.M;
+            if (expressionProperty == ExpressionProperty.SqlExpression) return ExpressionPropertyType.SqlExpression;
+            return ExpressionPropertyType.MExpression;
         }
         public static string GetDescription(this ExpressionProperty expressionProperty, ObjectType objectType)
         {

@@ -12,7 +12,7 @@ namespace WelriTia.TOMWrapper
     /// Tree folder for tables that share a TableGroup value; it holds no metadata of its own, only
     /// an entry in Model.TableGroups.
     /// </summary>
-    class TableGroup : ITabularObjectContainer
+    public class TableGroup : ITabularObjectContainer
     {
         [Browsable(false)]
         public int MetadataIndex => 0;

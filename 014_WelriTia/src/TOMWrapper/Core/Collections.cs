@@ -46,12 +46,26 @@ namespace WelriTia.TOMWrapper
             Handler.DoObjectAdded(item, this);
         }
 
-        public void Remove(T item)
+        public void Remove(T item) => InternalRemove(item);
+
+        /// <summary>Creates the wrappers of the TOM collection's items (after a load).</summary>
+        internal virtual void CreateChildrenFromMetadata() { }
+
+        /// <summary>True when a TOM object names an object that doesn't exist (a calendar's unit without its column).</summary>
+        internal static bool ContainsInvalidRef(TOM.MetadataObject obj) => obj switch
         {
+            TOM.Calendar c => c.CalendarColumnGroups.Any(g => g.TimeUnit != TOM.TimeUnit.Unknown && g.PrimaryColumn == null),
+            _ => false,
+        };
+
+        private protected virtual bool InternalRemove(T item)
+        {
+            if (!TOM_Contains(item.MetadataObject)) return false;
             var snapshot = new ObjectSnapshot(item, this, IndexOf(item.MetadataObject));
             Handler.UndoManager.Add(new UndoAddRemoveAction(this, item, UndoAddRemoveActionType.Remove, snapshot));
             TOM_Remove(item.MetadataObject);
             Handler.DoObjectDeleted(item, this, snapshot);
+            return true;
         }
 
         public bool Contains(T item) => item != null && TOM_Contains(item.MetadataObject);

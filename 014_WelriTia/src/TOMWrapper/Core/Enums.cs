@@ -32,7 +32,8 @@ namespace WelriTia.TOMWrapper
         Query = 105, SqlExpression = 106,
     }
 
-    public enum ExpressionPropertyType { None, Dax, M, Sql }
+    /// <summary>The language of an expression property. M and Sql are the short names of MExpression and SqlExpression.</summary>
+    public enum ExpressionPropertyType { None, Dax, MExpression, SqlExpression, M = MExpression, Sql = SqlExpression }
 
     public enum SemanticEngineFeatureOverride { Default, Always, Never }
 

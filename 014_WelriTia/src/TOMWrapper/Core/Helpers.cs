@@ -28,6 +28,8 @@ namespace WelriTia.TOMWrapper
             if (obj.Collection != null)
                 return GetObjectPath(obj.Collection.Parent) + "/" + obj.Collection.CollectionName + "[" + ((TabularNamedObject)obj).Name.Replace("]", "]]") + "]";
             if (obj is KPI kpi) return GetObjectPath(kpi.Measure) + "/KPI";
+            if (obj is DataCoverageDefinition dcd) return GetObjectPath(dcd.Partition) + "/DataCoverageDefinition";
+            if (obj is TimeUnitColumnAssociation tu) return GetObjectPath(tu.Calendar) + "/TimeUnit[" + tu.TimeUnit + "]";
             return "Model";
         }
 

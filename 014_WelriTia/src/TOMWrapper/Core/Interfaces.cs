@@ -42,7 +42,7 @@ namespace WelriTia.TOMWrapper
 
     public interface ITomErrorMessageObject { string ErrorMessage { get; } ObjectState State { get; } }
 
-    public interface IFolderObject : ITabularNamedObject
+    public interface IFolderObject : ITabularNamedObject, ITabularObjectContainerObject
     {
         string DisplayFolder { get; set; }
         TranslationIndexer TranslatedDisplayFolders { get; }

@@ -4,3 +4,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("garvotix")]
 [assembly: InternalsVisibleTo("WelriTia.Shared")]
 [assembly: InternalsVisibleTo("WelriTia.TOMWrapper.Tests")]
+[assembly: InternalsVisibleTo("WelriTia.SemanticBridge.Tests")]

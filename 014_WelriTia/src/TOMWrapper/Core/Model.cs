@@ -19,6 +19,7 @@ namespace WelriTia.TOMWrapper
             Expressions = new WrapperCollection<NamedExpression, TOM.NamedExpression, TOM.Model>("Expressions", this, () => MetadataObject.Expressions);
             DataSources = new WrapperCollection<DataSource, TOM.DataSource, TOM.Model>("DataSources", this, () => MetadataObject.DataSources);
             Functions = new WrapperCollection<Function, TOM.Function, TOM.Model>("Functions", this, () => MetadataObject.Functions);
+            QueryGroups = new QueryGroupCollection("QueryGroups", MetadataObject.QueryGroups, this);
             Groups = new LogicalGroups(this);
         }
 
@@ -33,7 +34,21 @@ namespace WelriTia.TOMWrapper
         public WrapperCollection<DataSource, TOM.DataSource, TOM.Model> DataSources { get; }
         /// <summary>The user-defined DAX functions (from compatibility level 1702).</summary>
         public WrapperCollection<Function, TOM.Function, TOM.Model> Functions { get; }
+        /// <summary>The Power Query folders of the model.</summary>
+        public QueryGroupCollection QueryGroups { get; }
         [Browsable(false)] public LogicalGroups Groups { get; }
+        /// <summary>The table groups of the tree, by name (the groups the tables name, gathered when first read).</summary>
+        [Browsable(false)] public Dictionary<string, TableGroup> TableGroups
+        {
+            get
+            {
+                foreach (var name in Tables.Select(t => t.TableGroup).Where(n => !string.IsNullOrEmpty(n)))
+                    if (!tableGroups.ContainsKey(name)) tableGroups[name] = new TableGroup(this, name);
+                return tableGroups;
+            }
+        }
+        private readonly Dictionary<string, TableGroup> tableGroups = new Dictionary<string, TableGroup>(StringComparer.OrdinalIgnoreCase);
+        [Browsable(false)] public IEnumerable<Calendar> AllCalendars => Tables.SelectMany(t => t.Calendars);
 
         [Browsable(false)] public IEnumerable<CalculationGroupTable> CalculationGroups => Tables.OfType<CalculationGroupTable>();
         [Browsable(false)] public IEnumerable<Partition> AllPartitions => Tables.SelectMany(t => t.Partitions);
@@ -57,11 +72,12 @@ namespace WelriTia.TOMWrapper
             foreach (TOM.NamedExpression e in MetadataObject.Expressions) WrapperFactory.Wrap(e, Expressions);
             foreach (TOM.DataSource d in MetadataObject.DataSources) WrapperFactory.Wrap(d, DataSources);
             foreach (TOM.Function f in MetadataObject.Functions) WrapperFactory.Wrap(f, Functions);
+            QueryGroups.CreateChildrenFromMetadata();
         }
     }
 
     /// <summary>The wrapper of the TOM database that holds the model.</summary>
-    public sealed class Database : ITabularObject
+    public sealed partial class Database : ITabularObject
     {
         private readonly TabularModelHandler handler;
         internal Database(TabularModelHandler handler) { this.handler = handler; }
@@ -117,6 +133,11 @@ namespace WelriTia.TOMWrapper
             TOM.StructuredDataSource => typeof(StructuredDataSource),
             TOM.CalculationItem => typeof(CalculationItem),
             TOM.Function => typeof(Function),
+            TOM.Set => typeof(Set),
+            TOM.Calendar => typeof(Calendar),
+            TOM.CalendarColumnGroup => typeof(TimeUnitColumnAssociation),
+            TOM.QueryGroup => typeof(QueryGroup),
+            TOM.DataCoverageDefinition => typeof(DataCoverageDefinition),
             _ => null,
         };
 

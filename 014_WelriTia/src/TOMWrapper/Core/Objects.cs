@@ -315,6 +315,62 @@ namespace WelriTia.TOMWrapper
         void IExpressionObject.SetExpression(ExpressionProperty p, string expression) => Expression = expression;
         ExpressionProperty? IExpressionObject.DefaultExpressionProperty => ExpressionProperty.Expression;
 
+        /// <summary>The Power Query folder of the partition (M partitions).</summary>
+        public QueryGroup QueryGroup
+        {
+            get => Handler.GetWrapperObject(MetadataObject.QueryGroup) as QueryGroup;
+            set => SetValue(nameof(QueryGroup), QueryGroup, value, v => MetadataObject.QueryGroup = v?.MetadataObject);
+        }
+
+        /// <summary>The DAX filter that tells which rows the partition holds (DirectQuery partitions of hybrid tables).</summary>
+        public DataCoverageDefinition DataCoverageDefinition
+        {
+            get => Handler.GetWrapperObject(MetadataObject.DataCoverageDefinition) as DataCoverageDefinition;
+            set => SetValue(nameof(DataCoverageDefinition), DataCoverageDefinition, value, v => MetadataObject.DataCoverageDefinition = v?.MetadataObject);
+        }
+
+        /// <summary>The expression of the data coverage definition: setting one creates the definition, clearing it removes it.</summary>
+        [Browsable(false)]
+        public string DataCoverageDefinitionExpression
+        {
+            get => DataCoverageDefinition?.Expression;
+            set
+            {
+                if (string.IsNullOrEmpty(value)) { RemoveDataCoverageDefinition(); return; }
+                Handler.BeginUpdate("Data coverage definition");
+                (DataCoverageDefinition ?? AddDataCoverageDefinition()).Expression = value;
+                Handler.EndUpdate();
+            }
+        }
+
+        /// <summary>Gives the partition a data coverage definition (one undo step with what follows in the same update).</summary>
+        public DataCoverageDefinition AddDataCoverageDefinition()
+        {
+            if (DataCoverageDefinition != null) return DataCoverageDefinition;
+            var dcd = DataCoverageDefinition.CreateNew(this);
+            DataCoverageDefinition = dcd;
+            return dcd;
+        }
+
+        public void RemoveDataCoverageDefinition()
+        {
+            if (DataCoverageDefinition == null) return;
+            var old = DataCoverageDefinition.Expression;
+            Handler.BeginUpdate("Delete data coverage definition");
+            DataCoverageDefinition = null;
+            Handler.EndUpdate();
+            RaiseDataCoverageDefinitionExpressionChanged(old, null);
+        }
+
+        /// <summary>The coverage expression changed: the partition's views show it as the partition's expression.</summary>
+        internal void RaiseDataCoverageDefinitionExpressionChanged(object oldValue, object newValue) =>
+            OnPropertyChanged(nameof(DataCoverageDefinitionExpression), oldValue, newValue);
+
+        internal override void WrapChildren()
+        {
+            if (MetadataObject.DataCoverageDefinition != null) WrapperFactory.WrapLoose(MetadataObject.DataCoverageDefinition, Handler);
+        }
+
         /// <summary>A table keeps at least one partition.</summary>
         public override bool CanDelete(out string message)
         {
@@ -404,6 +460,12 @@ namespace WelriTia.TOMWrapper
         public string Expression { get => MetadataObject.Expression; set => SetValue(nameof(Expression), Expression, value?.Replace("\r", ""), v => MetadataObject.Expression = v); }
         public string Description { get => MetadataObject.Description; set => SetValue(nameof(Description), Description, value, v => MetadataObject.Description = v); }
         public TOM.ExpressionKind Kind { get => MetadataObject.Kind; set => SetValue(nameof(Kind), Kind, value, v => MetadataObject.Kind = v); }
+        /// <summary>The Power Query folder of the expression.</summary>
+        public QueryGroup QueryGroup
+        {
+            get => Handler.GetWrapperObject(MetadataObject.QueryGroup) as QueryGroup;
+            set => SetValue(nameof(QueryGroup), QueryGroup, value, v => MetadataObject.QueryGroup = v?.MetadataObject);
+        }
         IEnumerable<ExpressionProperty> IExpressionObject.GetExpressionProperties() { yield return ExpressionProperty.Expression; }
         string IExpressionObject.GetExpression(ExpressionProperty p) => Expression;
         void IExpressionObject.SetExpression(ExpressionProperty p, string expression) => Expression = expression;

@@ -125,3 +125,47 @@ namespace WelriTia.TOMWrapper
         }
     }
 }
+
+namespace WelriTia.TOMWrapper
+{
+    public sealed partial class TabularModelHandler
+    {
+        /// <summary>An object's analysis was dropped (its expression went away): its messages must be read again.</summary>
+        internal void OnAnalysisCleared(ITabularObject obj) => MessageUpdateNeeded?.Invoke(this, EventArgs.Empty);
+    }
+
+    internal static class TomTableExtensions
+    {
+        /// <summary>The calculated partition source of a calculated table (null for other tables).</summary>
+        public static TOM.CalculatedPartitionSource GetCPS(this TOM.Table table) =>
+            table.Partitions.Select(p => p.Source).OfType<TOM.CalculatedPartitionSource>().FirstOrDefault();
+    }
+
+    /// <summary>
+    /// A property of a <see cref="DynamicPropertyObject"/> as the property grid sees it: read-only
+    /// unless the object allows editing it, resettable where the object says so.
+    /// </summary>
+    internal sealed class CustomPropertyDescriptor : System.ComponentModel.PropertyDescriptor
+    {
+        private readonly DynamicPropertyObject owner;
+        private readonly System.ComponentModel.PropertyDescriptor inner;
+        private readonly bool writable, editable;
+
+        public CustomPropertyDescriptor(DynamicPropertyObject owner, System.ComponentModel.PropertyDescriptor inner, bool writable, bool editable) : base(inner)
+        {
+            this.owner = owner;
+            this.inner = inner;
+            this.writable = writable;
+            this.editable = editable;
+        }
+
+        public override Type ComponentType => inner.ComponentType;
+        public override Type PropertyType => inner.PropertyType;
+        public override bool IsReadOnly => !(writable && editable);
+        public override object GetValue(object component) => inner.GetValue(component);
+        public override void SetValue(object component, object value) { if (!IsReadOnly) inner.SetValue(component, value); }
+        public override bool CanResetValue(object component) => editable && owner.CanReset(Name);
+        public override void ResetValue(object component) { if (CanResetValue(component)) inner.ResetValue(component); }
+        public override bool ShouldSerializeValue(object component) => inner.ShouldSerializeValue(component);
+    }
+}

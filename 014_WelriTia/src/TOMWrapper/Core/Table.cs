@@ -3,7 +3,7 @@ using TOM = Microsoft.AnalysisServices.Tabular;
 
 namespace WelriTia.TOMWrapper
 {
-    public class Table : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, IDaxDependantObject, ILineageTagObject
+    public class Table : TabularNamedObject, ITabularObjectContainer, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, IDaxDependantObject, ILineageTagObject
     {
         internal new TOM.Table MetadataObject { get => base.MetadataObject as TOM.Table; set => base.MetadataObject = value; }
 
@@ -13,12 +13,34 @@ namespace WelriTia.TOMWrapper
             Measures = new WrapperCollection<Measure, TOM.Measure, TOM.Table>("Measures", this, () => MetadataObject.Measures);
             Hierarchies = new WrapperCollection<Hierarchy, TOM.Hierarchy, TOM.Table>("Hierarchies", this, () => MetadataObject.Hierarchies);
             Partitions = new WrapperCollection<Partition, TOM.Partition, TOM.Table>("Partitions", this, () => MetadataObject.Partitions);
+            Sets = new WrapperCollection<Set, TOM.Set, TOM.Table>("Sets", this, () => MetadataObject.Sets);
+            Calendars = new CalendarCollection("Calendars", MetadataObject.Calendars, this);
         }
 
         public WrapperCollection<Column, TOM.Column, TOM.Table> Columns { get; }
         public WrapperCollection<Measure, TOM.Measure, TOM.Table> Measures { get; }
         public WrapperCollection<Hierarchy, TOM.Hierarchy, TOM.Table> Hierarchies { get; }
         public WrapperCollection<Partition, TOM.Partition, TOM.Table> Partitions { get; }
+        public WrapperCollection<Set, TOM.Set, TOM.Table> Sets { get; }
+        [Browsable(false)] public CalendarCollection Calendars { get; }
+
+        /// <summary>The data columns of the table (the columns its partitions load).</summary>
+        [Browsable(false)] public IEnumerable<DataColumn> DataColumns => Columns.OfType<DataColumn>();
+
+        /// <summary>What the tree shows under the table: its measures, columns, hierarchies and sets.</summary>
+        public virtual IEnumerable<ITabularNamedObject> GetChildren() =>
+            Measures.Cast<ITabularNamedObject>().Concat(Columns).Concat(Hierarchies).Concat(Sets);
+
+        /// <summary>The annotation that places a table in a group of the tree.</summary>
+        internal const string TableGroupAnnotation = "WelriTia_TableGroup";
+
+        /// <summary>The group of the tree that shows the table (kept in an annotation; empty for none).</summary>
+        [Category("Basic"), Description("The group the table is shown in, in the tree.")]
+        public string TableGroup
+        {
+            get => GetAnnotation(TableGroupAnnotation) ?? string.Empty;
+            set => SetAnnotation(TableGroupAnnotation, string.IsNullOrWhiteSpace(value) ? null : value.Trim());
+        }
 
         public bool IsHidden { get => MetadataObject.IsHidden; set => SetValue(nameof(IsHidden), IsHidden, value, v => MetadataObject.IsHidden = v); }
         [Browsable(false)] public bool IsVisible => !IsHidden;
@@ -72,6 +94,8 @@ namespace WelriTia.TOMWrapper
             foreach (TOM.Measure m in MetadataObject.Measures) WrapperFactory.Wrap(m, Measures);
             foreach (TOM.Hierarchy h in MetadataObject.Hierarchies) WrapperFactory.Wrap(h, Hierarchies);
             foreach (TOM.Partition p in MetadataObject.Partitions) WrapperFactory.Wrap(p, Partitions);
+            foreach (TOM.Set st in MetadataObject.Sets) WrapperFactory.Wrap(st, Sets);
+            Calendars.CreateChildrenFromMetadata();
         }
 
         /// <summary>Creates a table with one partition (M when the settings ask for Power Query partitions).</summary>

@@ -76,6 +76,24 @@ namespace WelriTia.TOMWrapper
         internal virtual void RenewMetadataObject() { }
         public virtual void ReapplyReferences() { }
 
+        /// <summary>Removes the object from the model (objects without a collection say how).</summary>
+        public virtual void Delete() => throw new InvalidOperationException(string.Format(LocalizableStrings.CannotDeleteObject, ObjectType));
+
+        /// <summary>Puts a removed object back: a fresh TOM object from its JSON, into its collection (if it has one).</summary>
+        internal virtual void Undelete(ITabularObjectCollection collection, Type tomObjectType, string tomJson)
+        {
+            var tom = Serialization.ObjectSerializer.DeserializeObject(tomObjectType, tomJson, Handler.Model);
+            Handler.WrapperLookup.Remove(MetadataObject);
+            MetadataObject = tom;
+            Handler.WrapperLookup[tom] = this;
+            collection?.Add(this);
+            (this as TabularNamedObject)?.WrapChildren();
+        }
+
+        /// <summary>The tree node that holds the object (and its display folders): its table, else its collection's parent.</summary>
+        [Browsable(false)]
+        public ITabularObjectContainer Container => (ITabularObjectContainer)(this as ITabularTableObject)?.Table ?? Collection?.Parent as ITabularObjectContainer;
+
         internal virtual bool Browsable(string propertyName) => IsBrowsable(propertyName);
         private protected virtual bool IsBrowsable(string propertyName) => true;
         private protected virtual bool IsEditable(string propertyName) => !Handler.Settings.ReadOnly;
@@ -174,7 +192,7 @@ namespace WelriTia.TOMWrapper
         public virtual bool CanEditName() => true;
 
         /// <summary>Removes the object (and what it holds) from the model, as one undo step.</summary>
-        public virtual void Delete()
+        public override void Delete()
         {
             if (!CanDelete(out var message)) throw new InvalidOperationException(message);
             var collection = Collection ?? throw new InvalidOperationException(string.Format(LocalizableStrings.CannotDeleteObject, Name));
@@ -187,17 +205,6 @@ namespace WelriTia.TOMWrapper
         public virtual void RemoveReferences() { }
 
         private protected virtual string GetCloneName(string orgName) => orgName + " copy";
-
-        /// <summary>Puts a removed object back: a fresh TOM object from its JSON, into its collection.</summary>
-        internal virtual void Undelete(ITabularObjectCollection collection, Type tomObjectType, string tomJson)
-        {
-            var tom = (TOM.NamedMetadataObject)Serialization.ObjectSerializer.DeserializeObject(tomObjectType, tomJson, Handler.Model);
-            Handler.WrapperLookup.Remove(MetadataObject);
-            MetadataObject = tom;
-            Handler.WrapperLookup[tom] = this;
-            collection.Add(this);
-            WrapChildren();
-        }
 
         /// <summary>Creates the wrappers of the TOM objects this object holds (after a load or undelete).</summary>
         internal virtual void WrapChildren() { }

@@ -64,6 +64,7 @@ namespace WelriTia.TOMWrapper.Undo
         }
 
         public void BeginBatch(string name, bool cascade, UndoGroup group) => BeginBatch(name);
+        public void BeginBatch(string name, bool cascade) => BeginBatch(name);
 
         /// <summary>Closes a batch; the outermost one becomes one undo step, or is undone on rollback.</summary>
         public void EndBatch(bool rollback = false)
