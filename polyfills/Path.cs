@@ -1,6 +1,7 @@
 // Polyfill: Path.IsPathFullyQualified, which net48's System.IO.Path lacks (not in the Polyfill package).
 namespace System.IO;
 
+[Microsoft.CodeAnalysis.Embedded]
 internal static class PathPolyfill
 {
     extension(Path)

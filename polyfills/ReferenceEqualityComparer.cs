@@ -2,6 +2,7 @@
 // compares objects by reference and hashes them by their identity.
 namespace System.Collections.Generic
 {
+    [Microsoft.CodeAnalysis.Embedded]
     internal sealed class ReferenceEqualityComparer : IEqualityComparer<object>, System.Collections.IEqualityComparer
     {
         private ReferenceEqualityComparer() { }

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+[Microsoft.CodeAnalysis.Embedded]
 internal static class StringSplitOptionsPolyfill
 {
     const StringSplitOptions TrimFlag = (StringSplitOptions)2;

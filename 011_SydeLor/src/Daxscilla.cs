@@ -164,7 +164,12 @@ namespace SydeLor
             return new ParseInfo(true, analysis.SyntaxTree, System.Collections.Immutable.ImmutableList.CreateRange(analysis.Messages));
         }
 
-        public SemanticAnalysis GetSemanticAnalysis(string dax) => new SemanticAnalysis(dax, null, new DocumentMessage[0]);
+        /// <summary>Resolves the model objects the text refers to, when the host hands one in.</summary>
+        public IDependencyResolver DependencyResolver { get; set; }
+
+        public SemanticAnalysis GetSemanticAnalysis(string dax) =>
+            AstHelper.Parse(Model, dax, DaxEditMode == DaxEditMode.Query ? ExpressionType.DaxQuery : ExpressionType.Auto, DependencyResolver,
+                locale: DaxSettings.DaxLocale, features: SemanticEngineFeatures, referencingObject: Object);
 
         public CalltipInfo GetParameterCalltipInfo() => GetParameterCalltipInfo(CurrentPosition);
 

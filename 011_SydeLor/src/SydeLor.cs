@@ -33,6 +33,7 @@ namespace SydeLor
 		DebugDisabledStrike,
 		DebugDisabledText,
 		CodeHint,
-		CodeHintWarning
+		CodeHintWarning,
+		Activity
 	}
 }

@@ -95,7 +95,7 @@ namespace WelriTia
                 + (licensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
             if (licensed || suspendActivationStateChange || state == ActivationState.NotChecked) return;
 
-            messageDialogService.ShowError(Strings.ManualActivationRequiredText, Strings.ManualActivationRequiredTitle);
+            messageDialogService.ShowError(Strings.ManualActivationRequiredTitle, Strings.ManualActivationRequiredText);
             licenseInvalidCloseRequest = true;
             Close();
         }

@@ -8,6 +8,7 @@ namespace SydeLor
         Table,
         TableOrVariable,
         ColumnOrMeasure,
+        Measure,
         StringLiteral,
         RealLiteral,
         IntegerLiteral,

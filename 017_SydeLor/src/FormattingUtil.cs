@@ -360,7 +360,7 @@ namespace SydeLor
 
             var formattedDocument = formatter.GetFormattedText(semanticAnalysis);
 
-            var indentUpdatedTokens = GetNonPrefixCodeTokens(AstHelper.Tokenize(formattedDocument, editor.Locale, false));
+            var indentUpdatedTokens = GetNonPrefixCodeTokens(AstHelper.Tokenize(formattedDocument, (DaxLocale)editor.Locale, false));
             // The formatter may only change whitespace and casing. Any other change in the number
             // of tokens breaks the mapping by index, so the selection cannot be restored.
             if (orgTokens.Count != indentUpdatedTokens.Count)

@@ -65,6 +65,12 @@ namespace SydeLor
         AssociatedColumnsBehaviour = (1L << 38),
 
         TextSearchMatchMode = (1L << 39),
+
+        // What a user-defined function's parameter takes by value: any value, a scalar, a table or a column.
+        ValAnyType = (1L << 40),
+        ValScalarType = (1L << 41),
+        ValTableType = (1L << 42),
+        ValColumnType = (1L << 43),
         //----------------------
 
 

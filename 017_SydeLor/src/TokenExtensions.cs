@@ -78,6 +78,16 @@ public static class TokenExtensions
         }
     }
 
+    /// <summary>
+    /// The token as DAX. With capitalize, keyword and function casing is corrected as the settings
+    /// say; without, the name is written as typed. With skipSpace, surrounding blanks are dropped.
+    /// </summary>
+    public static string GetDax(this IToken token, IAutoFormatSettings casingSettings, bool capitalize, bool skipSpace)
+    {
+        var dax = token.GetDax(casingSettings, isKeyword: capitalize ? null : false, isFunction: capitalize ? null : false);
+        return skipSpace ? dax.Trim() : dax;
+    }
+
     public static int GetLength(this IToken token)
     {
         // StopIndex is inclusive, so a token from 5 to 7 has length 3.

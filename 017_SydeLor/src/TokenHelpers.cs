@@ -41,7 +41,7 @@ namespace SydeLor
         /// A token that resolves to a built-in DAX function follows the function casing setting.
         /// Every other token follows the keyword casing setting and is named by its token type.
         /// </summary>
-        public static string GetTokenName(IToken token, ICasingSettings settings)
+        public static string GetTokenName(this IToken token, ICasingSettings settings)
         {
             if (token.TryGetFunction(out var function))
             {

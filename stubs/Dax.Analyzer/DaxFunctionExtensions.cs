@@ -19,10 +19,6 @@ namespace Dax.Analyzer
 
         public static bool IsKeyword(this IToken token) => DaxParserHelper.IsKeyword(token);
 
-        public static bool IsComment(this IToken token) => DaxParserHelper.IsComment(token);
-
-        public static bool IsWhitespace(this IToken token) => DaxParserHelper.IsWhitespace(token);
-
         /// <summary>The function as written in DAX, such as BETA.DIST.</summary>
         public static string GetName(this DaxFunction function) => DaxMetadata.GetName(function);
 

@@ -298,7 +298,14 @@ namespace ScintillaNET
             syncing = true;
             try
             {
-                if (base.Text != doc) base.Text = doc;
+                if (base.Text != doc)
+                {
+                    // Mono's TextBox setter compares with the (overridden) Text and then keeps its
+                    // old display, so the shown text is replaced through the selection.
+                    base.SelectAll();
+                    base.SelectedText = doc;
+                    if (base.Text != doc) base.Text = doc;
+                }
                 var s = SelectionList[0];
                 int start = Math.Min(s.Caret, s.Anchor);
                 if (base.SelectionStart != start || base.SelectionLength != Math.Abs(s.Caret - s.Anchor))

@@ -125,7 +125,7 @@ namespace WelriTia.Shared.ModelDiff
                 if (diffInfo.Diff.HasFlag(Diff.Added) || diffInfo.Diff.HasFlag(Diff.Deleted))
                 {
                     // Added is tested first, so a node carrying both flags is reported as Added.
-                    var action = diffInfo.Diff.HasFlag(Diff.Added) ? DiffAction.Added : DiffAction.Deleted;
+                    var action = diffInfo.Diff.HasFlag(Diff.Added) ? DiffAction.Added : DiffAction.Removed;
                     changes.Add(new DiffChange(action, objectTypeLabel, objectPath));
                     // Don't descend into added/deleted subtree - a deleted object reports only its own death.
                     return;

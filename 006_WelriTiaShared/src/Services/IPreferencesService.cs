@@ -2,7 +2,6 @@ namespace WelriTia.Shared.Services
 {
     internal interface IPreferencesService
     {
-        public const string PreferencesFileName = "Preferences.json";
         T Load<T>(string preferencesFileName, out bool success) where T : IPreferences, new();
         void Save(string preferencesFileName, object serializablePreferences);
         /// <summary>

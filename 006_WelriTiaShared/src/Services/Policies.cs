@@ -149,9 +149,9 @@ namespace WelriTia.Shared.Services
                     var value = _source.TryGet(name);
                     if (value is null) continue;
                     var coerced = PolicyValueCoercion.TryCoerceEnum(value.Value.Value, out PermissionAccess parsed);
-                    // An unreadable ceiling still caps, at PermissionAccess.None, instead of
+                    // An unreadable ceiling still caps, at PermissionAccess.Deny, instead of
                     // leaving the resource uncapped.
-                    _ceilings[(resource, surface)] = coerced ? parsed : PermissionAccess.None;
+                    _ceilings[(resource, surface)] = coerced ? parsed : PermissionAccess.Deny;
                     RecordCeilingValidity(name, value.Value, coerced);
                 }
             }

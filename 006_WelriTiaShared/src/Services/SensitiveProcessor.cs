@@ -187,6 +187,6 @@ internal class SensitiveProcessor(ITelemetryProcessor next) : ITelemetryProcesso
         // Stored words are always longer than 4 chars, so text of 4 chars or fewer cannot contain
         // one.
         if (string.IsNullOrWhiteSpace(original) || original.Length <= 4) return original;
-        return Trie.Sensitive.Mask(MaskUserProfiles(original), trieReplaceOptions, trie);
+        return Trie.Replace(MaskUserProfiles(original), trie, trieReplaceOptions);
     }
 }

@@ -120,7 +120,7 @@ namespace WelriTia.Shared.Services
 
         internal static string[] GetSafeBypassList(string bypassListString, bool includeLoopback)
         {
-            const StringSplitOptions Options = StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries;
+            StringSplitOptions Options = StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries;
 
             // "a.com; ;b.com " gives "a.com" and "b.com". Blank entries are dropped and the rest
             // are trimmed. The custom proxy passes false, so loopback is not added.

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using Antlr4.Runtime;
 using static Dax.Analyzer.Parser.DaxParserHelper;
-using static DaxParser;
+using static Dax.Analyzer.Parser.DaxParser;
 
 namespace WelriTia.Shared.TextServices
 {

@@ -186,7 +186,7 @@ namespace WelriTia.UI.Dialogs
             set => txtEnabled.Text = value;
         }
 
-        private void chkListboxContexts_ItemCheck(object sender, ItemCheckEventArgs e)
+        private void chkListboxContexts_ItemCheck(object sender, DevExpress.XtraEditors.Controls.ItemCheckEventArgs e)
         {
             if (suspendItemChecking) return;
             OnValidation();

@@ -321,7 +321,7 @@ namespace WelriTia.UI.Dialogs
             // cmbAuth
             // 
             cmbAuth.Location = new System.Drawing.Point(98, 203);
-            cmbAuth.Margin = new Padding(2);
+            cmbAuth.Margin = new System.Windows.Forms.Padding(2);
             cmbAuth.Name = "cmbAuth";
             cmbAuth.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] { new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo) });
             cmbAuth.Size = new System.Drawing.Size(100, 20);

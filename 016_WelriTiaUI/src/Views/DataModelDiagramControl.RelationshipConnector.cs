@@ -1,3 +1,4 @@
+using DevExpress.Utils;
 using DevExpress.Diagram.Core;
 using DevExpress.XtraDiagram;
 using System;

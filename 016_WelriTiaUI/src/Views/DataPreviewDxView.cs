@@ -24,6 +24,7 @@ using WelriTia.Shared.Snapshot;
 using WelriTia.TOMWrapper;
 using WelriTia.Utils;
 using WelriTia.UI.DxExtensions;
+using WelriTia.UI.Controls;
 using WelriTia.UI.Extensions;
 using WelriTia.UI.Forms;
 using WelriTia.UI.Resources;
@@ -638,7 +639,7 @@ namespace WelriTia.UI.Views
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WelriTia.UI.Views.DataPreviewDxView));
             this.gridControl1 = new DevExpress.XtraGrid.GridControl();
-            this.gridView = new WelriTia.UI.DxExtensions.CustomCopyZoomableGridView();
+            this.gridView = new WelriTia.UI.Controls.CustomCopyZoomableGridView();
             this.svgImages = new DevExpress.Utils.SvgImageCollection(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.gridControl1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridView)).BeginInit();

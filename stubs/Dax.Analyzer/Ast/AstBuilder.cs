@@ -175,10 +175,9 @@ namespace Dax.Analyzer.Ast
             if (ctx.expr() != null) n.Add(Expr(ctx.expr()));
             if (ctx.orderBy() != null)
             {
-                var o = n.Add(At(new OrderByNode(ctx.orderBy()), ctx.orderBy()));
                 foreach (var item in ctx.orderBy().orderItem())
                 {
-                    var i = o.Add(At(new OrderByItemNode(item, item.DESC() != null ? Order.Desc : Order.Asc, item.DESC() != null || item.ASC() != null), item));
+                    var i = n.Add(At(new OrderByNode(item, item.DESC() != null ? Order.Desc : item.ASC() != null ? Order.Asc : Order.Unknown), item));
                     i.Add(Expr(item.expr()));
                 }
             }
@@ -210,6 +209,9 @@ namespace Dax.Analyzer.Ast
             {
                 case ParensExprContext p:
                     {
+                        // (expr) marks the expression; a parenthesised tuple stays a node of its own.
+                        var inner = Expr(p.expr());
+                        if (inner != null && inner is not TableConstructorNode) { inner.Parentheses++; return inner; }
                         var n = At(new ParenthesesNode(p), p);
                         n.Add(Expr(p.expr()));
                         return n;
@@ -369,6 +371,7 @@ namespace Dax.Analyzer.Ast
                     n = new LiteralNode(ctx, LiteralType.String, t.Text);
                     break;
             }
+            n.TokenType = t.Type;
             return At(n, ctx);
         }
 

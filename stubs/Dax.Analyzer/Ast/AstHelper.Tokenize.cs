@@ -11,7 +11,7 @@ namespace Dax.Analyzer.Ast
         /// The tokens of a DAX text, without the EOF token. With hidden, whitespace and comments
         /// are kept; without, only code tokens. Each token's TokenIndex is its index in the list.
         /// </summary>
-        public static List<IToken> Tokenize(string text, DaxLocale locale = DaxLocale.English, bool hidden = false)
+        public static List<IToken> Tokenize(this string text, DaxLocale locale = DaxLocale.English, bool hidden = false)
         {
             var lexer = new DaxLexer(new DaxCharStream(text, locale));
             lexer.RemoveErrorListeners();

@@ -39,6 +39,14 @@ namespace Dax.Analyzer.Ast
 
         public int Length => ToChar - FromChar + 1;
 
+        /// <summary>How many pairs of parentheses enclose the node in the text.</summary>
+        public int Parentheses { get; internal set; }
+
+        public bool IsLeaf => Children.Count == 0;
+
+        /// <summary>In the body a user-defined function call expands to: the parameter reference this argument stands for.</summary>
+        public DaxBaseNode ParamRefNode { get; internal set; }
+
         /// <summary>The node's own text.</summary>
         public string GetSource() => Text == null || FromChar < 0 || ToChar < FromChar || ToChar >= Text.Length ? "" : Text.Substring(FromChar, ToChar - FromChar + 1);
 

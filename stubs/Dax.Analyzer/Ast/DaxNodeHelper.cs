@@ -14,6 +14,7 @@ namespace Dax.Analyzer.Ast
         public static T GetFirstAncestor<T>(DaxBaseNode node, bool isInclusive = false) where T : DaxBaseNode => node?.GetFirstAncestor<T>(isInclusive);
         public static bool HasAncestor<T>(DaxBaseNode node) where T : DaxBaseNode => node != null && node.HasAncestor<T>();
         public static bool IsFunction(DaxBaseNode node, DaxFunction function) => node is IFunctionNode f && f.Function == function;
+        public static bool IsFunction(DaxBaseNode node, params DaxFunction[] functions) => node is IFunctionNode f && functions.Contains(f.Function);
     }
 
     public static class BinaryNodeHelper
@@ -22,8 +23,8 @@ namespace Dax.Analyzer.Ast
             or BinaryOperator.LessThan or BinaryOperator.GreaterThan or BinaryOperator.LessThanOrEqual or BinaryOperator.GreaterThanOrEqual;
         public static bool IsArithmetic(BinaryOperator op) => op is BinaryOperator.Add or BinaryOperator.Subtract or BinaryOperator.Multiply or BinaryOperator.Divide or BinaryOperator.Power;
         public static bool IsLogical(BinaryOperator op) => op is BinaryOperator.And or BinaryOperator.Or;
-        public static bool IsNumeric(TOM.DataType type) => type is TOM.DataType.Int64 or TOM.DataType.Double or TOM.DataType.Decimal;
-        public static bool IsDateOrNumeric(TOM.DataType type) => IsNumeric(type) || type == TOM.DataType.DateTime;
+        public static bool IsNumeric(this TOM.DataType type) => type is TOM.DataType.Int64 or TOM.DataType.Double or TOM.DataType.Decimal;
+        public static bool IsDateOrNumeric(this TOM.DataType type) => IsNumeric(type) || type == TOM.DataType.DateTime;
     }
 }
 

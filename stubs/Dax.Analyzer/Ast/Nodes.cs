@@ -15,17 +15,19 @@ namespace Dax.Analyzer.Ast
         Add, Subtract, Multiply, Divide, Power, Concatenate,
         Equal, StrictEqual, NotEqual, LessThan, GreaterThan, LessThanOrEqual, GreaterThanOrEqual,
         And, Or, In, NotIn,
+        /// <summary>Kept apart from Equal for callers that tell the two apart; the parser writes = as Equal.</summary>
+        CaseInsensitiveEqual,
         Plus = Add, Minus = Subtract, Times = Multiply, Concat = Concatenate, EQ = Equal, NEQ = NotEqual,
         LT = LessThan, GT = GreaterThan, LTE = LessThanOrEqual, GTE = GreaterThanOrEqual, LEQ = LessThanOrEqual, GEQ = GreaterThanOrEqual,
-        ADD = Add, Concatenation = Concatenate, EqualTo = Equal, CaseInsensitiveEqual = Equal,
+        ADD = Add, Concatenation = Concatenate, EqualTo = Equal,
         AND = And, OR = Or, Eq = Equal, Neq = NotEqual, Lt = LessThan, Gt = GreaterThan, Le = LessThanOrEqual, Ge = GreaterThanOrEqual,
     }
 
-    public enum UnaryOperator { Plus, Minus, Not }
+    public enum UnaryOperator { Plus, Minus, Not, NOT = Not, UnaryPlus = Plus, UnaryMinus = Minus }
 
     public enum LiteralType { Integer, Real, String, DateTime, Boolean }
 
-    public enum Order { Asc, Desc }
+    public enum Order { Asc, Desc, Unknown, ASC = Asc, DESC = Desc, UNKNOWN = Unknown }
 
     public enum VisualCalculationMode { None, VisualCalc, Any }
 
@@ -54,7 +56,9 @@ namespace Dax.Analyzer.Ast
         public string FunctionName { get; internal set; }
         public DaxFunction Function { get; internal set; }
         public List<DaxBaseNode> Arguments { get; } = new List<DaxBaseNode>();
-        public IReadOnlyList<DaxBaseNode> Args => Arguments;
+        /// <summary>The arguments as an array (a copy).</summary>
+        public DaxBaseNode[] Args => Arguments.ToArray();
+        IReadOnlyList<DaxBaseNode> IFunctionNode.Args => Arguments;
         public int ArgCount => Arguments.Count;
         public FunctionMetadata Metadata => DaxMetadata.TryGetMetadata(Function, out var m) ? m : null;
         public bool IsIterator => Metadata?.IsIterator == true;
@@ -74,12 +78,12 @@ namespace Dax.Analyzer.Ast
     /// <summary>KEEPFILTERS(filter).</summary>
     public class KeepFiltersNode : FunctionNode { public KeepFiltersNode(ParserRuleContext ctx) : base(ctx) { } }
     /// <summary>DATATABLE(name, type, ..., {{...}}).</summary>
-    public class DataTableNode : FunctionNode { public DataTableNode(ParserRuleContext ctx) : base(ctx) { } }
+    public class DataTableNode : FunctionNodeBase<ParserRuleContext> { public DataTableNode(ParserRuleContext ctx) : base(ctx) { } }
     /// <summary>A visual calculation's shape function (ROWS, COLUMNS, ...).</summary>
     public class VisualShapeNode : FunctionNode { public VisualShapeNode(ParserRuleContext ctx) : base(ctx) { } }
 
     /// <summary>A call of a user-defined function.</summary>
-    public class UdfInvocationNode : FunctionNodeBase<ParserRuleContext>
+    public partial class UdfInvocationNode : FunctionNodeBase<ParserRuleContext>
     {
         public UdfInvocationNode(ParserRuleContext ctx) : base(ctx) { }
         /// <summary>The declaration in the query's DEFINE block, when the function is declared there.</summary>
@@ -93,17 +97,40 @@ namespace Dax.Analyzer.Ast
     {
         public BinaryNode(ParserRuleContext ctx, BinaryOperator op) : base(ctx) { Operator = op; }
         public BinaryOperator Operator { get; internal set; }
+        /// <summary>The lexer token type of the operator.</summary>
+        public int OperatorToken => Operator switch
+        {
+            BinaryOperator.Add => Internal.DaxLexer.PLUS, BinaryOperator.Subtract => Internal.DaxLexer.MINUS,
+            BinaryOperator.Multiply => Internal.DaxLexer.STAR, BinaryOperator.Divide => Internal.DaxLexer.SLASH,
+            BinaryOperator.Power => Internal.DaxLexer.CARET, BinaryOperator.Concatenate => Internal.DaxLexer.AMP,
+            BinaryOperator.Equal => Internal.DaxLexer.EQ, BinaryOperator.StrictEqual => Internal.DaxLexer.EQEQ,
+            BinaryOperator.NotEqual => Internal.DaxLexer.NEQ, BinaryOperator.LessThan => Internal.DaxLexer.LT,
+            BinaryOperator.GreaterThan => Internal.DaxLexer.GT, BinaryOperator.LessThanOrEqual => Internal.DaxLexer.LTE,
+            BinaryOperator.GreaterThanOrEqual => Internal.DaxLexer.GTE, BinaryOperator.And => Internal.DaxLexer.AND,
+            BinaryOperator.Or => Internal.DaxLexer.OR, _ => Internal.DaxLexer.IN,
+        };
         public DaxBaseNode Left => Children.ElementAtOrDefault(0);
         public DaxBaseNode Right => Children.ElementAtOrDefault(1);
     }
 
     /// <summary>x IN table, or NOT x IN table.</summary>
-    public class InNode : BinaryNode
+    public class InNode : DaxBaseNode
     {
-        public InNode(ParserRuleContext ctx, bool not) : base(ctx, not ? BinaryOperator.NotIn : BinaryOperator.In) { IsNot = not; }
+        public InNode(ParserRuleContext ctx, bool not) : base(ctx) { IsNot = not; }
         public bool IsNot { get; }
+        public BinaryOperator Operator => IsNot ? BinaryOperator.NotIn : BinaryOperator.In;
+        /// <summary>The expression left of IN, as written (a tuple stays one node).</summary>
+        public DaxBaseNode LeftExpression => Children.ElementAtOrDefault(0);
+        public DaxBaseNode Right => Children.ElementAtOrDefault(1);
         /// <summary>True for (a, b) IN {...}: the left side is a row of several values.</summary>
-        public bool LeftSideIsTuple => Left is TableConstructorNode || Left is ParenthesesNode p && p.Expression is TableConstructorNode;
+        public bool LeftSideIsTuple => LeftExpression is TableConstructorNode || LeftExpression is ParenthesesNode p && p.Expression is TableConstructorNode;
+        /// <summary>The values on the left: the items of a tuple, or the one expression.</summary>
+        public IReadOnlyList<DaxBaseNode> Left => LeftExpression switch
+        {
+            TableConstructorNode t => t.Children,
+            ParenthesesNode { Expression: TableConstructorNode t } => t.Children,
+            var l => new[] { l },
+        };
     }
 
     public class UnaryNode : DaxBaseNode
@@ -115,10 +142,18 @@ namespace Dax.Analyzer.Ast
 
     public class LiteralNode : DaxBaseNode
     {
-        public LiteralNode(ParserRuleContext ctx, LiteralType type, object value) : base(ctx) { Type = type; Value = value; }
+        public LiteralNode(ParserRuleContext ctx, LiteralType type, object value) : base(ctx)
+        {
+            Type = type; TypedValue = value;
+            Value = value as string ?? System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
         public LiteralType Type { get; }
+        /// <summary>The literal's value as text (a string literal without its quotes).</summary>
+        public string Value { get; }
         /// <summary>long, double, string, DateTime or bool.</summary>
-        public object Value { get; }
+        public object TypedValue { get; }
+        /// <summary>The lexer token type of the literal; 0 for TRUE/FALSE written as names and for literals made by code.</summary>
+        public int TokenType { get; internal set; }
         public bool IsBlank => false;
     }
 
@@ -140,6 +175,8 @@ namespace Dax.Analyzer.Ast
         /// <summary>The query's DEFINE TABLE declaration, when the name is declared there.</summary>
         public TableDeclarationNode Declaration { get; internal set; }
         public bool IsQuoted { get; internal set; }
+        /// <summary>The axis keyword of a visual calculation's table reference (ROWS, COLUMNS ...); null for a table.</summary>
+        public string Axis { get; internal set; }
     }
 
     /// <summary>'T'[C], or [C] when the column is found through the row context.</summary>
@@ -170,8 +207,17 @@ namespace Dax.Analyzer.Ast
         public TOM.Measure Measure { get; internal set; }
         /// <summary>The query's DEFINE MEASURE, when the measure is declared there.</summary>
         public MeasureDeclarationNode Declaration { get; internal set; }
+        /// <summary>The node that declares the measure in the text (a DEFINE MEASURE), when there is one.</summary>
+        public DaxBaseNode DeclarationNode => Declaration;
+        /// <summary>True when the reference is evaluated where a row context is turned into filters.</summary>
+        public bool ImplicitContextTransition => EvaluationContext?.LocalContexts.OfType<ContextTransition>().Any(t => t.SourceNode == this) == true;
         public string GetMeasureName() => MeasureName;
+        /// <summary>Which name of the measure the reference uses: the measure, or a KPI part ([_M Status], [_M Trend], [_M Goal]).</summary>
+        public ReferenceType ReferenceType { get; internal set; }
     }
+
+    /// <summary>Which name a measure reference uses: the measure itself, or one of its KPI parts.</summary>
+    public enum ReferenceType { Default, Measure, Internal, Status, Trend, Goal }
 
     /// <summary>A measure reference replaced by the measure's own expression (its only child).</summary>
     public class ExpandedMeasureRefNode : MeasureRefNode
@@ -196,6 +242,7 @@ namespace Dax.Analyzer.Ast
         public string Name { get; }
         public VariableDeclarationNode Declaration { get; internal set; }
         public VariableDeclarationNode DeclarationNode => Declaration;
+        public VariableDeclarationNode Variable => Declaration;
     }
 
     /// <summary>A reference to a parameter inside a user-defined function's body.</summary>
@@ -225,6 +272,7 @@ namespace Dax.Analyzer.Ast
         public IEnumerable<VariableDeclarationNode> Variables => Children.OfType<VariableDeclarationNode>();
         public DaxBaseNode Body => Children.LastOrDefault() is VariableDeclarationNode ? null : Children.LastOrDefault();
         public DaxBaseNode Return => Body;
+        public DaxBaseNode ReturnExpression => Body;
     }
 
     /// <summary>{ a, b } or { (a, b), (c, d) }.</summary>
@@ -232,6 +280,19 @@ namespace Dax.Analyzer.Ast
     {
         public TableConstructorNode(ParserRuleContext ctx) : base(ctx) { }
         public IReadOnlyList<DaxBaseNode> Rows => Children;
+        /// <summary>The values by row and column; a row with fewer values than the widest leaves nulls.</summary>
+        public DaxBaseNode[,] TableValues
+        {
+            get
+            {
+                var rows = Children.Select(r => r is ParenthesesNode { Expression: TableConstructorNode t } ? t.Children : (IReadOnlyList<DaxBaseNode>)new[] { r }).ToList();
+                var values = new DaxBaseNode[rows.Count, rows.Select(r => r.Count).DefaultIfEmpty(0).Max()];
+                for (int i = 0; i < rows.Count; i++)
+                    for (int j = 0; j < rows[i].Count; j++) values[i, j] = rows[i][j];
+                return values;
+            }
+        }
+        public string ErrorMessage => Descendants(true).SelectMany(n => n.Errors).FirstOrDefault()?.Message;
     }
 
     /// <summary>A query: its DEFINE declarations and EVALUATE statements.</summary>
@@ -246,6 +307,11 @@ namespace Dax.Analyzer.Ast
         public IEnumerable<TableDeclarationNode> Tables => Children.OfType<TableDeclarationNode>();
         public IEnumerable<FunctionDeclarationNode> Functions => Children.OfType<FunctionDeclarationNode>();
         public bool HasDefine => Declarations.Any() || Variables.Any();
+        public bool HasDefineBlock => HasDefine;
+        public IEnumerable<MeasureDeclarationNode> MeasureDeclarations => Measures;
+        public IEnumerable<ColumnDeclarationNode> ColumnDeclarations => Columns;
+        public IEnumerable<TableDeclarationNode> TableDeclarations => Tables;
+        public IEnumerable<FunctionDeclarationNode> FunctionDeclarations => Functions;
     }
 
     /// <summary>EVALUATE table [ORDER BY ...] [START AT ...].</summary>
@@ -253,28 +319,34 @@ namespace Dax.Analyzer.Ast
     {
         public EvaluateNode(ParserRuleContext ctx) : base(ctx) { }
         public DaxBaseNode Expression => Children.FirstOrDefault(c => c is not OrderByNode && c is not StartAtNode);
-        public OrderByNode OrderBy => Children.OfType<OrderByNode>().FirstOrDefault();
-        public StartAtNode StartAt => Children.OfType<StartAtNode>().FirstOrDefault();
+        /// <summary>The ORDER BY items, in order (empty when there is no ORDER BY).</summary>
+        public IReadOnlyList<OrderByNode> OrderBy => Children.OfType<OrderByNode>().ToList();
+        /// <summary>The START AT values, or null when there is no START AT.</summary>
+        public IReadOnlyList<DaxBaseNode> StartAt => Children.OfType<StartAtNode>().FirstOrDefault()?.Children;
     }
 
+    /// <summary>One ORDER BY item: an expression and its direction (Unknown when none is written).</summary>
     public class OrderByNode : DaxBaseNode
     {
-        public OrderByNode(ParserRuleContext ctx) : base(ctx) { }
-        public IEnumerable<OrderByItemNode> Items => Children.OfType<OrderByItemNode>();
-    }
-
-    public class OrderByItemNode : DaxBaseNode
-    {
-        public OrderByItemNode(ParserRuleContext ctx, Order order, bool explicitOrder) : base(ctx) { Order = order; ExplicitOrder = explicitOrder; }
+        public OrderByNode(ParserRuleContext ctx, Order order) : base(ctx) { Order = order; }
         public Order Order { get; }
-        public bool ExplicitOrder { get; }
+        public bool ExplicitOrder => Order != Order.Unknown;
         public DaxBaseNode Expression => Children.FirstOrDefault();
+        /// <summary>The column when the item is a column reference.</summary>
+        public DaxColumn Column => (Expression as ColumnRefNode)?.Column;
     }
 
     public class StartAtNode : DaxBaseNode
     {
         public StartAtNode(ParserRuleContext ctx) : base(ctx) { }
         public IReadOnlyList<DaxBaseNode> Values => Children;
+    }
+
+    /// <summary>A string literal that names a column, as ADDCOLUMNS' and SUMMARIZECOLUMNS' "Name" arguments.</summary>
+    public class ColumnNameNode : LiteralNode
+    {
+        public ColumnNameNode(ParserRuleContext ctx, string name) : base(ctx, LiteralType.String, name) { }
+        public string Name => Value;
     }
 
     /// <summary>A DEFINE declaration (MEASURE, COLUMN, TABLE, FUNCTION).</summary>
@@ -292,6 +364,9 @@ namespace Dax.Analyzer.Ast
     {
         public MeasureDeclarationNode(ParserRuleContext ctx, string table, string name) : base(ctx, table, name) { }
         public string MeasureName => Name;
+        public DaxBaseNode MeasureExpression => Expression;
+        /// <summary>The model table the measure is declared on.</summary>
+        public TOM.Table Table { get; internal set; }
         /// <summary>The model measure this declaration overrides, if any.</summary>
         public TOM.Measure TomMeasure { get; internal set; }
     }
@@ -319,6 +394,7 @@ namespace Dax.Analyzer.Ast
     {
         public FunctionDeclarationNode(ParserRuleContext ctx, string name) : base(ctx, null, name) { }
         public UdfDefinitionNode Definition => Children.OfType<UdfDefinitionNode>().FirstOrDefault();
+        public string FunctionName => Name;
     }
 
     public class UdfDeclarationNode : FunctionDeclarationNode
@@ -330,7 +406,7 @@ namespace Dax.Analyzer.Ast
     public class UdfDefinitionNode : DaxBaseNode
     {
         public UdfDefinitionNode(ParserRuleContext ctx) : base(ctx) { }
-        public IEnumerable<UdfParamDefinitionNode> Parameters => Children.OfType<UdfParamDefinitionNode>();
+        public IReadOnlyList<UdfParamDefinitionNode> Parameters => Children.OfType<UdfParamDefinitionNode>().ToList();
         public DaxBaseNode Body => Children.LastOrDefault() is UdfParamDefinitionNode ? null : Children.LastOrDefault();
         public string Name => (Parent as IUdfDeclarationNode)?.Name;
         public VisualCalculationMode VisualCalculationMode { get; internal set; }
@@ -347,5 +423,13 @@ namespace Dax.Analyzer.Ast
         public bool PassByRef => TypeWords.Any(t => t.Equals("EXPR", System.StringComparison.OrdinalIgnoreCase)
             || t.EndsWith("REF", System.StringComparison.OrdinalIgnoreCase));
         public bool Optional { get; internal set; }
+        public UdfParameterMetadata Parameter => new UdfParameterMetadata { Name = Name, Spec = Type, PassByRef = PassByRef, Optional = Optional };
+    }
+
+    /// <summary>A reference to a user-defined function's parameter passed by reference (an EXPR or ...REF parameter).</summary>
+    public class UdfParamPassByRefNode : ParamRefNode
+    {
+        public UdfParamPassByRefNode(ParserRuleContext ctx, string name) : base(ctx, name) { }
+        public UdfParamDefinitionNode Param => Parameter;
     }
 }

@@ -26,6 +26,8 @@ namespace Dax.Analyzer.Internal
         public const int TOKEN_CLOSE_PARENS = RPAREN;
         // A call's "(" is the same token as any other "(": the name before it tells a call apart.
         public const int TOKEN_FUN_START = LPAREN;
+        // The grammar names the SKIP keyword SKIP_ (skip is a lexer command in ANTLR).
+        public const int SKIP = SKIP_;
 
         /// <summary>
         /// Drops the opening and closing delimiters from the token text and undoubles the escaped

@@ -13,8 +13,8 @@ namespace Dax.Analyzer.Parser
         /// <summary>The token returned when none is found: type EOF, no position, empty text.</summary>
         public sealed class NotFoundToken : IToken
         {
-            public static NotFoundToken Instance { get; } = new NotFoundToken();
-            private NotFoundToken() { }
+            public static IToken Instance { get; } = new NotFoundToken();
+            public NotFoundToken() { }
             public string Text => "";
             public int Type => TokenConstants.EOF;
             public int Line => 0;
@@ -45,6 +45,10 @@ namespace Dax.Analyzer.Parser
         private static bool IsStatementKeyword(IToken token) => token.Type >= DaxLexer.DEFINE && token.Type <= DaxLexer.VAR;
 
         /// <summary>The token names a built-in function and is followed by "(".</summary>
+        /// <summary>True when the token names the given built-in function.</summary>
+        public static bool IsFunction(this IToken token, DaxFunction function) =>
+            IsFunction(token) && DaxMetadata.TryGetFunction(token.Text, out var f) && f == function;
+
         public static bool IsFunction(this IToken token, IReadOnlyList<IToken> tokens) =>
             IsFunction(token) && GetNext(token, tokens).Type == DaxLexer.LPAREN;
 
@@ -60,9 +64,9 @@ namespace Dax.Analyzer.Parser
         public static bool IsFullColumnRef(IToken token, IReadOnlyList<IToken> tokens) =>
             token != null && token.Type == DaxLexer.COLUMN_REF && IsMaybeTableRef(GetPrev(token, tokens)) && GetPrev(token, tokens).StopIndex + 1 == token.StartIndex;
 
-        public static bool IsWhitespace(IToken token) => token != null && token.Type == DaxLexer.WS;
+        public static bool IsWhitespace(this IToken token) => token != null && token.Type == DaxLexer.WS;
 
-        public static bool IsComment(IToken token) => token != null && (token.Type == DaxLexer.LINE_COMMENT || token.Type == DaxLexer.BLOCK_COMMENT);
+        public static bool IsComment(this IToken token) => token != null && (token.Type == DaxLexer.LINE_COMMENT || token.Type == DaxLexer.BLOCK_COMMENT);
 
         /// <summary>Whitespace or a comment: a token off the default channel.</summary>
         public static bool IsIgnored(this IToken token) => token != null && token.Channel != TokenConstants.DefaultChannel;
@@ -87,7 +91,22 @@ namespace Dax.Analyzer.Parser
             or DaxLexer.NUMERICTYPE or DaxLexer.DECIMALTYPE or DaxLexer.CURRENCYTYPE
             || token.Type == DaxLexer.ID && token.Text.Equals("INT64", System.StringComparison.OrdinalIgnoreCase));
 
-        public static bool IsOneOf(IToken token, params int[] types) => token != null && types.Contains(token.Type);
+        public static bool IsOneOf(this IToken token, params int[] types) => token != null && types.Contains(token.Type);
+
+        /// <summary>True when only whitespace stands between the start of the token's line and the token.</summary>
+        public static bool IsFirstOnLine(this IToken token, IReadOnlyList<IToken> tokens)
+        {
+            for (int i = token.TokenIndex - 1; i >= 0 && i < tokens.Count; i--)
+            {
+                var t = tokens[i];
+                if (t.Type != DaxLexer.WS) return false;
+                if (t.Text.Contains('\n')) return true;
+            }
+            return true;
+        }
+
+        /// <summary>A [name] token: a column or a measure.</summary>
+        public static bool IsColumnOrMeasureRef(this IToken token) => token != null && token.Type == DaxLexer.COLUMN_REF;
 
         public static bool Exists(IToken token) => token != null && token.Type != TokenConstants.EOF && token.TokenIndex >= 0;
 
@@ -95,7 +114,7 @@ namespace Dax.Analyzer.Parser
         /// Walks back over code tokens from the token: true when one of the given type comes before
         /// one of the stop type; that token is returned.
         /// </summary>
-        public static bool IsPrevOfType(IToken token, IReadOnlyList<IToken> tokens, int type, int stopType, out IToken found)
+        public static bool IsPrevOfType(this IToken token, IReadOnlyList<IToken> tokens, int type, int stopType, out IToken found)
         {
             for (var prev = GetPrev(token, tokens); Exists(prev); prev = GetPrev(prev, tokens))
             {

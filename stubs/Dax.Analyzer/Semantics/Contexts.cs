@@ -24,6 +24,10 @@ namespace Dax.Analyzer
         public bool HasLineage => TomColumn != null;
         /// <summary>A column added by an expression rather than taken from the model.</summary>
         public bool IsExtensionColumn => TomColumn == null;
+        /// <summary>For a column a query or expression adds (not a model column): its name, the table name it was given (null when none) and its expression.</summary>
+        public string ExtensionColumnName => IsExtensionColumn ? Name : null;
+        public string ExtensionColumnTableName => IsExtensionColumn ? TableName : null;
+        public DaxBaseNode ExtensionColumnExpression => IsExtensionColumn ? Expression : null;
         /// <summary>The expression that computes an added column.</summary>
         public DaxBaseNode Expression { get; internal set; }
         public string DaxObjectFullName => string.IsNullOrEmpty(TableName) ? $"[{Name}]" : $"'{TableName.Replace("'", "''")}'[{Name.Replace("]", "]]")}]";

@@ -66,6 +66,23 @@ namespace Dax.Analyzer
 
         private TOM.Table FindTable(string name) => name == null ? null : model?.Tables.FirstOrDefault(t => t.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
 
+        /// <summary>[_M Status], [_M Trend] and [_M Goal] name the KPI parts of measure M.</summary>
+        private TOM.Measure FindKpiMeasure(MeasureRefNode m)
+        {
+            var name = m.MeasureName;
+            if (!name.StartsWith("_")) return null;
+            foreach (var part in new[] { ReferenceType.Status, ReferenceType.Trend, ReferenceType.Goal })
+            {
+                var suffix = " " + part;
+                if (!name.EndsWith(suffix, StringComparison.OrdinalIgnoreCase)) continue;
+                var measure = FindMeasure(name.Substring(1, name.Length - 1 - suffix.Length));
+                if (measure?.KPI == null) return null;
+                m.ReferenceType = part;
+                return measure;
+            }
+            return null;
+        }
+
         private TOM.Measure FindMeasure(string name) => model?.Tables.SelectMany(t => t.Measures).FirstOrDefault(m => m.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
 
         private static IEnumerable<DaxColumn> TableColumns(TOM.Table t) => t.Columns.Where(c => c.Type != TOM.ColumnType.RowNumber).Select(c => new DaxColumn(c));
@@ -94,10 +111,10 @@ namespace Dax.Analyzer
                     Visit(e.Expression, ctx, scope, new EvaluationRule(EvaluationRuleType.Table));
                     e.Result = e.Expression?.Result ?? DaxResult.Unknown;
                     if (e.Expression?.Result?.IsScalar == true) Error(e.Expression, "EVALUATE needs a table expression.");
-                    if (e.OrderBy != null) foreach (var item in e.OrderBy.Items) { Visit(item, RowOf(ctx, e, e.Result), scope, rule); }
-                    if (e.StartAt != null) foreach (var v in e.StartAt.Values) Visit(v, ctx, scope, rule);
+                    foreach (var item in e.OrderBy) { Visit(item, RowOf(ctx, e, e.Result), scope, rule); }
+                    if (e.StartAt != null) foreach (var v in e.StartAt) Visit(v, ctx, scope, rule);
                     break;
-                case OrderByNode or OrderByItemNode or StartAtNode or ParenthesesNode:
+                case OrderByNode or StartAtNode or ParenthesesNode:
                     foreach (var c in node.Children.ToList()) Visit(c, ctx, scope, rule);
                     node.Result = node.Children.FirstOrDefault()?.Result ?? DaxResult.Unknown;
                     break;
@@ -141,13 +158,13 @@ namespace Dax.Analyzer
                     u.Result = DaxResult.Scalar(u.Operator == UnaryOperator.Not ? TOM.DataType.Boolean : u.Operand?.Result?.DataType ?? TOM.DataType.Double);
                     break;
                 case InNode i:
-                    Visit(i.Left, ctx, scope, rule);
+                    Visit(i.LeftExpression, ctx, scope, rule);
                     Visit(i.Right, ctx, scope, new EvaluationRule(EvaluationRuleType.Table));
                     i.Result = DaxResult.Scalar(TOM.DataType.Boolean);
                     break;
                 case BinaryNode b: VisitBinary(b, ctx, scope, rule); break;
                 case UdfInvocationNode ui: VisitUdf(ui, ctx, scope); break;
-                case FunctionNode f: VisitFunction(f, ctx, scope); break;
+                case FunctionNodeBase<Antlr4.Runtime.ParserRuleContext> f: VisitFunction(f, ctx, scope); break;
                 default:
                     foreach (var c in node.Children.ToList()) Visit(c, ctx, scope, rule);
                     node.Result ??= DaxResult.Unknown;
@@ -160,7 +177,7 @@ namespace Dax.Analyzer
 
         private void VisitQuery(QueryNode q, EvaluationContext ctx, VariableScope scope)
         {
-            foreach (var m in q.Measures) { queryMeasures[m.Name] = m; m.TomMeasure = FindMeasure(m.Name); }
+            foreach (var m in q.Measures) { queryMeasures[m.Name] = m; m.TomMeasure = FindMeasure(m.Name); m.Table = FindTable(m.TableName) ?? m.TomMeasure?.Table; }
             foreach (var c in q.Columns) { queryColumns.Add(c); c.Table = FindTable(c.TableName); }
             foreach (var t in q.Tables) queryTables[t.Name] = t;
             foreach (var f in q.Functions) queryFunctions[f.Name] = f;
@@ -288,7 +305,7 @@ namespace Dax.Analyzer
             if (m.TableName == null || FindTable(m.TableName)?.Measures.Any(x => x.Name.Equals(m.MeasureName, StringComparison.OrdinalIgnoreCase)) == true)
             {
                 if (queryMeasures.TryGetValue(m.MeasureName, out var decl)) m.Declaration = decl;
-                m.Measure = FindMeasure(m.MeasureName);
+                m.Measure = FindMeasure(m.MeasureName) ?? FindKpiMeasure(m);
                 if (m.Declaration != null || m.Measure != null)
                 {
                     if (m.Measure != null) Link(m.Measure, m, m.TableName != null);
@@ -371,7 +388,7 @@ namespace Dax.Analyzer
             return rep[(index - firstRep) % rep.Count];
         }
 
-        private void VisitFunction(FunctionNode f, EvaluationContext ctx, VariableScope scope)
+        private void VisitFunction(FunctionNodeBase<Antlr4.Runtime.ParserRuleContext> f, EvaluationContext ctx, VariableScope scope)
         {
             var meta = f.Metadata;
             if (meta == null) { Error(f, $"Unknown function {f.FunctionName}."); }
@@ -451,7 +468,7 @@ namespace Dax.Analyzer
             return filter.Dfs().OfType<ColumnRefNode>().Where(c => c.Column != null && c.GetFirstAncestor<MeasureRefNode>() == null).Select(c => c.Column).Distinct();
         }
 
-        private DaxResult ResultOf(FunctionNode f, FunctionMetadata meta, DaxResult iterated)
+        private DaxResult ResultOf(FunctionNodeBase<Antlr4.Runtime.ParserRuleContext> f, FunctionMetadata meta, DaxResult iterated)
         {
             if (meta == null) return DaxResult.Unknown;
             if (meta.Returns != ReturnValue.Table)
@@ -517,7 +534,7 @@ namespace Dax.Analyzer
         private void VisitUdf(UdfInvocationNode u, EvaluationContext ctx, VariableScope scope)
         {
             foreach (var a in u.Arguments) Visit(a, ctx, scope, new EvaluationRule(EvaluationRuleType.Scalar));
-            if (queryFunctions.TryGetValue(u.FunctionName, out var decl)) u.Definition = decl.Definition;
+            if (queryFunctions.TryGetValue(u.FunctionName, out var decl)) { u.Definition = decl.Definition; u.UdfDeclarationNode = decl; }
             else u.TomFunction = model?.Functions.FirstOrDefault(x => x.Name.Equals(u.FunctionName, StringComparison.OrdinalIgnoreCase));
             if (u.Definition == null && u.TomFunction == null) { Error(u, $"Unknown function {u.FunctionName}."); u.Result = DaxResult.Unknown; return; }
             if (!features.AllowUDFs) Error(u, "User-defined functions are not supported by this model.");

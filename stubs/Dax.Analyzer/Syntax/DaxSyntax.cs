@@ -287,15 +287,15 @@ namespace Dax.Analyzer.Syntax
                         }).Where(d => d != null),
                         q.EvaluateStatements.Select(e => (DaxEvaluate)Convert(e)));
                 case EvaluateNode e:
-                    return new DaxEvaluate(Expr(e.Expression), e.OrderBy?.Items.Select(i => (Expr(i.Expression), i.Order)));
+                    return new DaxEvaluate(Expr(e.Expression), e.OrderBy.Select(i => (Expr(i.Expression), i.Order == Order.Desc ? Order.Desc : Order.Asc)));
                 case ParenthesesNode p: return Convert(p.Expression);
                 case LiteralNode l:
                     return l.Type switch
                     {
-                        LiteralType.String => new DaxString((string)l.Value),
-                        LiteralType.Boolean => new DaxBool((bool)l.Value),
-                        LiteralType.Integer => new DaxNumber((long)l.Value),
-                        LiteralType.Real => new DaxNumber((double)l.Value),
+                        LiteralType.String => new DaxString((string)l.TypedValue),
+                        LiteralType.Boolean => new DaxBool((bool)l.TypedValue),
+                        LiteralType.Integer => new DaxNumber((long)l.TypedValue),
+                        LiteralType.Real => new DaxNumber((double)l.TypedValue),
                         _ => new DaxVerbatim(l.GetSource()),
                     };
                 case ColumnRefNode c: return new DaxColumnRef(c.TableName, c.ColumnName);
@@ -304,7 +304,7 @@ namespace Dax.Analyzer.Syntax
                 case VariableRefNode v: return new DaxVarRef(v.Name);
                 case ParamRefNode pr: return new DaxVarRef(pr.Name);
                 case KeywordNode k: return new DaxVerbatim(k.Keyword);
-                case InNode i: return new DaxIn(Expr(i.Left), Expr(i.Right), i.IsNot);
+                case InNode i: return new DaxIn(Expr(i.LeftExpression), Expr(i.Right), i.IsNot);
                 case BinaryNode b: return new DaxBinary(b.Operator, Expr(b.Left), Expr(b.Right));
                 case UnaryNode u: return new DaxUnary(u.Operator, Expr(u.Operand));
                 case TableConstructorNode tc:

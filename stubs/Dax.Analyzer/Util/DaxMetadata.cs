@@ -89,8 +89,24 @@ namespace Dax.Analyzer.Util
         }
 
         /// <summary>The other syntaxes a function is documented with; the catalog holds one syntax a function.</summary>
-        public static IReadOnlyList<FunctionMetadata> Overloads(DaxFunction function) =>
-            TryGetMetadata(function, out var m) ? new[] { m } : new FunctionMetadata[0];
+        public static class Overloads
+        {
+            /// <summary>DATEADD over a column of dates.</summary>
+            public static FunctionMetadata DateAdd => Functions[DaxFunction.DATEADD];
+
+            /// <summary>DATEADD over a calendar: the first parameter names the calendar.</summary>
+            public static FunctionMetadata DateAddCalendar { get; } = WithFirstParameter(DateAdd, "Calendar", "CalendarRef");
+
+            private static FunctionMetadata WithFirstParameter(FunctionMetadata m, string name, string type)
+            {
+                var ps = m.Parameters.Select((p, i) => i > 0 ? p : new ParameterMetadata { Name = name, Type = type, Description = p.Description, Index = 0 }).ToArray();
+                return new FunctionMetadata
+                {
+                    Name = m.Name, Token = m.Token, Description = m.Description, Returns = m.Returns, Parameters = ps,
+                    ParameterGroups = new[] { new ParameterGroup { Parameters = ps } }, AsVersion = m.AsVersion,
+                };
+            }
+        }
 
         /// <summary>(function, parameter name) to the parameter's catalog type.</summary>
         public static IReadOnlyDictionary<(DaxFunction, string), string> ParameterNameToTypeMap => parameterTypes.Value;

@@ -53,7 +53,19 @@ namespace Dax.Analyzer.Util
         /// <summary>True when a parameter is evaluated for each row of a table (SUMX, FILTER...).</summary>
         public bool IsIterator => Parameters.Any(p => p.Iterator);
 
+        /// <summary>What the function does to the evaluation context.</summary>
+        public FunctionAttributes Attributes => new FunctionAttributes
+        {
+            ContextTransition = Token is DaxFunction.CALCULATE or DaxFunction.CALCULATETABLE,
+        };
+
         public override string ToString() => Name;
+    }
+
+    public class FunctionAttributes
+    {
+        /// <summary>True for CALCULATE and CALCULATETABLE: the first argument sees the row context turned into filters.</summary>
+        public bool ContextTransition { get; set; }
     }
 
     public class ParameterGroup
@@ -81,6 +93,9 @@ namespace Dax.Analyzer.Util
 
         /// <summary>True when the argument is evaluated in the row context of an iterated table.</summary>
         public bool Iterator { get; set; }
+
+        /// <summary>True when the argument sees a row context (the catalog's RowExpr parameters).</summary>
+        public bool RowContext => Iterator;
 
         /// <summary>Position among the function's parameters.</summary>
         public int Index { get; set; }

@@ -359,3 +359,43 @@ namespace DevExpress.Utils.Svg
         public static SvgBitmap Create(SvgImage image) => new SvgBitmap(image);
     }
 }
+
+namespace DevExpress.Utils
+{
+    /// <summary>A named layout saved by a <see cref="WorkspaceManager"/>: the bounds and visibility of the target's named controls.</summary>
+    public class WorkspaceInfo
+    {
+        public WorkspaceInfo(string name) { Name = name; }
+        public string Name { get; }
+        public Dictionary<string, (Rectangle Bounds, bool Visible)> Layout { get; } = new Dictionary<string, (Rectangle, bool)>();
+    }
+
+    /// <summary>
+    /// Holds the layouts (workspaces) of a target form; applying one restores the bounds and visibility
+    /// of the named controls it recorded.
+    /// </summary>
+    public class WorkspaceManager : Component
+    {
+        public WorkspaceManager() { }
+        public WorkspaceManager(IContainer container) { container?.Add(this); }
+        public Control TargetControl { get; set; }
+        public DevExpress.Utils.Animation.BaseTransition TransitionType { get; set; }
+        public bool DisableEvents { get; set; }
+        public List<WorkspaceInfo> Workspaces { get; } = new List<WorkspaceInfo>();
+
+        public virtual void ApplyWorkspace(string name)
+        {
+            var workspace = Workspaces.Find(w => w.Name == name);
+            if (workspace == null || TargetControl == null) return;
+            TargetControl.SuspendLayout();
+            foreach (var entry in workspace.Layout)
+            {
+                var found = TargetControl.Controls.Find(entry.Key, true);
+                if (found.Length == 0) continue;
+                found[0].Bounds = entry.Value.Bounds;
+                found[0].Visible = entry.Value.Visible;
+            }
+            TargetControl.ResumeLayout();
+        }
+    }
+}

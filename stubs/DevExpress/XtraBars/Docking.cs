@@ -138,8 +138,8 @@ namespace DevExpress.XtraBars.Docking
         public object Images { get; set; }
         public BarAndDockingController Controller { get; set; }
         public BarManager MenuManager { get; set; }
-        public string[] TopZIndexControls { get; set; } = new string[0];
-        public System.Collections.Specialized.StringCollection TopZIndexControls2 { get; } = new System.Collections.Specialized.StringCollection();
+        /// <summary>Type names of controls kept above the dock panels in z-order.</summary>
+        public System.Collections.Specialized.StringCollection TopZIndexControls { get; } = new System.Collections.Specialized.StringCollection();
         public DockingOptions DockingOptions { get; } = new DockingOptions();
         public AutoHideContainerCollection AutoHideContainers { get; } = new AutoHideContainerCollection();
         public DockPanel ActivePanel { get => active; set { if (active == value) return; var old = active; active = value; ActivePanelChanged?.Invoke(this, new ActivePanelChangedEventArgs(value, old)); } }

@@ -31,6 +31,21 @@ namespace DevExpress.XtraSplashScreen
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint, true);
         }
         public virtual void ProcessCommand(Enum cmd, object arg) { }
+
+        private int deviceDpi;
+        /// <summary>
+        /// The screen's DPI read from the form's graphics (Mono's WinForms has no Control.DeviceDpi, so
+        /// splash drawing code binds to this one).
+        /// </summary>
+        public new int DeviceDpi
+        {
+            get
+            {
+                if (deviceDpi == 0)
+                    using (var g = CreateGraphics()) deviceDpi = (int)Math.Round(g.DpiX);
+                return deviceDpi;
+            }
+        }
     }
 
     public class FluentSplashScreenOptions

@@ -202,7 +202,7 @@ namespace WelriTia.Shared.Services.AI
             if (!string.IsNullOrWhiteSpace(value.Endpoint)) return;
 
             violations.Add(new(
-                AiPolicyViolationKind.ProviderRequiresEndpoint,
+                AiPolicyViolationKind.EndpointMissing,
                 string.Format(Localization.Strings.PolicyProviderEndpointMissing, policy.Provider.Value.GetDisplayName())));
         }
 

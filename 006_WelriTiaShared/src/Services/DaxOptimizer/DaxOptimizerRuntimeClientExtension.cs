@@ -157,7 +157,7 @@ internal static class DaxOptimizerRuntimeClientExtension
         }
         // No job maps to NotAnalyzed, Completed to Analyzed, Failed to Failed and New to
         // Analyzing. Any other status value also ends as Failed.
-        return new AnalysisJob(latestJob == null ? VersionStatus.NotAnalyzed : latestJob.Status.GetValueOrDefault() == JobStatus.Completed ? VersionStatus.Analyzed : latestJob.Status.GetValueOrDefault() == JobStatus.Failed ? VersionStatus.Failed : latestJob.Status.GetValueOrDefault() == JobStatus.New ? VersionStatus.Analyzing : VersionStatus.Failed, (Dax.Optimizer.Contracts.ModelAnalysis)null);
+        return new AnalysisJob(latestJob == null ? VersionStatus.NotYetAnalyzed : latestJob.Status.GetValueOrDefault() == JobStatus.Completed ? VersionStatus.Analyzed : latestJob.Status.GetValueOrDefault() == JobStatus.Failed ? VersionStatus.Failed : latestJob.Status.GetValueOrDefault() == JobStatus.Queued ? VersionStatus.AnalysisInProgress : VersionStatus.Failed, (Dax.Optimizer.Contracts.ModelAnalysis)null);
     }
 }
 

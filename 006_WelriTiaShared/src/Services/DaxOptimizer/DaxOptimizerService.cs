@@ -18,7 +18,7 @@ using Dax.Optimizer.Client.Runtime.Api;
 using Dax.Optimizer.Contracts;
 using Dax.Vpax.Obfuscator;
 using Dax.Vpax.Obfuscator.Common;
-using Dax.Vpax.Tools.VpaxTools;
+using static Dax.Vpax.Tools.VpaxTools;
 using WelriTia.Shared.Services.VertiPaqAnalyzer;
 using WelriTia.Shared.ViewModels.DaxOptimizer;
 using WelriTia.Utils;

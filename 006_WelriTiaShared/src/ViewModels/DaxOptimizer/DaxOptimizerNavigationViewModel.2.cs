@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Extensions.DependencyInjection;
 using WelriTia.Shared.WebApi;
-using Dax.Optimizer.Client.Core.Models;
 using Daxscilla.Shared;
 
 namespace WelriTia.Shared.ViewModels.DaxOptimizer;

@@ -12,5 +12,6 @@ public enum AutoCompleteItemType
     Variable,
     Keyword,
     KPI,
+    KpiExpression = KPI,
     Calendar
 }

@@ -166,7 +166,7 @@ namespace SydeLor.Features.AutoComplete
                     in text. The IndexOf function will find them one by one in order of appearance.
                     */
                     
-                    var filterWords = filterText.Split(new char[] { ' '}, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                    var filterWords = filterText.Split(' ', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
                     var lastMatchedHighlightEnd = 0;
                     var lastMatchedHighlightLength = 0;
                     var lastNotMatchedTextStart = 0;

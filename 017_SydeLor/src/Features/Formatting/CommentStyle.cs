@@ -6,5 +6,7 @@ namespace SydeLor.Features.Formatting;
 public enum CommentStyle
 {
     Line,
-    Block
+    Block,
+    LineComment = Line,
+    BlockComment = Block,
 }

@@ -50,11 +50,11 @@ namespace SydeLor.Features.Formatting
             codeTokensOrgIndices = allTokens.Where(t => t.Channel == TokenConstants.DefaultChannel).ToList();
             // The text is re-tokenized without whitespace and comments. All node-to-token lookups
             // use these indices, not allTokens indices.
-            codeTokens = AstHelper.Tokenize(text, locale, false);
+            codeTokens = AstHelper.Tokenize(text, (DaxLocale)locale, false);
             builder = new StringBuilder();
         }
 
-        public TextFormatter(IDaxEditor editor, IAutoFormatSettings casingSettings, int maxCharsPerLine, bool debugCommas)
+        public TextFormatter(IDaxEditor editor, IAutoFormatSettings casingSettings, int maxCharsPerLine, bool debugCommas = false)
         {
             _editor = editor;
             locale = _editor.Locale;
@@ -63,7 +63,7 @@ namespace SydeLor.Features.Formatting
             this.maxCharsPerLine = maxCharsPerLine;
             this.debugCommas = debugCommas;
             codeTokensOrgIndices = allTokens.Where(t => t.Channel == TokenConstants.DefaultChannel).ToList();
-            codeTokens = AstHelper.Tokenize(editor.Text, locale, false);
+            codeTokens = AstHelper.Tokenize(editor.Text, (DaxLocale)locale, false);
             builder = new StringBuilder();
         }
 
@@ -102,7 +102,7 @@ namespace SydeLor.Features.Formatting
 
             FormatNode(semanticAnalysis.SemanticTree, 0);
 
-            commentMap.Apply(builder, locale);
+            commentMap.Apply(builder, (DaxLocale)locale);
 
             return builder.ToString();
         }
@@ -715,7 +715,7 @@ namespace SydeLor.Features.Formatting
             // The name is taken from the model measure first, then from a query declaration, then
             // from a model definition object. If none of them resolves, formatting fails instead
             // of guessing.
-            string? measureName = node.Measure != null ? FormattingUtil.GetRef(node.Measure, false, options, type: node.ReferenceType)
+            string? measureName = node.Measure != null ? FormattingUtil.GetRef(node.Measure, false, options, refType: node.ReferenceType)
                                  : (node.DeclarationNode as MeasureDeclarationNode)?.MeasureName is string declarationName ? $"[{declarationName.Replace("]", "]]")}]"
                                  : (node.DeclarationNode as DdlObjectNode)?.Name is string ddlName ? $"[{ddlName.Replace("]", "]]")}]" : null;
             if (measureName is null)

@@ -100,7 +100,7 @@ namespace SydeLor.Features.Formatting
         /// <param name="characterPosition">Any character position in "text".</param>
         /// <param name="indentWidth">Width of one indent level in characters.</param>
         /// <returns>Number of spaces between beginning of the line and the first not whitespace character.</returns>
-        public static int GetLineIndent(string text, int characterPosition, int indentWidth)
+        public static int GetLineIndent(this string text, int characterPosition, int indentWidth)
         {
             int indent = 0;
             // The scan runs backwards and resets on every non-whitespace character, so only the

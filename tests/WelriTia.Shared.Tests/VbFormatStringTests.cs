@@ -1,9 +1,9 @@
 using WelriTia.Shared.Services;
 using Xunit;
 
-namespace M.Analyzer.Tests
+namespace WelriTia.Shared.Tests
 {
-    /// <summary>006's VB date format conversion, through the lexer generated from its grammar.</summary>
+    /// <summary>VB date format conversion, through the lexer generated from the grammar.</summary>
     public class VbFormatStringTests
     {
         [Fact]

@@ -1,0 +1,40 @@
+using Dax.Metadata;
+using WelriTia.Shared.Mcp;
+using WelriTia.Shared.Permissions;
+using WelriTia.Shared.Services.AI;
+
+namespace WelriTia.Shared.Services
+{
+    /// <summary>
+    /// The machine-wide settings kept in Preferences.json (see <see cref="PreferencesService"/>).
+    /// </summary>
+    internal class Preferences : IPreferences
+    {
+        public bool BackgroundBpa { get; set; } = true;
+        public bool ShowCascadingErrors { get; set; }
+
+        public int VertiPaqAnalyzerSampleRI { get; set; } = 3;
+        public bool VertiPaqAnalyzerReadStatsFromData { get; set; } = true;
+        public bool VertiPaqAnalyzerReadStatsFromDQ { get; set; }
+        public DirectLakeExtractionMode VertiPaqAnalyzerDirectLakeExtractionMode { get; set; } = DirectLakeExtractionMode.ResidentOnly;
+        public int VertiPaqAnalyzerColumnBatchSize { get; set; } = 50;
+
+        public DaxOptimizerPreferences DaxOptimizer { get; set; } = new();
+        public McpPreferences Mcp { get; set; } = new();
+        public AIConsentPreferences AIConsent { get; set; } = new();
+        public PermissionPreferences Permissions { get; set; }
+
+        public void Loaded(bool fromExistingFile)
+        {
+            DaxOptimizer ??= new();
+            Mcp ??= new();
+            AIConsent ??= new();
+        }
+    }
+
+    internal class DaxOptimizerPreferences
+    {
+        /// <summary>Where obfuscation dictionaries are kept; environment variables are expanded.</summary>
+        public string ObfuscationDictionaryDirectory { get; set; } = @"%LOCALAPPDATA%\GarvoTix\DaxOptimizer";
+    }
+}

@@ -1,0 +1,100 @@
+// Stands in for the Dax.Analyzer library: what a call of a user-defined function knows about the
+// function it calls, for inlining: the function's parameters as variables and a copy of its body in
+// which each expression (EXPR) parameter is replaced by the argument of the call, and each value
+// (VAL) parameter is a reference to its parameter variable.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dax.Analyzer.Internal;
+
+namespace Dax.Analyzer.Ast
+{
+    /// <summary>How a parameter takes its argument: a scalar value, any value (table or scalar), or the expression itself.</summary>
+    public enum EvalKind { Scalar, Anything, Block }
+
+    public class UdfParamSpec
+    {
+        public UdfParamSpec(EvalKind kind) { Kind = kind; }
+        public EvalKind Kind { get; }
+
+        internal static UdfParamSpec Of(UdfParamDefinitionNode p) => new UdfParamSpec(
+            p.PassByRef ? EvalKind.Block
+            : p.TypeWords.Any(t => t.Equals("TABLE", StringComparison.OrdinalIgnoreCase) || t.Equals("ANYVAL", StringComparison.OrdinalIgnoreCase)) ? EvalKind.Anything
+            : EvalKind.Scalar);
+    }
+
+    /// <summary>A parameter of the called function, seen as a variable of its body.</summary>
+    public class UdfParamVariable : VariableDeclarationNode
+    {
+        public UdfParamVariable(string name, int index, UdfParamSpec spec) : base(null, name) { Index = index; ParamSpec = spec; }
+        /// <summary>Position among the parameters (and the call's arguments).</summary>
+        public int Index { get; }
+        public UdfParamSpec ParamSpec { get; }
+        /// <summary>How often the body refers to the parameter.</summary>
+        public int References { get; internal set; }
+    }
+
+    public partial class UdfInvocationNode
+    {
+        private bool expanded;
+        private DaxBaseNode body;
+        private List<UdfParamVariable> parameters = new List<UdfParamVariable>();
+
+        /// <summary>The model's function that is called, when it is one.</summary>
+        public Microsoft.AnalysisServices.Tabular.Function Udf => TomFunction;
+
+        /// <summary>The DEFINE FUNCTION declaration that is called, when the text declares it.</summary>
+        public FunctionDeclarationNode UdfDeclarationNode { get; internal set; }
+
+        public IReadOnlyList<UdfParamVariable> Parameters { get { Expand(); return parameters; } }
+
+        /// <summary>
+        /// A copy of the function's body, positioned in the text of the function (model function) or
+        /// of the document (declared function), with the parameters bound to this call's arguments.
+        /// </summary>
+        public DaxBaseNode Body { get { Expand(); return body; } }
+
+        private void Expand()
+        {
+            if (expanded) return;
+            expanded = true;
+            var messages = new List<DocumentMessage>();
+            UdfDefinitionNode definition = null;
+            if (UdfDeclarationNode != null && Root.Text != null)
+                definition = AstBuilder.Build(Root.Text, DaxLocale.English, Root is QueryNode, messages).Dfs().OfType<FunctionDeclarationNode>()
+                    .FirstOrDefault(d => d.FromChar == UdfDeclarationNode.FromChar)?.Definition;
+            else if (Udf?.Expression != null)
+                definition = AstBuilder.Build(Udf.Expression, DaxLocale.English, false, messages, udf: true).Dfs().OfType<UdfDefinitionNode>().FirstOrDefault();
+            if (definition == null) return;
+            var defs = definition.Parameters;
+            parameters = defs.Select((p, i) => new UdfParamVariable(p.Name, i, UdfParamSpec.Of(p))).ToList();
+            body = definition.Body;
+            if (body == null) return;
+            foreach (var reference in body.Dfs().OfType<ParamRefNode>().ToList())
+            {
+                var parameter = parameters.FirstOrDefault(p => p.Name.Equals(reference.Name, StringComparison.OrdinalIgnoreCase));
+                if (parameter == null) continue;
+                parameter.References++;
+                var argument = Arg(parameter.Index);
+                DaxBaseNode replacement = parameter.ParamSpec.Kind == EvalKind.Block && argument != null
+                    ? CopyOfArgument(argument)
+                    : new VariableRefNode(reference.Context, reference.Name) { Declaration = parameter, FromChar = reference.FromChar, ToChar = reference.ToChar, Text = reference.Text };
+                if (replacement == null) continue;
+                replacement.ParamRefNode = replacement is VariableRefNode ? null : reference;
+                if (reference.Parent == null) body = replacement;
+                else reference.Parent.Children[reference.Parent.Children.IndexOf(reference)] = replacement;
+                replacement.Parent = reference.Parent;
+            }
+        }
+
+        /// <summary>A node of its own for the argument, parsed again from the caller's text.</summary>
+        private DaxBaseNode CopyOfArgument(DaxBaseNode argument)
+        {
+            var root = argument.Root;
+            if (root.Text == null) return null;
+            var copies = AstBuilder.Build(root.Text, DaxLocale.English, root is QueryNode, new List<DocumentMessage>()).Dfs()
+                .Where(n => n.FromChar == argument.FromChar && n.ToChar == argument.ToChar).ToList();
+            return copies.FirstOrDefault(n => n.GetType() == argument.GetType()) ?? copies.FirstOrDefault();
+        }
+    }
+}
