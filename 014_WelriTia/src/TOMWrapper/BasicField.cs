@@ -11,7 +11,7 @@ namespace WelriTia.TOMWrapper
         public string ShownWhenSet { get; init; }
 
         /// <summary>
-        /// Any kind other than Property marks a composite, whose Name is the kind's text.
+        /// Any kind other than Property marks a composite, whose Name is the key of its caption.
         /// </summary>
         public bool IsComposite => Kind != BasicFieldKind.Property;
     }

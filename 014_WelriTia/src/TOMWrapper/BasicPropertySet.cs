@@ -54,7 +54,7 @@ namespace WelriTia.TOMWrapper
         {
             Define<Measure>(
                 P(nameof(Measure.Name)),
-                C(BasicFieldKind.HomeTable, multiSelect: true),
+                C(BasicFieldKind.Measure_HomeTable, "HomeTable", multiSelect: true),
                 P(nameof(Measure.Description)),
                 P(nameof(Measure.DisplayFolder)),
                 P(nameof(Measure.IsHidden)),
@@ -98,23 +98,23 @@ namespace WelriTia.TOMWrapper
             Define<Table>(
                 P(nameof(Table.Name)),
                 P(nameof(Table.Description)),
-                C(BasicFieldKind.KeyColumn, multiSelect: false, W<Column>(nameof(Column.IsKey))),
+                C(BasicFieldKind.Column_KeyColumn, "KeyColumn", multiSelect: false, W<Column>(nameof(Column.IsKey))),
                 P(nameof(Table.IsHidden)),
                 P(nameof(Table.DataCategory)),
-                C(BasicFieldKind.StorageMode, multiSelect: true, W<Partition>(nameof(Partition.Mode))),
-                C(BasicFieldKind.RowLevelSecurity, multiSelect: false, W<Table>(nameof(Table.RowLevelSecurity)), W<TablePermission>(nameof(TablePermission.FilterExpression))));
+                C(BasicFieldKind.Partition_StorageMode, "StorageMode", multiSelect: true, W<Partition>(nameof(Partition.Mode))),
+                C(BasicFieldKind.TablePermission_RowLevelSecurity, "RowLevelSecurity", multiSelect: false, W<Table>(nameof(Table.RowLevelSecurity)), W<TablePermission>(nameof(TablePermission.FilterExpression))));
 
             Define<CalculationGroupTable>(
                 P(nameof(CalculationGroupTable.Name)),
                 P(nameof(CalculationGroupTable.Description)),
                 P(nameof(CalculationGroupTable.IsHidden)),
-                C(BasicFieldKind.CalculationItems, multiSelect: false, W<CalculationItem>(nameof(CalculationItem.Name)), W<CalculationItem>(nameof(CalculationItem.Ordinal))),
-                C(BasicFieldKind.CalculationGroupPrecedence, multiSelect: false, W<CalculationGroupTable>(nameof(CalculationGroupTable.CalculationGroupPrecedence)), W<CalculationGroup>(nameof(CalculationGroup.Precedence))));
+                C(BasicFieldKind.CalculationGroup_Items, "CalculationItems", multiSelect: false, W<CalculationItem>(nameof(CalculationItem.Name)), W<CalculationItem>(nameof(CalculationItem.Ordinal))),
+                C(BasicFieldKind.CalculationGroup_Precedence, "CalculationGroupPrecedence", multiSelect: false, W<CalculationGroupTable>(nameof(CalculationGroupTable.CalculationGroupPrecedence)), W<CalculationGroup>(nameof(CalculationGroup.Precedence))));
 
             Define<SingleColumnRelationship>(
-                C(BasicFieldKind.FromEnd, multiSelect: false, W<SingleColumnRelationship>(nameof(SingleColumnRelationship.FromColumn))),
-                C(BasicFieldKind.Cardinality, multiSelect: true, W<SingleColumnRelationship>(nameof(SingleColumnRelationship.FromCardinality)), W<SingleColumnRelationship>(nameof(SingleColumnRelationship.ToCardinality))),
-                C(BasicFieldKind.ToEnd, multiSelect: false, W<SingleColumnRelationship>(nameof(SingleColumnRelationship.ToColumn))),
+                C(BasicFieldKind.Relationship_FromColumn, "FromEnd", multiSelect: false, W<SingleColumnRelationship>(nameof(SingleColumnRelationship.FromColumn))),
+                C(BasicFieldKind.Relationship_Cardinality, "Cardinality", multiSelect: true, W<SingleColumnRelationship>(nameof(SingleColumnRelationship.FromCardinality)), W<SingleColumnRelationship>(nameof(SingleColumnRelationship.ToCardinality))),
+                C(BasicFieldKind.Relationship_ToColumn, "ToEnd", multiSelect: false, W<SingleColumnRelationship>(nameof(SingleColumnRelationship.ToColumn))),
                 P(nameof(SingleColumnRelationship.IsActive)),
                 P(nameof(SingleColumnRelationship.CrossFilteringBehavior)));
 
@@ -123,7 +123,7 @@ namespace WelriTia.TOMWrapper
                 P(nameof(Hierarchy.Description)),
                 P(nameof(Hierarchy.DisplayFolder)),
                 P(nameof(Hierarchy.IsHidden)),
-                C(BasicFieldKind.Levels, multiSelect: false, W<Level>(nameof(Level.Name)), W<Level>(nameof(Level.Ordinal)), W<Level>(nameof(Level.Column))));
+                C(BasicFieldKind.Hierarchy_Levels, "Levels", multiSelect: false, W<Level>(nameof(Level.Name)), W<Level>(nameof(Level.Ordinal)), W<Level>(nameof(Level.Column))));
 
             Define<Level>(
                 P(nameof(Level.Name)),
@@ -134,33 +134,33 @@ namespace WelriTia.TOMWrapper
                 P(nameof(CalculationItem.Name)),
                 P(nameof(CalculationItem.Description)),
                 P(nameof(CalculationItem.Ordinal)),
-                C(BasicFieldKind.FormatStringDefinition, multiSelect: false, W<CalculationItem>(nameof(CalculationItem.FormatStringExpression))));
+                C(BasicFieldKind.FormatStringDefinition, "FormatStringDefinition", multiSelect: false, W<CalculationItem>(nameof(CalculationItem.FormatStringExpression))));
 
             Define<Model>(
                 P(nameof(Model.Name)),
                 P(nameof(Model.Description)),
-                C(BasicFieldKind.CompatibilityMode, multiSelect: false, W<Database>(nameof(Database.CompatibilityMode))),
-                C(BasicFieldKind.CompatibilityLevel, multiSelect: false, W<Database>(nameof(Database.CompatibilityLevel))),
-                C(BasicFieldKind.Cultures, multiSelect: false),
+                C(BasicFieldKind.Model_CompatibilityMode, "CompatibilityMode", multiSelect: false, W<Database>(nameof(Database.CompatibilityMode))),
+                C(BasicFieldKind.Model_CompatibilityLevel, "CompatibilityLevel", multiSelect: false, W<Database>(nameof(Database.CompatibilityLevel))),
+                C(BasicFieldKind.Model_Cultures, "Cultures", multiSelect: false),
                 P(nameof(Model.DiscourageImplicitMeasures)));
 
             Define<ModelRole>(
                 P(nameof(ModelRole.Name)),
                 P(nameof(ModelRole.Description)),
                 P(nameof(ModelRole.ModelPermission)),
-                C(BasicFieldKind.RowLevelSecurity, multiSelect: false, W<ModelRole>(nameof(ModelRole.RowLevelSecurity)),
+                C(BasicFieldKind.TablePermission_RowLevelSecurity, "RowLevelSecurity", multiSelect: false, W<ModelRole>(nameof(ModelRole.RowLevelSecurity)),
                                                                         W<TablePermission>(nameof(TablePermission.FilterExpression))));
             Define<TablePermission>(
-                C(BasicFieldKind.PermissionTable, multiSelect: false));
+                C(BasicFieldKind.TablePermission_Table, "PermissionTable", multiSelect: false));
 
             Define<Perspective>(
                 P(nameof(Perspective.Name)),
                 P(nameof(Perspective.Description)),
-                C(BasicFieldKind.OpenPerspectiveEditor, multiSelect: false));
+                C(BasicFieldKind.Perspectives, "OpenPerspectiveEditor", multiSelect: false));
 
             Define<Culture>(
                 P(nameof(Culture.Name)),
-                C(BasicFieldKind.OpenTranslationEditor, multiSelect: false));
+                C(BasicFieldKind.OpenTranslationEditor, "OpenTranslationEditor", multiSelect: false));
 
             Define<DataSource>(
                 P(nameof(DataSource.Name)),
@@ -195,7 +195,7 @@ namespace WelriTia.TOMWrapper
             Define<Calendar>(
                 P(nameof(Calendar.Name)),
                 P(nameof(Calendar.Description)),
-                C(BasicFieldKind.ColumnMappings, multiSelect: false, W<Calendar>(nameof(Calendar.ColumnMappings)),
+                C(BasicFieldKind.Calendar_ColumnMappings, "ColumnMappings", multiSelect: false, W<Calendar>(nameof(Calendar.ColumnMappings)),
                                                                       W<TimeUnitColumnAssociation>(nameof(TimeUnitColumnAssociation.TimeUnit)),
                                                                       W<TimeUnitColumnAssociation>(nameof(TimeUnitColumnAssociation.PrimaryColumn))));
 
@@ -212,16 +212,16 @@ namespace WelriTia.TOMWrapper
         private static BasicField P(string propertyName, bool multiSelect = true) =>
             new(propertyName, BasicFieldKind.Property, multiSelect, Array.Empty<BasicWrite>());
 
-        /// <summary>A composite field, presented as a whole.</summary>
-        private static BasicField C(BasicFieldKind kind, bool multiSelect, params BasicWrite[] writes) =>
-            new(kind.ToString(), kind, multiSelect, writes);
+        /// <summary>A composite field, presented as a whole; its name is the key of its caption.</summary>
+        private static BasicField C(BasicFieldKind kind, string name, bool multiSelect, params BasicWrite[] writes) =>
+            new(name, kind, multiSelect, writes);
 
         private static BasicWrite W<T>(string propertyName) => new(typeof(T), propertyName);
 
         private static void Define<T>(params BasicField[] fields)
         {
             // Dictionary.Add throws on a repeated type. Only non-composite fields register their
-            // own names, because a composite's name is its kind rather than a property.
+            // own names, because a composite's name is its caption key rather than a property.
             fieldsByType.Add(typeof(T), fields);
             foreach (var field in fields.Where(f => !f.IsComposite))
                 BasicNames(typeof(T)).Add(field.Name);

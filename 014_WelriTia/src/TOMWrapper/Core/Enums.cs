@@ -29,7 +29,7 @@ namespace WelriTia.TOMWrapper
         FormatStringExpression = 5, MultipleOrEmptySelectionExpression = 6, MultipleOrEmptySelectionFormatStringExpression = 7,
         NoSelectionExpression = 8, NoSelectionFormatStringExpression = 9, DataCoverageDefinitionExpression = 10,
         MExpression = 100, SourceExpression = 101, MSourceExpression = 102, MPollingExpression = 103, PollingExpression = 104,
-        Query = 105, SqlExpression = 106,
+        Query = 105, SqlExpression = 106, MQueryDataProvider = 107,
     }
 
     /// <summary>The language of an expression property. M and Sql are the short names of MExpression and SqlExpression.</summary>
@@ -54,13 +54,18 @@ namespace WelriTia.TOMWrapper
 
 namespace WelriTia.TOMWrapper
 {
-    /// <summary>The fields of the basic (simplified) property view: a plain property or a composite editor.</summary>
+    /// <summary>
+    /// The fields of the basic (simplified) property view: a plain property or a composite editor, named
+    /// by the object it edits and what it sets. A composite field's name (its caption key) is the short
+    /// form that BasicPropertySet gives it.
+    /// </summary>
     public enum BasicFieldKind
     {
         Property, Model, Table, Column, Measure, Hierarchy, Partition, Relationship, TablePermission, Calendar,
-        HomeTable, KeyColumn, StorageMode, Cardinality, RelationshipFrom, FromEnd, ToEnd, Levels, CalculationItems,
-        CalculationGroup, CalculationGroupPrecedence, FormatStringDefinition, PartitionQuery, PermissionTable,
-        RowLevelSecurity, ColumnMappings, CompatibilityLevel, CompatibilityMode, Cultures, Perspectives,
-        OpenPerspectiveEditor, OpenTranslationEditor,
+        Measure_HomeTable, Column_KeyColumn, Partition_StorageMode, Relationship_Cardinality, RelationshipFrom,
+        Relationship_FromColumn, Relationship_ToColumn, Hierarchy_Levels, CalculationGroup_Items,
+        CalculationGroup, CalculationGroup_Precedence, FormatStringDefinition, PartitionQuery, TablePermission_Table,
+        TablePermission_RowLevelSecurity, Calendar_ColumnMappings, Model_CompatibilityLevel, Model_CompatibilityMode,
+        Model_Cultures, Perspectives, OpenTranslationEditor, Table_AddCalculatedTable, Table_ConvertToSQLTable,
     }
 }

@@ -122,6 +122,7 @@ namespace WelriTia.TOMWrapper
             TOM.KPI => typeof(KPI),
             TOM.Hierarchy => typeof(Hierarchy),
             TOM.Level => typeof(Level),
+            TOM.Partition p when p.Source is TOM.MPartitionSource => typeof(MPartition),
             TOM.Partition => typeof(Partition),
             TOM.SingleColumnRelationship => typeof(SingleColumnRelationship),
             TOM.Perspective => typeof(Perspective),

@@ -3,7 +3,7 @@ using TOM = Microsoft.AnalysisServices.Tabular;
 
 namespace WelriTia.TOMWrapper
 {
-    public abstract class Column : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, ITabularTableObject, ILineageTagObject
+    public abstract class Column : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, ITabularTableObject, ILineageTagObject, IFormattableObject
     {
         internal new TOM.Column MetadataObject { get => base.MetadataObject as TOM.Column; set => base.MetadataObject = value; }
         protected Column(TOM.Column column, TabularModelHandler handler) : base(column, handler) { }
@@ -17,6 +17,9 @@ namespace WelriTia.TOMWrapper
         public string Description { get => MetadataObject.Description; set => SetValue(nameof(Description), Description, value?.Replace("\r", ""), v => MetadataObject.Description = v); }
         public string DisplayFolder { get => MetadataObject.DisplayFolder; set => SetValue(nameof(DisplayFolder), DisplayFolder, value, v => MetadataObject.DisplayFolder = v); }
         public string FormatString { get => MetadataObject.FormatString; set => SetValue(nameof(FormatString), FormatString, value, v => MetadataObject.FormatString = v); }
+        public string DataCategory { get => MetadataObject.DataCategory; set => SetValue(nameof(DataCategory), DataCategory, value, v => MetadataObject.DataCategory = v); }
+        public TOM.AggregateFunction SummarizeBy { get => MetadataObject.SummarizeBy; set => SetValue(nameof(SummarizeBy), SummarizeBy, value, v => MetadataObject.SummarizeBy = v); }
+        public bool IsNullable { get => MetadataObject.IsNullable; set => SetValue(nameof(IsNullable), IsNullable, value, v => MetadataObject.IsNullable = v); }
         public string LineageTag { get => MetadataObject.LineageTag; set => SetValue(nameof(LineageTag), LineageTag, value, v => MetadataObject.LineageTag = v); }
         public string SourceLineageTag { get => MetadataObject.SourceLineageTag; set => SetValue(nameof(SourceLineageTag), SourceLineageTag, value, v => MetadataObject.SourceLineageTag = v); }
         public Column SortByColumn
@@ -114,7 +117,7 @@ namespace WelriTia.TOMWrapper
         }
     }
 
-    public sealed class Measure : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IExpressionObject, IDaxObject, IDaxDependantObject, ITabularTableObject, ILineageTagObject
+    public sealed class Measure : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IExpressionObject, IDaxObject, IDaxDependantObject, ITabularTableObject, ILineageTagObject, IFormattableObject
     {
         internal new TOM.Measure MetadataObject { get => base.MetadataObject as TOM.Measure; set => base.MetadataObject = value; }
         private Measure(TOM.Measure measure, TabularModelHandler handler) : base(measure, handler) { }
@@ -122,6 +125,8 @@ namespace WelriTia.TOMWrapper
         [Browsable(false)] public Table Table => Handler.GetWrapperObject(MetadataObject.Table) as Table;
         public string Expression { get => MetadataObject.Expression; set => SetValue(nameof(Expression), Expression, value?.Replace("\r", ""), v => MetadataObject.Expression = v); }
         public string FormatString { get => MetadataObject.FormatString; set => SetValue(nameof(FormatString), FormatString, value, v => MetadataObject.FormatString = v); }
+        /// <summary>The data type of the measure's result, as the engine or the semantic analysis infers it.</summary>
+        public DataType DataType => MetadataObject.DataType;
         public string Description { get => MetadataObject.Description; set => SetValue(nameof(Description), Description, value?.Replace("\r", ""), v => MetadataObject.Description = v); }
         public string DisplayFolder { get => MetadataObject.DisplayFolder; set => SetValue(nameof(DisplayFolder), DisplayFolder, value, v => MetadataObject.DisplayFolder = v); }
         public bool IsHidden { get => MetadataObject.IsHidden; set => SetValue(nameof(IsHidden), IsHidden, value, v => MetadataObject.IsHidden = v); }
@@ -174,6 +179,12 @@ namespace WelriTia.TOMWrapper
         public string TargetExpression { get => MetadataObject.TargetExpression; set => SetValue(nameof(TargetExpression), TargetExpression, value, v => MetadataObject.TargetExpression = v); }
         public string StatusExpression { get => MetadataObject.StatusExpression; set => SetValue(nameof(StatusExpression), StatusExpression, value, v => MetadataObject.StatusExpression = v); }
         public string TrendExpression { get => MetadataObject.TrendExpression; set => SetValue(nameof(TrendExpression), TrendExpression, value, v => MetadataObject.TrendExpression = v); }
+        public string StatusDescription { get => MetadataObject.StatusDescription; set => SetValue(nameof(StatusDescription), StatusDescription, value, v => MetadataObject.StatusDescription = v); }
+        public string StatusGraphic { get => MetadataObject.StatusGraphic; set => SetValue(nameof(StatusGraphic), StatusGraphic, value, v => MetadataObject.StatusGraphic = v); }
+        public string TargetDescription { get => MetadataObject.TargetDescription; set => SetValue(nameof(TargetDescription), TargetDescription, value, v => MetadataObject.TargetDescription = v); }
+        public string TargetFormatString { get => MetadataObject.TargetFormatString; set => SetValue(nameof(TargetFormatString), TargetFormatString, value, v => MetadataObject.TargetFormatString = v); }
+        public string TrendDescription { get => MetadataObject.TrendDescription; set => SetValue(nameof(TrendDescription), TrendDescription, value, v => MetadataObject.TrendDescription = v); }
+        public string TrendGraphic { get => MetadataObject.TrendGraphic; set => SetValue(nameof(TrendGraphic), TrendGraphic, value, v => MetadataObject.TrendGraphic = v); }
         public static KPI CreateNew(Measure measure) { var kpi = new KPI(new TOM.KPI(), measure.Handler); measure.KPI = kpi; return kpi; }
 
         [Browsable(false)] public string DaxObjectName => Measure.DaxObjectName;
@@ -282,7 +293,7 @@ namespace WelriTia.TOMWrapper
     public class Partition : TabularNamedObject, IDescriptionObject, IAnnotationObject, IExpressionObject
     {
         internal new TOM.Partition MetadataObject { get => base.MetadataObject as TOM.Partition; set => base.MetadataObject = value; }
-        private Partition(TOM.Partition partition, TabularModelHandler handler) : base(partition, handler) { }
+        private protected Partition(TOM.Partition partition, TabularModelHandler handler) : base(partition, handler) { }
 
         [Browsable(false)] public Table Table => Handler.GetWrapperObject(MetadataObject.Table) as Table;
         public ModeType Mode { get => MetadataObject.Mode; set => SetValue(nameof(Mode), Mode, value, v => MetadataObject.Mode = v); }
@@ -432,6 +443,21 @@ namespace WelriTia.TOMWrapper
         public WrapperCollection<TablePermission, TOM.TablePermission, TOM.ModelRole> TablePermissions { get; }
         public string Description { get => MetadataObject.Description; set => SetValue(nameof(Description), Description, value, v => MetadataObject.Description = v); }
         public TOM.ModelPermission ModelPermission { get => MetadataObject.ModelPermission; set => SetValue(nameof(ModelPermission), ModelPermission, value, v => MetadataObject.ModelPermission = v); }
+
+        private RowLevelSecurityIndexer rowLevelSecurity;
+        /// <summary>The role's row filters, by table.</summary>
+        public RowLevelSecurityIndexer RowLevelSecurity => rowLevelSecurity ??= new RowLevelSecurityIndexer(this, null);
+
+        /// <summary>The role's permission on the table, created (with no filter) when the role has none.</summary>
+        public TablePermission AddOrGetTablePermission(Table table)
+        {
+            var permission = TablePermissions.FirstOrDefault(tp => tp.Table == table);
+            if (permission != null) return permission;
+            var tom = new TOM.TablePermission { Name = table.Name, Table = table.MetadataObject };
+            permission = (TablePermission)WrapperFactory.WrapLoose(tom, Handler);
+            TablePermissions.Add(permission);
+            return permission;
+        }
         internal override void WrapChildren()
         {
             foreach (TOM.TablePermission tp in MetadataObject.TablePermissions) WrapperFactory.Wrap(tp, TablePermissions);
@@ -493,5 +519,26 @@ namespace WelriTia.TOMWrapper
         internal new TOM.StructuredDataSource MetadataObject { get => base.MetadataObject as TOM.StructuredDataSource; set => base.MetadataObject = value; }
         private StructuredDataSource(TOM.StructuredDataSource ds, TabularModelHandler handler) : base(ds, handler) { }
         public string ContextExpression { get => MetadataObject.ContextExpression; set => SetValue(nameof(ContextExpression), ContextExpression, value, v => MetadataObject.ContextExpression = v); }
+        public string Protocol { get => MetadataObject.ConnectionDetails?.Protocol; set => SetValue(nameof(Protocol), Protocol, value, v => (MetadataObject.ConnectionDetails ??= new TOM.ConnectionDetails()).Protocol = v); }
+        public string AuthenticationKind { get => MetadataObject.Credential?.AuthenticationKind; set => SetValue(nameof(AuthenticationKind), AuthenticationKind, value, v => (MetadataObject.Credential ??= new TOM.Credential()).AuthenticationKind = v); }
+
+        // The parts of the source's address (read from its connection details; empty where the address has none).
+        private string Address(string key) => MetadataObject.ConnectionDetails?.GetAddressValue(key);
+        public string Server => Address("server");
+        public string Database => Address("database");
+        public string Url => Address("url");
+        public string Path => Address("path");
+        public string ConnectionString => Address("connectionString");
+        public string Account => Address("account");
+        public string Domain => Address("domain");
+        public string EmailAddress => Address("emailAddress");
+        public string AddressModel => Address("model");
+        public string Object => Address("object");
+        public string Property => Address("property");
+        public string Resource => Address("resource");
+        public string Schema => Address("schema");
+        public string View => Address("view");
+        public string ContentType => Address("contentType");
+        public string Query => Address("query");
     }
 }

@@ -87,7 +87,7 @@ namespace WelriTia.TOMWrapper
             var connection = new Microsoft.AnalysisServices.AdomdClient.AdomdConnection(builder.ConnectionString);
             connection.Open();
             var command = new Microsoft.AnalysisServices.AdomdClient.AdomdCommand(statement, connection);
-            return command.ExecuteReader(CommandBehavior.CloseConnection);
+            return new Microsoft.AnalysisServices.AmoDataReader(command.ExecuteReader(CommandBehavior.CloseConnection));
         }
     }
 

@@ -58,6 +58,40 @@ namespace WelriTia.TOMWrapper
         private Utils.DependsOnList dependsOn;
         [Browsable(false)] public Utils.DependsOnList DependsOn => dependsOn ??= new Utils.DependsOnList(this);
 
+        private RowLevelSecurityIndexer rowLevelSecurity;
+        /// <summary>The table's row filters, by role.</summary>
+        public RowLevelSecurityIndexer RowLevelSecurity => rowLevelSecurity ??= new RowLevelSecurityIndexer(null, this);
+
+        /// <summary>Whether the table has an incremental refresh policy (setting it creates or removes the policy).</summary>
+        public bool EnableRefreshPolicy
+        {
+            get => MetadataObject.RefreshPolicy != null;
+            set => SetValue(nameof(EnableRefreshPolicy), EnableRefreshPolicy, value, v => MetadataObject.RefreshPolicy = v ? new TOM.RefreshPolicy() : null);
+        }
+
+        private RefreshPolicy refreshPolicy;
+        /// <summary>The table's refresh policy (null without one).</summary>
+        [Browsable(false)] public RefreshPolicy RefreshPolicy => MetadataObject.RefreshPolicy == null ? null : refreshPolicy ??= new RefreshPolicy(this);
+
+        /// <summary>The M expression of the refresh policy, which its partitions are made from.</summary>
+        public string SourceExpression
+        {
+            get => MetadataObject.RefreshPolicy?.SourceExpression;
+            set => SetValue(nameof(SourceExpression), SourceExpression, value?.Replace("\r", ""), v => { if (MetadataObject.RefreshPolicy != null) MetadataObject.RefreshPolicy.SourceExpression = v; });
+        }
+
+        /// <summary>The M expression whose result tells the policy which partitions to refresh.</summary>
+        public string PollingExpression
+        {
+            get => MetadataObject.RefreshPolicy?.PollingExpression;
+            set => SetValue(nameof(PollingExpression), PollingExpression, value?.Replace("\r", ""), v => { if (MetadataObject.RefreshPolicy != null) MetadataObject.RefreshPolicy.PollingExpression = v; });
+        }
+
+        /// <summary>The source kind of the table's data: its first partition's, or PolicyRange under a refresh policy.</summary>
+        [Browsable(false)]
+        public TOM.PartitionSourceType SourceType => MetadataObject.Partitions.Count > 0 ? MetadataObject.Partitions[0].SourceType
+            : MetadataObject.RefreshPolicy != null ? TOM.PartitionSourceType.PolicyRange : TOM.PartitionSourceType.None;
+
         private CalculationGroup calculationGroup;
         /// <summary>The calculation group the table holds (null for other tables).</summary>
         [Browsable(false)] public CalculationGroup CalculationGroup => MetadataObject.CalculationGroup == null ? null : calculationGroup ??= new CalculationGroup(this);
@@ -290,6 +324,8 @@ namespace WelriTia.TOMWrapper
         internal TOM.CalculationGroup MetadataObject => Table.MetadataObject.CalculationGroup;
         public Table Table { get; }
         public CalculationItemCollection CalculationItems => (Table as CalculationGroupTable)?.CalculationItems;
+        /// <summary>The order in which the group applies among the model's calculation groups (written through the table, undoable).</summary>
+        public int Precedence { get => MetadataObject.Precedence; set => ((CalculationGroupTable)Table).CalculationGroupPrecedence = value; }
     }
 
     public sealed class CalculationItem : TabularNamedObject, IDaxDependantObject, IDescriptionObject, IAnnotationObject

@@ -97,6 +97,8 @@ namespace WelriTia.TOMWrapper
         internal virtual bool Browsable(string propertyName) => IsBrowsable(propertyName);
         private protected virtual bool IsBrowsable(string propertyName) => true;
         private protected virtual bool IsEditable(string propertyName) => !Handler.Settings.ReadOnly;
+        /// <summary>Whether the property can be edited now (not in a read-only session, not a derived value).</summary>
+        internal bool Editable(string propertyName) => IsEditable(propertyName);
         internal virtual bool CanReset(string propertyName) => false;
 
         #region Annotations and extended properties (kept on the TOM object)
