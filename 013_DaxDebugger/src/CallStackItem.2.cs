@@ -174,7 +174,7 @@ namespace Dax.Debugger
               // Disabled filters and KEEPFILTERS filters are still evaluated for status but never
               // claim the column, so they cannot override outer filters.
               if (filter.Enabled && !cvf.KeepFilters) filteredColumns[cvf.Column] = item;
-              cvf.Status = overridden ? FilterStatus.Overridden : FilterStatus.Used;
+              cvf.Status = overridden ? FilterStatus.Overridden : FilterStatus.Active;
             }
           }
           else if (filter is TableValueFilter tvf)
@@ -199,7 +199,7 @@ namespace Dax.Debugger
               }
               // A table filter with three lineage columns, two already claimed by inner items, is
               // OverriddenPartially; all three claimed makes it Overridden, none makes it Used.
-              tvf.Status = overriddenCols > 0 ? (overriddenCols == tvf.DaxResult.Columns.Count(c => c.HasLineage) ? FilterStatus.Overridden : FilterStatus.OverriddenPartially) : FilterStatus.Used;
+              tvf.Status = overriddenCols > 0 ? (overriddenCols == tvf.DaxResult.Columns.Count(c => c.HasLineage) ? FilterStatus.Overridden : FilterStatus.PartiallyOverridden) : FilterStatus.Active;
             }
           }
         }

@@ -1,6 +1,5 @@
 using Dax.Analyzer.Interfaces;
 using Dax.Analyzer.Syntax;
-using Dax.Analyzer.Test.Compiler;
 
 namespace Dax.Debugger
 {

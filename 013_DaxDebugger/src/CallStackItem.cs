@@ -26,7 +26,7 @@ namespace Dax.Debugger
 			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
 		}
 
-        public CallStackItem(IDebugSession session, AbstractContext context, bool persisted, DaxInfo infoCache, DaxBaseNode generatingNode)
+        public CallStackItem(IDebugSession session, AbstractContext context, bool persisted, DaxInfo infoCache = null, DaxBaseNode generatingNode = null)
         {
             this.session = session;
 

@@ -29,7 +29,7 @@ namespace Dax.Debugger
         /// The root is a Measure node over the declaration, with the whole expression tree as its
         /// single child.
         /// </summary>
-        public static CallTreeNode CreateCallTreeFromMeasure(string measureName, DaxBaseNode declaration, DaxBaseNode expression, DaxInfo cache, bool flattenOperators)
+        public static CallTreeNode CreateCallTreeFromMeasure(string measureName, DaxBaseNode declaration, DaxBaseNode expression, DaxInfo cache, bool flattenOperators = true)
         {
             var factory = new CallTreeFactory(cache, flattenOperators);
 

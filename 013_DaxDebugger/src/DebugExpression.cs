@@ -7,7 +7,6 @@ using Dax.Analyzer.Ast;
 using Dax.Analyzer.Internal;
 using Dax.Analyzer.Parser;
 using Dax.Analyzer.Syntax;
-using Daxscilla.Shared;
 using static Dax.Analyzer.Syntax.DaxSyntaxFactory;
 
 namespace Dax.Debugger;
@@ -52,17 +51,17 @@ internal sealed record DebugExpression(DaxExpression Expression, bool MultipleRo
     /// Returns a new DebugExpression where the expression is preceded by a set of DAX variable definitions. Optionally, the
     /// return value of the generated DAX VAR block can be customized.
     /// </summary>
-    /// <param name="variables">Variable definitions</param>
-    /// <param name="return">Synax for the RETURN value of the VAR block (defaults to Expression)</param>
-    public DebugExpression WithVariables(IEnumerable<DaxVarDeclaration> variables, DaxExpression? @return = null)
+    /// <param name="block">Variable definitions</param>
+    /// <param name="retn">Synax for the RETURN value of the VAR block (defaults to Expression)</param>
+    public DebugExpression WithVariables(IEnumerable<DaxVarDeclaration> block, DaxExpression? retn = null)
     {
         // Materialized once so the count check and the block see the same sequence.
-        var vars = variables.ToList();
+        var vars = block.ToList();
         // With no variables, no VAR block is emitted, since a block needs at least one
         // declaration; only the return override is honoured.
         if (vars.Count == 0)
-            return @return is null ? this : With(@return);
-        return With(Block(vars, @return ?? Expression));
+            return retn is null ? this : With(retn);
+        return With(Block(vars, retn ?? Expression));
     }
 
     /// <summary>

@@ -12,7 +12,6 @@ using SydeLor;
 using SydeLor.Configuration;
 using SydeLor.Utilities;
 using Microsoft.AnalysisServices.Tabular;
-using TOMWrapper;
 
 namespace Dax.Debugger;
 

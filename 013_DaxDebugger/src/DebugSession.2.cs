@@ -3,13 +3,8 @@ using System.Collections.Immutable;
 using System.Data;
 
 using TOM = Microsoft.AnalysisServices.Tabular;
-using TomWrapper;
 
 using Dax.Analyzer.Syntax;
-using Dax.Metadata;
-using OfType = Dax.Analyzer.Test.Compiler.OfType;
-using static Dax.Analyzer.Test.Compiler.Compiler;
-using Dax.Analyzer.Test.Compiler;
 using Dax.Analyzer;
 
 namespace Dax.Debugger

@@ -1,8 +1,6 @@
 using System.Diagnostics;
 using Dax.Analyzer.Ast;
-using Dax.Protocol;
 using Microsoft.AnalysisServices.Tabular;
-using Daxscilla.Shared;
 using WelriTia.Utils;
 using WelriTia.TOMWrapper;
 using SydeLor.Configuration;

@@ -1,7 +1,6 @@
 using SydeLor.Configuration;
 using Microsoft.AnalysisServices.Tabular;
 using System.Collections.Immutable;
-using WelriTia.Serialization;
 using WelriTia.TOMWrapper;
 
 namespace Dax.Debugger

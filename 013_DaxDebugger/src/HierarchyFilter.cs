@@ -49,7 +49,7 @@ internal static class HierarchyFilter
             {
                 (true, false) => ColumnFilterType.Equal,
                 (true, true) => ColumnFilterType.NotEqual,
-                (false, false) => ColumnFilterType.Inn,
+                (false, false) => ColumnFilterType.In,
                 (false, true) => ColumnFilterType.NotIn
             };
             filter.FilterValues.AddRange(nodes.Select(n => n.Value));
@@ -85,7 +85,7 @@ internal static class HierarchyFilter
         var clauses = new List<DaxExpression>();
         if (pins.Count > 0)
             clauses.Add(FilterSyntax.ColumnFilter(column, false,
-                pins.Count == 1 ? ColumnFilterType.Equal : ColumnFilterType.Inn, false, pins));
+                pins.Count == 1 ? ColumnFilterType.Equal : ColumnFilterType.In, false, pins));
 
         clauses.AddRange(nodes.Where(n => !isLastLevel && !n.Children.IsDefaultOrEmpty)
             .Select(n => (DaxExpression)DaxSyntaxFactory.Binary(BinaryOperator.And,

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using OfType = Dax.Analyzer.Test.Compiler.OfType;
 using Dax.Analyzer.Syntax;
 using System.Collections;
 using System.Collections.Generic;

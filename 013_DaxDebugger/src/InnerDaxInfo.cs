@@ -26,16 +26,16 @@ internal class InnerDaxInfo
         IsValid = false;
     }
 
-    public InnerDaxInfo(DebugItem item, ImmutableArray<DaxExpression> columns, int columnCount, string valueColumnName,
-        string rowCountColumnName)
+    public InnerDaxInfo(DebugItem item, ImmutableArray<DaxExpression> enumerationParts, int columnCount, string valuesRef,
+        string countRef)
     {
         Item = item;
-        Columns = columns;
+        Columns = enumerationParts;
         IsScalar = false;
         SourceColumnCount = columnCount;
         IsValid = true;
-        ValueColumnName = valueColumnName;
-        RowCountColumnName = rowCountColumnName;
+        ValueColumnName = valuesRef;
+        RowCountColumnName = countRef;
     }
 
     /// <summary>

@@ -1,7 +1,5 @@
 using System.Collections.Immutable;
 using System.Windows;
-using static Dax.Analyzer.Test.Compiler.Compiler;
-using OfType = Dax.Analyzer.Test.Compiler.OfType;
 
 namespace Dax.Debugger
 {

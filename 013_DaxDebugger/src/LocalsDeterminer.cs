@@ -43,6 +43,46 @@ namespace Dax.Debugger
             return new LocalItem(node, name, syntax, isCurrent);
         }
 
+        /// <summary>
+        /// The locals of the current call tree node: the node itself, its sub-expressions (operands,
+        /// and the arguments of the function it calls), then the variables and UDF parameters in
+        /// scope at the node.
+        /// </summary>
+        public IEnumerable<LocalItem> GetLocalsForCall(CallTree callTree)
+        {
+            var node = callTree.Current?.DaxNode;
+            if (node == null) yield break;
+
+            yield return CreateItem(node, true);
+
+            foreach (var sub in SubExpressions(node, node))
+                yield return CreateItem(sub, false);
+
+            foreach (var (variable, invocation) in VariablesInScope(node))
+            {
+                if (invocation != null && variable is UdfParamVariable parameter)
+                    yield return LocalItem.Parameter(parameter, invocation, Syntax, GetDax(parameter.Expression));
+                else
+                    yield return new LocalItem(variable);
+            }
+        }
+
+        private IEnumerable<DaxBaseNode> SubExpressions(DaxBaseNode root, DaxBaseNode current)
+        {
+            if (!VisitChildren(root, current)) yield break;
+            foreach (var child in current.Children)
+            {
+                if (child == null || child is KeywordNode) continue;
+                // Function arguments are shown by preference; table expressions only by preference,
+                // scalar predicates always (they are shown as the table of rows they keep).
+                var show = (preferences.IncludeFunctionArgsInLocals || current is not IFunctionNode)
+                    && (child.Result?.IsTable != true || preferences.IncludeTableExpressionsInLocals || IsScalarPredicate(child));
+                if (show) yield return child;
+                foreach (var inner in SubExpressions(root, child))
+                    yield return inner;
+            }
+        }
+
         private static DaxExpression ScalarPredicateTable(DaxFunction columnsFunction, DaxBaseNode predicate, DaxExpression predicateSyntax)
             => DaxSyntaxFactory.Call(DaxFunction.FILTER, DebugSyntax.Call(columnsFunction, predicate.EvaluationRule.ScalarPredicateColumns.Select(DebugSyntax.Ref)), predicateSyntax);
 

@@ -1,4 +1,5 @@
 using Dax.Analyzer;
+using Dax.Analyzer.Ast;
 using Dax.Analyzer.Syntax;
 using Microsoft.AnalysisServices.Tabular;
 using static Dax.Analyzer.Syntax.DaxSyntaxFactory;

@@ -1,4 +1,3 @@
-using Dax.Query.Model;
 using WelriTia.TOMWrapper;
 
 namespace Dax.Debugger
