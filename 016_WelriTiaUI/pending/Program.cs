@@ -10,21 +10,8 @@ namespace WelriTia;
 /// <see cref="WelriTiaModule.ConfigureServices"/>, creates the main form, starts the licence check and
 /// runs the message loop.
 /// </summary>
-internal static class Program
+internal static partial class Program
 {
-    private static ServiceProvider? serviceProvider;
-
-    /// <summary>
-    /// True while no service provider has been built, that is when a form is created by a designer or a
-    /// test rather than by <see cref="Main"/>.
-    /// </summary>
-    public static bool DesignMode => serviceProvider == null;
-
-    /// <summary>
-    /// Resolves a service from the provider built at start (null when it is not registered).
-    /// </summary>
-    public static T DI<T>() => serviceProvider!.Get<T>();
-
     /// <summary>
     /// Builds the provider from the module's registrations and keeps it for <see cref="DI{T}"/>.
     /// </summary>

@@ -3,14 +3,6 @@ using WelriTia.Shared.Services;
 
 namespace WelriTia.UI.Utils
 {
-    [Flags]
-    internal enum LinkOptions
-    {
-        None = 0,
-        HideWhenDisabled = 1,
-        Customizable = 2
-    }
-
     /// <summary>Refreshes the state of the main form's commands.</summary>
     internal interface IUILinker
     {

@@ -934,7 +934,7 @@ namespace SydeLor
             }
         }
 
-        public static bool IsExpressionOpener(IToken token, IReadOnlyList<IToken> tokens, int cursorPos)
+        public static bool IsExpressionOpener(this IToken token, IReadOnlyList<IToken> tokens, int cursorPos)
         {
             // EOF means there is nothing before this token. After an operator an operand must
             // follow, so an expression starts here too.

@@ -86,6 +86,11 @@ namespace SydeLor
         /// </summary>
         Keyword = Name | Logical | CrossFilter | Type | Interval | Order | Ties | PathType | DynamicSeriesSelectionCriteria | Extension | Truncation | EndBehavior | NameOfComponent | NameOfEscaped | AssociatedColumnsBehaviour | TextSearchMatchMode,
         AnyNonRefExpression = Number | Text | Date | Dates | Table | Filter | Logical,
+        // Other names the autocomplete manager uses: a numeric or text argument, and the value a
+        // VAR may hold (any expression that is no reference).
+        Numeric = Number,
+        String = Text,
+        Value = AnyNonRefExpression,
         AnyExpression = Number | Text | Date | Dates | Table | Logical | ObjectRef,
         DatesOrCalendar = Dates | CalendarRef,
         // ---------------------------  

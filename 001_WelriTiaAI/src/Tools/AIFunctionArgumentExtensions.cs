@@ -1,11 +1,7 @@
-using WelriTia.AI.DataSources;
-using WelriTia.AI.Instructions;
 using WelriTia.AI.Mcp;
-using WelriTia.AI.Services;
 using Microsoft.Extensions.AI;
 using System.Text;
 using System.Text.Json;
-using AIFunctionExtension = WelriTia.AI.Functions.AIFunctionExtension;
 using WelriTia.AI.Transcripts;
 
 namespace WelriTia.AI.Tools;
@@ -19,7 +15,7 @@ internal static class AIFunctionArgumentExtensions
     /// </summary>
     public const int MaxResultChars = 24000;
 
-    public static string TruncateResult(StringBuilder sb, string truncationMessage)
+    public static string TruncateResult(this StringBuilder sb, string truncationMessage)
     {
         if (sb.Length <= MaxResultChars)
             return sb.ToString();
@@ -27,7 +23,7 @@ internal static class AIFunctionArgumentExtensions
         return sb.ToString(0, MaxResultChars) + $"\n\n=== OUTPUT TRUNCATED ===\n{truncationMessage}";
     }
 
-    public static string TruncateResult(string result, string truncationMessage)
+    public static string TruncateResult(this string result, string truncationMessage)
     {
         if (result.Length <= MaxResultChars)
             return result;
@@ -51,7 +47,7 @@ internal static class AIFunctionArgumentExtensions
 
     // Strips DAX identifier quoting (surrounding single quotes, then surrounding square brackets)
     // so a model-object guard matches wrapped tokens such as 'My Table' or [Amount].
-    public static string StripDaxQuoting(string name)
+    public static string StripDaxQuoting(this string name)
     {
         // Quotes are removed before brackets, and only one layer of each, so "'[Amount]'" gives
         // "Amount" while "[[x]]" gives "[x]". A single character such as "'" is left unchanged.

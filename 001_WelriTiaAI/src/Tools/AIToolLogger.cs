@@ -1,10 +1,6 @@
-using WelriTia.AI.DataSources;
-using WelriTia.AI.Instructions;
 using WelriTia.AI.Mcp;
-using WelriTia.AI.Services;
 using Microsoft.Extensions.AI;
 
-using AIFunctionExtension = WelriTia.AI.Functions.AIFunctionExtension;
 using WelriTia.AI.Transcripts;
 
 namespace WelriTia.AI.Tools;

@@ -29,7 +29,7 @@ namespace WelriTia.Shared.Audit
     /// A failed write is caught and logged once through <see cref="Log"/> at Info level.
     /// There is no user-facing error path.
     /// </summary>
-    internal sealed class JsonlAiAuditLog : IAiAuditLog
+    internal sealed class JsonlAiAuditLog : IAiAuditLog, IDisposable
     {
         public const int DefaultRetentionDays = 30;
 

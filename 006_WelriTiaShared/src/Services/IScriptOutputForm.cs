@@ -1,10 +1,8 @@
 using System.Windows.Forms;
-using WelriTia.UI;
 using WelriTia.PropertyGridUI;
 using WelriTia.TOMWrapper;
 using System.Collections.Concurrent;
 using WelriTia.Shared.Services;
-using WelriTia.Shared.Interaction.Forms;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
 
 namespace WelriTia.Shared.Services

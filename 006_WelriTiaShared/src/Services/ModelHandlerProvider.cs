@@ -1,5 +1,4 @@
 using System;
-using WelriTia.Shared.Import;
 using WelriTia.TOMWrapper;
 
 namespace WelriTia.Shared.Services

@@ -17,7 +17,7 @@ namespace WelriTia.Shared.Services;
 internal class SensitiveProcessor(ITelemetryProcessor next) : ITelemetryProcessor
 {
     // We are using a Trie data structure to make finding and replacing sensitive strings efficient
-    static Utils.Trie trie;
+    static TrieNode trie;
 
     // We want to mask sensitive strings from model object names, database info, etc. But we don't want to mask common DAX
     // function names and other such keywords. So we keep a WhiteList of known words that are safe to keep. This whitelist

@@ -1,6 +1,6 @@
 using Microsoft.AnalysisServices.Tabular;
 using System;
-using WelriTia.UI.Services.VertiPaqAnalyzer;
+using WelriTia.Shared.Services.VertiPaqAnalyzer;
 
 namespace WelriTia.UI.Services
 {

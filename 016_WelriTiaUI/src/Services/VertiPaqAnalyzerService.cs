@@ -5,7 +5,7 @@ using Dax.ViewVpaExport;
 using System;
 using System.Linq;
 using WelriTia.TOMWrapper;
-using WelriTia.UI.Services.VertiPaqAnalyzer;
+using WelriTia.Shared.Services.VertiPaqAnalyzer;
 using WelriTia.Shared.Services;
 using Model = Dax.Metadata.Model;
 using Database = Microsoft.AnalysisServices.Tabular.Database;

@@ -7,6 +7,7 @@ using WelriTia.PropertyGridUI;
 using WelriTia.PropertyGridUI.Converters;
 using WelriTia.Shared.Services;
 using WelriTia.TOMWrapper;
+using WelriTia.TOMWrapper.Utils;
 using WelriTia.UI.Resources;
 using Calendar = WelriTia.TOMWrapper.Calendar;
 using PartitionSourceType = Microsoft.AnalysisServices.Tabular.PartitionSourceType;

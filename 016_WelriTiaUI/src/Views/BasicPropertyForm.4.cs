@@ -26,7 +26,7 @@ namespace WelriTia.UI.Views
             {
                 // From and To ends share this class; the flag picks which pair of editor
                 // properties and captions this instance uses.
-                from = state.Field.Kind == BasicFieldKind.RelationshipFrom;
+                from = state.Field.Kind == BasicFieldKind.Relationship_FromColumn;
                 tableEdit = NewCombo("Table");
                 columnEdit = NewCombo("Column");
                 tableKeys = new ClosedListKeys(tableEdit);

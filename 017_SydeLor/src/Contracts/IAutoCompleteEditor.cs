@@ -18,4 +18,9 @@ public interface IAutoCompleteEditor : ISynchronizableDaxEditor, IAutoBraceCapab
     void AutoComplete(AutoCompleteItem autoCompleteItem);
 
     IModelMetadataProvider ModelMetadataProvider { get; }
+
+    /// <summary>Runs work on the editor's UI thread (the control's own Invoke and BeginInvoke).</summary>
+    object Invoke(Delegate method);
+
+    IAsyncResult BeginInvoke(Delegate method);
 }

@@ -385,6 +385,7 @@ namespace Dax.Analyzer.Ast
                 {
                     DaxFunction.CROSSFILTER => new CrossFilterNode(ctx),
                     DaxFunction.KEEPFILTERS => new KeepFiltersNode(ctx),
+                    DaxFunction.NONVISUAL => new NonVisualNode(ctx),
                     _ => new FunctionNode(ctx),
                 };
                 n.Function = fn;

@@ -66,6 +66,7 @@ namespace Dax.Analyzer.Ast
         }
 
         public T GetFirstAncestor<T>(bool isInclusive = false) where T : DaxBaseNode => Ancestors(isInclusive).OfType<T>().FirstOrDefault();
+        public T GetFirstAncestor<T>(Func<T, bool> predicate, bool isInclusive = false) where T : DaxBaseNode => Ancestors(isInclusive).OfType<T>().FirstOrDefault(predicate);
 
         public DaxBaseNode GetFirstAncestor(Func<DaxBaseNode, bool> predicate, bool isInclusive = false) => Ancestors(isInclusive).FirstOrDefault(predicate);
 

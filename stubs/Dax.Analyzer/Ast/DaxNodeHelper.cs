@@ -42,24 +42,72 @@ namespace Dax.Analyzer.Ast.Visitor
 
 namespace Dax.Analyzer.Util
 {
-    /// <summary>A range of character positions, From to To.</summary>
-    public readonly struct Range
+    using Dax.Analyzer.Ast;
+
+    /// <summary>A range of character positions, Start to End (End exclusive for the ranges a rename edits); a rename moves its ends as the text changes.</summary>
+    public class Range
     {
-        public Range(int from, int to) { From = from; To = to; }
-        public int From { get; }
-        public int To { get; }
-        public int Length => To - From;
-        public bool Contains(int pos) => pos >= From && pos <= To;
-        public override string ToString() => $"{From}..{To}";
+        public Range(int from, int to) { Start = from; End = to; }
+        public int Start { get; set; }
+        public int End { get; set; }
+        public int From => Start;
+        public int To => End;
+        public int Length => End - Start;
+        public bool Contains(int pos) => pos >= Start && pos <= End;
+        public override string ToString() => $"{Start}..{End}";
+    }
+
+    /// <summary>
+    /// The places a rename edits together: a variable's, a parameter's or an added column's name
+    /// where it is declared and everywhere it is referenced, in text order.
+    /// </summary>
+    public static class Refactoring
+    {
+        public static List<Range> Refactor(VariableDeclarationNode declaration)
+        {
+            if (declaration == null || string.IsNullOrEmpty(declaration.Name)) return new List<Range>();
+            var ranges = new List<Range> { new Range(declaration.NameFromChar, declaration.NameToChar + 1) };
+            ranges.AddRange(Root(declaration).Dfs().OfType<VariableRefNode>().Where(r => r.Declaration == declaration && r.FromChar >= 0)
+                .Select(r => new Range(r.FromChar, r.ToChar + 1)));
+            return Sorted(ranges);
+        }
+
+        public static List<Range> Refactor(UdfParamDefinitionNode parameter)
+        {
+            if (parameter == null || string.IsNullOrEmpty(parameter.Name)) return new List<Range>();
+            var ranges = new List<Range> { new Range(parameter.FromChar, parameter.FromChar + parameter.Name.Length) };
+            ranges.AddRange(Root(parameter).Dfs().OfType<ParamRefNode>().Where(r => r.Parameter == parameter && r.FromChar >= 0)
+                .Select(r => new Range(r.FromChar, r.ToChar + 1)));
+            return Sorted(ranges);
+        }
+
+        /// <summary>The name inside the quotes of the string that declares the column, and inside the brackets of each reference.</summary>
+        public static List<Range> Refactor(ColumnNameNode name)
+        {
+            if (name == null || string.IsNullOrEmpty(name.Name)) return new List<Range>();
+            var ranges = new List<Range> { new Range(name.FromChar + 1, name.ToChar) };
+            ranges.AddRange(Root(name).Dfs().OfType<ColumnRefNode>().Where(r => r.Column?.ExtensionColumnName == name && r.ToChar >= 0)
+                .Select(r => new Range(r.ToChar - r.ColumnName.Length, r.ToChar)));
+            return Sorted(ranges);
+        }
+
+        private static DaxBaseNode Root(DaxBaseNode node)
+        {
+            while (node.Parent != null) node = node.Parent;
+            return node;
+        }
+
+        private static List<Range> Sorted(List<Range> ranges) => ranges.GroupBy(r => r.Start).Select(g => g.First()).OrderBy(r => r.Start).ToList();
     }
 }
 
 namespace Dax.Analyzer
 {
     /// <summary>A parameter of a user-defined function, as a variable its body can reference.</summary>
-    public abstract class UdfParamAbstract
+    public abstract class UdfParamAbstract : Ast.VariableDeclarationNode
     {
-        public abstract string Name { get; }
+        protected UdfParamAbstract() : base(null, null) { }
+        public new abstract string Name { get; }
         public abstract Ast.DaxBaseNode DeclaringNode { get; }
     }
 }

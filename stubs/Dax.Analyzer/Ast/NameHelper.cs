@@ -61,9 +61,10 @@ namespace Dax.Analyzer.Ast
             Name = name,
             Description = description,
             Returns = ReturnValue.Variant,
+            HasError = def == null,
             Parameters = (def?.Parameters ?? Enumerable.Empty<UdfParamDefinitionNode>()).Select((p, i) => (ParameterMetadata)new UdfParameterMetadata
             {
-                Name = p.Name, Index = i, Spec = p.Type, PassByRef = p.PassByRef, Type = p.Type ?? "Scalar", Optional = p.Optional,
+                Name = p.Name, Index = i, Spec = UdfParamSpec.Of(p), ExactParamSpec = p.TypeWords.Count == 0 ? null : UdfParamSpec.Of(p), PassByRef = p.PassByRef, Type = p.Type ?? "Scalar", Optional = p.Optional,
             }).ToArray(),
         };
 

@@ -29,7 +29,7 @@ namespace Dax.Analyzer.Ast
 
     public enum Order { Asc, Desc, Unknown, ASC = Asc, DESC = Desc, UNKNOWN = Unknown }
 
-    public enum VisualCalculationMode { None, VisualCalc, Any }
+    public enum VisualCalculationMode { None, VisualCalc, Any, NotVisualCalculation = None, Dax = VisualCalc }
 
     /// <summary>A node whose text could not be parsed into anything else.</summary>
     public class UnknownNode : DaxBaseNode { public UnknownNode(ParserRuleContext ctx) : base(ctx) { } }
@@ -63,20 +63,28 @@ namespace Dax.Analyzer.Ast
         public FunctionMetadata Metadata => DaxMetadata.TryGetMetadata(Function, out var m) ? m : null;
         public bool IsIterator => Metadata?.IsIterator == true;
         public DaxBaseNode Arg(int index) => index >= 0 && index < Arguments.Count ? Arguments[index] : null;
-        /// <summary>The position of the argument among the arguments, or -1.</summary>
-        public int ArgIndex(DaxBaseNode arg) => Arguments.IndexOf(arg);
         public override string ToString() => $"{FunctionName}(...)";
     }
 
     public class FunctionNode : FunctionNodeBase<ParserRuleContext>
     {
         public FunctionNode(ParserRuleContext ctx) : base(ctx) { }
+
+        /// <summary>The window functions, which work on the rows of a table around the current one.</summary>
+        public static readonly DaxFunction[] WindowFunctions = { DaxFunction.INDEX, DaxFunction.OFFSET, DaxFunction.WINDOW, DaxFunction.RANK, DaxFunction.ROWNUMBER };
     }
 
     /// <summary>CROSSFILTER(col, col, direction).</summary>
-    public class CrossFilterNode : FunctionNode { public CrossFilterNode(ParserRuleContext ctx) : base(ctx) { } }
+    public class CrossFilterNode : FunctionNode
+    {
+        public CrossFilterNode(ParserRuleContext ctx) : base(ctx) { }
+        /// <summary>The model columns of the relationship, the first and second arguments.</summary>
+        public TOM.Column Column1 => (Arg(0) as ColumnRefNode)?.TomColumn;
+        public TOM.Column Column2 => (Arg(1) as ColumnRefNode)?.TomColumn;
+    }
     /// <summary>KEEPFILTERS(filter).</summary>
     public class KeepFiltersNode : FunctionNode { public KeepFiltersNode(ParserRuleContext ctx) : base(ctx) { } }
+    public class NonVisualNode : FunctionNode { public NonVisualNode(ParserRuleContext ctx) : base(ctx) { } }
     /// <summary>DATATABLE(name, type, ..., {{...}}).</summary>
     public class DataTableNode : FunctionNodeBase<ParserRuleContext> { public DataTableNode(ParserRuleContext ctx) : base(ctx) { } }
     /// <summary>A visual calculation's shape function (ROWS, COLUMNS, ...).</summary>
@@ -308,7 +316,7 @@ namespace Dax.Analyzer.Ast
         public IEnumerable<FunctionDeclarationNode> Functions => Children.OfType<FunctionDeclarationNode>();
         public bool HasDefine => Declarations.Any() || Variables.Any();
         public bool HasDefineBlock => HasDefine;
-        public IEnumerable<MeasureDeclarationNode> MeasureDeclarations => Measures;
+        public IReadOnlyList<MeasureDeclarationNode> MeasureDeclarations => Measures.ToList();
         public IEnumerable<ColumnDeclarationNode> ColumnDeclarations => Columns;
         public IEnumerable<TableDeclarationNode> TableDeclarations => Tables;
         public IEnumerable<FunctionDeclarationNode> FunctionDeclarations => Functions;
@@ -376,11 +384,20 @@ namespace Dax.Analyzer.Ast
         public ColumnDeclarationNode(ParserRuleContext ctx, string table, string name) : base(ctx, table, name) { }
         public string ColumnName => Name;
         public TOM.Table Table { get; internal set; }
+        /// <summary>The query's declaration of the table the column is added to, when the query declares that table.</summary>
+        public TableDeclarationNode TableDeclaration => (Parent as QueryNode)?.TableDeclarations.FirstOrDefault(t => string.Equals(t.Name, TableName, System.StringComparison.OrdinalIgnoreCase));
     }
 
     public class TableDeclarationNode : DeclarationNode
     {
         public TableDeclarationNode(ParserRuleContext ctx, string name) : base(ctx, null, name) { }
+        /// <summary>The columns of the declared table: those of its expression's result, then the columns the query adds to it.</summary>
+        public List<DaxColumn> Columns => (Expression?.Result?.Columns ?? Enumerable.Empty<DaxColumn>())
+            .Select(c => new DaxColumn(Name, c.Name, c.DataType) { TomColumn = c.TomColumn, Expression = c.Expression, QueryScopedTableDeclaration = this })
+            .Concat((Parent as QueryNode)?.ColumnDeclarations.Where(c => c.TableDeclaration == this).Select(c => new DaxColumn(c, true)) ?? Enumerable.Empty<DaxColumn>())
+            .ToList();
+        /// <summary>The visual shape the table's expression declares, when it is a visual calculation table.</summary>
+        public VisualShapeNode VisualShape => Expression as VisualShapeNode;
     }
 
     public interface IUdfDeclarationNode
@@ -423,7 +440,7 @@ namespace Dax.Analyzer.Ast
         public bool PassByRef => TypeWords.Any(t => t.Equals("EXPR", System.StringComparison.OrdinalIgnoreCase)
             || t.EndsWith("REF", System.StringComparison.OrdinalIgnoreCase));
         public bool Optional { get; internal set; }
-        public UdfParameterMetadata Parameter => new UdfParameterMetadata { Name = Name, Spec = Type, PassByRef = PassByRef, Optional = Optional };
+        public UdfParameterMetadata Parameter => new UdfParameterMetadata { Name = Name, Spec = UdfParamSpec.Of(this), ExactParamSpec = TypeWords.Count == 0 ? null : UdfParamSpec.Of(this), PassByRef = PassByRef, Optional = Optional };
     }
 
     /// <summary>A reference to a user-defined function's parameter passed by reference (an EXPR or ...REF parameter).</summary>

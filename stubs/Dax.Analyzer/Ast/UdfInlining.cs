@@ -12,15 +12,58 @@ namespace Dax.Analyzer.Ast
     /// <summary>How a parameter takes its argument: a scalar value, any value (table or scalar), or the expression itself.</summary>
     public enum EvalKind { Scalar, Anything, Block }
 
+    /// <summary>
+    /// The type hints of a user-defined function's parameter: its type (SCALAR, TABLE, COLUMNREF...),
+    /// the scalar sub-type (INT64, STRING...) and how it takes its argument (VAL or EXPR).
+    /// </summary>
     public class UdfParamSpec
     {
         public UdfParamSpec(EvalKind kind) { Kind = kind; }
         public EvalKind Kind { get; }
+        public ParamType Type { get; private set; } = ParamType.Anything;
+        public ParamSubType SubType { get; private set; } = ParamSubType.Anything;
+        /// <summary>True when the parameter names EXPR, false for VAL, null when neither is written.</summary>
+        public bool? IsExpr { get; private set; }
 
-        internal static UdfParamSpec Of(UdfParamDefinitionNode p) => new UdfParamSpec(
-            p.PassByRef ? EvalKind.Block
-            : p.TypeWords.Any(t => t.Equals("TABLE", StringComparison.OrdinalIgnoreCase) || t.Equals("ANYVAL", StringComparison.OrdinalIgnoreCase)) ? EvalKind.Anything
-            : EvalKind.Scalar);
+        internal static UdfParamSpec Of(UdfParamDefinitionNode p) => Of(p.TypeWords, p.PassByRef);
+
+        internal static UdfParamSpec Of(IReadOnlyList<string> words, bool passByRef)
+        {
+            var spec = new UdfParamSpec(
+                passByRef ? EvalKind.Block
+                : words.Any(t => t.Equals("TABLE", StringComparison.OrdinalIgnoreCase) || t.Equals("ANYVAL", StringComparison.OrdinalIgnoreCase)) ? EvalKind.Anything
+                : EvalKind.Scalar);
+            foreach (var word in words.Select(w => w.ToUpperInvariant()))
+            {
+                switch (word)
+                {
+                    case "ANYVAL": spec.Type = ParamType.AnyVal; break;
+                    case "SCALAR": spec.Type = ParamType.Scalar; break;
+                    case "TABLE": spec.Type = ParamType.Table; break;
+                    case "ANYREF": spec.Type = ParamType.AnyRef; break;
+                    case "COLUMNREF": spec.Type = ParamType.ColumnRef; break;
+                    case "TABLEREF": spec.Type = ParamType.TableRef; break;
+                    case "MEASUREREF": spec.Type = ParamType.MeasureRef; break;
+                    case "CALENDARREF": spec.Type = ParamType.CalendarRef; break;
+                    case "VARIANT": spec.SubType = ParamSubType.Variant; break;
+                    case "INT64": case "INTEGER": spec.SubType = ParamSubType.Int64; break;
+                    case "DECIMAL": case "CURRENCY": spec.SubType = ParamSubType.Decimal; break;
+                    case "DOUBLE": spec.SubType = ParamSubType.Double; break;
+                    case "STRING": spec.SubType = ParamSubType.String; break;
+                    case "DATETIME": spec.SubType = ParamSubType.DateTime; break;
+                    case "BOOLEAN": spec.SubType = ParamSubType.Boolean; break;
+                    case "NUMERIC": spec.SubType = ParamSubType.Numeric; break;
+                    case "VAL": spec.IsExpr = false; break;
+                    case "EXPR": spec.IsExpr = true; break;
+                }
+            }
+            // A sub-type alone implies a scalar.
+            if (spec.Type == ParamType.Anything && spec.SubType != ParamSubType.Anything) spec.Type = ParamType.Scalar;
+            return spec;
+        }
+
+        public override string ToString() => string.Join(" ", new[] { Type == ParamType.Anything ? null : Type.ToString().ToUpperInvariant(),
+            SubType == ParamSubType.Anything ? null : SubType.ToString().ToUpperInvariant(), IsExpr == null ? null : IsExpr.Value ? "EXPR" : "VAL" }.Where(w => w != null));
     }
 
     /// <summary>A parameter of the called function, seen as a variable of its body.</summary>

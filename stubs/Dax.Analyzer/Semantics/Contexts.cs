@@ -13,6 +13,15 @@ namespace Dax.Analyzer
     {
         public DaxColumn(TOM.Column column) { TomColumn = column; Name = column.Name; TableName = column.Table?.Name; DataType = column.DataType; }
         public DaxColumn(string tableName, string name, TOM.DataType dataType = TOM.DataType.Unknown) { TableName = tableName; Name = name; DataType = dataType; }
+        /// <summary>A column a query declares (DEFINE COLUMN); isQueryScoped marks it as such.</summary>
+        public DaxColumn(ColumnDeclarationNode declaration, bool isQueryScoped) : this(declaration.TableName, declaration.Name, declaration.Expression?.Result?.DataType ?? TOM.DataType.Variant)
+        { Expression = declaration.Expression; IsQueryScopedColumn = isQueryScoped; QueryScopedTableDeclaration = declaration.TableDeclaration; }
+
+        public bool IsQueryScopedColumn { get; internal set; }
+        /// <summary>A model column as a DAX column (equal to any other DaxColumn of the same model column).</summary>
+        public static implicit operator DaxColumn(TOM.Column column) => column == null ? null : new DaxColumn(column);
+        /// <summary>The query's declaration of the table the column belongs to, for a column of a query-declared table.</summary>
+        public TableDeclarationNode QueryScopedTableDeclaration { get; internal set; }
 
         public string Name { get; }
         /// <summary>The table the column belongs to (empty for a column an expression adds).</summary>
@@ -25,7 +34,9 @@ namespace Dax.Analyzer
         /// <summary>A column added by an expression rather than taken from the model.</summary>
         public bool IsExtensionColumn => TomColumn == null;
         /// <summary>For a column a query or expression adds (not a model column): its name, the table name it was given (null when none) and its expression.</summary>
-        public string ExtensionColumnName => IsExtensionColumn ? Name : null;
+        public ColumnNameNode ExtensionColumnName => IsExtensionColumn ? NameNode : null;
+        /// <summary>The string that names an added column where an expression declares it (ADDCOLUMNS(..., "Name", ...)).</summary>
+        public ColumnNameNode NameNode { get; internal set; }
         public string ExtensionColumnTableName => IsExtensionColumn ? TableName : null;
         public DaxBaseNode ExtensionColumnExpression => IsExtensionColumn ? Expression : null;
         /// <summary>The expression that computes an added column.</summary>
@@ -59,6 +70,10 @@ namespace Dax.Analyzer
         }
 
         public bool IsTable => Kind == DaxResultKind.Table;
+        /// <summary>A table result, which a filter argument (CALCULATE, FILTER...) may take.</summary>
+        public bool IsFilter() => IsTable;
+        /// <summary>The model tables the result's columns come from.</summary>
+        public IReadOnlyList<TOM.Table> LineageTables => Columns.Select(c => c.Table).Where(t => t != null).Distinct().ToList();
         public bool IsScalar => Kind == DaxResultKind.Scalar;
         public bool HasLineage => Columns.Any(c => c.HasLineage);
         public override string ToString() => IsTable ? "TABLE(" + string.Join(", ", Columns) + ")" : Kind == DaxResultKind.Scalar ? DataType.ToString() : "?";
@@ -96,6 +111,8 @@ namespace Dax.Analyzer
         public RowContext(DaxBaseNode source, IEnumerable<DaxColumn> columns) { SourceNode = source; Columns.AddRange(columns); }
         public List<DaxColumn> Columns { get; } = new List<DaxColumn>();
         public IEnumerable<TOM.Table> Tables => Columns.Select(c => c.Table).Where(t => t != null).Distinct();
+        /// <summary>The table the context iterates, seen through its columns.</summary>
+        public RowContext Iterator => this;
         public static RowContext CreateFor(DaxBaseNode source, DaxResult table) => new RowContext(source, table?.Columns ?? Enumerable.Empty<DaxColumn>());
         public override string ToString() => "Row(" + string.Join(", ", Columns) + ")";
     }

@@ -528,7 +528,7 @@ namespace Dax.Analyzer
         {
             for (int i = start; i + 1 < args.Count; i += 2)
                 if (args[i] is LiteralNode { Type: LiteralType.String } name)
-                    yield return new DaxColumn("", (string)name.Value, args[i + 1]?.Result?.DataType ?? TOM.DataType.Variant) { Expression = args[i + 1] };
+                    yield return new DaxColumn("", (string)name.Value, args[i + 1]?.Result?.DataType ?? TOM.DataType.Variant) { Expression = args[i + 1], NameNode = name as ColumnNameNode };
         }
 
         private void VisitUdf(UdfInvocationNode u, EvaluationContext ctx, VariableScope scope)

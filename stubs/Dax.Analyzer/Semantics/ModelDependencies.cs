@@ -43,6 +43,11 @@ namespace Dax.Analyzer
         CalculationGroupNoSelectionFormatStringExpression = NoSelectionFormatStringExpression,
         DataCoverageDefinitionExpression = 18,
         Query = 19,
+        // Properties of objects that hold a DAX reference rather than an expression.
+        DefaultMeasure = 20,
+        MemberProperty = 21,
+        UnderlyingObject = 22,
+        BaseItem = 23,
     }
 
     public enum KpiProperty { KpiStatusExpression, KpiTargetExpression, KpiTrendExpression }
@@ -72,6 +77,12 @@ namespace Dax.Analyzer
         public MetadataObject Owner { get; }
 
         public DaxProperty DaxProperty { get; }
+
+        /// <summary>True when the property's expression must return a table (a calculated table, a query, detail rows).</summary>
+        public bool ExpectsTable => DaxProperty is DaxProperty.TableExpression or DaxProperty.Query or DaxProperty.DetailRowsExpression or DaxProperty.DefaultDetailRowsExpression;
+
+        /// <summary>True when the property's expression returns a scalar.</summary>
+        public bool IsScalar() => !ExpectsTable && DaxProperty != DaxProperty.FunctionBody;
 
         /// <summary>The TOM object that holds the text: the KPI, the detail rows or format string definition, or the owner.</summary>
         public MetadataObject TomObject => DaxProperty switch

@@ -71,6 +71,17 @@ namespace Dax.Analyzer.Util
             TryGetMetadata(function, out var m) && m.Returns != ReturnValue.Table && m.Returns != ReturnValue.Void && !m.IsIterator &&
             !m.Parameters.Any(p => p.Type is "Filter" or "Table" or "TableRef" or "MeasureRef");
 
+        // The same questions asked of a function's metadata, which user-defined functions (token UNKNOWN) also have.
+        public static bool IsFilterFunction(FunctionMetadata m) => m != null && m.Parameters.Any(p => p.Type == "Filter");
+        public static bool ReturnsTable(FunctionMetadata m) => m != null && m.ReturnsTable();
+        public static bool ReturnsScalar(FunctionMetadata m) => m != null && m.Returns != ReturnValue.Table && m.Returns != ReturnValue.Void;
+        public static bool ReturnsDate(FunctionMetadata m) => m != null && m.ReturnsDate();
+        public static bool ReturnsText(FunctionMetadata m) => m != null && m.ReturnsText();
+        public static bool ReturnsNumeric(FunctionMetadata m) => m != null && m.ReturnsNumeric();
+        public static bool AllowedInScalarPredicate(FunctionMetadata m) =>
+            m != null && m.Returns != ReturnValue.Table && m.Returns != ReturnValue.Void && !m.IsIterator &&
+            !m.Parameters.Any(p => p.Type is "Filter" or "Table" or "TableRef" or "MeasureRef");
+
         /// <summary>True when a table name needs no quotes: a letter or '_' first, then letters, digits or '_', and not a keyword or function.</summary>
         public static bool IsValidUnquotedTableName(string name)
         {

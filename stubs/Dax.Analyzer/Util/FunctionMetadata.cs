@@ -59,6 +59,18 @@ namespace Dax.Analyzer.Util
             ContextTransition = Token is DaxFunction.CALCULATE or DaxFunction.CALCULATETABLE,
         };
 
+        public bool ReturnsTable() => Returns == ReturnValue.Table;
+        public bool ReturnsDate() => Returns == ReturnValue.DateTime;
+        public bool ReturnsText() => Returns == ReturnValue.Text;
+        public bool ReturnsNumeric() => Returns is ReturnValue.Numeric or ReturnValue.Integer or ReturnValue.Currency;
+
+        /// <summary>Functions the catalog advises against, or marks as deprecated; auto-complete hides them unless asked.</summary>
+        public bool NotRecommended { get; set; }
+        public bool Deprecated { get; set; }
+
+        /// <summary>True for a user-defined function whose definition does not parse.</summary>
+        public bool HasError { get; set; }
+
         public override string ToString() => Name;
     }
 
@@ -106,8 +118,13 @@ namespace Dax.Analyzer.Util
     /// <summary>A parameter of a user-defined function (FUNCTION f = (x : SCALAR VAL) => ...).</summary>
     public class UdfParameterMetadata : ParameterMetadata
     {
-        /// <summary>The type hints after the colon, as written (for example SCALAR VAL).</summary>
-        public string Spec { get; set; }
+        /// <summary>The type hints after the colon (for example SCALAR VAL), defaults filled in.</summary>
+        public Ast.UdfParamSpec Spec { get; set; } = Ast.UdfParamSpec.Of(new string[0], false);
+
+        public Ast.UdfParamSpec ParamSpec => Spec;
+
+        /// <summary>The spec as written: null when the parameter has no type hints.</summary>
+        public Ast.UdfParamSpec ExactParamSpec { get; set; }
 
         /// <summary>True for EXPR parameters, which take the argument as an expression rather than a value.</summary>
         public bool PassByRef { get; set; }

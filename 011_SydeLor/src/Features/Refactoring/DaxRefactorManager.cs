@@ -11,6 +11,7 @@ using SydeLor.Utilities;
 using Dax.Analyzer;
 using Dax.Analyzer.Ast;
 using Dax.Analyzer.Internal;
+using Dax.Analyzer.Parser;
 using Dax.Analyzer.Util;
 using Microsoft.AnalysisServices.Tabular;
 using ObjectType = Microsoft.AnalysisServices.Tabular.ObjectType;

@@ -13,6 +13,12 @@ namespace SydeLor.Features.AutoComplete
         /// Special Priority or tag value reserved for an insert-all-columns entry.
         /// </summary>
         public const int SPECIAL_INSERT_ALL_COLUMNS = 1001;
+        /// <summary>
+        /// Priorities of the AND and OR keywords offered after a complete argument: after the
+        /// clause keywords (20), with OR after AND.
+        /// </summary>
+        public const int AND_PRIORITY = 30;
+        public const int OR_PRIORITY = 31;
         public int Priority { get; internal set; }
         public AutoCompleteItemType ItemType { get; internal set; }
         public object Tag { get; internal set; }

@@ -7,6 +7,8 @@ using Strings = SydeLor.Shared.Localization.Strings;
 
 namespace SydeLor.Features.AutoComplete
 {
+    using DaxToken = SydeLor.DaxKeyword;
+
     /// <summary>
     /// Builds auto-complete entries for keywords and fixed option lists. Every entry it returns has
     /// ItemType Keyword. Keyword text follows the configured KeywordsCasing. Each list property

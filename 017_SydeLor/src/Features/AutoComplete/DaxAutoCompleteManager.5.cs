@@ -182,11 +182,14 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
         return false;
     }
 
-    bool IsIn<T>(DaxBaseNode node)
+    bool IsIn<T>(DaxBaseNode node) where T : DaxBaseNode
     {
         if (node is T) return true;
         return DaxNodeHelper.HasAncestor<T>(node);
     }
+
+    bool IsIn<T>(DaxBaseNode node, Func<T, bool> predicate) where T : DaxBaseNode
+        => node?.GetFirstAncestor(predicate, isInclusive: true) != null;
 
     [Localizable(false)]
     void AddDdlObjectProps(IToken opener, DaxBaseNode node)
@@ -236,7 +239,7 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
             if (ddlObjectNode is not null)
             {
                 // The data category property is never suggested for tables or calculation groups.
-                foreach (var prop in DdlObjectNode.GetDdlObjectProperties(ddlObjectNode.ObjectType).Where(p => p.Key != DataCategory))
+                foreach (var prop in DdlObjectNode.GetDdlObjectProperties(ddlObjectNode.ObjectType).Where(p => p.Key != DdlPropertyTokens.DataCategory))
                 {
                     // Property 104 takes a string value, so quotes are inserted and the caret
                     // moves back one character into them.

@@ -76,7 +76,7 @@ namespace SydeLor.Features.AutoComplete
                 currentItem =
                     (object)node.GetFirstAncestor<MeasureDeclarationNode>(isInclusive: true) ??
                     node.GetFirstAncestor<ColumnDeclarationNode>(isInclusive: true) ??
-                    node.GetFirstAncestor<TableDeclarationNode>(isInclusive: true) ??
+                    (object)node.GetFirstAncestor<TableDeclarationNode>(isInclusive: true) ??
                     node.GetFirstAncestor<DdlObjectNode>(isInclusive: true);
             }
 
@@ -149,7 +149,7 @@ namespace SydeLor.Features.AutoComplete
                 {
                     if (own.ObjectType == Microsoft.AnalysisServices.Tabular.ObjectType.Measure)
                     {
-                        items.AddRange(GetACItemsForMeasures(table.Measures, 0, addTableName: false, addRefInit: false));
+                        items.AddRange(GetACItemsForMeasures(table.Measures, 0, fullyQualified: false, namedParameter: false));
                     }
                     else if (own.ObjectType == Microsoft.AnalysisServices.Tabular.ObjectType.Column)
                     {

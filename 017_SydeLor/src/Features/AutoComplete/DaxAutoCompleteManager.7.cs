@@ -69,7 +69,7 @@ namespace SydeLor.Features.AutoComplete
             }
 
             // Add column intellisense if it seems appropriate
-            if (node?.EvaluationRule?.Type == Dax.Analyzer.Ast.Visitor.EvaluationRuleType.Filter && !expectedParamType.HasFlag(ParamType.Dates) && expectedParamType != ParamType.CrossFilter
+            if (node?.EvaluationRule?.Type == Dax.Analyzer.EvaluationRuleType.Filter && !expectedParamType.HasFlag(ParamType.Dates) && expectedParamType != ParamType.CrossFilter
                 && expectedParamType != ParamType.ColumnRef && expectedParamType != ParamType.TableRef && calltipInfo?.FunctionToken is not (DaxFunction.RELATED or DaxFunction.RELATEDTABLE))
             {
                 // Filter is added only outside date, cross-filter, column-ref and table-ref
@@ -105,7 +105,7 @@ namespace SydeLor.Features.AutoComplete
                 }
             }
 
-            if (expectedParamType.HasAnyFlag(ParamType.Scalar) && node?.EvaluationContext != null && node.EvaluationContext.HasActiveRowContext && node.EvaluationRule.Type != Dax.Analyzer.Ast.Visitor.EvaluationRuleType.Filter)
+            if (expectedParamType.HasAnyFlag(ParamType.Scalar) && node?.EvaluationContext != null && node.EvaluationContext.HasActiveRowContext && node.EvaluationRule.Type != Dax.Analyzer.EvaluationRuleType.Filter)
             {
                 // Add intellisense for columns using active row context
 

@@ -179,7 +179,7 @@ namespace SydeLor.Features.AutoComplete {
 
 			// In real-time mode the character just before the caret is replayed after
 			// retokenizing, so the popup or calltip for the new argument list can open at once.
-			if (pos > 0 && item.ItemType == AutoCompleteItemType.Function && settings.AutoCompleteMode == AutoCompleteMode.RealTime) {
+			if (pos > 0 && item.ItemType == AutoCompleteItemType.Function && settings.AutoCompleteMode == DaxAutoCompleteMode.Immediate) {
 				var ch = editor.GetTextRange(pos - 1, 1);
 				editor.Tokenize();
 				HandleEditorCharAdded(ch[0]);

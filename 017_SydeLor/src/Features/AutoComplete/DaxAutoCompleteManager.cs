@@ -68,6 +68,28 @@ namespace SydeLor.Features.AutoComplete
         List<AutoCompleteItem> items;
 
         public DaxAutoCompleteManager(IAutoCompleteEditor editor, IAutoCompleteSettings settings,
+            IDaxFormattingOptions formatOptions)
+        {
+            this.editor = editor;
+            this.settings = settings;
+            this.formatOptions = formatOptions;
+            generator = new AutoCompleteItemGenerator(settings, editor);
+            // The functions that return a one-column table of dates, offered where such a table is
+            // expected.
+            oneColumnDateFunctions =
+            [
+                DaxFunction.DATESYTD, DaxFunction.DATESQTD, DaxFunction.DATESMTD, DaxFunction.DATESWTD,
+                DaxFunction.DATEADD, DaxFunction.DATESBETWEEN, DaxFunction.DATESINPERIOD,
+                DaxFunction.SAMEPERIODLASTYEAR, DaxFunction.PARALLELPERIOD,
+                DaxFunction.PREVIOUSDAY, DaxFunction.PREVIOUSWEEK, DaxFunction.PREVIOUSMONTH, DaxFunction.PREVIOUSQUARTER, DaxFunction.PREVIOUSYEAR,
+                DaxFunction.NEXTDAY, DaxFunction.NEXTWEEK, DaxFunction.NEXTMONTH, DaxFunction.NEXTQUARTER, DaxFunction.NEXTYEAR,
+                DaxFunction.FIRSTDATE, DaxFunction.LASTDATE,
+                DaxFunction.STARTOFWEEK, DaxFunction.STARTOFMONTH, DaxFunction.STARTOFQUARTER, DaxFunction.STARTOFYEAR,
+                DaxFunction.ENDOFWEEK, DaxFunction.ENDOFMONTH, DaxFunction.ENDOFQUARTER, DaxFunction.ENDOFYEAR,
+            ];
+        }
+
+        public DaxAutoCompleteManager(IAutoCompleteEditor editor, IAutoCompleteSettings settings,
             IDaxFormattingOptions formatOptions, IAutoCompletePopup<AutoCompleteItem> popup)
             : this(editor, settings, formatOptions) {
             this.popup = popup;
@@ -196,7 +218,7 @@ namespace SydeLor.Features.AutoComplete
                             // Auto-show requires the setting and either Always mode, whitespace in
                             // AfterWhitespaceOnly mode, or a '.' typed.
                             var isAutoCompleteTriggerChar = settings.ShowAutoComplete
-                                                            && (settings.AutoCompleteMode == DaxAutoCompleteMode.Always
+                                                            && (settings.AutoCompleteMode == DaxAutoCompleteMode.Immediate
                                                                 || settings.AutoCompleteMode == DaxAutoCompleteMode.AfterWhitespaceOnly
                                                                 && (char.IsWhiteSpace(addedChar))
                                                                 || addedChar == '.');
@@ -442,7 +464,7 @@ namespace SydeLor.Features.AutoComplete
             // In the filter argument of CALCULATE the calltip and opener are taken from the
             // enclosing call instead, so suggestions fit the outer context.
             if (calltipInfo != null 
-                && calltipInfo.FunctionToken == DaxLibrary.Calculate
+                && calltipInfo.FunctionToken == DaxFunction.CALCULATE
                 && calltipInfo.CurrentParamIndex == 0)
             {
                 calltipInfo = editor.GetParameterCalltipInfo(calltipInfo.FunctionTokenPosition);
