@@ -23,6 +23,42 @@ namespace Dax.Analyzer.Ast
             var name = DaxMetadata.GetName(function).ToUpperInvariant();
             return name.EndsWith("WTD") || name.EndsWith("WEEK") && name != "WEEK";
         }
+
+        /// <summary>
+        /// The calendar can serve the function when it tags columns with the time unit the function
+        /// works in (weeks, months, quarters, years); other functions take any calendar.
+        /// </summary>
+        public static bool IsCalendarFunctionCompatible(this Microsoft.AnalysisServices.Tabular.Calendar calendar, DaxFunction function)
+        {
+            var name = DaxMetadata.GetName(function).ToUpperInvariant();
+            if (IsWeekFunction(function)) return HasUnit(calendar, Internal.DaxLexer.WEEK);
+            if (name.EndsWith("MTD") || name.EndsWith("MONTH") && name != "MONTH") return HasUnit(calendar, Internal.DaxLexer.MONTH);
+            if (name.EndsWith("QTD") || name.EndsWith("QUARTER") && name != "QUARTER") return HasUnit(calendar, Internal.DaxLexer.QUARTER);
+            if (name.EndsWith("YTD") || name.EndsWith("YEAR") && name != "YEAR") return HasUnit(calendar, Internal.DaxLexer.YEAR);
+            return true;
+        }
+
+        /// <summary>
+        /// An interval keyword (YEAR, QUARTER, MONTH, WEEK, DAY) fits when the function takes the
+        /// calendar and the calendar tags columns with that unit; other keywords are not intervals
+        /// of a calendar and are kept.
+        /// </summary>
+        public static bool IsCalendarIntervalCompatible(DaxFunction function, Microsoft.AnalysisServices.Tabular.Calendar calendar, int keyword)
+            => calendar.IsCalendarFunctionCompatible(function) && HasUnit(calendar, keyword);
+
+        private static bool HasUnit(Microsoft.AnalysisServices.Tabular.Calendar calendar, int keyword)
+        {
+            var units = calendar.CalendarColumnGroups.Select(g => g.TimeUnit.ToString()).ToList();
+            switch (keyword)
+            {
+                case Internal.DaxLexer.YEAR: return units.Any(u => u.StartsWith("Year"));
+                case Internal.DaxLexer.QUARTER: return units.Any(u => u.StartsWith("Quarter"));
+                case Internal.DaxLexer.MONTH: return units.Any(u => u.StartsWith("Month"));
+                case Internal.DaxLexer.WEEK: return units.Any(u => u.StartsWith("Week"));
+                case Internal.DaxLexer.DAY: return units.Any(u => u.StartsWith("Date") || u.StartsWith("Day"));
+                default: return true;
+            }
+        }
     }
 
     public static class NodeQueries

@@ -72,6 +72,68 @@ namespace Dax.Analyzer.Ast
 
         /// <summary>The window functions, which work on the rows of a table around the current one.</summary>
         public static readonly DaxFunction[] WindowFunctions = { DaxFunction.INDEX, DaxFunction.OFFSET, DaxFunction.WINDOW, DaxFunction.RANK, DaxFunction.ROWNUMBER };
+
+        /// <summary>The calls whose arguments group by columns and then take filter tables (before the name/expression pairs).</summary>
+        public static readonly DaxFunction[] GroupCrossApplyHosts = { DaxFunction.SUMMARIZECOLUMNS, DaxFunction.GROUPCROSSAPPLY, DaxFunction.GROUPCROSSAPPLYTABLE };
+
+        /// <summary>The functions that wrap a filter table of a group/cross-apply host.</summary>
+        public static readonly DaxFunction[] FilterTableModifiers = { DaxFunction.KEEPFILTERS, DaxFunction.NONVISUAL };
+
+        private static readonly DaxFunction[] CalculateHosts = { DaxFunction.CALCULATE, DaxFunction.CALCULATETABLE };
+
+        /// <summary>The functions that may only be written as an argument of certain calls, and those calls.</summary>
+        private static readonly Dictionary<DaxFunction, DaxFunction[]> PlacementHosts = new Dictionary<DaxFunction, DaxFunction[]>
+        {
+            [DaxFunction.KEEPFILTERS] = CalculateHosts,
+            [DaxFunction.REMOVEFILTERS] = CalculateHosts,
+            [DaxFunction.USERELATIONSHIP] = CalculateHosts,
+            [DaxFunction.CROSSFILTER] = CalculateHosts,
+            [DaxFunction.NONVISUAL] = new DaxFunction[0],
+            [DaxFunction.IGNORE] = new[] { DaxFunction.SUMMARIZECOLUMNS },
+            [DaxFunction.ROLLUPADDISSUBTOTAL] = new[] { DaxFunction.SUMMARIZECOLUMNS },
+            [DaxFunction.ROLLUPISSUBTOTAL] = new[] { DaxFunction.SUMMARIZECOLUMNS, DaxFunction.ROLLUPADDISSUBTOTAL },
+            [DaxFunction.ROLLUP] = new[] { DaxFunction.SUMMARIZE },
+            [DaxFunction.ROLLUPGROUP] = new[] { DaxFunction.SUMMARIZE, DaxFunction.SUMMARIZECOLUMNS, DaxFunction.ROLLUP, DaxFunction.ROLLUPADDISSUBTOTAL, DaxFunction.ROLLUPISSUBTOTAL },
+            [DaxFunction.ORDERBY] = WindowFunctions,
+            [DaxFunction.PARTITIONBY] = WindowFunctions,
+            [DaxFunction.MATCHBY] = WindowFunctions,
+        };
+
+        /// <summary>The nearest call around the node (the node itself when it is one).</summary>
+        private static IFunctionNode EnclosingCall(DaxBaseNode node)
+        {
+            for (var n = node; n != null; n = n.Parent)
+                if (n is IFunctionNode f) return f;
+            return null;
+        }
+
+        /// <summary>
+        /// True when the function may be written at the node: a function without placement rules
+        /// anywhere, the others only directly inside one of their host calls.
+        /// </summary>
+        public static bool IsPlacementAllowed(DaxFunction function, DaxBaseNode node)
+        {
+            if (!PlacementHosts.TryGetValue(function, out var hosts)) return true;
+            var call = EnclosingCall(node);
+            return call != null && hosts.Contains(call.Function);
+        }
+
+        /// <summary>
+        /// True when the caret is in an argument of one of the host calls that comes before its
+        /// first name (string literal) argument: the group-by columns and filter tables.
+        /// </summary>
+        public static bool IsCaretInFilterTableSlotOf(DaxBaseNode node, int caret, IEnumerable<DaxFunction> hosts)
+        {
+            for (var n = node; n != null; n = n.Parent)
+            {
+                if (n is not FunctionNode call) continue;
+                var index = call.Arguments.FindIndex(a => a != null && a.FromChar <= caret && caret <= a.ToChar + 1);
+                if (index < 0 && caret > call.FromChar) index = call.Arguments.Count;
+                if (!hosts.Contains(call.Function)) return false;
+                return index >= 0 && !call.Arguments.Take(index).Any(a => a is LiteralNode { Type: LiteralType.String });
+            }
+            return false;
+        }
     }
 
     /// <summary>CROSSFILTER(col, col, direction).</summary>
@@ -88,7 +150,38 @@ namespace Dax.Analyzer.Ast
     /// <summary>DATATABLE(name, type, ..., {{...}}).</summary>
     public class DataTableNode : FunctionNodeBase<ParserRuleContext> { public DataTableNode(ParserRuleContext ctx) : base(ctx) { } }
     /// <summary>A visual calculation's shape function (ROWS, COLUMNS, ...).</summary>
-    public class VisualShapeNode : FunctionNode { public VisualShapeNode(ParserRuleContext ctx) : base(ctx) { } }
+    public class VisualShapeNode : FunctionNode
+    {
+        public VisualShapeNode(ParserRuleContext ctx) : base(ctx) { }
+        /// <summary>The DENSIFY clause (the column that marks densified rows); null without one.</summary>
+        public VisualShapeDensify Densify { get; internal set; }
+        /// <summary>The ROWS axis with its groups; null without one.</summary>
+        public VisualShapeAxis Rows { get; internal set; }
+    }
+
+    /// <summary>DENSIFY "name": the column that tells densified rows.</summary>
+    public class VisualShapeDensify
+    {
+        public string ColumnName { get; internal set; }
+    }
+
+    /// <summary>An axis of a visual shape: its groups, outermost first.</summary>
+    public class VisualShapeAxis
+    {
+        public List<VisualShapeGroup> Groups { get; } = new List<VisualShapeGroup>();
+    }
+
+    /// <summary>A group of an axis, with its TOTAL column when it has one.</summary>
+    public class VisualShapeGroup
+    {
+        public VisualShapeTotal Total { get; internal set; }
+    }
+
+    /// <summary>TOTAL col: the column that tells the group's total row.</summary>
+    public class VisualShapeTotal
+    {
+        public DaxColumn Column { get; internal set; }
+    }
 
     /// <summary>A call of a user-defined function.</summary>
     public partial class UdfInvocationNode : FunctionNodeBase<ParserRuleContext>
@@ -317,7 +410,7 @@ namespace Dax.Analyzer.Ast
         public bool HasDefine => Declarations.Any() || Variables.Any();
         public bool HasDefineBlock => HasDefine;
         public IReadOnlyList<MeasureDeclarationNode> MeasureDeclarations => Measures.ToList();
-        public IEnumerable<ColumnDeclarationNode> ColumnDeclarations => Columns;
+        public IReadOnlyList<ColumnDeclarationNode> ColumnDeclarations => Columns.ToList();
         public IEnumerable<TableDeclarationNode> TableDeclarations => Tables;
         public IEnumerable<FunctionDeclarationNode> FunctionDeclarations => Functions;
     }

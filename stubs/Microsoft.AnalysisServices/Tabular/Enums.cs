@@ -97,6 +97,9 @@ namespace Microsoft.AnalysisServices.Tabular
 
     public enum FunctionHiddenState { Visible = 0, Hidden = 1 }
 
+    /// <summary>How a column's text is indexed for full-text search.</summary>
+    public enum IndexingBehavior { NotIndexed = 0, IndexedSyntactic = 1, IndexedSemantic = 2 }
+
     public enum TimeUnit
     {
         Unknown = 0, Year = 1, Semester = 2, SemesterOfYear = 3, Quarter = 4, QuarterOfYear = 5,

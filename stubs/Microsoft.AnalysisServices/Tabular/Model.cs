@@ -182,6 +182,8 @@ namespace Microsoft.AnalysisServices.Tabular
         public string SourceProviderType { get; set; }
         public string DisplayFolder { get; set; }
         public EncodingHintType EncodingHint { get; set; }
+        /// <summary>Whether and how the column's text is indexed for full-text search.</summary>
+        public IndexingBehavior FullTextIndexingBehavior { get; set; }
         [JsonName("lineageTag")] public override string LineageTag { get; set; }
         [JsonName("sourceLineageTag")] public override string SourceLineageTag { get; set; }
         public bool IsNameInferred { get; set; }

@@ -220,6 +220,17 @@ namespace Microsoft.AnalysisServices.Tabular
         [JsonName("sourceLineageTag")] public override string SourceLineageTag { get; set; }
         public QueryGroup QueryGroup { get => queryGroup.Get(n => Model?.QueryGroups.Find(n)); set => queryGroup.Set(value); }
         [JsonName("queryGroup")] internal string QueryGroupName { get => queryGroup.Name; set => queryGroup.Name = value; }
+
+        /// <summary>The column whose values an M parameter takes (a parameter bound to a column); null for other expressions.</summary>
+        public Column ParameterValuesColumn
+        {
+            get => parameterValuesColumn.Get(n => Model?.Tables.Find(parameterValuesTableName)?.Columns.Find(n));
+            set { parameterValuesColumn.Set(value); parameterValuesTableName = value?.Table?.Name; }
+        }
+        private readonly ObjectRef<Column> parameterValuesColumn = new ObjectRef<Column>();
+        private string parameterValuesTableName;
+        [JsonName("parameterValuesTable")] internal string ParameterValuesTableName { get => ParameterValuesColumn?.Table?.Name ?? parameterValuesTableName; set => parameterValuesTableName = value; }
+        [JsonName("parameterValuesColumn")] internal string ParameterValuesColumnName { get => parameterValuesColumn.Name; set => parameterValuesColumn.Name = value; }
         public new NamedExpression Clone() => (NamedExpression)base.Clone();
     }
 

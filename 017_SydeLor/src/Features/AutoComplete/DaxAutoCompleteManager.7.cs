@@ -322,7 +322,7 @@ namespace SydeLor.Features.AutoComplete
                        return new AutoCompleteItem()
                        {
                            DisplayText = mp.Name,
-                           ReplaceText = FormattingUtil.GetTableRef(mp.Name, false) + (es(mp.Expression, out string value) ? " = " + value : string.Empty),
+                           ReplaceText = FormattingUtil.GetTableRef(mp.Name, false) + (TryGetLiteralParameterValue(mp.Expression, out string value) ? " = " + value : string.Empty),
                            OrderText = mp.Name,
                            ItemType = AutoCompleteItemType.Function,
                            Priority = priority,
