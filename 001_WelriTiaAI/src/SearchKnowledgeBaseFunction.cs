@@ -103,8 +103,8 @@ internal sealed class SearchKnowledgeBaseFunction : TabularToolFunction
                 priority = p;
 
             var results = _kbHelper.Searcher.Search(
-                userQuery: query,
-                limit: maxResults,
+                query: query,
+                topK: maxResults,
                 sources: sources,
                 contentTypes: contentTypes,
                 prioritizeAnswers: priority

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WelriTia.TOMWrapper;
+using Database = Microsoft.AnalysisServices.Tabular.Database;
 
 namespace WelriTia.Shared
 {

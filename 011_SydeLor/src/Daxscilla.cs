@@ -37,6 +37,7 @@ namespace SydeLor
             var settings = new DaxCodeAssistSettings();
             CodeAssistSettings = settings;
             AutoBraceManager = new AutoBraceManager(this, c => OnEditorCharAdded(this, new CharAddedEventArgs(c)));
+            AutoBraceManager.AutoBraceConfiguration.ApplyDaxDefaults();
             settings.LinkAutoBraceManagerEditor(this);
             ModelMetadataProvider = new ModelMetadataProvider(this);
             RefactorManager = new DaxRefactorManager(this);
@@ -207,12 +208,13 @@ namespace SydeLor
         private void OnDaxKeyPress(object sender, KeyPressEventArgs e)
         {
             if (ReadOnly || e.KeyChar < ' ') return;
-            if (AutoBraceManager.HandleKeyPress(e.KeyChar)) e.Handled = true;
+            if (RefactorManager.HandleKeyPress(e.KeyChar) || AutoBraceManager.HandleKeyPress(e.KeyChar)) e.Handled = true;
         }
 
         private void OnDaxKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Handled || ReadOnly) return;
+            RefactorManager.HandleKeyDown(e.KeyCode);
             if (e.KeyCode == Keys.Back && AutoBraceManager.HandleBackspace())
             {
                 e.Handled = true;

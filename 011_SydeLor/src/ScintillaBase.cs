@@ -74,7 +74,9 @@ namespace SydeLor
         protected virtual void OnEditorUpdateUI(object sender, UpdateUIEventArgs e)
         {
             var change = (Contracts.UpdateChange)(int)e.Change;
-            ((ScintillaBase)this).AutoCompleteManager.HandleUpdateUI(change);
+            // The manager's UpdateUI closes an open list once the caret leaves the word it completes.
+            if (((ScintillaBase)this).AutoCompleteManager.Popup.Visible)
+                ((ScintillaBase)this).AutoCompleteManager.HandleUpdateUI(change);
             ((ScintillaBase)this).CalltipManager.UpdateCalltipInfo();
             ((ScintillaBase)this).CalltipManager.HandleUpdateUI(change);
         }

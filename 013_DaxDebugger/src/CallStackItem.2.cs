@@ -97,7 +97,7 @@ namespace Dax.Debugger
           Items.Insert(insertPoint, new CallStackItem(session, new FilterRowContext(daxNode.EvaluationRule.ScalarPredicateColumns.GetTomColumns().ToImmutableList(), false), false, infoCache, daxNode));
           insertPoint++;
         }
-        else if (daxNode is ColumnRefNode crNode && daxNode.EvaluationRule.Type == Dax.Analyzer.Ast.Visitor.EvaluationRuleType.RequireSingleColumnValue && crNode.Column.TomColumn != null)
+        else if (daxNode is ColumnRefNode crNode && daxNode.EvaluationRule.Type == Dax.Analyzer.EvaluationRuleType.RequireSingleColumnValue && crNode.Column.TomColumn != null)
         {
           Items.Insert(insertPoint, new CallStackItem(session, new AggregateRowContext(crNode.Column.TomColumn.Table), false, infoCache, daxNode));
           insertPoint++;

@@ -10,11 +10,12 @@ namespace Dax.Debugger
         /// Only filter and row contexts from the stack form the evaluation context; with no stack
         /// none is passed.
         /// </summary>
-        public static Analyzer.SemanticAnalysis Parse(DaxInfo cache, string dax, EvaluationContextStack contextStack = null, bool expandMeasures = false)
+        public static Analyzer.SemanticAnalysis Parse(DaxInfo cache, string dax, EvaluationContextStack contextStack = null, bool expandMeasures = false, bool strict = false)
         {
             var evalCtx = contextStack == null ? null : new Analyzer.EvaluationContext(contextStack.Items.Where(ci => ci.Context is Analyzer.FilterContext || ci.Context is Analyzer.RowContext).Select(ci => ci.Context));
             // References and the semantic tree are kept for later walks of the tree; messages are
-            // dropped and circular-dependency detection for calculated tables is skipped.
+            // kept only for a strict parse, and circular-dependency detection for calculated
+            // tables is skipped.
             var settings = new Analyzer.AnalyzerSettings
             {
                 AllowCalculateShortcutMeasuresAndAggFunctions = cache.EngineFeatures.AllowCalculateShortcutMeasuresAndAggFunctions,
@@ -23,7 +24,7 @@ namespace Dax.Debugger
                 AllowMultipleColumnPredicates = cache.EngineFeatures.AllowMultipleColumnPredicates,
                 AllowTableNamedVariables = cache.EngineFeatures.AllowTableNamedVariables,
                 AsVersion = cache.EngineFeatures.AsVersion,
-                KeepMessages = false,
+                KeepMessages = strict,
                 ExpandMeasures = expandMeasures,
                 KeepReferences = true,
                 KeepSemanticTree = true,

@@ -146,8 +146,8 @@ internal sealed record DebugExpression(DaxExpression Expression, bool MultipleRo
                                 from cf in columnValueFilters
                                 select FilterSyntax.ColumnFilter(
                                     cf,
-                                    allowTreatAs: false,
-                                    columnFullyQualified: !tableVariable.Columns.Contains(cf.Column)
+                                    useTreatAs: false,
+                                    useRelated: !tableVariable.Columns.Contains(cf.Column)
                                 )
                             )
                         ]

@@ -16,6 +16,7 @@ namespace Dax.Debugger
     using System.Threading.Tasks;
     using WelriTia;
     using WelriTia.TOMWrapper;
+    using Dax.Analyzer.Internal;
     using Parser = Dax.Analyzer.Parser;
 
     internal class DebugSession : IDebugSession, IDisposable, IDaxInfoProvider

@@ -144,7 +144,7 @@ namespace Dax.Debugger
         private bool IsSimpleFunction(FunctionNode fn)
         {
             if (fn.ArgCount == 0) return true;
-            if (fn.Args.All(a => a is LiteralNode || a is VariableRefNode || a is KeywordNode || a.EvaluationRule.Type == Dax.Analyzer.Ast.Visitor.EvaluationRuleType.TableRef)) return true;
+            if (fn.Args.All(a => a is LiteralNode || a is VariableRefNode || a is KeywordNode || a.EvaluationRule.Type == Dax.Analyzer.EvaluationRuleType.TableRef)) return true;
             return false;
         }
 

@@ -46,7 +46,7 @@ namespace Dax.Debugger
                         // shown as well.
                         if (DataType == DataType.Variant && !IsBlank)
                         {
-                            return $"A scalar value of type {DataType} (current evaluation of type {TypeHelper.ConvertFrom(Value.GetType(), WelriTia.TOMWrapper.DataType.Unknown)})";
+                            return $"A scalar value of type {DataType} (current evaluation of type {TypeHelper.ConvertFrom(Value.GetType(), DataType.Unknown)})";
                         }
                         else
                         {
@@ -63,7 +63,7 @@ namespace Dax.Debugger
         public long RowCount { get; }
         public DataType DataType { get; }
 
-        public string DataTypeName => DataType == DataType.Variant && !IsBlank ? $"{DataType}/{TypeHelper.ConvertFrom(Value.GetType(), WelriTia.TOMWrapper.DataType.Unknown)}" : $"{DataType}";
+        public string DataTypeName => DataType == DataType.Variant && !IsBlank ? $"{DataType}/{TypeHelper.ConvertFrom(Value.GetType(), DataType.Unknown)}" : $"{DataType}";
 
 
         public object Value { get; }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Dax.Analyzer;
 using Dax.Analyzer.Ast;
+using Dax.Analyzer.Parser;
 using Dax.Analyzer.Syntax;
 using Microsoft.AnalysisServices.Tabular;
 

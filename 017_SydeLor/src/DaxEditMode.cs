@@ -8,10 +8,12 @@ public enum DaxEditMode
     Object,
     Query,
     DDL,
-    DMV,
-    Normal,
-    DAXExpression,
+    // the other names the callers use for the same three modes: a single expression of a model
+    // object, a query, a DDL script
     Model = Object,
+    DMV = Object,
+    Normal = Object,
+    DAXExpression = Object,
     DAXQueries = Query,
     DAXDesigner = DDL,
 }

@@ -44,6 +44,8 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         public Collection<CommonFileDialogFilter> Filters { get; } = new Collection<CommonFileDialogFilter>();
         public CommonFileDialogControlCollection<CommonFileDialogControl> Controls { get; } = new CommonFileDialogControlCollection<CommonFileDialogControl>();
         public string FileName { get; protected set; }
+        /// <summary>The extension added to a file name typed without one.</summary>
+        public string DefaultExtension { get; set; }
 
         public CommonFileDialogResult ShowDialog()
         {
@@ -66,6 +68,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         internal void ApplyTo(FileDialog dialog)
         {
             if (Title != null) dialog.Title = Title;
+            if (DefaultExtension != null) { dialog.DefaultExt = DefaultExtension; dialog.AddExtension = true; }
             if (Filters.Count > 0) dialog.Filter = FilterText.Build(Filters.Select(f => (f.DisplayName, (System.Collections.Generic.IEnumerable<string>)f.Extensions)));
         }
 

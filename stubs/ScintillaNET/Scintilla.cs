@@ -280,9 +280,23 @@ namespace ScintillaNET
             if (opDepth == 0) Flush();
         }
 
+        /// <summary>
+        /// Shows the change at once; like Scintilla, which notifies UpdateUI when it next paints,
+        /// raises UpdateUI later from the message loop (at once while the control has no window).
+        /// </summary>
         private void Flush()
         {
             ShowInView();
+            if (pending == 0 || updatePosted) return;
+            if (!IsHandleCreated) { RaiseUpdateUI(); return; }
+            updatePosted = true;
+            BeginInvoke(new Action(() => { updatePosted = false; RaiseUpdateUI(); }));
+        }
+
+        private bool updatePosted;
+
+        private void RaiseUpdateUI()
+        {
             for (int guard = 0; pending != 0 && guard < 8; guard++)
             {
                 var change = pending;
@@ -570,8 +584,14 @@ namespace ScintillaNET
             AddChar(e.KeyChar.ToString());
         }
 
+        /// <summary>Typed characters replace the ones after the caret instead of going before them.</summary>
+        public bool Overtype { get; set; }
+
         private void AddChar(string text)
         {
+            if (Overtype && text.Length == 1 && Selections.IsEmpty)
+                foreach (var s in SelectionList.ToList())
+                    if (s.Caret < doc.Length && doc[s.Caret] != '\r' && doc[s.Caret] != '\n') SetSelectionAt(SelectionList.IndexOf(s), s.Caret + 1, s.Caret);
             ReplaceEachSelection(_ => text, ModificationFlags.User);
             if (text.Length == 1) CharAdded?.Invoke(this, new CharAddedEventArgs(text[0]));
         }
@@ -671,7 +691,7 @@ namespace ScintillaNET
                     if (Selections.IsEmpty) InsertText(LineContentEnd(line), Environment.NewLine + GetTextRange(LineStart(line), LineContentEnd(line) - LineStart(line)));
                     else InsertText(SelectionEnd, SelectedText);
                     break;
-                case Command.EditToggleOvertype: break;
+                case Command.EditToggleOvertype: Overtype = !Overtype; break;
                 case Command.ZoomIn: zoom++; ShowDefaultStyle(); break;
                 case Command.ZoomOut: zoom--; ShowDefaultStyle(); break;
                 case Command.LineScrollDown: case Command.LineScrollUp: ScrollCaret(); break;

@@ -85,6 +85,23 @@ INSERT INTO doc_labels (doc_id, label) VALUES ($r, $label);";
     }
 
     [Fact]
+    public void Chosen_answers_rank_first_only_when_prioritized()
+    {
+        using (var conn = new SqliteConnection($"Data Source={_dbPath}"))
+        {
+            conn.Open();
+            AddDoc(conn, 4, "kb-slow", "forum", "Slow refresh", "question", "Refresh is slow: a refresh takes hours to refresh.", "refresh", "dax");
+            AddDoc(conn, 5, "kb-answer", "forum", "Answer", "answer", "Partition the table to refresh less.", "partitions", "dax");
+            Exec(conn, "UPDATE docs SET is_chosen_answer = 1 WHERE id = 'kb-answer'");
+        }
+        SqliteConnection.ClearAllPools();
+        using var searcher = new CorpusSearcher(_dbPath);
+
+        Assert.Equal(new[] { "kb-slow", "kb-answer" }, searcher.Search("refresh", prioritizeAnswers: false).Select(r => r.Id));
+        Assert.Equal(new[] { "kb-answer", "kb-slow" }, searcher.Search("refresh").Select(r => r.Id));
+    }
+
+    [Fact]
     public void Missing_database_fails_at_construction()
     {
         Assert.Throws<FileNotFoundException>(() => new CorpusSearcher(Path.Combine(_dir, "none.sqlite")));

@@ -67,11 +67,12 @@ public sealed class CorpusSearcher : IDisposable
         var matchExpr = BuildMatchExpression(query);
         if (string.IsNullOrEmpty(matchExpr)) return [];
 
-        // Build the SQL query
+        // Build the SQL query. bm25 is lower for better matches and results sort ascending, so a chosen
+        // answer's boost is subtracted.
         var sql = new System.Text.StringBuilder();
         sql.Append(@"
 SELECT d.id, d.source, fts.title, fts.content_type, d.url,
-(bm25(fts, 10.0, 5.0, 1.0, 2.0, 8.0, 0.0) + CASE WHEN d.is_chosen_answer=1 AND $prio=1 THEN 2.0 ELSE 0 END) AS score,
+(bm25(fts, 10.0, 5.0, 1.0, 2.0, 8.0, 0.0) + CASE WHEN d.is_chosen_answer=1 AND $prio=1 THEN -2.0 ELSE 0 END) AS score,
 highlight(fts, 0, '<b>', '</b>') AS h_title,
 snippet(fts, 2, '<b>', '</b>', '...', 64) AS content_snippet,
 fts.keywords,

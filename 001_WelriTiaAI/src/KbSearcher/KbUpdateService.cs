@@ -97,8 +97,9 @@ internal sealed class KbUpdateService : IKbUpdateService
             // Downloading to a temp file and then moving keeps a partial download from replacing
             // the user KB.
             var tempPath = userKbPath + ".tmp";
-            await using (var stream = await httpClient.GetStreamAsync(DownloadEndpoint, cancellationToken))
-            await using (var fileStream = File.Create(tempPath))
+            // net48's streams have no DisposeAsync, so they are disposed synchronously.
+            using (var stream = await httpClient.GetStreamAsync(DownloadEndpoint, cancellationToken))
+            using (var fileStream = File.Create(tempPath))
             {
                 await stream.CopyToAsync(fileStream, cancellationToken);
             }

@@ -63,7 +63,7 @@ internal sealed class AiMcpToolSource(
             // Fire-and-forget: deliberately not awaited, so KB work never blocks
             // catalogue construction.
             _ = _kbHelper.InitializeAsync(kbUpdateService,
-                typeof(AiMcpToolSource).Assembly.Location, loadInBackground: false);
+                typeof(AiMcpToolSource).Assembly.Location, checkForUpdates: false);
         }
 
         // Wire user-context providers into the AIChatModelContext, so we can reuse its tool catalogue.
@@ -76,7 +76,7 @@ internal sealed class AiMcpToolSource(
             VpaxService = vpaxService,
             BpaAnalyzer = bpaAnalyzer,
             MacroProvider = macroProvider,
-            HasDataReadConsent = () => grants.Covers(PermissionResource.Data, PermissionAccess.Read),
+            HasDataReadConsent = () => grants.Covers(PermissionResource.ModelData, PermissionAccess.Read),
             PreferencesProvider = _preferencesProvider
         };
 
@@ -86,9 +86,10 @@ internal sealed class AiMcpToolSource(
             .GetTools()
             .OfType<TabularToolFunction>();
 
-        // Flag-exposed catalogue tools plus the tools served only over MCP.
+        // Flag-exposed catalogue tools plus the tools served only over MCP. The MCP list builds its own
+        // execute_csharp_script with these grants; a second tool of that name would fail the session.
         var serverTools = functions
-            .Where(t => t.ExposeOverMcp)
+            .Where(t => t.ExposeOverMcp && t is not ExecuteCSharpScriptFunction)
             .Concat(McpOnlyTools(grants));
 
         // There's an extra deny-list off of what's allowed in the app settings
@@ -116,7 +117,7 @@ internal sealed class AiMcpToolSource(
         {
             yield return new ExecuteCSharpScriptFunction(
                 modelManagerService, selectionProvider, grants,
-                documentAccessProvider, undoBatchName: McpUndoBatchName,
+                documentAccessProvider, changeReviewer: null, undoBatchName: McpUndoBatchName,
                 auditLog: _auditLog, policies: policies, policyEnforcement: policyEnforcement,
                 preferencesProvider: _preferencesProvider);
             yield return new WriteCSharpScriptDocumentFunction(

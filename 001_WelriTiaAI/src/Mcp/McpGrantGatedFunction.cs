@@ -152,10 +152,10 @@ namespace WelriTia.AI.Mcp
             // Any resource not listed, including values added later, is shown as "Macros".
             return resource switch
             {
-                PermissionResource.Metadata => "Model metadata",
-                PermissionResource.Data => "Model data",
-                PermissionResource.BestPracticeAnalyzer => "Best Practice Analyzer",
-                PermissionResource.Document => "Documents",
+                PermissionResource.ModelMetadata => "Model metadata",
+                PermissionResource.ModelData => "Model data",
+                PermissionResource.Bpa => "Best Practice Analyzer",
+                PermissionResource.Documents => "Documents",
                 _ => "Macros",
             };
         }

@@ -11,11 +11,11 @@ internal readonly record struct McpToolRequirement(
     PermissionResource Resource, PermissionAccess Access)
 {
     /// <summary>Metadata read.</summary>
-    public static readonly McpToolRequirement MetadataRead = new(PermissionResource.Metadata, PermissionAccess.Read);
+    public static readonly McpToolRequirement MetadataRead = new(PermissionResource.ModelMetadata, PermissionAccess.Read);
     /// <summary>Metadata write.</summary>
-    public static readonly McpToolRequirement MetadataWrite = new(PermissionResource.Metadata, PermissionAccess.Write);
+    public static readonly McpToolRequirement MetadataWrite = new(PermissionResource.ModelMetadata, PermissionAccess.Write);
     /// <summary>Data read.</summary>
-    public static readonly McpToolRequirement DataRead = new(PermissionResource.Data, PermissionAccess.Read);
+    public static readonly McpToolRequirement DataRead = new(PermissionResource.ModelData, PermissionAccess.Read);
     /// <summary>BPA read.</summary>
     public static readonly McpToolRequirement BpaRead = new(PermissionResource.Bpa, PermissionAccess.Read);
     /// <summary>BPA write.</summary>

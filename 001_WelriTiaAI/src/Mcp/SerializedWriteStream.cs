@@ -38,7 +38,12 @@ namespace WelriTia.AI.Mcp
             finally { _writeLock.Release(); }
         }
 
+#if NETFRAMEWORK
+        // Stream has no memory overload before .NET Core 2.1: this one stands beside the array overload.
+        public async ValueTask WriteAsync(ReadOnlyMemory<byte> buffer, CancellationToken cancellationToken = default)
+#else
         public override async ValueTask WriteAsync(ReadOnlyMemory<byte> buffer, CancellationToken cancellationToken = default)
+#endif
         {
             await _writeLock.WaitAsync(cancellationToken).ConfigureAwait(false);
             try { await _inner.WriteAsync(buffer, cancellationToken).ConfigureAwait(false); }

@@ -105,7 +105,7 @@ internal sealed class UpdateDocumentContentFunction : TabularToolFunction
             {
                 // Writing to an open document uses the same consent kind as creating scripts.
                 var consentResult = await _consentService.CheckOrRequestConsentAsync(
-                    ConsentType.CreateScripts,
+                    ConsentType.DocumentWrite,
                     string.Format(AIStrings.ConsentContext_UpdateDocument, document.Title),
                     cancellationToken);
 
@@ -196,7 +196,7 @@ internal sealed class GetDocumentContentFunction : TabularToolFunction
             {
                 // Consent is asked after the lookup, so the prompt can name the document.
                 var consentResult = await _consentService.CheckOrRequestConsentAsync(
-                    ConsentType.ReadScripts,
+                    ConsentType.DocumentRead,
                     string.Format(AIStrings.ConsentContext_ReadDocument, document.Title),
                     cancellationToken);
 

@@ -211,9 +211,9 @@ namespace WelriTia.AI.Tools
 
             // Taken after Enter so the output captured below is the one scoped to this run.
             var agentContext = AgentContext.Current;
-            // The grant decides whether the scripting gate lets this run through; disposing the
+            // The model-data read grant decides whether the script may read data; disposing the
             // gate on exit ends the script scope.
-            using var gate = agentContext.BeginScript(_grants.Covers(PermissionResource.TransientCsharpScript, PermissionAccess.Execute));
+            using var gate = agentContext.BeginScript(_grants.Covers(PermissionResource.ModelData, PermissionAccess.Read));
 
             // Cascading changes are switched for the duration of the script and restored afterwards.
             var cascading = handler.ApplyCascadingChanges;
@@ -384,7 +384,7 @@ namespace WelriTia.AI.Tools
                 {
                     model = g.RootErrors[0].ObjectName,
                     error = g.RootErrors[0].Message.Message,
-                    resolved = ModelMessageReport.Dependents(g.Dependents)
+                    resolved = ModelMessageReport.Dependents(g.Dependents, MaxNamedObjects)
                 })
                 .ToList();
 

@@ -93,7 +93,7 @@ internal sealed class ExecuteDaxQueryFunction : TabularToolFunction
             var consentReason = string.IsNullOrEmpty(description)
                 ? string.Format(AIStrings.ConsentContext_ExecuteDaxQuery, TruncateQuery(query))
                 : string.Format(AIStrings.ConsentContext_ExecuteDaxQueryWithDescription, description, TruncateQuery(query, 150));
-            var consentResult = await _consentService.CheckOrRequestConsentAsync(ConsentType.ExecuteDaxQueryResults, consentReason, cancellationToken);
+            var consentResult = await _consentService.CheckOrRequestConsentAsync(ConsentType.QueryData, consentReason, cancellationToken);
             if (!consentResult.Granted)
                 return ConsentDenialResult.For(consentResult, "Executing a DAX query",
                     "Query execution declined: User did not consent to sharing query results with the AI.");
@@ -150,7 +150,7 @@ internal sealed class ExecuteDaxQueryFunction : TabularToolFunction
             sb.AppendLine($"Columns: {table.Columns.Count}");
             sb.AppendLine();
 
-            var columnNames = table.Columns.Cast<DataColumn>()
+            var columnNames = table.Columns.Cast<System.Data.DataColumn>()
                 .Select(c => MarkdownTable.EscapeCell(c.ColumnName))
                 .ToList();
 

@@ -65,7 +65,7 @@ internal sealed class GetBpaRuleResultsFunction : TabularToolFunction
         // Running analysis reveals model internals even when no rule is violated.
         if (_consentService is not null)
         {
-            var consent = await _consentService.CheckOrRequestConsentAsync(ConsentType.TabularModelRead, AIStrings.ConsentContext_RunBpa, cancellationToken);
+            var consent = await _consentService.CheckOrRequestConsentAsync(ConsentType.ModelMetadata, AIStrings.ConsentContext_RunBpa, cancellationToken);
             if (!consent.Granted)
             {
                 return ConsentDenialResult.For(consent, "Running the Best Practice Analyzer", "BPA analysis was denied because consent was not granted.");

@@ -53,7 +53,7 @@ internal sealed class GetCompactModelMetadataFunction : AIFunction
         // Require consent to access metadata
         var consentResult = _consentService is null
             ? null
-            : await _consentService.CheckOrRequestConsentAsync(ConsentType.AccessModelMetadata, AIStrings.ConsentContext_AccessModelMetadata);
+            : await _consentService.CheckOrRequestConsentAsync(ConsentType.ModelMetadata, AIStrings.ConsentContext_AccessModelMetadata);
         // A null consent service gives a null result, which lets the call through; only an
         // explicit refusal stops it.
         if (consentResult is not null && !consentResult.Granted)

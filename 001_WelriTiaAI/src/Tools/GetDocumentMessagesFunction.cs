@@ -126,7 +126,7 @@ internal sealed class GetDocumentMessagesFunction : TabularToolFunction
             ModelMessageReport.Warnings(messages.Count(m => m.Severity == MessageType.Warning)) };
         // Info appears in the summary only when non-zero, while errors and warnings always appear,
         // even as zero.
-        var infos = messages.Count(m => m.Severity == MessageType.Info);
+        var infos = messages.Count(m => m.Severity == MessageType.Information);
         if (infos > 0) parts.Add($"{infos} info");
         var summary = $"{document.Title} ({document.Type}, id {document.Id}): {string.Join("; ", parts)}.";
 

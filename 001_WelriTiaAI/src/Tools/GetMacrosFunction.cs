@@ -58,7 +58,7 @@ namespace WelriTia.AI.Tools
             // check.
             if (_consentService != null)
             {
-                var consent = await _consentService.CheckOrRequestConsentAsync(Shared.Services.AI.ConsentType.ScriptMacrosAccess, null, cancellationToken);
+                var consent = await _consentService.CheckOrRequestConsentAsync(Shared.Services.AI.ConsentType.MacroRead, null, cancellationToken);
                 if (!consent.Granted)
                     return ConsentDenialResult.For(consent, "Reading the macro library", "Macro access was denied because consent was not granted.");
             }

@@ -61,7 +61,7 @@ namespace WelriTia.AI.Tools
             // returned.
             if (_consentService != null)
             {
-                var accessConsent = await _consentService.CheckOrRequestConsentAsync(ConsentType.ModelMetadataAccess, AIStrings.ConsentContext_AccessModelMetadata, cancellationToken);
+                var accessConsent = await _consentService.CheckOrRequestConsentAsync(ConsentType.ModelMetadata, AIStrings.ConsentContext_AccessModelMetadata, cancellationToken);
                 if (!accessConsent.Granted)
                 {
                     return ConsentDenialResult.For(accessConsent, "Reading the model metadata", "Model metadata access was denied because consent was not granted.");

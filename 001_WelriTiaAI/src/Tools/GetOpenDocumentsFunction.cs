@@ -80,7 +80,7 @@ internal sealed class GetOpenDocumentsFunction : TabularToolFunction
         // Listing titles/ids is harmless, but content read requires code-read consent.
         if (includeContent && _consentService is not null)
         {
-            var consent = await _consentService.CheckOrRequestConsentAsync(ConsentType.CodeRead, AIStrings.ConsentContext_ReadOpenDocuments, cancellationToken);
+            var consent = await _consentService.CheckOrRequestConsentAsync(ConsentType.DocumentRead, AIStrings.ConsentContext_ReadOpenDocuments, cancellationToken);
             // A refused consent does not fail the call: the listing is still returned without
             // content. Without a consent service, content is read with no prompt.
             if (!consent.Granted) includeContent = false;

@@ -80,7 +80,7 @@ internal sealed class SearchModelFunction : TabularToolFunction
         // runs without prompting.
         if (_consentService is not null)
         {
-            var searchConsent = await _consentService.CheckOrRequestConsentAsync(ConsentType.Query, AIStrings.ConsentContext_AccessModelMetadata, cancellationToken);
+            var searchConsent = await _consentService.CheckOrRequestConsentAsync(ConsentType.ModelMetadata, AIStrings.ConsentContext_AccessModelMetadata, cancellationToken);
             if (!searchConsent.Granted)
             {
                 return ConsentDenialResult.For(searchConsent, "Searching the model metadata", "Model metadata access was denied because consent was not granted.");

@@ -56,9 +56,8 @@ namespace WelriTia.Shared.AdvancedRefresh
             }
 
             writer.WritePropertyName(propertyName);
-            // The enum binds to the writer's object overload, so its form is whatever that
-            // overload writes for enums.
-            writer.WriteValue(overriddenValue);
+            // Written by name, the form the FromJson readers parse back.
+            writer.WriteValue(overriddenValue.ToString());
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Identity.Client;
 using WelriTia.Shared.Services;
-using WelriTia.UI;
 
 namespace WelriTia.Shared.Infrastructure
 {

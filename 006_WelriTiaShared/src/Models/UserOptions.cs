@@ -14,6 +14,7 @@ using WelriTia.TOMWrapper.Serialization;
 using WelriTia.TOMWrapper.Undo;
 using WelriTia.TOMWrapper.Utils;
 using WelriTia.Utils.Serialization;
+using ImpersonationMode = Microsoft.AnalysisServices.Tabular.ImpersonationMode;
 
 namespace WelriTia.Shared.Models
 {

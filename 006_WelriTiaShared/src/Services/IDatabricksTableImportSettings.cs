@@ -1,6 +1,4 @@
-using WelriTia.ImportExport;
 using WelriTia.Services;
-using WelriTia.UI.Controls;
 
 namespace WelriTia.Shared.Services
 {

@@ -1,4 +1,3 @@
-using WelriTia.ImportExport;
 
 namespace WelriTia.Shared.Services
 {

@@ -1,5 +1,4 @@
 using Dax.Metadata.DirectLake;
-using M.Analyzer.Psi;
 using Microsoft.Fabric.Api.Core.Models;
 using Microsoft.Identity.Client;
 using System.Collections.Generic;
@@ -8,7 +7,6 @@ using System.Data;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using WelriTia.Shared.Forms;
 using WelriTia.Shared.Services.Connectivity;
 using WelriTia.TOMWrapper;
 

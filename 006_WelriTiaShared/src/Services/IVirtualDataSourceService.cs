@@ -1,4 +1,3 @@
-using M.Analyzer.Psi;
 using System;
 using System.Collections.Generic;
 using WelriTia.Shared.Services.Connectivity;

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using WelriTia.Scripting;
 using WelriTia.TOMWrapper;
 using WelriTia.Utils;
-using WelriTia.UI.Extensions;
 using WelriTia.Shared.Services;
 
 namespace WelriTia.Shared.Services

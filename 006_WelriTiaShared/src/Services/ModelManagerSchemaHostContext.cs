@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WelriTia.Application.Scripting;
 using WelriTia.TOMWrapper;
 
 namespace WelriTia.Shared.Services;

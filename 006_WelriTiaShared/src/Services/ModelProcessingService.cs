@@ -415,4 +415,175 @@ namespace WelriTia.Shared.Services
         public DateTime Started { get; internal set; } = DateTime.MinValue;
         public DateTime Stopped { get; private set; } = DateTime.MinValue;
     }
+
+    /// <summary>
+    /// The refresh queue of the open model: jobs run one at a time, in the order they were queued,
+    /// on a background thread, against the server the model is connected to.
+    /// </summary>
+    internal class ModelProcessingService : IModelProcessingService
+    {
+        private readonly IModelHandlerProvider modelHandlerProvider;
+        private readonly object sync = new();
+        private readonly Queue<ProcessingJob> queue = new();
+        private ProcessingJob current;
+        private bool cancelRequested;
+
+        public ModelProcessingService(IModelHandlerProvider modelHandlerProvider)
+        {
+            this.modelHandlerProvider = modelHandlerProvider;
+        }
+
+        private ITabularModelHandler Handler => modelHandlerProvider.ModelHandler;
+
+        /// <summary>
+        /// Only a model that is connected to a server can be refreshed.
+        /// </summary>
+        public bool CanProcess => ProcessingEnabled && Handler?.Database?.Server != null;
+        public bool IsPaused { get; private set; }
+        public bool IsProcessing { get { lock (sync) return current != null; } }
+        public ThreadSafeBindingList<IJobItem> JobItems { get; } = new();
+        public bool ProcessingEnabled { get; set; } = true;
+
+        public event EventHandler<ProcessingJobEventArgs> JobCompleted;
+        public event EventHandler<ProcessingJobFailedEventArgs> JobFailed;
+        public event EventHandler<ProcessingJobEventArgs> JobStarted;
+        public event EventHandler<ProcessingJobProgressEventArgs> ProgressReport;
+        public event EventHandler QueueChanged;
+
+        public void QueueProcessing(RefreshConfig refreshConfig) => Enqueue(new ModelProcessingJob(Handler.Database.Model, refreshConfig));
+        public void QueueProcessing(IEnumerable<Partition> partitions, RefreshConfig refreshConfig) => Enqueue(new PartitionProcessingJob(partitions.Select(p => p.MetadataObject), refreshConfig));
+        public void QueueProcessing(IEnumerable<Table> tables, RefreshConfig refreshConfig) => Enqueue(new TableProcessingJob(tables.Select(t => t.MetadataObject), refreshConfig));
+        public void QueueProcessing(Partition partition, RefreshConfig refreshConfig) => QueueProcessing(new[] { partition }, refreshConfig);
+        public void QueueProcessing(Table table, RefreshConfig refreshConfig) => QueueProcessing(new[] { table }, refreshConfig);
+
+        private void Enqueue(ProcessingJob job)
+        {
+            job.Status = JobStatus.Queued;
+            job.RequestID = Guid.NewGuid().ToString();
+            JobItems.SafeAdd(JobItem.FromJob(job));
+            lock (sync) queue.Enqueue(job);
+            QueueChanged?.Invoke(this, EventArgs.Empty);
+            StartNext();
+        }
+
+        private void StartNext()
+        {
+            ProcessingJob job;
+            lock (sync)
+            {
+                if (current != null || IsPaused || !ProcessingEnabled || queue.Count == 0) return;
+                job = current = queue.Dequeue();
+                cancelRequested = false;
+            }
+            System.Threading.Tasks.Task.Run(() => RunJob(job));
+        }
+
+        private void RunJob(ProcessingJob job)
+        {
+            var jobItem = job.JobItem;
+            job.Status = JobStatus.Running;
+            jobItem.Start();
+            JobStarted?.Invoke(this, new ProcessingJobEventArgs(job));
+            try
+            {
+                job.Run();
+                foreach (var warning in job.Warnings)
+                    JobItems.SafeAdd(jobItem.AddCustom(warning, CustomItemType.Warning));
+                job.Status = job.Warnings.Count > 0 ? JobStatus.SucceededWithIssue : JobStatus.Succeeded;
+                jobItem.SetSucceededStatus();
+                JobCompleted?.Invoke(this, new ProcessingJobEventArgs(job));
+            }
+            catch (Exception ex) when (cancelRequested)
+            {
+                jobItem.ErrorMessage = ex.Message;
+                job.Status = JobStatus.Cancelled;
+                jobItem.SetCancelStatus();
+                JobCompleted?.Invoke(this, new ProcessingJobEventArgs(job));
+            }
+            catch (Exception ex)
+            {
+                jobItem.ErrorMessage = ex.Message;
+                JobItems.SafeAdd(jobItem.AddCustom(ex.Message, CustomItemType.Error));
+                job.Status = JobStatus.Failed;
+                jobItem.SetFailStatus();
+                JobFailed?.Invoke(this, new ProcessingJobFailedEventArgs(job, ex.Message));
+            }
+            finally
+            {
+                lock (sync) current = null;
+                QueueChanged?.Invoke(this, EventArgs.Empty);
+                StartNext();
+            }
+        }
+
+        /// <summary>
+        /// Hands a progress event of the server to the job it belongs to, by its request id.
+        /// </summary>
+        public void HandleProgressEvent(ProgressReportEventArgs progress)
+        {
+            ProcessingJob job;
+            lock (sync) job = current;
+            if (job == null || (progress.RequestID != null && progress.RequestID != job.RequestID)) return;
+            job.JobItem.HandleProgressEvent(JobItems.SafeAdd, progress);
+            ProgressReport?.Invoke(this, new ProcessingJobProgressEventArgs(job, progress.IntegerData));
+        }
+
+        public void CancelCurrent()
+        {
+            lock (sync)
+            {
+                if (current == null) return;
+                cancelRequested = true;
+            }
+            Handler?.Database?.Server?.CancelCommand();
+        }
+
+        /// <summary>
+        /// Drops the queued jobs (they end as cancelled) and cancels the running one.
+        /// </summary>
+        public void CancelAll()
+        {
+            ClearQueued();
+            CancelCurrent();
+        }
+
+        public void ClearQueued()
+        {
+            List<ProcessingJob> dropped;
+            lock (sync)
+            {
+                dropped = queue.ToList();
+                queue.Clear();
+            }
+            foreach (var job in dropped)
+            {
+                job.Status = JobStatus.Cancelled;
+                job.JobItem.SetCancelStatus();
+            }
+            JobItems.SafeRemoveAll(i => i is JobItem j && dropped.Contains(j.Job));
+            QueueChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Removes the finished jobs and their detail rows from the list.
+        /// </summary>
+        public void ClearCompleted()
+        {
+            var finished = new HashSet<string>(JobItems.OfType<JobItem>().Where(j => j.Status is not (JobStatus.Queued or JobStatus.Running)).Select(j => j.Id));
+            JobItems.SafeRemoveAll(i => finished.Contains(i.Id) || (i.ParentId != null && finished.Any(id => i.ParentId == id || i.ParentId.StartsWith(id + "."))));
+        }
+
+        public void Pause()
+        {
+            IsPaused = true;
+            QueueChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Resume()
+        {
+            IsPaused = false;
+            QueueChanged?.Invoke(this, EventArgs.Empty);
+            StartNext();
+        }
+    }
 }

@@ -33,7 +33,7 @@ internal class SensitiveProcessor(ITelemetryProcessor next) : ITelemetryProcesso
 
     static readonly TrieReplaceOptions trieReplaceOptions = new()
     {
-        SkipFirstChar = true,
+        Automask = true,
     };
 
     /// <summary>

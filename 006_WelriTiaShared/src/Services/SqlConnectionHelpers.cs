@@ -62,7 +62,7 @@ namespace WelriTia.Shared.Services
         public static TableImportSettings GetTableImportSettings(this SqlConnectionStringBuilder builder)
         {
             // ServerType is set here because UpdateTableImportSettings never assigns it.
-            var tableImportSettings = new TableImportSettings { ServerType = ServerType.SqlServer };
+            var tableImportSettings = new TableImportSettings { ServerType = ServerType.Sql };
             builder.UpdateTableImportSettings(tableImportSettings);
             return tableImportSettings;
         }

@@ -136,7 +136,7 @@ namespace WelriTia.Shared.Services
                 || settings.Server.EndsWith(".datawarehouse.fabric.microsoft.com", StringComparison.OrdinalIgnoreCase);
 
             return SqlHelper.GetSampleSql(
-                serverIsDw ? RowLimitClause.SynapseTSQL : RowLimitClause.Standard,
+                serverIsDw ? RowLimitClause.TopWithoutNolock : RowLimitClause.Top,
                 SqlHelper.QuoteIdentifier(IdentifierQuoting.SquareBracket, schemaName, objectName),
                 maxRecords
                 );

@@ -54,7 +54,7 @@ namespace WelriTia.Shared.Services
             {
                 // Compares the whole connection string, so this also covers OneLake paths that did
                 // not split into two GUIDs.
-                if (allSettings.FirstOrDefault(s => s.ServerType == ServerType.RootPath && s.Server == dataSource.ImplicitDataSource.Connection) is TableImportSettings settings)
+                if (allSettings.FirstOrDefault(s => s.ServerType == ServerType.OneLake && s.Server == dataSource.ImplicitDataSource.Connection) is TableImportSettings settings)
                 {
                     settings.VirtualDataSource = dataSource;
                     return settings;
@@ -166,14 +166,14 @@ namespace WelriTia.Shared.Services
                 return Array.Empty<IImplicitDataSource>();
 
             var resolver = new ExternalQueryResolver(model, tableImportService);
-            var result = MAnalyzer.ParseExpression(mQuery, resolveCallback: resolver.Resolve);
+            var result = MAnalyzer.ParseExpression(mQuery, externalQuery: resolver.Resolve);
             return result.ImplicitSources.Select(TransformImplicitSource).ToList();
         }
 
         private IImplicitDataSource TransformImplicitSource(IImplicitDataSource input)
         {
             // Transform implicit data sources that point to Fabric Lakehouses
-            if (input.Options is MDataLakeOptions && input.ServerType == ServerType.RootPath && input.Connection.StartsWith(OneLakeUrl))
+            if (input.Options is MDataLakeOptions && input.ServerType == ServerType.OneLake && input.Connection.StartsWith(OneLakeUrl))
             {
                 // Lakehouse root paths are re-created with the FabricLakehouse type and without
                 // their options, keeping only the connection.

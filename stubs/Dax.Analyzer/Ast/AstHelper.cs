@@ -19,7 +19,12 @@ namespace Dax.Analyzer.Ast
 
         public static SemanticAnalysis Parse(TOM.Model model, string dax, ExpressionType type, IDependencyResolver resolver = null, TOM.Table table = null,
             EvaluationContext context = null, bool expandMeasures = false, DaxLocale locale = DaxLocale.English, SemanticEngineFeatures features = null,
-            ReferencingObject referencingObject = null, bool rowContextOfTable = false, IEnumerable<VariableScope> scopes = null)
+            ReferencingObject referencingObject = null, bool rowContextOfTable = false, IEnumerable<VariableScope> scopes = null) =>
+            Parse(model, dax, type, null, resolver, table, context, expandMeasures, locale, features, referencingObject, rowContextOfTable, scopes);
+
+        private static SemanticAnalysis Parse(TOM.Model model, string dax, ExpressionType type, DaxSource source, IDependencyResolver resolver, TOM.Table table,
+            EvaluationContext context, bool expandMeasures, DaxLocale locale, SemanticEngineFeatures features,
+            ReferencingObject referencingObject, bool rowContextOfTable, IEnumerable<VariableScope> scopes)
         {
             dax ??= "";
             if (type == ExpressionType.Auto) type = IsQuery(dax, locale) ? ExpressionType.DaxQuery : ExpressionType.DaxExpression;
@@ -33,7 +38,8 @@ namespace Dax.Analyzer.Ast
                     foreach (var v in s.Variables) next.Variables[v.Key] = v.Value;
                     scope = next;
                 }
-            var analyzer = new DaxSemanticAnalyzer(model, table, features, messages) { RowContextForHome = rowContextOfTable || type == ExpressionType.DaxCalculatedColumn };
+            tree.OwnSource ??= source ?? new DaxSource(type == ExpressionType.DaxQuery ? DaxSourceKind.Query : DaxSourceKind.Expression, dax, null, DaxProperty.None);
+            var analyzer = new DaxSemanticAnalyzer(model, table, features, messages) { RowContextForHome = rowContextOfTable || type == ExpressionType.DaxCalculatedColumn, ExpandMeasures = expandMeasures };
             if (!messages.Any(m => m.SyntaxError)) analyzer.Analyze(tree, context, scope);
             if (referencingObject != null) foreach (var m in messages) m.ReferencingObject = referencingObject;
             return new SemanticAnalysis(dax, tree, messages) { References = analyzer.References, Model = model, ReferencingObject = referencingObject };
@@ -72,13 +78,27 @@ namespace Dax.Analyzer.Ast
 
         /// <summary>A query the debugger steps through; the outer filter columns form the query's filter context.</summary>
         public static SemanticAnalysis ParseQueryDebug(TOM.Model model, string query, IEnumerable<TOM.Column> outerFilterColumns, SemanticEngineFeatures features) =>
-            Parse(model, query, ExpressionType.DaxQuery, null, null, OuterContext(outerFilterColumns), false, DaxLocale.English, features);
+            ParseQueryDebug(model, new DaxSource(DaxSourceKind.Query, query, null, DaxProperty.None), outerFilterColumns, features);
 
-        /// <summary>A measure the debugger steps through, as a DEFINE MEASURE declaration under a query node.</summary>
+        /// <summary>A query the debugger steps through, parsed from its source (measures are expanded into their expressions).</summary>
+        public static SemanticAnalysis ParseQueryDebug(TOM.Model model, DaxSource query, IEnumerable<TOM.Column> outerFilterColumns, SemanticEngineFeatures features) =>
+            Parse(model, query.Text, ExpressionType.DaxQuery, query, null, null, OuterContext(outerFilterColumns), true, DaxLocale.English, features, null, false, null);
+
+        /// <summary>
+        /// A measure the debugger steps through: a DAX script (DdlNode) declaring the measure, whose
+        /// expression is analyzed on the measure's table with the measures it references expanded.
+        /// Positions are those of the measure's expression.
+        /// </summary>
         public static SemanticAnalysis ParseMeasureDebug(TOM.Model model, TOM.Measure measure, IEnumerable<TOM.Column> outerFilterColumns, SemanticEngineFeatures features)
         {
-            var query = $"DEFINE MEASURE {Quote(measure.Table?.Name)}[{measure.Name.Replace("]", "]]")}] = {measure.Expression}\nEVALUATE {{ [{measure.Name.Replace("]", "]]")}] }}";
-            return Parse(model, query, ExpressionType.DaxQuery, null, null, OuterContext(outerFilterColumns), false, DaxLocale.English, features);
+            var source = new DaxSource(DaxSourceKind.Implicit, measure.Expression, measure, DaxProperty.Expression);
+            var sa = Parse(model, source.Text, ExpressionType.DaxExpression, source, null, measure.Table, OuterContext(outerFilterColumns), true, DaxLocale.English, features, null, false, null);
+            var ddl = new DdlNode(null) { Text = source.Text, OwnSource = source, FromChar = 0, ToChar = source.Text.Length - 1 };
+            var obj = ddl.Add(new DdlObjectNode(null, TOM.ObjectType.Measure, measure.Table?.Name, measure.Name) { Text = source.Text, FromChar = 0, ToChar = source.Text.Length - 1 });
+            obj.Add(sa.SemanticTree);
+            ddl.EvaluationContext = obj.EvaluationContext = sa.SemanticTree?.EvaluationContext;
+            ddl.Result = obj.Result = sa.SemanticTree?.Result;
+            return new SemanticAnalysis(source.Text, ddl, sa.Messages) { References = sa.References, Model = model };
         }
 
         private static EvaluationContext OuterContext(IEnumerable<TOM.Column> columns)
@@ -88,7 +108,7 @@ namespace Dax.Analyzer.Ast
             {
                 var f = new FilterContext();
                 f.Add(null, columns.Select(c => new DaxColumn(c)));
-                ctx.LocalContexts.Add(f);
+                ctx.Contexts.Add(f);
             }
             return ctx;
         }

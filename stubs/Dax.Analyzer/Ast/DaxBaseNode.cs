@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dax.Analyzer.Parser;
 using Antlr4.Runtime;
 
 namespace Dax.Analyzer.Ast
@@ -14,7 +15,7 @@ namespace Dax.Analyzer.Ast
 
         /// <summary>The parse context this node was built from (null for nodes made by code).</summary>
         public ParserRuleContext Context { get; internal set; }
-        public DaxBaseNode Parent { get; internal set; }
+        public DaxBaseNode Parent { get; set; }
         public List<DaxBaseNode> Children { get; } = new List<DaxBaseNode>();
 
         /// <summary>Position of the node's first character in the text.</summary>
@@ -45,10 +46,23 @@ namespace Dax.Analyzer.Ast
         public bool IsLeaf => Children.Count == 0;
 
         /// <summary>In the body a user-defined function call expands to: the parameter reference this argument stands for.</summary>
-        public DaxBaseNode ParamRefNode { get; internal set; }
+        public ParamRefNode ParamRefNode { get; internal set; }
 
         /// <summary>The node's own text.</summary>
-        public string GetSource() => Text == null || FromChar < 0 || ToChar < FromChar || ToChar >= Text.Length ? "" : Text.Substring(FromChar, ToChar - FromChar + 1);
+        internal string SourceText => Text == null || FromChar < 0 || ToChar < FromChar || ToChar >= Text.Length ? "" : Text.Substring(FromChar, ToChar - FromChar + 1);
+
+        /// <summary>Set on the node a text was parsed into: the document the text belongs to.</summary>
+        internal DaxSource OwnSource { get; set; }
+
+        /// <summary>The document (query, or an expression of a model object) whose text the node was parsed from.</summary>
+        public DaxSource GetSource() => Ancestors(true).Select(n => n.OwnSource).FirstOrDefault(s => s != null);
+
+        /// <summary>The characters of the text the node was parsed from, on the node the text was parsed into (null on the others).</summary>
+        public DaxCharStream GetCharStream() => OwnSource != null && Text != null ? new DaxCharStream(Text) : null;
+
+        /// <summary>True when the node's evaluation turns the row contexts around it into filters.</summary>
+        public bool ContextTransition => EvaluationContext?.LocalContexts.OfType<Dax.Analyzer.ContextTransition>().Any(t => t.SourceNode == this) == true;
+
 
         internal T Add<T>(T child) where T : DaxBaseNode
         {
@@ -87,6 +101,22 @@ namespace Dax.Analyzer.Ast
             }
         }
 
+        /// <summary>Depth first, going into the children of the nodes the predicate accepts only.</summary>
+        public IEnumerable<DaxBaseNode> Dfs(Func<DaxBaseNode, bool> enumerateChildren, bool includeSelf = true)
+        {
+            var stack = new Stack<DaxBaseNode>();
+            stack.Push(this);
+            while (stack.Count > 0)
+            {
+                var n = stack.Pop();
+                if (n != this || includeSelf) yield return n;
+                if (n == this || enumerateChildren(n))
+                    for (int i = n.Children.Count - 1; i >= 0; i--) stack.Push(n.Children[i]);
+            }
+        }
+
+        public IEnumerable<DaxBaseNode> Bfs(bool includeSelf) => includeSelf ? Bfs() : Bfs().Skip(1);
+
         /// <summary>Breadth first, level by level.</summary>
         public IEnumerable<DaxBaseNode> Bfs()
         {
@@ -102,6 +132,6 @@ namespace Dax.Analyzer.Ast
 
         public IEnumerable<DaxBaseNode> Descendants(bool includeSelf = false) => includeSelf ? Dfs() : Dfs().Skip(1);
 
-        public override string ToString() => $"{GetType().Name} {GetSource()}";
+        public override string ToString() => $"{GetType().Name} {SourceText}";
     }
 }

@@ -101,17 +101,6 @@ namespace Dax.Analyzer.Util
     }
 }
 
-namespace Dax.Analyzer
-{
-    /// <summary>A parameter of a user-defined function, as a variable its body can reference.</summary>
-    public abstract class UdfParamAbstract : Ast.VariableDeclarationNode
-    {
-        protected UdfParamAbstract() : base(null, null) { }
-        public new abstract string Name { get; }
-        public abstract Ast.DaxBaseNode DeclaringNode { get; }
-    }
-}
-
 namespace Dax.Analyzer.Contexts { internal static class ContextsNamespace { } }
 namespace Dax.Analyzer.Interfaces { internal static class InterfacesNamespace { } }
 namespace Dax.Analyzer.Symbols { internal static class SymbolsNamespace { } }

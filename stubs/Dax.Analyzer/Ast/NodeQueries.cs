@@ -69,12 +69,6 @@ namespace Dax.Analyzer.Ast
             public int ArgIndex => node.Parent == null ? -1 : node.Parent.Children.IndexOf(node);
         }
 
-        extension(VariableDeclarationNode declaration)
-        {
-            /// <summary>The variable the declaration declares (the declaration stands for it).</summary>
-            public VariableDeclarationNode Variable => declaration;
-        }
-
         extension(DaxColumn column)
         {
             /// <summary>A model column that is hidden or private; added columns are neither.</summary>
@@ -141,12 +135,12 @@ namespace Dax.Analyzer.Ast
         /// The variables the node may refer to: those declared before it in each VAR block around
         /// it, innermost last.
         /// </summary>
-        public static List<VariableDeclarationNode> GetVariables(this DaxBaseNode node)
+        public static List<DaxVariable> GetVariables(this DaxBaseNode node)
         {
-            var result = new List<VariableDeclarationNode>();
+            var result = new List<DaxVariable>();
             for (DaxBaseNode child = node, n = node?.Parent; n != null; child = n, n = n.Parent)
                 if (n is VariableDeclarationBlockNode block)
-                    result.InsertRange(0, block.Children.TakeWhile(c => c != child).OfType<VariableDeclarationNode>());
+                    result.InsertRange(0, block.Children.TakeWhile(c => c != child).OfType<VariableDeclarationNode>().Select(v => v.Variable));
             return result;
         }
 

@@ -325,6 +325,7 @@ namespace Dax.Analyzer.Ast
     {
         public ExpandedMeasureRefNode(ParserRuleContext ctx, string table, string measure) : base(ctx, table, measure) { }
         public DaxBaseNode Expression => Children.FirstOrDefault();
+        public DaxBaseNode MeasureExpression => Expression;
     }
 
     /// <summary>A reference to a calendar of the model (in time intelligence functions).</summary>
@@ -343,7 +344,9 @@ namespace Dax.Analyzer.Ast
         public string Name { get; }
         public VariableDeclarationNode Declaration { get; internal set; }
         public VariableDeclarationNode DeclarationNode => Declaration;
-        public VariableDeclarationNode Variable => Declaration;
+        /// <summary>The variable the name resolves to (a VAR, or a parameter of the user-defined function whose body holds the reference).</summary>
+        public DaxVariable Variable { get => variable ?? Declaration?.Variable; internal set => variable = value; }
+        private DaxVariable variable;
     }
 
     /// <summary>A reference to a parameter inside a user-defined function's body.</summary>
@@ -352,6 +355,10 @@ namespace Dax.Analyzer.Ast
         public ParamRefNode(ParserRuleContext ctx, string name) : base(ctx) { Name = name; }
         public string Name { get; }
         public UdfParamDefinitionNode Parameter { get; internal set; }
+        /// <summary>In a body bound to a call: the parameter of the call the reference names.</summary>
+        public UdfParamAbstract Param { get; internal set; }
+        /// <summary>In a body bound to a call: the call's argument for the parameter.</summary>
+        public DaxBaseNode Argument { get; internal set; }
     }
 
     /// <summary>VAR name = expression.</summary>
@@ -364,13 +371,23 @@ namespace Dax.Analyzer.Ast
         public int NameToChar { get; internal set; }
         /// <summary>Whether a reference uses the variable.</summary>
         public bool IsUsed { get; internal set; }
+        /// <summary>The variable the declaration declares.</summary>
+        public DaxVariable Variable => variable ??= new DaxVariable(Name, this);
+        private DaxVariable variable;
+        public DaxBaseNode VariableExpression => Expression;
+    }
+
+    /// <summary>A node that declares variables: a VAR block, or a query's DEFINE block.</summary>
+    public interface IVariableDeclarationBlock
+    {
+        List<VariableDeclarationNode> Variables { get; }
     }
 
     /// <summary>VAR ... VAR ... RETURN expression: the declarations, then the body as the last child.</summary>
-    public class VariableDeclarationBlockNode : DaxBaseNode
+    public class VariableDeclarationBlockNode : DaxBaseNode, IVariableDeclarationBlock
     {
         public VariableDeclarationBlockNode(ParserRuleContext ctx) : base(ctx) { }
-        public IEnumerable<VariableDeclarationNode> Variables => Children.OfType<VariableDeclarationNode>();
+        public List<VariableDeclarationNode> Variables => Children.OfType<VariableDeclarationNode>().ToList();
         public DaxBaseNode Body => Children.LastOrDefault() is VariableDeclarationNode ? null : Children.LastOrDefault();
         public DaxBaseNode Return => Body;
         public DaxBaseNode ReturnExpression => Body;
@@ -397,12 +414,14 @@ namespace Dax.Analyzer.Ast
     }
 
     /// <summary>A query: its DEFINE declarations and EVALUATE statements.</summary>
-    public class QueryNode : DaxBaseNode
+    public class QueryNode : DaxBaseNode, IVariableDeclarationBlock
     {
         public QueryNode(ParserRuleContext ctx) : base(ctx) { }
         public IEnumerable<DeclarationNode> Declarations => Children.OfType<DeclarationNode>();
         public IEnumerable<VariableDeclarationNode> Variables => Children.OfType<VariableDeclarationNode>();
-        public IEnumerable<EvaluateNode> EvaluateStatements => Children.OfType<EvaluateNode>();
+        public List<VariableDeclarationNode> VariableDeclarations => Variables.ToList();
+        List<VariableDeclarationNode> IVariableDeclarationBlock.Variables => VariableDeclarations;
+        public List<EvaluateNode> EvaluateStatements => Children.OfType<EvaluateNode>().ToList();
         public IEnumerable<MeasureDeclarationNode> Measures => Children.OfType<MeasureDeclarationNode>();
         public IEnumerable<ColumnDeclarationNode> Columns => Children.OfType<ColumnDeclarationNode>();
         public IEnumerable<TableDeclarationNode> Tables => Children.OfType<TableDeclarationNode>();
@@ -448,6 +467,7 @@ namespace Dax.Analyzer.Ast
     {
         public ColumnNameNode(ParserRuleContext ctx, string name) : base(ctx, LiteralType.String, name) { }
         public string Name => Value;
+        public string ColumnName => Value;
     }
 
     /// <summary>A DEFINE declaration (MEASURE, COLUMN, TABLE, FUNCTION).</summary>

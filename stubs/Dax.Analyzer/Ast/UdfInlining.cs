@@ -66,15 +66,20 @@ namespace Dax.Analyzer.Ast
             SubType == ParamSubType.Anything ? null : SubType.ToString().ToUpperInvariant(), IsExpr == null ? null : IsExpr.Value ? "EXPR" : "VAL" }.Where(w => w != null));
     }
 
-    /// <summary>A parameter of the called function, seen as a variable of its body.</summary>
-    public class UdfParamVariable : VariableDeclarationNode
+    /// <summary>A parameter of the called function, seen as a variable of its body, bound to the call's argument.</summary>
+    public class UdfParamVariable : UdfParamAbstract
     {
-        public UdfParamVariable(string name, int index, UdfParamSpec spec) : base(null, name) { Index = index; ParamSpec = spec; }
+        public UdfParamVariable(string name, int index, UdfParamSpec spec, UdfParamDefinitionNode definition = null, DaxBaseNode argument = null)
+            : base(name, definition) { Index = index; ParamSpec = spec; Argument = argument; }
         /// <summary>Position among the parameters (and the call's arguments).</summary>
         public int Index { get; }
         public UdfParamSpec ParamSpec { get; }
         /// <summary>How often the body refers to the parameter.</summary>
         public int References { get; internal set; }
+        /// <summary>The call's argument for the parameter (null when the call leaves it out).</summary>
+        public DaxBaseNode Argument { get; }
+        public override DaxBaseNode Expression => Argument;
+        public override bool PassByRef => ParamSpec.Kind == EvalKind.Block;
     }
 
     public partial class UdfInvocationNode
@@ -103,28 +108,43 @@ namespace Dax.Analyzer.Ast
             expanded = true;
             var messages = new List<DocumentMessage>();
             UdfDefinitionNode definition = null;
+            DaxSource source = null;
             if (UdfDeclarationNode != null && Root.Text != null)
+            {
                 definition = AstBuilder.Build(Root.Text, DaxLocale.English, Root is QueryNode, messages).Dfs().OfType<FunctionDeclarationNode>()
                     .FirstOrDefault(d => d.FromChar == UdfDeclarationNode.FromChar)?.Definition;
+                source = UdfDeclarationNode.GetSource();
+            }
             else if (Udf?.Expression != null)
+            {
                 definition = AstBuilder.Build(Udf.Expression, DaxLocale.English, false, messages, udf: true).Dfs().OfType<UdfDefinitionNode>().FirstOrDefault();
+                source = new DaxSource(DaxSourceKind.Implicit, Udf.Expression, Udf, DaxProperty.Expression);
+            }
             if (definition == null) return;
             var defs = definition.Parameters;
-            parameters = defs.Select((p, i) => new UdfParamVariable(p.Name, i, UdfParamSpec.Of(p))).ToList();
+            parameters = defs.Select((p, i) => new UdfParamVariable(p.Name, i, UdfParamSpec.Of(p), p, Arg(i))).ToList();
             body = definition.Body;
             if (body == null) return;
+            // The body hangs under the call (without being one of its children) and keeps the text it comes from.
+            body.Parent = this;
+            body.OwnSource = source ?? new DaxSource(DaxSourceKind.Implicit, body.Text, null, DaxProperty.Expression);
             foreach (var reference in body.Dfs().OfType<ParamRefNode>().ToList())
             {
                 var parameter = parameters.FirstOrDefault(p => p.Name.Equals(reference.Name, StringComparison.OrdinalIgnoreCase));
                 if (parameter == null) continue;
                 parameter.References++;
                 var argument = Arg(parameter.Index);
-                DaxBaseNode replacement = parameter.ParamSpec.Kind == EvalKind.Block && argument != null
+                reference.Param = parameter;
+                reference.Argument = argument;
+                var byExpression = parameter.ParamSpec.Kind == EvalKind.Block && argument != null;
+                DaxBaseNode replacement = byExpression
                     ? CopyOfArgument(argument)
-                    : new VariableRefNode(reference.Context, reference.Name) { Declaration = parameter, FromChar = reference.FromChar, ToChar = reference.ToChar, Text = reference.Text };
+                    : new VariableRefNode(reference.Context, reference.Name) { Variable = parameter, FromChar = reference.FromChar, ToChar = reference.ToChar, Text = reference.Text };
                 if (replacement == null) continue;
-                replacement.ParamRefNode = replacement is VariableRefNode ? null : reference;
-                if (reference.Parent == null) body = replacement;
+                replacement.ParamRefNode = byExpression ? reference : null;
+                // A copy of the argument keeps the caller's text as its source.
+                if (byExpression) replacement.OwnSource = argument.GetSource();
+                if (reference.Parent == null || ReferenceEquals(reference, body)) { body = replacement; body.Parent = this; body.OwnSource ??= source; continue; }
                 else reference.Parent.Children[reference.Parent.Children.IndexOf(reference)] = replacement;
                 replacement.Parent = reference.Parent;
             }

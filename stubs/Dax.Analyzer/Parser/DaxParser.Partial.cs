@@ -21,6 +21,10 @@ namespace Dax.Analyzer.Parser
         public const int PARENS_OPEN = LPAREN;
         public const int PARENS_CLOSE = RPAREN;
         public const int BRACKETED_IDENTIFIER = COLUMN_REF;
+
+        // The functions callers match a call's function against.
+        public const DaxFunction CALCULATE = DaxFunction.CALCULATE;
+        public const DaxFunction CALCULATETABLE = DaxFunction.CALCULATETABLE;
     }
 
     /// <summary>Other names for the lexer's token types.</summary>

@@ -6,7 +6,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dax.Analyzer.Parser;
 using Dax.Analyzer.Ast;
+using Dax.Analyzer.Internal;
 using Dax.Analyzer.Util;
 using TOM = Microsoft.AnalysisServices.Tabular;
 
@@ -17,7 +19,7 @@ namespace Dax.Analyzer
         private readonly TOM.Model model;
         private readonly TOM.Table homeTable;
         private readonly SemanticEngineFeatures features;
-        private readonly List<DocumentMessage> messages;
+        private List<DocumentMessage> messages;
         private readonly Dictionary<object, List<DaxLink>> references = new Dictionary<object, List<DaxLink>>();
         private readonly Dictionary<string, MeasureDeclarationNode> queryMeasures = new Dictionary<string, MeasureDeclarationNode>(StringComparer.OrdinalIgnoreCase);
         private readonly List<ColumnDeclarationNode> queryColumns = new List<ColumnDeclarationNode>();
@@ -61,7 +63,7 @@ namespace Dax.Analyzer
         {
             if (target == null) return;
             if (!references.TryGetValue(target, out var list)) references[target] = list = new List<DaxLink>();
-            list.Add(new DaxLink { StartIndex = node.FromChar, StopIndex = node.ToChar, Text = node.GetSource(), FullyQualified = qualified });
+            list.Add(new DaxLink { StartIndex = node.FromChar, StopIndex = node.ToChar, Text = node.SourceText, FullyQualified = qualified });
         }
 
         private TOM.Table FindTable(string name) => name == null ? null : model?.Tables.FirstOrDefault(t => t.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
@@ -111,7 +113,7 @@ namespace Dax.Analyzer
                     Visit(e.Expression, ctx, scope, new EvaluationRule(EvaluationRuleType.Table));
                     e.Result = e.Expression?.Result ?? DaxResult.Unknown;
                     if (e.Expression?.Result?.IsScalar == true) Error(e.Expression, "EVALUATE needs a table expression.");
-                    foreach (var item in e.OrderBy) { Visit(item, RowOf(ctx, e, e.Result), scope, rule); }
+                    foreach (var item in e.OrderBy) { Visit(item, RowOf(ctx, e, e.Result, e.Expression), scope, rule); }
                     if (e.StartAt != null) foreach (var v in e.StartAt) Visit(v, ctx, scope, rule);
                     break;
                 case OrderByNode or StartAtNode or ParenthesesNode:
@@ -136,9 +138,15 @@ namespace Dax.Analyzer
                     vd.Result = vd.Expression?.Result ?? DaxResult.Unknown;
                     break;
                 case VariableRefNode vr:
-                    vr.Declaration = scope.Find(vr.Name);
-                    if (vr.Declaration == null) Error(vr, $"Cannot find variable '{vr.Name}'.");
-                    else { vr.Declaration.IsUsed = true; vr.Result = vr.Declaration.Result ?? DaxResult.Unknown; }
+                    var variable = vr.Variable ?? scope.Find(vr.Name);
+                    if (variable == null) Error(vr, $"Cannot find variable '{vr.Name}'.");
+                    else
+                    {
+                        vr.Variable = variable;
+                        vr.Declaration = variable.DeclaringNode as VariableDeclarationNode;
+                        if (vr.Declaration != null) vr.Declaration.IsUsed = true;
+                        vr.Result = variable.Result ?? DaxResult.Unknown;
+                    }
                     vr.Result ??= DaxResult.Unknown;
                     break;
                 case ParamRefNode pr:
@@ -154,11 +162,11 @@ namespace Dax.Analyzer
                     tc.Result = DaxResult.Table(Enumerable.Range(1, width).Select(i => new DaxColumn("", width == 1 ? "Value" : "Value" + i, tc.Children.FirstOrDefault()?.Result?.DataType ?? TOM.DataType.Variant)));
                     break;
                 case UnaryNode u:
-                    Visit(u.Operand, ctx, scope, rule);
+                    Visit(u.Operand, ctx, scope, OperandRule(rule));
                     u.Result = DaxResult.Scalar(u.Operator == UnaryOperator.Not ? TOM.DataType.Boolean : u.Operand?.Result?.DataType ?? TOM.DataType.Double);
                     break;
                 case InNode i:
-                    Visit(i.LeftExpression, ctx, scope, rule);
+                    Visit(i.LeftExpression, ctx, scope, OperandRule(rule));
                     Visit(i.Right, ctx, scope, new EvaluationRule(EvaluationRuleType.Table));
                     i.Result = DaxResult.Scalar(TOM.DataType.Boolean);
                     break;
@@ -173,7 +181,7 @@ namespace Dax.Analyzer
             node.Result ??= DaxResult.Unknown;
         }
 
-        private static EvaluationContext RowOf(EvaluationContext ctx, DaxBaseNode source, DaxResult table) => ctx.With(RowContext.CreateFor(source, table));
+        private static EvaluationContext RowOf(EvaluationContext ctx, DaxBaseNode source, DaxResult table, DaxBaseNode tableExpression) => ctx.With(RowContext.Of(source, table, tableExpression));
 
         private void VisitQuery(QueryNode q, EvaluationContext ctx, VariableScope scope)
         {
@@ -184,7 +192,7 @@ namespace Dax.Analyzer
             var queryScope = new VariableScope(scope);
             foreach (var child in q.Children)
             {
-                if (child is VariableDeclarationNode v) { Visit(v, ctx, queryScope, new EvaluationRule(EvaluationRuleType.Scalar)); queryScope.Variables[v.Name] = v; }
+                if (child is VariableDeclarationNode v) { Visit(v, ctx, queryScope, new EvaluationRule(EvaluationRuleType.Scalar)); queryScope.Variables[v.Name] = v.Variable; }
                 else if (child is ColumnDeclarationNode cd)
                 {
                     var table = cd.Table;
@@ -202,7 +210,7 @@ namespace Dax.Analyzer
             foreach (var v in b.Variables)
             {
                 Visit(v, ctx, inner, new EvaluationRule(EvaluationRuleType.Scalar));
-                inner.Variables[v.Name] = v;
+                inner.Variables[v.Name] = v.Variable;
             }
             Visit(b.Body, ctx, inner, new EvaluationRule(EvaluationRuleType.Scalar));
             b.Result = b.Body?.Result ?? DaxResult.Unknown;
@@ -217,7 +225,9 @@ namespace Dax.Analyzer
                 var r = new VariableRefNode(t.Context, t.TableName) { FromChar = t.FromChar, ToChar = t.ToChar, Text = t.Text };
                 Replace(t, r);
                 r.EvaluationContext = t.EvaluationContext; r.EvaluationRule = t.EvaluationRule; r.VariableScope = scope;
-                r.Declaration = v; v.IsUsed = true; r.Result = v.Result ?? DaxResult.Unknown;
+                r.Variable = v; r.Declaration = v.DeclaringNode as VariableDeclarationNode;
+                if (r.Declaration != null) r.Declaration.IsUsed = true;
+                r.Result = v.Result ?? DaxResult.Unknown;
                 return;
             }
             if (queryTables.TryGetValue(t.TableName, out var decl))
@@ -267,7 +277,7 @@ namespace Dax.Analyzer
                 // A variable holding a table can be followed by a column of that table: v[Col].
                 var v = c.VariableScope?.Find(c.TableName);
                 var vc = v?.Result?.Columns.FirstOrDefault(x => x.Name.Equals(c.ColumnName, StringComparison.OrdinalIgnoreCase));
-                if (vc != null) { v.IsUsed = true; Resolve(c, vc, true); return; }
+                if (vc != null) { if (v.DeclaringNode is VariableDeclarationNode vdn) vdn.IsUsed = true; Resolve(c, vc, true); return; }
                 Error(c, $"Cannot find table '{c.TableName}'.");
                 return;
             }
@@ -313,6 +323,7 @@ namespace Dax.Analyzer
                     m.Result = DaxResult.Scalar(type == TOM.DataType.Unknown ? TOM.DataType.Variant : type);
                     // A measure evaluated where there is a row context turns the rows into filters.
                     if (ctx.HasActiveRowContext) m.EvaluationContext = ctx.With(new ContextTransition(m, ctx.ActiveRowContexts));
+                    if (ExpandMeasures && m is not ExpandedMeasureRefNode) Expand(m, scope);
                     return;
                 }
             }
@@ -334,6 +345,51 @@ namespace Dax.Analyzer
             m.Result = DaxResult.Unknown;
         }
 
+        /// <summary>Replace measure references by ExpandedMeasureRefNodes holding the measure's analyzed expression.</summary>
+        internal bool ExpandMeasures { get; set; }
+        private readonly Stack<object> expanding = new Stack<object>();
+
+        private void Expand(MeasureRefNode m, VariableScope scope)
+        {
+            object key = (object)m.Declaration ?? m.Measure;
+            if (expanding.Contains(key)) return;
+            DaxBaseNode body;
+            if (m.Declaration != null)
+            {
+                // A measure of the query: its expression, parsed again from the query's text.
+                var root = m.Declaration.Root;
+                var expression = m.Declaration.Expression;
+                if (root.Text == null || expression == null) return;
+                body = AstBuilder.Build(root.Text, DaxLocale.English, root is QueryNode, new List<DocumentMessage>()).Dfs()
+                    .FirstOrDefault(n => n.FromChar == expression.FromChar && n.ToChar == expression.ToChar && n.GetType() == expression.GetType());
+                if (body == null) return;
+                body.Parent = null;
+                body.OwnSource = m.Declaration.GetSource();
+            }
+            else
+            {
+                if (string.IsNullOrWhiteSpace(m.Measure.Expression)) return;
+                var tree = AstBuilder.Build(m.Measure.Expression, DaxLocale.English, false, new List<DocumentMessage>());
+                body = tree;
+                body.OwnSource = new DaxSource(DaxSourceKind.Implicit, m.Measure.Expression, m.Measure, DaxProperty.Expression);
+            }
+            var e = new ExpandedMeasureRefNode(m.Context, m.TableName, m.MeasureName)
+            {
+                FromChar = m.FromChar, ToChar = m.ToChar, Text = m.Text, Measure = m.Measure, Declaration = m.Declaration,
+                ReferenceType = m.ReferenceType, EvaluationContext = m.EvaluationContext, EvaluationRule = m.EvaluationRule, VariableScope = m.VariableScope, Result = m.Result,
+            };
+            Replace(m, e);
+            e.Add(body);
+            // The expression's own errors belong to its text, not to the one being analyzed.
+            var saved = messages;
+            messages = new List<DocumentMessage>();
+            expanding.Push(key);
+            Visit(body, e.EvaluationContext, m.Declaration != null ? scope : new VariableScope(null), new EvaluationRule(EvaluationRuleType.Scalar));
+            expanding.Pop();
+            messages = saved;
+            e.Result = body.Result ?? e.Result;
+        }
+
         private static void Replace(DaxBaseNode old, DaxBaseNode replacement)
         {
             var parent = old.Parent;
@@ -349,10 +405,19 @@ namespace Dax.Analyzer
             }
         }
 
+        /// <summary>
+        /// How an operator evaluates its operands: as values, once for each evaluation of the
+        /// operator (a filter's operands stay part of the filter). Each operand has a rule of its
+        /// own, so what the rule records of the whole (its predicate columns) stays on the operator.
+        /// </summary>
+        private static EvaluationRule OperandRule(EvaluationRule rule) =>
+            new EvaluationRule(rule?.Type is EvaluationRuleType.Filter or EvaluationRuleType.RequireSingleColumnValue ? rule.Type : EvaluationRuleType.Scalar)
+            { AllowMultipleColumnPredicates = rule?.AllowMultipleColumnPredicates == true };
+
         private void VisitBinary(BinaryNode b, EvaluationContext ctx, VariableScope scope, EvaluationRule rule)
         {
-            Visit(b.Left, ctx, scope, rule);
-            Visit(b.Right, ctx, scope, rule);
+            Visit(b.Left, ctx, scope, OperandRule(rule));
+            Visit(b.Right, ctx, scope, OperandRule(rule));
             var l = b.Left?.Result?.DataType ?? TOM.DataType.Unknown;
             var r = b.Right?.Result?.DataType ?? TOM.DataType.Unknown;
             b.Result = DaxResult.Scalar(b.Operator switch
@@ -394,7 +459,9 @@ namespace Dax.Analyzer
             if (meta == null) { Error(f, $"Unknown function {f.FunctionName}."); }
             else
             {
-                int required = meta.Parameters.Count(p => !p.Optional);
+                // A repeatable group after the first may be left out altogether (TOPN's order-by pairs).
+                int required = meta.ParameterGroups.Count == 0 ? meta.Parameters.Count(p => !p.Optional)
+                    : meta.ParameterGroups.Select((g, i) => i > 0 && g.Repeatable ? 0 : g.Parameters.Count(p => !p.Optional)).Sum();
                 bool repeat = meta.Parameters.Any(p => p.Repeatable);
                 if (f.ArgCount < required && !(repeat && meta.Parameters.Where(p => !p.Optional).All(p => p.Repeatable)))
                     Error(f, $"Too few arguments were passed to the {meta.Name} function. The minimum argument count for the function is {required}.");
@@ -406,6 +473,7 @@ namespace Dax.Analyzer
             bool calculate = f.Function is DaxFunction.CALCULATE or DaxFunction.CALCULATETABLE;
             var filterContext = calculate ? new FilterContext(f) : null;
             DaxResult iterated = null;
+            DaxBaseNode iteratedNode = null;
             for (int i = 0; i < f.Arguments.Count; i++)
             {
                 var arg = f.Arguments[i];
@@ -417,7 +485,7 @@ namespace Dax.Analyzer
                 if (p?.Iterator == true || type == "RowExpr")
                 {
                     rule = new EvaluationRule(f.Function == DaxFunction.FILTER ? EvaluationRuleType.RowFilter : DaxMetadata.IsAggregator(f.Function) || meta?.Returns != ReturnValue.Table ? EvaluationRuleType.AggregationIterator : EvaluationRuleType.AffectedByIterator);
-                    argCtx = RowOf(ctx, f, iterated);
+                    argCtx = RowOf(ctx, f, iterated, iteratedNode);
                 }
                 else if (type == "Filter")
                 {
@@ -441,7 +509,7 @@ namespace Dax.Analyzer
                     }
                     filterContext?.Add(arg, cols);
                 }
-                if (iterated == null && arg.Result?.IsTable == true && (type == "Table" || type == "TableRef")) iterated = arg.Result;
+                if (iterated == null && arg.Result?.IsTable == true && (type == "Table" || type == "TableRef")) { iterated = arg.Result; iteratedNode = arg; }
             }
             if (calculate)
             {
@@ -453,8 +521,8 @@ namespace Dax.Analyzer
                     foreach (var n in first.Dfs())
                     {
                         var e = new EvaluationContext(inner.LocalContexts);
-                        e.LocalContexts.Add(filterContext);
-                        e.LocalContexts.AddRange(n.EvaluationContext?.LocalContexts.Skip(ctx.LocalContextsCount) ?? Enumerable.Empty<AbstractContext>());
+                        e.Contexts.Add(filterContext);
+                        e.Contexts.AddRange(n.EvaluationContext?.LocalContexts.Skip(ctx.LocalContextsCount) ?? Enumerable.Empty<AbstractContext>());
                         n.EvaluationContext = e;
                     }
                 }
@@ -471,6 +539,8 @@ namespace Dax.Analyzer
         private DaxResult ResultOf(FunctionNodeBase<Antlr4.Runtime.ParserRuleContext> f, FunctionMetadata meta, DaxResult iterated)
         {
             if (meta == null) return DaxResult.Unknown;
+            if (f.Function == DaxFunction.CALCULATE && f.Arguments.FirstOrDefault()?.Result?.IsTable == true)
+                return DaxResult.Table(f.Arguments[0].Result.Columns, f.Function);
             if (meta.Returns != ReturnValue.Table)
             {
                 var first = f.Arguments.FirstOrDefault()?.Result;
@@ -543,6 +613,18 @@ namespace Dax.Analyzer
             if (parameters != null && u.ArgCount > parameters.Count)
                 Error(u, $"Too many arguments were passed to the {u.FunctionName} function. The maximum argument count for the function is {parameters.Count}.");
             u.Result = u.Definition?.Result ?? DaxResult.Scalar(TOM.DataType.Variant);
+            // The body, bound to this call's arguments, evaluates where the call is.
+            var body = u.Body;
+            if (body == null || expanding.Contains(u.FunctionName.ToUpperInvariant())) return;
+            var bodyScope = new VariableScope(scope);
+            foreach (var p in u.Parameters) bodyScope.Variables[p.Name] = p;
+            var saved = messages;
+            messages = new List<DocumentMessage>();
+            expanding.Push(u.FunctionName.ToUpperInvariant());
+            Visit(body, ctx, bodyScope, new EvaluationRule(EvaluationRuleType.Scalar));
+            expanding.Pop();
+            messages = saved;
+            if (body.Result != null && body.Result.Kind != DaxResultKind.Unknown) u.Result = body.Result;
         }
     }
 }

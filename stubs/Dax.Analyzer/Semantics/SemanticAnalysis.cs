@@ -2,6 +2,7 @@
 // against a model: the tree, the messages, and the model objects referenced.
 using System.Collections.Generic;
 using System.Linq;
+using Dax.Analyzer.Parser;
 using Dax.Analyzer.Ast;
 using TOM = Microsoft.AnalysisServices.Tabular;
 

@@ -15,8 +15,8 @@ namespace Dax.Analyzer.Util
         /// <summary>Every built-in function, by its enum value.</summary>
         public static IReadOnlyDictionary<DaxFunction, FunctionMetadata> Functions => functions.Value;
 
-        /// <summary>Every built-in function name as written in DAX, upper case.</summary>
-        public static IEnumerable<string> FunctionNames => Functions.Values.Select(f => f.Name);
+        /// <summary>Every built-in function, by its name as written in DAX (looked up ignoring case).</summary>
+        public static IReadOnlyDictionary<string, FunctionMetadata> FunctionNames => byName.Value;
 
         private static readonly Lazy<Dictionary<string, FunctionMetadata>> byName =
             new(() => Functions.Values.ToDictionary(f => f.Name, StringComparer.OrdinalIgnoreCase));

@@ -191,7 +191,14 @@ namespace Microsoft.AnalysisServices.Tabular
         public string Url => (string)json["address"]?["url"];
         public string Database => (string)json["address"]?["database"];
         public string GetAddressValue(string key) => (string)json["address"]?[key];
+        public void SetAddressValue(string key, string value)
+        {
+            if (json["address"] is not Newtonsoft.Json.Linq.JObject address) json["address"] = address = new Newtonsoft.Json.Linq.JObject();
+            address[key] = value;
+        }
         public override string ToString() => json.ToString(Newtonsoft.Json.Formatting.None);
+        public void ParseJson(string json) => this.json = Newtonsoft.Json.Linq.JObject.Parse(json);
+        public string ToJson() => ToString();
     }
 
     /// <summary>A structured data source's credential block, kept as its JSON.</summary>
@@ -205,6 +212,18 @@ namespace Microsoft.AnalysisServices.Tabular
         public string Password { get => (string)json["Password"]; set => json["Password"] = value; }
         public string this[string key] { get => (string)json[key]; set => json[key] = value; }
         public override string ToString() => json.ToString(Newtonsoft.Json.Formatting.None);
+        public void ParseJson(string json) => this.json = Newtonsoft.Json.Linq.JObject.Parse(json);
+        public string ToJson() => ToString();
+    }
+
+    /// <summary>A structured data source's options block, kept as its JSON.</summary>
+    public class DataSourceOptions
+    {
+        private Newtonsoft.Json.Linq.JObject json = new Newtonsoft.Json.Linq.JObject();
+        public string this[string key] { get => (string)json[key]; set => json[key] = value; }
+        public void ParseJson(string json) => this.json = Newtonsoft.Json.Linq.JObject.Parse(json);
+        public string ToJson() => json.ToString(Newtonsoft.Json.Formatting.None);
+        public override string ToString() => ToJson();
     }
 
     public class NamedExpression : NamedMetadataObject

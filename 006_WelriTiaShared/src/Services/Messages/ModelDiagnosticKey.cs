@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Dax.Analyzer;
 
 namespace WelriTia.Shared.Services.Messages;
@@ -65,6 +66,21 @@ internal sealed partial class ModelDiagnosticKey : IEquatable<ModelDiagnosticKey
         => new(owner, property, severity, text, rootCauses, occurrence);
 
     public override bool Equals(object obj) => Equals(obj as ModelDiagnosticKey);
+
+    /// <summary>
+    /// The owner and the root causes compare by reference; the other parts by value.
+    /// </summary>
+    public bool Equals(ModelDiagnosticKey other)
+        => other is not null
+            && ReferenceEquals(owner, other.owner)
+            && property == other.property
+            && severity == other.severity
+            && text == other.text
+            && occurrence == other.occurrence
+            && (ReferenceEquals(rootCauses, other.rootCauses)
+                || (rootCauses is not null && other.rootCauses is not null
+                    && rootCauses.Count == other.rootCauses.Count
+                    && rootCauses.Zip(other.rootCauses, ReferenceEquals).All(same => same)));
 
     /// <summary>
     /// The owner is hashed by reference, not by its own GetHashCode, so objects that compare equal

@@ -11,6 +11,29 @@ namespace WelriTia.TOMWrapper
         public static string GetTypeName(Type type) =>
             System.Text.RegularExpressions.Regex.Replace(type.Name, "(?<=[a-z])(?=[A-Z])", " ");
 
+        /// <summary>The object's type name ("Calculated Column"), in plural and lower case on request.</summary>
+        public static string GetTypeName(ITabularObject obj, bool plural = false, bool lowerCase = false)
+        {
+            var name = GetTypeName(obj.GetType());
+            if (plural) name = name.EndsWith("y") ? name.Substring(0, name.Length - 1) + "ies" : name + "s";
+            return lowerCase ? name.ToLowerInvariant() : name;
+        }
+
+        /// <summary>
+        /// The C# / LINQ expression that reaches the object from the model, for example
+        /// Model.Tables["Sales"].Measures["Amount"] (without the leading "Model" when rooted is false).
+        /// </summary>
+        public static string GetLinqPath(TabularObject obj, bool rooted = true)
+        {
+            string path;
+            if (obj == null || obj is Model) path = "Model";
+            else if (obj.Collection != null)
+                path = GetLinqPath(obj.Collection.Parent, true) + "." + obj.Collection.CollectionName + "[\"" + ((TabularNamedObject)obj).Name.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"]";
+            else if (obj is KPI kpi) path = GetLinqPath(kpi.Measure, true) + ".KPI";
+            else path = "Model";
+            return rooted || !path.StartsWith("Model.") ? path : path.Substring("Model.".Length);
+        }
+
         public static string GetName(ITabularObject obj) => obj is INamedObject n ? n.Name : obj?.ObjectType.ToString();
 
         /// <summary>Power BI Premium / Fabric and Azure AS servers are enterprise tier; the store stand-in is not.</summary>

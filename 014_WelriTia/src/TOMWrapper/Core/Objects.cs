@@ -321,6 +321,16 @@ namespace WelriTia.TOMWrapper
             });
         }
 
+        /// <summary>The SQL query of a query (legacy) partition; null for other partitions.</summary>
+        [Browsable(false)] public string Query => (MetadataObject.Source as TOM.QueryPartitionSource)?.Query;
+
+        /// <summary>The data source a query (legacy) partition reads from; null for other partitions.</summary>
+        public DataSource DataSource
+        {
+            get => MetadataObject.Source is TOM.QueryPartitionSource { DataSource: { } ds } ? Handler.GetWrapperObject(ds) as DataSource : null;
+            set => SetValue(nameof(DataSource), DataSource, value, v => { if (MetadataObject.Source is TOM.QueryPartitionSource q) q.DataSource = v?.MetadataObject; });
+        }
+
         IEnumerable<ExpressionProperty> IExpressionObject.GetExpressionProperties() { yield return ExpressionProperty.Expression; }
         string IExpressionObject.GetExpression(ExpressionProperty p) => Expression;
         void IExpressionObject.SetExpression(ExpressionProperty p, string expression) => Expression = expression;
@@ -512,6 +522,9 @@ namespace WelriTia.TOMWrapper
         private ProviderDataSource(TOM.ProviderDataSource ds, TabularModelHandler handler) : base(ds, handler) { }
         public string ConnectionString { get => MetadataObject.ConnectionString; set => SetValue(nameof(ConnectionString), ConnectionString, value, v => MetadataObject.ConnectionString = v); }
         public string Provider { get => MetadataObject.Provider; set => SetValue(nameof(Provider), Provider, value, v => MetadataObject.Provider = v); }
+        public TOM.ImpersonationMode ImpersonationMode { get => MetadataObject.ImpersonationMode; set => SetValue(nameof(ImpersonationMode), ImpersonationMode, value, v => MetadataObject.ImpersonationMode = v); }
+        public string Account { get => MetadataObject.Account; set => SetValue(nameof(Account), Account, value, v => MetadataObject.Account = v); }
+        public string Password { get => MetadataObject.Password; set => SetValue(nameof(Password), Password, value, v => MetadataObject.Password = v); }
     }
 
     public sealed class StructuredDataSource : DataSource
@@ -528,7 +541,12 @@ namespace WelriTia.TOMWrapper
         public string Database => Address("database");
         public string Url => Address("url");
         public string Path => Address("path");
-        public string ConnectionString => Address("connectionString");
+        public string ConnectionString { get => Address("connectionString"); set => SetValue(nameof(ConnectionString), ConnectionString, value, v => (MetadataObject.ConnectionDetails ??= new TOM.ConnectionDetails()).SetAddressValue("connectionString", v)); }
+        /// <summary>The credential block (created when first read), with its values by key.</summary>
+        public TOM.Credential Credential => MetadataObject.Credential ??= new TOM.Credential();
+        public string Username { get => MetadataObject.Credential?.Username; set => SetValue(nameof(Username), Username, value, v => Credential.Username = v); }
+        public string Password { get => MetadataObject.Credential?.Password; set => SetValue(nameof(Password), Password, value, v => Credential.Password = v); }
+        public string PrivacySetting { get => MetadataObject.Credential?["PrivacySetting"]; set => SetValue(nameof(PrivacySetting), PrivacySetting, value, v => Credential["PrivacySetting"] = v); }
         public string Account => Address("account");
         public string Domain => Address("domain");
         public string EmailAddress => Address("emailAddress");

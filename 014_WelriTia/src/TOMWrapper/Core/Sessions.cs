@@ -4,7 +4,7 @@ using TOM = Microsoft.AnalysisServices.Tabular;
 namespace WelriTia.TOMWrapper
 {
     /// <summary>A connection of its own to the server of the model, for queries beside the model's connection.</summary>
-    public interface IServerSession : IDisposable
+    public interface IServerSession : IDisposable, IQueryableObject
     {
         TOM.Server Server { get; }
         string SessionID { get; }

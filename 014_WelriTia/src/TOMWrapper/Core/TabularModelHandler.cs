@@ -7,6 +7,8 @@ namespace WelriTia.TOMWrapper
     {
         TOM.Database Database { get; }
         Model Model { get; }
+        /// <summary>A new session on the model's server (for queries); impersonated when settings are given.</summary>
+        IServerSession NewServerSession(ImpersonationSettings impersonation = null);
         UndoManager UndoManager { get; }
         TabularTree Tree { get; }
         PowerBIGovernance PowerBIGovernance { get; }
@@ -45,7 +47,7 @@ namespace WelriTia.TOMWrapper
     }
 
     /// <summary>What may be created in a model that Power BI Desktop edits.</summary>
-    public sealed class PowerBIGovernance
+    public sealed class PowerBIGovernance : PowerBI.IPowerBIGovernance
     {
         private readonly TabularModelHandler handler;
         internal PowerBIGovernance(TabularModelHandler handler) { this.handler = handler; }

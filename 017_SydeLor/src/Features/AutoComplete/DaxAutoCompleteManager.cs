@@ -65,7 +65,7 @@ namespace SydeLor.Features.AutoComplete
         bool isCalcItem;
         readonly DaxFunction[] oneColumnDateFunctions;
 
-        List<AutoCompleteItem> items;
+        List<AutoCompleteItem> items = new();
 
         public DaxAutoCompleteManager(IAutoCompleteEditor editor, IAutoCompleteSettings settings,
             IDaxFormattingOptions formatOptions)

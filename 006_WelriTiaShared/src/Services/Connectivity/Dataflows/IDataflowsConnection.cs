@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.PowerBI.Api.Models;
 using WelriTia.Shared.Services.Connectivity.Models;
+using Dataflow = Microsoft.PowerBI.Api.Models.Dataflow;
 
 namespace WelriTia.Shared.Services.Connectivity.Dataflows;
 

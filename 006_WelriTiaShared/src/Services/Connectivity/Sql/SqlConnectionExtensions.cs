@@ -128,14 +128,14 @@ order by c.column_id";
 
         /// <summary>
         /// Judged by host name alone: a name containing "synapse", or ending in either warehouse
-        /// suffix, gets SELECT_TOP, and every other name gets TOP.
+        /// suffix, gets TOP without NOLOCK, and every other name gets TOP with NOLOCK.
         /// </summary>
         private static string GetSampleSql(string serverName, string schemaName, string objectName, int maxRecords = 100)
         {
             var style = serverName.Contains("synapse", System.StringComparison.OrdinalIgnoreCase) ||
                 serverName.EndsWith(".datawarehouse.pbidedicated.windows.net", System.StringComparison.OrdinalIgnoreCase) ||
                 serverName.EndsWith(".datawarehouse.fabric.microsoft.com", System.StringComparison.OrdinalIgnoreCase)
-                ? RowLimitClause.SELECT_TOP : RowLimitClause.TOP;
+                ? RowLimitClause.TopWithoutNolock : RowLimitClause.Top;
 
             var preamble = SqlHelper.QuoteIdentifier(IdentifierQuoting.SquareBracket, schemaName, objectName);
             return SqlHelper.GetSampleSql(style, preamble, maxRecords);
