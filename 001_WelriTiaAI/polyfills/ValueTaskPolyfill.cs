@@ -1,5 +1,5 @@
 // Polyfill: ValueTask.FromResult (.NET 5), which net48's System.Threading.Tasks.Extensions lacks (not in
-// the Polyfill package). Kept in 001 until the shared polyfills/ folder takes it.
+// the Polyfill package). Kept in 001: it needs a package only this part references.
 namespace System.Threading.Tasks;
 
 [Microsoft.CodeAnalysis.Embedded]

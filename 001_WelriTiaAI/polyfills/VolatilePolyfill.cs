@@ -1,5 +1,5 @@
 // Polyfill: Volatile.Read(ref readonly T) (.NET 10), called with 'in'; net48 has only the 'ref'
-// overloads. Kept in 001 until the shared polyfills/ folder takes it.
+// overloads. Kept in 001: it needs a package only this part references.
 using System.Runtime.CompilerServices;
 
 namespace System.Threading;

@@ -1,5 +1,5 @@
 // Polyfill: string.Concat over spans and string.Replace with a StringComparison, which net48's
-// System.String lacks (not in the Polyfill package). Kept in 006 until the shared polyfills/ folder takes it.
+// System.String lacks (not in the Polyfill package). Kept in 006: the span overloads need System.Memory, which not every part references.
 namespace System;
 
 [Microsoft.CodeAnalysis.Embedded]

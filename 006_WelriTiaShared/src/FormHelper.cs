@@ -11,7 +11,7 @@ namespace WelriTia.Shared
             // Handle must be read on the thread that owns the form, so cross-thread callers
             // marshal through Invoke.
             if (form.InvokeRequired)
-                return form.Invoke(() => form.Handle);
+                return (IntPtr)form.Invoke(() => form.Handle);
             return GetActiveForm().Handle;
         }
 

@@ -131,8 +131,8 @@ internal sealed record DebugExpression(DaxExpression Expression, bool MultipleRo
                 if (columnValueFilters.IsEmpty && tableValueFilters.IsEmpty)
                     return this;
 
-                // Columns belonging to this table result can be written unqualified; any other
-                // column needs its table name.
+                // Columns belonging to this table result are read from its rows; any other
+                // column is reached through RELATED.
                 var tableVariable = ffc.Function.Args[0].Result;
 
                 var ret = this;

@@ -106,14 +106,22 @@ namespace WelriTia
             UILinker.Invalidate();
         }
 
+        /// <summary>Once the main window is really closing, work posted to the UI thread is refused.</summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            if (!e.Cancel && !Program.DesignMode) Program.DI<IUiService>().IsClosing = true;
+        }
+
         private void Main_Resize(object sender, EventArgs e)
         {
             if (WindowState != FormWindowState.Minimized) lastNonMinimizedState = WindowState;
         }
 
         /// <summary>
-        /// Creates every bar item field that the designer leaves null, named after its field, and puts
-        /// the commands into the main menu by their name's prefix.
+        /// Creates every bar item field that the designer leaves null, named after its field and captioned
+        /// with its "{name}Caption" string where Strings has one, and puts the commands into the main menu by
+        /// their name's prefix.
         /// </summary>
         private void CreateBarItems()
         {
@@ -123,7 +131,8 @@ namespace WelriTia
             {
                 var item = (BarItem)Activator.CreateInstance(field.FieldType);
                 item.Name = field.Name;
-                item.Caption = field.Name;
+                item.Caption = Strings.ResourceManager.GetString(field.Name + "Caption", Strings.Culture) ?? field.Name;
+                item.Hint = Strings.ResourceManager.GetString(field.Name + "TipText", Strings.Culture);
                 barManager.Items.Add(item);
                 field.SetValue(this, item);
             }

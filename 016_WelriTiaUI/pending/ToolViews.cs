@@ -6,30 +6,6 @@ using WelriTia.UI.Views;
 
 namespace WelriTia.UI.Utils
 {
-    /// <summary>The program's tool windows (each has its ToolView* caption in Strings).</summary>
-    public enum ToolViewType
-    {
-        TabularExplorer,
-        PropertyGrid,
-        QuickEditor,
-        Messages,
-        BestPracticeAnalyzer,
-        VertiPaqAnalyzer,
-        DaxDependencies,
-        DaxOptimizer,
-        FindReplace,
-        GitChanges,
-        ManageMacros,
-        ModelProcessing,
-        PerspectiveEditor,
-        MetadataTranslationEditor,
-        WhatsNew,
-        DebugLocals,
-        DebugWatch,
-        DebugCallStack,
-        DebugCallTree,
-    }
-
     /// <summary>
     /// One tool window as the tool view manager keeps it: its type and caption, the View menu button
     /// that shows it, and, once created, the view and the dock panel that hosts it.
@@ -109,11 +85,5 @@ namespace WelriTia.UI.Utils
         public bool IsToolViewEnabled(ToolViewType type) => infos[type].ParentPanel is { IsDisposed: false };
 
         public BarButtonItem GetViewButton(ToolViewType type) => infos[type].ViewButton;
-    }
-
-    /// <summary>Where a floating toolbar stands, as saved with the bar layout.</summary>
-    public record SerializableFloatPosition(int X, int Y)
-    {
-        public Point Location => new(X, Y);
     }
 }

@@ -4,6 +4,9 @@ using DevExpress.XtraBars.Docking2010.Views;
 using WelriTia.Shared.Services.Documents;
 using WelriTia.UI.Resources;
 using WelriTia.UI.Views;
+using IDocumentView = WelriTia.Shared.Services.Documents.IDocumentView;
+using IWorkDocumentView = WelriTia.Shared.Services.Documents.IWorkDocumentView;
+using WorkDocumentType = WelriTia.Shared.Services.Documents.WorkDocumentType;
 
 namespace WelriTia.UI.Services
 {
@@ -12,7 +15,7 @@ namespace WelriTia.UI.Services
     /// document manager. Tracks the current view and document, commits pending edits, and saves and
     /// closes documents through the work document service. Opening files is in ViewService.Open.cs.
     /// </summary>
-    internal partial class ViewService(IWorkDocumentService workDocumentService) : IViewService
+    internal partial class ViewService(IWorkDocumentService workDocumentService, WelriTia.Shared.Services.IModelHandlerProvider modelHandlerProvider, IFileDialogService fileDialogs) : IViewService
     {
         private readonly List<BaseUIView> views = [];
         private IDocumentsHostWindow documentsHost;

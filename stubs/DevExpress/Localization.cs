@@ -20,6 +20,13 @@ namespace DevExpress.Utils.Localization
         public static event EventHandler<QueryLocalizedStringEventArgs> QueryLocalizedStringContainerResource;
         public static event EventHandler<QueryLocalizedStringEventArgs> QueryLocalizedStringNonTranslated;
         public static bool UserResourceManager2 { get; set; }
+        /// <summary>A form's own resource text (its title, a label): handlers of QueryLocalizedStringContainerResource may replace it.</summary>
+        public static string GetContainerResource(Type containerType, string resourceId, string value)
+        {
+            var e = new QueryLocalizedStringEventArgs(resourceId, resourceId, value, typeof(string)) { ContainerType = containerType, ResourceStringID = resourceId };
+            QueryLocalizedStringContainerResource?.Invoke(null, e);
+            return e.Value;
+        }
         protected static string Raise(object id, string value)
         {
             var e = new QueryLocalizedStringEventArgs(id.ToString(), id, value, id.GetType());

@@ -22,7 +22,7 @@ namespace ScintillaNET
         DelLineLeft = 2395, DelLineRight = 2396, ParaDown = 2413, ParaDownExtend = 2414, ParaUp = 2415, ParaUpExtend = 2416,
         LineDownRectExtend = 2426, LineUpRectExtend = 2427, CharLeftRectExtend = 2428, CharRightRectExtend = 2429,
         VcHomeRectExtend = 2431, LineEndRectExtend = 2432, PageUpRectExtend = 2433, PageDownRectExtend = 2434,
-        LineCopy = 2455, SelectionDuplicate = 2469,
+        LineCopy = 2455, SelectionDuplicate = 2469, MoveSelectedLinesUp = 2620, MoveSelectedLinesDown = 2621,
     }
 
     public enum IndicatorStyle

@@ -35,6 +35,8 @@ namespace ScintillaNET
         public Scintilla()
         {
             Multiline = true;
+            // an editor takes the size its container gives it, not the height of one line
+            AutoSize = false;
             AcceptsTab = true;
             AcceptsReturn = true;
             WordWrap = false;
@@ -103,6 +105,8 @@ namespace ScintillaNET
             ForeColor = def.ForeColor;
             try { Font = new Font(def.Font ?? "Courier New", Math.Max(1f, def.SizeF + zoom), def.Bold ? FontStyle.Bold : FontStyle.Regular); }
             catch (ArgumentException) { }
+            // Mono's text box shrinks to one line when its font changes; a docked editor takes back its place
+            if (Dock != DockStyle.None) Parent?.PerformLayout();
         }
 
         /// <summary>Sends a raw Scintilla message; only SCI_INDICSETSTROKEWIDTH (2751) has an effect here.</summary>
@@ -687,6 +691,8 @@ namespace ScintillaNET
                         });
                     }
                     break;
+                case Command.MoveSelectedLinesUp: MoveLines(-1); break;
+                case Command.MoveSelectedLinesDown: MoveLines(1); break;
                 case Command.SelectionDuplicate:
                     if (Selections.IsEmpty) InsertText(LineContentEnd(line), Environment.NewLine + GetTextRange(LineStart(line), LineContentEnd(line) - LineStart(line)));
                     else InsertText(SelectionEnd, SelectedText);
@@ -731,6 +737,21 @@ namespace ScintillaNET
             target = Clamp(target);
             SetSelection(target, extend ? AnchorPosition : target);
             ScrollCaret();
+        }
+
+        /// <summary>Swaps the lines of the main selection with the line above (-1) or below (1); the selection moves along.</summary>
+        private void MoveLines(int by)
+        {
+            int first = LineFromPosition(SelectionStart), last = LineFromPosition(Math.Max(SelectionStart, SelectionEnd - (SelectionEnd > SelectionStart && SelectionEnd == LineStart(LineFromPosition(SelectionEnd)) ? 1 : 0)));
+            if (by < 0 ? first == 0 : last >= LineCount - 1) return;
+            int other = by < 0 ? first - 1 : last + 1;
+            int from = LineStart(Math.Min(first, other)), to = LineContentEnd(Math.Max(last, other));
+            string block = GetTextRange(LineStart(first), LineContentEnd(last) - LineStart(first));
+            string moved = GetTextRange(LineStart(other), LineContentEnd(other) - LineStart(other));
+            string eol = doc.Contains("\r\n") ? "\r\n" : "\n";
+            int caret = CurrentPosition, anchor = AnchorPosition, shift = by < 0 ? -(moved.Length + eol.Length) : moved.Length + eol.Length;
+            Op(() => ReplaceRangeCore(from, to - from, by < 0 ? block + eol + moved : moved + eol + block, ModificationFlags.User));
+            SetSelection(caret + shift, anchor + shift);
         }
 
         private int ToLine(int toLine, int caret)

@@ -103,6 +103,18 @@ namespace Dax.Debugger.Tests
         }
 
         [Fact]
+        public void AMeasureThatIsOnlyAReferenceIsDebuggedThroughTheMeasureItNames()
+        {
+            Connect(("Same", "[Double Total]"));
+            var session = StartAtCell("Same");
+
+            var named = session.CallTree.Root.Children.Single();
+            Assert.Equal((CallTreeNodeType.Measure, "[Double Total]"), (named.Type, named.Name));
+            // ... and on through [Double Total] into [Total].
+            Assert.Equal("[Total]", named.Children.Single().Children.First().Name);
+        }
+
+        [Fact]
         public void SteppingIntoAnIteratorAddsItsRowContextAndIntoAMeasureAContextTransition()
         {
             Connect(("Avg Price", "AVERAGEX(Sales, Sales[Amount] / [Total])"));
@@ -112,12 +124,15 @@ namespace Dax.Debugger.Tests
             stepper.StepIn();   // AVERAGEX
             stepper.StepIn();   // its table, Sales
             stepper.StepOver(); // the expression it evaluates for each row
-            Assert.Equal("Sales[Amount] / [Total]", session.CallTree.Current.DaxNode.GetSource().Text.Substring(session.CallTree.Current.DaxNode.FromChar, 23));
+            Assert.Equal(BinaryOperator.Divide, ((BinaryNode)session.CallTree.Current.DaxNode).Operator);
             var row = session.EvaluationContextStack[0];
             Assert.True(row.IsRowContext);
             Assert.Equal(new[] { "Amount", "ProductKey", "Date" }, ((RowContext)row.Context).Iterator.Columns.Select(c => c.Name));
-            // The locals are read at the current row of the iteration.
+            // The locals are read at the current row of the iteration; the rows themselves are
+            // sampled from the iterated table (no engine here, so no data comes back).
             Assert.Contains("TOPNSKIP(1, 0, Sales)", LastQuery());
+            Assert.Null(session.GetRowContextData(row));
+            Assert.Contains("TOPNSKIP(1000, 0, Sales)", LastQuery());
 
             stepper.StepIn();   // Sales[Amount]
             stepper.StepOver(); // [Total]
@@ -125,6 +140,29 @@ namespace Dax.Debugger.Tests
             Assert.Same(row.Context, session.EvaluationContextStack[1].Context);
             stepper.StepBack();
             Assert.IsType<ColumnRefNode>(session.CallTree.Current.DaxNode);
+        }
+
+        [Fact]
+        public void ACalculateFilterOverridesTheCellsFilterOnItsColumnAndADisabledCellFilterLeavesTheQueries()
+        {
+            Connect(("Cars", "CALCULATE([Total], Product[Category] = \"Cars\", ALL(Sales[Date]))"));
+            var session = StartAtCell("Cars");
+            var stepper = new DebugStepper(new Provider(session));
+            stepper.StepIn();   // CALCULATE
+            stepper.StepIn();   // its filters come first: Product[Category] = "Cars"
+            stepper.StepOver(); // ALL(Sales[Date])
+            stepper.StepOver(); // [Total], evaluated in CALCULATE's filters
+
+            var calculate = session.EvaluationContextStack[0];
+            Assert.IsType<FilterContext>(calculate.Context);
+            Assert.Equal(new[] { "Product[Category] = \"Cars\"", "ALL(Sales[Date])" }, calculate.Filters.Select(f => f.Expression));
+            Assert.All(calculate.Filters, f => Assert.Equal(FilterStatus.Active, f.Status));
+            var cell = session.EvaluationContextStack.Single(i => i.Context is PivotGridFilterContext);
+            Assert.Equal(FilterStatus.Overridden, cell.Filters.Single().Status);
+
+            queries.Clear();
+            cell.Filters.Single().Enabled = false;
+            Assert.DoesNotContain("Bikes", LastQuery());
         }
 
         [Fact]

@@ -29,7 +29,6 @@ namespace SydeLor.Tests
             sales.Columns.Add(new DataColumn { Name = "Price", DataType = DataType.Decimal, SourceColumn = "Price" });
             sales.Measures.Add(new Measure { Name = "Total", Expression = "SUMX(Sales, Sales[Qty] * Sales[Price])" });
             model.Tables.Add(sales);
-            model.Functions.Add(new Function { Name = "Twice", Expression = "(x : SCALAR VAL) => x * 2" });
             return model;
         }
 
@@ -87,6 +86,42 @@ namespace SydeLor.Tests
             editor.AutoComplete(items.First(i => i.DisplayText == "SUMX"));
             Assert.Equal("[Total] + SUMX ()", editor.Text);
             Assert.False(editor.AutoCompleteManager.Popup.Visible);
+        }
+
+        [Fact]
+        public void A_query_is_offered_its_statement_keywords()
+        {
+            var editor = Open("", DaxEditMode.Query);
+            var items = TypeAndList(editor, "EVALUATE { 1 }\n", "E");
+            Assert.Contains(items, i => i.ItemType == AutoCompleteItemType.Keyword && i.DisplayText == "EVALUATE");
+
+            // a statement without ORDER BY is offered ORDER BY; one with it, START AT
+            items = TypeAndList(editor, "EVALUATE Sales ", "O");
+            Assert.Contains(items, i => i.DisplayText == "ORDER BY");
+            Assert.DoesNotContain(items, i => i.DisplayText == "START AT");
+            Assert.Contains(TypeAndList(editor, "EVALUATE Sales ORDER BY Sales[Qty] ", "S"), i => i.DisplayText == "START AT");
+        }
+
+        [Fact]
+        public void Autocomplete_lists_for_the_first_word_inside_a_typed_bracket_and_in_an_iterators_row_context()
+        {
+            var editor = Open();
+            Assert.Contains(TypeAndList(editor, "", "S"), i => i.ItemType == AutoCompleteItemType.Function && i.DisplayText == "SUMX");
+            // SUMX's expression runs in a row context of Sales: its columns are offered
+            Assert.Contains(TypeAndList(editor, "SUMX(Sales, ", "Q"), i => i.ItemType == AutoCompleteItemType.Column && i.DisplayText == "Sales[Qty]");
+            // '[' is closed to "[]" with the caret inside: the list is for the bracket's name
+            Assert.Contains(TypeAndList(editor, "SUMX(Sales, ", "["), i => i.ItemType == AutoCompleteItemType.Measure && i.DisplayText == "[Total]");
+            Assert.Equal("SUMX(Sales, []", editor.Text);
+        }
+
+        [Fact]
+        public void The_calltip_follows_the_caret_from_parameter_to_parameter()
+        {
+            var editor = Open("CALCULATE([Total], ");
+            Assert.Equal("CALCULATE", editor.CalltipInfo.Function.Name);
+            Assert.Equal(1, editor.CalltipInfo.ParameterIndex);
+            editor.At(10);
+            Assert.Equal(0, editor.CalltipInfo.ParameterIndex);
         }
 
         [Fact]

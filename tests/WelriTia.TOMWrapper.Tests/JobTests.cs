@@ -40,6 +40,8 @@ namespace WelriTia.TOMWrapper.Tests
             Assert.Same(handler.Model.Tables["Product"].Columns["ProductKey"], handler.Model.Relationships.Single().ToColumn);
 
             sales.Measures["Total"].Expression = "SUM(Sales[Amount]) + 1";
+            sales.Measures["Double Total"].InPerspective["Sales view"] = true;
+            handler.Model.Roles["Bike readers"].RowLevelSecurity["Product"] = "[Category] = \"Bikes\"";
             var saved = Path.Combine(dir, "Saved.bim");
             handler.Save(saved);
 
@@ -47,6 +49,10 @@ namespace WelriTia.TOMWrapper.Tests
             Assert.Equal("SUM(Sales[Amount]) + 1", reloaded.Model.Tables["Sales"].Measures["Total"].Expression);
             Assert.Equal(1600, reloaded.Database.CompatibilityLevel);
             Assert.Equal(2, reloaded.Model.Tables["Product"].Hierarchies["Products"].Levels.Count);
+            Assert.True(reloaded.Model.Tables["Sales"].Measures["Double Total"].InPerspective["Sales view"]);
+            Assert.True(reloaded.Model.Tables["Sales"].Columns["Amount"].InPerspective["Sales view"]);
+            Assert.Equal("[Category] = \"Bikes\"", reloaded.Model.Roles["Bike readers"].RowLevelSecurity["Product"]);
+            Assert.Equal(TOM.ModelPermission.Read, reloaded.Model.Roles["Bike readers"].ModelPermission);
         }
 
         [Fact]
@@ -167,6 +173,8 @@ namespace WelriTia.TOMWrapper.Tests
             var h = Load();
             Assert.False(h.IsPbiDesktop());
             Assert.False(h.HasDirectLake());
+            Assert.True(h.IsEnterpriseTier());
+            h.Model.Perspectives["Sales view"].Delete();
             Assert.False(h.IsEnterpriseTier());
             Assert.True(h.IsDirectQuerySupported());
             Assert.Equal("(No connection)", h.GetConnectionInfo());

@@ -96,7 +96,7 @@ namespace WelriTia.AI.Mcp
             }
             catch (OperationCanceledException)
             {
-                Record(arguments, AiAuditOutcome.Canceled, stopwatch);
+                Record(arguments, AiAuditOutcome.Cancelled, stopwatch);
                 throw;
             }
             catch (Exception ex)

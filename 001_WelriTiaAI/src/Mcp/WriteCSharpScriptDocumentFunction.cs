@@ -112,7 +112,7 @@ internal sealed class WriteCSharpScriptDocumentFunction : TabularToolFunction
             return Error(idError);
 
         // Compile (but never execute) the script so the model gets real compiler feedback before the user is asked to run it
-        var compileInfo = _scriptEngine.CompileScript(code, executeDynamically: true);
+        var compileInfo = _scriptEngine.CompileScript(code, analyzeSafety: true);
 
         int resultId;
         string action;

@@ -56,13 +56,13 @@ internal sealed class ChatToolResultAdapter : AIFunction
         catch (Exception)
         {
             // Record the failure, then rethrow.
-            Audit(arguments, AiAuditOutcome.Error, stopwatch);
+            Audit(arguments, AiAuditOutcome.Failed, stopwatch);
             throw;
         }
         // A ToolOutcome flagged as an error is audited as Error even though no exception was
         // thrown.
         Audit(arguments,
-            outcome is ToolOutcome { IsError: true } ? AiAuditOutcome.Error : AiAuditOutcome.Success,
+            outcome is ToolOutcome { IsError: true } ? AiAuditOutcome.Failed : AiAuditOutcome.Success,
             stopwatch);
 
         if (outcome is not ToolOutcome result)

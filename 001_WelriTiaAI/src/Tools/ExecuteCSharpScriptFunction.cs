@@ -145,7 +145,7 @@ namespace WelriTia.AI.Tools
             if (handler == null) return Error("No model is currently open in this WelriTia instance.");
 
             // Compile (and analyse) the script.
-            var compiled = _scriptEngine.CompileScript(script);
+            var compiled = _scriptEngine.CompileScript(script, analyzeSafety: true);
 
             // An organizational policy may block individual scripts.
             if (compiled.Refusal != null)

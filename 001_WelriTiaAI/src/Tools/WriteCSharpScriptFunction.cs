@@ -128,7 +128,7 @@ internal sealed class WriteCSharpScriptFunction : TabularToolFunction
         // Compilation runs once, before any editor change. The code is written to the tab even
         // when it fails, so the user sees the broken script and the model can retry against the
         // same document_id.
-        var compileInfo = _scriptEngine.CompileScript(code, compileOnly: true);
+        var compileInfo = _scriptEngine.CompileScript(code, analyzeSafety: true);
         var isUpdate = documentId.HasValue;
         object scriptViewHandle = null;
 

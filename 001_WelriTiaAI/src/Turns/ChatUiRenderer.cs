@@ -8,8 +8,8 @@ namespace WelriTia.AI.Turns;
 /// The display state of one streamed assistant reply, fed with turn events by
 /// <see cref="ArtifactStreamingProcessor"/>: the reply text (artifact tags written back with the
 /// artifact's id), its segments in display order (text, and a UI marker where each tool call ran),
-/// and the tool call whose progress is showing. The chat window reads it through the two
-/// <see cref="IChatInterop"/> views it is handed.
+/// and the tool call whose progress is showing. The chat window's two <see cref="IChatInterop"/> views
+/// (its messages and its tool progress) declare no members, so the renderer keeps that state itself.
 /// </summary>
 internal sealed class ChatUiRenderer
 {
@@ -19,26 +19,20 @@ internal sealed class ChatUiRenderer
     private readonly List<AssistantSegment> _committedSegments = new();
     /// <summary>Length of <see cref="_text"/> when the last text delta was fully rendered.</summary>
     private int _textHighWater;
+    /// <summary>The tool call whose progress is showing, or null.</summary>
+    private ToolCallStartedEvent _activeToolCall;
 
     public ChatUiRenderer(IChatInterop chat, IChatInterop toolProgress, string initialContent)
     {
-        Chat = chat;
-        ToolProgress = toolProgress;
         if (!string.IsNullOrEmpty(initialContent))
             Append(initialContent);
     }
-
-    public IChatInterop Chat { get; }
-    public IChatInterop ToolProgress { get; }
 
     /// <summary>Id of the reply; the returned message and its transcript entry both carry it.</summary>
     public string MessageId { get; } = Guid.NewGuid().ToString("N");
 
     /// <summary>The reply text so far.</summary>
     public string Text => _text.ToString();
-
-    /// <summary>The tool call whose progress is showing, or null.</summary>
-    public ToolCallStartedEvent ActiveToolCall { get; private set; }
 
     /// <summary>Text is about to show: tool progress is hidden first.</summary>
     public Task OnModelTextReceivedAsync() => HideActiveToolProgressAsync();
@@ -51,20 +45,20 @@ internal sealed class ChatUiRenderer
         // The marker goes where the rendered text ends, after the text sealed before it.
         SealActiveText(_textHighWater);
         _committedSegments.Add(new UiMarkerSegment(toolCall.Name, toolCall.CallId));
-        ActiveToolCall = toolCall;
+        _activeToolCall = toolCall;
         return Task.CompletedTask;
     }
 
     public Task OnToolCallCompletedAsync(ToolCallCompletedEvent toolCall)
     {
-        if (ActiveToolCall?.CallId == toolCall.CallId)
-            ActiveToolCall = null;
+        if (_activeToolCall?.CallId == toolCall.CallId)
+            _activeToolCall = null;
         return Task.CompletedTask;
     }
 
     public Task HideActiveToolProgressAsync()
     {
-        ActiveToolCall = null;
+        _activeToolCall = null;
         return Task.CompletedTask;
     }
 
@@ -102,7 +96,7 @@ internal sealed class ChatUiRenderer
     /// <summary>The reply is finished: the text still open is sealed into the last segment.</summary>
     public Task CompleteAsync()
     {
-        ActiveToolCall = null;
+        _activeToolCall = null;
         SealActiveText(_text.Length);
         return Task.CompletedTask;
     }

@@ -108,7 +108,9 @@ namespace WelriTia.Shared.BPA
         {
             if (compiled.TryGetValue(type, out var f)) return f;
             var p = System.Linq.Expressions.Expression.Parameter(type, "current");
-            var lambda = DynamicExpressionParser.ParseLambda(ParsingConfig.Default, new[] { p }, typeof(bool), Expression);
+            // Rule files name the enclosing iteration's object "outerIt"; Dynamic LINQ calls it "parent".
+            var text = System.Text.RegularExpressions.Regex.Replace(Expression, @"\bouterIt\b", "parent");
+            var lambda = DynamicExpressionParser.ParseLambda(ParsingConfig.Default, new[] { p }, typeof(bool), text);
             var del = lambda.Compile();
             f = o => (bool)del.DynamicInvoke(o);
             compiled[type] = f;
@@ -117,8 +119,8 @@ namespace WelriTia.Shared.BPA
 
         /// <summary>
         /// Yields one result per violating object. A disabled rule yields a single result with
-        /// RuleEnabled false; an expression that cannot be parsed or evaluated yields a single result
-        /// with RuleHasError set, after the violations found before the failure.
+        /// RuleEnabled false; an expression that cannot be parsed for an object's type yields a single
+        /// result with RuleHasError set, after the violations found before it.
         /// </summary>
         public IEnumerable<AnalyzerResult> Analyze(Model model)
         {
@@ -136,17 +138,21 @@ namespace WelriTia.Shared.BPA
                 for (int i = 0; i < objects.Count; i++)
                 {
                     var obj = objects[i];
-                    bool violates;
+                    Func<object, bool> predicate;
                     try
                     {
-                        violates = Compile(obj.GetType())(obj);
+                        predicate = Compile(obj.GetType());
                         ErrorMessage = null;
                     }
                     catch (Exception ex)
                     {
-                        ErrorMessage = (ex as System.Reflection.TargetInvocationException)?.InnerException?.Message ?? ex.Message;
-                        violates = false;
+                        ErrorMessage = ex.Message;
+                        predicate = null;
                     }
+                    // An expression that fails on one object (a null name, say) is not true for it.
+                    bool violates;
+                    try { violates = predicate != null && predicate(obj); }
+                    catch (System.Reflection.TargetInvocationException) { violates = false; }
                     if (ErrorMessage != null)
                     {
                         yield return new AnalyzerResult { Rule = this, RuleEnabled = true, RuleError = ErrorMessage, RuleErrorScope = flag };

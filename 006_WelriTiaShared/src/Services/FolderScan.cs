@@ -124,8 +124,9 @@ internal class GitFile : GitObject {
             }
         }
 
-        // A name with none of the listed extensions is reported as OtherFile.
-        if (Type == GitType.Unknown)
+        // A name with none of the listed extensions is reported as OtherFile. No extension maps to
+        // Folder, the enum's default, so that value means no match.
+        if (Type == default)
         {
             Type = GitType.OtherFile;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Dax.Analyzer.Ast;
 
 namespace WelriTia.Shared.Services;
 

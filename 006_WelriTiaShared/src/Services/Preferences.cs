@@ -12,12 +12,24 @@ namespace WelriTia.Shared.Services
     {
         public bool BackgroundBpa { get; set; } = true;
         public bool ShowCascadingErrors { get; set; }
+        public bool HidePBIAutoDateTimeWarnings { get; set; }
 
         public int VertiPaqAnalyzerSampleRI { get; set; } = 3;
         public bool VertiPaqAnalyzerReadStatsFromData { get; set; } = true;
         public bool VertiPaqAnalyzerReadStatsFromDQ { get; set; }
         public DirectLakeExtractionMode VertiPaqAnalyzerDirectLakeExtractionMode { get; set; } = DirectLakeExtractionMode.ResidentOnly;
         public int VertiPaqAnalyzerColumnBatchSize { get; set; } = 50;
+        /// <summary>Whether a saved VPAX also holds the model's TOM definition.</summary>
+        public bool VertiPaqAnalyzerIncludeTom { get; set; } = true;
+
+        /// <summary>Whether a model opened without a user options file gets one when saved.</summary>
+        public bool CreateUserOptionsForNewModels { get; set; } = true;
+        public bool PrioritizeAnalysisServicesSchemaDetector { get; set; }
+
+        /// <summary>The Power BI REST API of the cloud signed in to (one of PowerBIClientHelper.AvailableEndpoints).</summary>
+        public string PbiEndpointBaseUrl { get; set; } = "https://api.powerbi.com";
+        public string FabricEndpointBaseUrl { get; set; } = "https://api.fabric.microsoft.com";
+        public bool MsalUseEmbeddedBrowser { get; set; }
 
         public DaxOptimizerPreferences DaxOptimizer { get; set; } = new();
         public McpPreferences Mcp { get; set; } = new();

@@ -127,6 +127,13 @@ namespace WelriTia.Shared.Services
             return sb;
         }
 
+        /// <summary>
+        /// The sample query of an OLE DB, ODBC or Oracle source, in the row-limit syntax and the
+        /// identifier quoting that the settings give for it.
+        /// </summary>
+        public static string GetSampleSql(this TableImportSettings settings, DataObject dataObject, int maxRecords = 100) =>
+            SqlHelper.GetSampleSql(settings.RowLimitClause, SqlHelper.QuoteIdentifier(settings.IdentifierQuoting, dataObject), maxRecords);
+
         public static string GetSampleSql(this ISqlTableImportSettings settings, string schemaName, string objectName, int maxRecords=100)
         {
             // Server must be non-null here. Synapse and Fabric or Power BI dedicated warehouses

@@ -13,7 +13,7 @@ namespace WelriTia.Shared.Services
     /// </summary>
     internal class TableImportSettings : ISqlTableImportSettings, IOleDbTableImportSettings, IOdbcTableImportSettings,
         IOracleTableImportSettings, ISnowflakeTableImportSettings, IDatabricksTableImportSettings, IOneLakeImportSettings,
-        IDictionaryConditionalValueSerializable
+        IPowerBIImportSettings, IDictionaryConditionalValueSerializable
     {
         [JsonConverter(typeof(StringEnumConverter))]
         public M.Analyzer.ServerType ServerType { get; set; }
@@ -76,6 +76,16 @@ namespace WelriTia.Shared.Services
         public string CatalogName { get; set; }
         public Guid? WorkspaceId { get; set; }
         public Guid? ObjectId { get; set; }
+
+        // Power BI dataflows: the workspace is the OneLake WorkspaceId; the token is held only in memory.
+        [JsonIgnore]
+        public string AccessToken { get; set; }
+        string IPowerBIImportSettings.WorkspaceId
+        {
+            get => WorkspaceId?.ToString();
+            set => WorkspaceId = Guid.TryParse(value, out var id) ? id : null;
+        }
+        public string UserPrincipalName { get; set; }
 
         /// <summary>
         /// The data source these settings are bound to; held only in memory.

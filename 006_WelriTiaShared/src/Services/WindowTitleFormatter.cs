@@ -17,12 +17,12 @@ internal readonly record struct ModelTitleParts(string Name, string Location) {
 internal static class ModelSourceDetailExtensions {
     /// <summary>
     /// Reduces <paramref name="path"/> per <paramref name="detail"/> to its last segment.
-    /// <see cref="ModelSourceDetail.None"/> (and an empty path) leave it unchanged.
+    /// <see cref="ModelSourceDetail.FullPath"/> (and an empty path) leave it unchanged.
     /// </summary>
     public static string ApplyToPath(this ModelSourceDetail detail, string path) {
-        // Any detail value other than None shortens the path; a null or empty path is returned as
+        // Any detail value other than FullPath shortens the path; a null or empty path is returned as
         // is.
-        if (detail == ModelSourceDetail.None || string.IsNullOrEmpty(path))
+        if (detail == ModelSourceDetail.FullPath || string.IsNullOrEmpty(path))
             return path;
 
         // The file (folder) name only.

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using WelriTia.UI.Utils;
+using Timer = System.Windows.Forms.Timer;
 
 namespace WelriTia.UI.Controls
 {

@@ -2,9 +2,9 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using System.Windows.Forms;
 
-namespace WelriTia.UI.Controls
+namespace WelriTia.UI.DxExtensions
 {
-    public class ZoomableTreeList : DevExpress.XtraTreeList.TreeList
+    public class TreeListZoomable : DevExpress.XtraTreeList.TreeList
     {
         /// <summary>
         /// Unlike the grid view, this defaults to false, so columns keep their widths unless it is

@@ -69,7 +69,7 @@ namespace WelriTia.UI.Services
             // Reports the duration captured at construction, not the time elapsed until this call.
             // Waiting for activation only decides when the report is sent and which product
             // details go with it.
-            telemetry.TrackUserAction(UserAction, startupTime.TotalMilliseconds);
+            telemetry.TrackUserAction(UserAction, startupTime.TotalMilliseconds, UserActionOutcome.Success);
         }
     }
 }

@@ -14,6 +14,7 @@ using WelriTia.UI.Resources;
 using WelriTia.UI.Services.Actions;
 using IModelHandlerProvider = WelriTia.Shared.Services.IModelHandlerProvider;
 using IActionManager = WelriTia.Shared.Services.IActionManager;
+using Selection = WelriTia.Shared.Interaction.Selection;
 using WelriTia.UI.Views;
 using WelriTia.UI.Utils;
 using WelriTia.UI.ViewModels;

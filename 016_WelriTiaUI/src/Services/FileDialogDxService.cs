@@ -255,5 +255,17 @@ namespace WelriTia.UI.Services
             dialog.ValidateNames = true;
             dialog.AddExtension = true;
         }
+
+        /// <summary>The same for the Code Pack dialogs: the "Name|pattern|Name|pattern" filter becomes their filter list.</summary>
+        public static void Apply(this CommonFileDialog dialog, string title, string filter = null, string defaultExt = null)
+        {
+            dialog.Title = title;
+            if (filter != null)
+            {
+                var parts = filter.Split('|');
+                for (var i = 0; i + 1 < parts.Length; i += 2) dialog.Filters.Add(new CommonFileDialogFilter(parts[i], parts[i + 1]));
+            }
+            if (defaultExt != null) dialog.DefaultExtension = defaultExt;
+        }
     }
 }

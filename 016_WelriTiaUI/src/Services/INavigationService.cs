@@ -2,7 +2,7 @@ using WelriTia.TOMWrapper;
 using WelriTia.TOMWrapper.Undo;
 using WelriTia.Properties;
 using WelriTia.PropertyGridUI;
-using WelriTia.PropertyGridUI.CustomEditors;
+using static WelriTia.PropertyGridUI.CustomEditors;
 using WelriTia.Shared.Scripting;
 using WelriTia.UI.Views;
 

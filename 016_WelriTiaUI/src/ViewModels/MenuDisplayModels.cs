@@ -166,8 +166,8 @@ internal static class BasicHelp
                                     => Link(Strings.BasicLinkDetailRows,         "tutorials/detail-rows-expression.html"),
             ExpressionProperty.SourceExpression 
                                     => Link(Strings.BasicLinkDirectLake,         "tutorials/direct-lake-guidance.html"),
-            ExpressionProperty.RefreshPolicySourceExpression 
-            or ExpressionProperty.RefreshPolicyPolling 
+            ExpressionProperty.MSourceExpression 
+            or ExpressionProperty.MPollingExpression 
                                     => Link(Strings.BasicLinkIncrementalRefresh, "tutorials/incremental-refresh/incremental-refresh-about.html"),
             _                       => null,
         };

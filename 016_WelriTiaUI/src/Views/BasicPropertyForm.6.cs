@@ -157,7 +157,7 @@ namespace WelriTia.UI.Views
 
             public TextBoxWheel(BasicPropertyForm form, Func<bool> keep) { this.form = form; this.keep = keep; }
 
-            protected override void WndProc(ref Message m)
+            protected override void WndProc(ref System.Windows.Forms.Message m)
             {
                 // While the form is already passing a wheel on, or when keep returns true, the
                 // message goes to the control's own handling instead of being handed over again.

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using WelriTia.TOMWrapper;
+using WelriTia.UI.Views.Diagram;
 
 namespace WelriTia.UI.Views;
 

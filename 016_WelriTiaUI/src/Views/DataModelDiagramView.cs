@@ -15,20 +15,12 @@ using WelriTia.TOMWrapper;
 using WelriTia.TOMWrapper.Undo;
 using WelriTia.UI.Dialogs;
 using WelriTia.UI.Services;
+using WelriTia.UI.Views.Diagram;
 using WelriTia.Utils;
 using Constraint = DevExpress.Diagram.Core.Constraint;
 
 namespace WelriTia.UI.Views
 {
-    public interface IMouseInteractItem
-    {
-        bool HandleMouseWheel(int delta);
-        bool HandleMouseMove(PointFloat location);
-        bool HandleMouseDown(PointFloat location);
-        bool HandleMouseUp(PointFloat location);
-        bool IsResizing { get; set; }
-    }
-
     public class TableDiagramItem : DiagramShape, IMouseInteractItem
     {
         private bool isResizing;

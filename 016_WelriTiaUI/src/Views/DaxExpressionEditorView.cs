@@ -24,7 +24,7 @@ namespace WelriTia.UI.Views
         private Stack<WeakDaxReference> future = new Stack<WeakDaxReference>();
         private bool browsingHistoryOrFuture;
 
-        private DAXProperty _editProperty;
+        private ExpressionProperty _editProperty;
 
         private UI.Services.IObjectLinkService objectLinkService;
         private Shared.Services.IModelManagerService modelManagerService;
@@ -78,7 +78,7 @@ namespace WelriTia.UI.Views
         public bool IsDirty { get; private set; }
 
 
-        public DAXProperty EditProperty
+        public ExpressionProperty EditProperty
         {
             get => _editProperty;
             set => barPropertyNavigation.EditValue = value;
@@ -94,7 +94,7 @@ namespace WelriTia.UI.Views
         /// another property is therefore loaded again.
         /// </summary>
         private bool IsAlreadyEditing(IDaxDependantObject obj, Services.IPreselectEditorObjectBehavior behavior) =>
-            obj == _editObject && (behavior?.PreselectDaxProperty ?? DAXProperty.Expression) == EditProperty;
+            obj == _editObject && (behavior?.PreselectEditorProperty ?? ExpressionProperty.Expression) == EditProperty;
 
         private void SetEditObject(IDaxDependantObject obj, Services.IPreselectEditorObjectBehavior behavior = null)
         {
@@ -165,38 +165,38 @@ namespace WelriTia.UI.Views
             }
         }
 
-        private DAXProperty GetEditPropertyFromBehavior(IDaxDependantObject obj, Services.IPreselectEditorObjectBehavior behavior)
+        private ExpressionProperty GetEditPropertyFromBehavior(IDaxDependantObject obj, Services.IPreselectEditorObjectBehavior behavior)
         {
-            // Use DAXProperty explicitly defined in behavior
-            if (behavior?.PreselectDaxProperty != null) return behavior.PreselectDaxProperty.Value;
+            // Use ExpressionProperty explicitly defined in behavior
+            if (behavior?.PreselectEditorProperty != null) return behavior.PreselectEditorProperty.Value;
 
-            // Select default DAXProperty
+            // Select default ExpressionProperty
             switch (obj)
             {
                 case Measure _:
                 case CalculatedColumn _:
                 case CalculationItem _:
                 case TablePermission _:
-                    return DAXProperty.Expression;
+                    return ExpressionProperty.Expression;
 
                 case Table tbl:
                     // Only calculated tables have an Expression to open on. Other tables open on
                     // their detail rows expression.
-                    return tbl is CalculatedTable ? DAXProperty.Expression : DAXProperty.DefaultDetailRowsExpression;
+                    return tbl is CalculatedTable ? ExpressionProperty.Expression : ExpressionProperty.DetailRowsExpression;
 
                 case KPI kpi:
                     // A KPI opens on StatusExpression if it is set, else on TargetExpression if
                     // that is set, else on TrendExpression.
                     return string.IsNullOrEmpty(kpi.StatusExpression)
-                        ? (string.IsNullOrEmpty(kpi.TargetExpression) ? DAXProperty.TrendExpression : DAXProperty.TargetExpression)
-                        : DAXProperty.StatusExpression;
+                        ? (string.IsNullOrEmpty(kpi.TargetExpression) ? ExpressionProperty.TrendExpression : ExpressionProperty.TargetExpression)
+                        : ExpressionProperty.StatusExpression;
 
                 // Only the listed object types can be edited. Any other type throws.
                 default: throw new NotSupportedException();
             }
         }
 
-        private ReferencingObject GetReferencingObject(IDaxDependantObject obj, DAXProperty property)
+        private ReferencingObject GetReferencingObject(IDaxDependantObject obj, ExpressionProperty property)
         {
             switch (obj)
             {
@@ -464,7 +464,7 @@ namespace WelriTia.UI.Views
             if (_editObject != null && !daxscilla.ReadOnly && daxEditor.IsDirty) Accept();
             daxscilla.ReadOnly = false;
 
-            _editProperty = (DAXProperty)barPropertyNavigation.EditValue;
+            _editProperty = (ExpressionProperty)barPropertyNavigation.EditValue;
             daxscilla.EditObject = GetReferencingObject(_editObject, _editProperty);
             AfterEditObjectChanged();
         }
@@ -520,7 +520,7 @@ namespace WelriTia.UI.Views
             if (weakRef?.Object != null)
             {
                 var obj = weakRef.Object;
-                App.GoTo(obj, new Services.GotoBehavior { PreselectDaxProperty = weakRef.Property });
+                App.GoTo(obj, new Services.GotoBehavior { PreselectEditorProperty = weakRef.Property });
             }
             browsingHistoryOrFuture = false;
             return weakRef?.Object != null;

@@ -17,7 +17,7 @@ public static class DaxQueryViewHelpers
     /// <param name="view">The GridView to configure.</param>
     /// <param name="dataTable">The DataTable containing the data source and column information.</param>
     [Localizable(false)]
-    public static void AssignColumns(GridView view, DataTable dataTable, bool showBrackets = true)
+    public static void AssignColumns(this GridView view, DataTable dataTable, bool showBrackets = true)
     {
         // Batch all column changes so the grid lays out and repaints once, at EndUpdate.
         view.BeginUpdate();

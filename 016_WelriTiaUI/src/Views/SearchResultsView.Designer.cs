@@ -91,7 +91,7 @@ namespace WelriTia.UI.Views
             // 
             // colEditor
             // 
-            this.colEditor.Caption = global::WelriTia.UI.DesignerStrings.SearchResultsView_colEditor_Caption;
+            this.colEditor.Caption = global::WelriTia.DesignerStrings.SearchResultsView_colEditor_Caption;
             this.colEditor.FieldName = "EditorName";
             this.colEditor.Name = "colEditor";
             this.colEditor.OptionsColumn.FixedWidth = true;
@@ -101,7 +101,7 @@ namespace WelriTia.UI.Views
             // 
             // colObjectName
             // 
-            this.colObjectName.Caption = global::WelriTia.UI.DesignerStrings.SearchResultsView_colObjectName_Caption;
+            this.colObjectName.Caption = global::WelriTia.DesignerStrings.SearchResultsView_colObjectName_Caption;
             this.colObjectName.FieldName = "ObjectName";
             this.colObjectName.Name = "colObjectName";
             this.colObjectName.Visible = true;
@@ -110,7 +110,7 @@ namespace WelriTia.UI.Views
             // 
             // colObjectParentName
             // 
-            this.colObjectParentName.Caption = global::WelriTia.UI.DesignerStrings.SearchResultsView_colObjectParentName_Caption;
+            this.colObjectParentName.Caption = global::WelriTia.DesignerStrings.SearchResultsView_colObjectParentName_Caption;
             this.colObjectParentName.FieldName = "ObjectParentName";
             this.colObjectParentName.Name = "colObjectParentName";
             this.colObjectParentName.OptionsColumn.FixedWidth = true;
@@ -120,7 +120,7 @@ namespace WelriTia.UI.Views
             // 
             // colObjectTypeName
             // 
-            this.colObjectTypeName.Caption = global::WelriTia.UI.DesignerStrings.SearchResultsView_colObjectTypeName_Caption;
+            this.colObjectTypeName.Caption = global::WelriTia.DesignerStrings.SearchResultsView_colObjectTypeName_Caption;
             this.colObjectTypeName.FieldName = "ObjectTypeName";
             this.colObjectTypeName.Name = "colObjectTypeName";
             this.colObjectTypeName.OptionsColumn.FixedWidth = true;
@@ -130,7 +130,7 @@ namespace WelriTia.UI.Views
             // 
             // colObjectProperty
             // 
-            this.colObjectProperty.Caption = global::WelriTia.UI.DesignerStrings.SearchResultsView_colObjectProperty_Caption;
+            this.colObjectProperty.Caption = global::WelriTia.DesignerStrings.SearchResultsView_colObjectProperty_Caption;
             this.colObjectProperty.FieldName = "ObjectProperty";
             this.colObjectProperty.Name = "colObjectProperty";
             this.colObjectProperty.Visible = true;
@@ -139,7 +139,7 @@ namespace WelriTia.UI.Views
             // 
             // colText
             // 
-            this.colText.Caption = global::WelriTia.UI.DesignerStrings.SearchResultsView_colText_Caption;
+            this.colText.Caption = global::WelriTia.DesignerStrings.SearchResultsView_colText_Caption;
             this.colText.ColumnEdit = this.repositoryItemButtonEdit1;
             this.colText.FieldName = "Text";
             this.colText.MinWidth = 17;
@@ -159,7 +159,7 @@ namespace WelriTia.UI.Views
             // 
             // colLocation
             // 
-            this.colLocation.Caption = global::WelriTia.UI.DesignerStrings.SearchResultsView_colLocation_Caption;
+            this.colLocation.Caption = global::WelriTia.DesignerStrings.SearchResultsView_colLocation_Caption;
             this.colLocation.FieldName = "Location";
             this.colLocation.Name = "colLocation";
             this.colLocation.OptionsColumn.FixedWidth = true;

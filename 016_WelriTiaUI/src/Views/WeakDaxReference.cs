@@ -13,7 +13,7 @@ namespace WelriTia.UI.Views
     {
         private WeakReference<IDaxDependantObject> _object;
 
-        public DAXProperty Property { get; private set; }
+        public ExpressionProperty Property { get; private set; }
         public IDaxDependantObject Object {
             get
             {
@@ -23,7 +23,7 @@ namespace WelriTia.UI.Views
             }
         }
 
-        public WeakDaxReference(IDaxDependantObject obj, DAXProperty property)
+        public WeakDaxReference(IDaxDependantObject obj, ExpressionProperty property)
         {
             Property = property;
             _object = obj == null ? null : new WeakReference<IDaxDependantObject>(obj);

@@ -1,4 +1,4 @@
-// Namespaces that first-commit files import (ServiceProviderExtensions.cs, DiagramItemHelper.cs) while
+// Namespaces that first-commit files import (ServiceProviderExtensions.cs, DiagramItemHelper.cs, ApplicationStartupTelemetry.cs) while
 // using none of their types; declared empty so the using directives resolve.
 namespace WelriTia.TOMWrapper.Analysis { }
 namespace WelriTia.TOMWrapper.DaxLib { }
@@ -10,3 +10,4 @@ namespace WelriTia.UI.Actions.Core { }
 namespace WelriTia.UI.ContextProviders { }
 namespace WelriTia.UI.Forms { }
 namespace WelriTia.UI.ViewModels { }
+namespace WelriTia.Licensing.Client.Models.ActivationModels { }

@@ -9,6 +9,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using WelriTia.Licensing.Client;
 using WelriTia.Services;
+using WelriTia.Shared;
 using WelriTia.Shared.Audit;
 using WelriTia.Shared.Contracts.AI;
 using WelriTia.Shared.BPA;
@@ -56,7 +57,7 @@ public static class WelriTiaModule
 	public static void ConfigureServices(IServiceCollection services)
 	{
 		// Make edition/policy decisions available to code that runs before host wiring and has no access to IPreferencesService. For example, static methods that run in ConfigureServices.
-		PolicyHost.Product = PolicyProduct.Default;
+		PolicyHost.Product = PolicyProduct.GarvoTix;
 		services.AddTransient<IUserOptionsService, UserOptionsService>();
 
 		// These are transient, but ActivationFlow below is a singleton that receives one instance
@@ -119,7 +120,7 @@ public static class WelriTiaModule
 		services.AddSingleton<IDaxOptimizerService, DaxOptimizerService>();
 		services.AddSingleton<IModelMessagesService, ModelMessagesService>();
 		services.AddSingleton<IMessageNavigationService, MessageNavigationService>();
-		services.AddSingleton<IFileDialogService, FileDialogWinAPIService>();
+		services.AddSingleton<IFileDialogService, FileDialogDxService>();
 		services.AddSingleton<IPreferencesDialogService, PreferencesDialogService>();
 		services.AddSingleton<IFindReplaceDialogService, FindReplaceDialogService>();
 		services.AddSingleton<IWorkDocumentService, WorkDocumentService>();

@@ -40,7 +40,22 @@ namespace Dax.Analyzer.Ast
                 }
             tree.OwnSource ??= source ?? new DaxSource(type == ExpressionType.DaxQuery ? DaxSourceKind.Query : DaxSourceKind.Expression, dax, null, DaxProperty.None);
             var analyzer = new DaxSemanticAnalyzer(model, table, features, messages) { RowContextForHome = rowContextOfTable || type == ExpressionType.DaxCalculatedColumn, ExpandMeasures = expandMeasures };
-            if (!messages.Any(m => m.SyntaxError)) analyzer.Analyze(tree, context, scope);
+            if (!messages.Any(m => m.SyntaxError))
+            {
+                // The analysis may replace a reference at the top (a measure reference it expands,
+                // a name that turns out to be another kind of reference): such a tree is analyzed
+                // under a holder node, and what the holder holds afterwards is the tree.
+                var holder = tree is MeasureRefNode or ColumnRefNode or TableRefNode ? new UnknownNode(null) : null;
+                holder?.Add(tree);
+                analyzer.Analyze(tree, context, scope);
+                if (holder != null)
+                {
+                    var analyzed = holder.Children[0];
+                    analyzed.Parent = null;
+                    analyzed.OwnSource ??= tree.OwnSource;
+                    tree = analyzed;
+                }
+            }
             if (referencingObject != null) foreach (var m in messages) m.ReferencingObject = referencingObject;
             return new SemanticAnalysis(dax, tree, messages) { References = analyzer.References, Model = model, ReferencingObject = referencingObject };
         }
@@ -115,7 +130,10 @@ namespace Dax.Analyzer.Ast
 
         internal static string Quote(string table) => "'" + (table ?? "").Replace("'", "''") + "'";
 
-        /// <summary>The innermost node whose text covers the position.</summary>
+        /// <summary>
+        /// The innermost node whose text covers the position; where no child holds the character
+        /// there, a child that ends just before it (a caret right after a name is on that name).
+        /// </summary>
         public static DaxBaseNode GetNodeAtPos(this DaxBaseNode root, int pos)
         {
             if (root == null) return null;
@@ -124,7 +142,9 @@ namespace Dax.Analyzer.Ast
             while (node != null)
             {
                 if (node.FromChar <= pos && pos <= node.ToChar) found = node;
-                var next = node.Children.FirstOrDefault(c => c.FromChar <= pos && pos <= c.ToChar);
+                var next = node.Children.FirstOrDefault(c => c.FromChar <= pos && pos <= c.ToChar)
+                    ?? node.Children.LastOrDefault(c => c.ToChar >= 0 && c.ToChar == pos - 1);
+                if (next != null && next.ToChar == pos - 1) found = next;
                 node = next;
             }
             return found ?? (root.FromChar <= pos && pos <= root.ToChar + 1 ? root : null);

@@ -79,10 +79,7 @@ namespace Dax.Analyzer.Ast
             for (var n = includeSelf ? this : Parent; n != null; n = n.Parent) yield return n;
         }
 
-        public T GetFirstAncestor<T>(bool isInclusive = false) where T : DaxBaseNode => Ancestors(isInclusive).OfType<T>().FirstOrDefault();
-        public T GetFirstAncestor<T>(Func<T, bool> predicate, bool isInclusive = false) where T : DaxBaseNode => Ancestors(isInclusive).OfType<T>().FirstOrDefault(predicate);
-
-        public DaxBaseNode GetFirstAncestor(Func<DaxBaseNode, bool> predicate, bool isInclusive = false) => Ancestors(isInclusive).FirstOrDefault(predicate);
+        // GetFirstAncestor is an extension in DaxNodeHelper: callers use it on nodes that may be null.
 
         public bool HasAncestor<T>() where T : DaxBaseNode => Ancestors().OfType<T>().Any();
         public bool HasAncestor(Func<DaxBaseNode, bool> predicate) => Ancestors().Any(predicate);

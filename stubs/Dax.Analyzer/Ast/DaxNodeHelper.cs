@@ -11,7 +11,10 @@ namespace Dax.Analyzer.Ast
     {
         public static IEnumerable<DaxBaseNode> Dfs(DaxBaseNode node, bool includeSelf = true) => node == null ? Enumerable.Empty<DaxBaseNode>() : includeSelf ? node.Dfs() : node.Dfs().Skip(1);
         public static IEnumerable<DaxBaseNode> Bfs(DaxBaseNode node, bool includeSelf = true) => node == null ? Enumerable.Empty<DaxBaseNode>() : includeSelf ? node.Bfs() : node.Bfs().Skip(1);
-        public static T GetFirstAncestor<T>(DaxBaseNode node, bool isInclusive = false) where T : DaxBaseNode => node?.GetFirstAncestor<T>(isInclusive);
+        /// <summary>The nearest ancestor of type T (the node itself too when inclusive); null for a null node.</summary>
+        public static T GetFirstAncestor<T>(this DaxBaseNode node, bool isInclusive = false) where T : DaxBaseNode => node?.Ancestors(isInclusive).OfType<T>().FirstOrDefault();
+        public static T GetFirstAncestor<T>(this DaxBaseNode node, Func<T, bool> predicate, bool isInclusive = false) where T : DaxBaseNode => node?.Ancestors(isInclusive).OfType<T>().FirstOrDefault(predicate);
+        public static DaxBaseNode GetFirstAncestor(this DaxBaseNode node, Func<DaxBaseNode, bool> predicate, bool isInclusive = false) => node?.Ancestors(isInclusive).FirstOrDefault(predicate);
         public static bool HasAncestor<T>(DaxBaseNode node) where T : DaxBaseNode => node != null && node.HasAncestor<T>();
         public static bool IsFunction(DaxBaseNode node, DaxFunction function) => node is IFunctionNode f && f.Function == function;
         public static bool IsFunction(DaxBaseNode node, params DaxFunction[] functions) => node is IFunctionNode f && functions.Contains(f.Function);

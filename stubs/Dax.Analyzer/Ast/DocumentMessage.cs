@@ -4,7 +4,7 @@ using Microsoft.AnalysisServices.Tabular;
 
 namespace Dax.Analyzer.Ast
 {
-    public enum MessageType { Error = 0, Warning = 1, Info = 2 }
+    public enum MessageType { Error = 0, Warning = 1, Info = 2, Information = Info }
 
     public class DocumentMessage
     {

@@ -439,8 +439,8 @@ namespace Dax.Analyzer.Ast
     {
         public EvaluateNode(ParserRuleContext ctx) : base(ctx) { }
         public DaxBaseNode Expression => Children.FirstOrDefault(c => c is not OrderByNode && c is not StartAtNode);
-        /// <summary>The ORDER BY items, in order (empty when there is no ORDER BY).</summary>
-        public IReadOnlyList<OrderByNode> OrderBy => Children.OfType<OrderByNode>().ToList();
+        /// <summary>The ORDER BY items, in order, or null when there is no ORDER BY.</summary>
+        public IReadOnlyList<OrderByNode> OrderBy => Children.OfType<OrderByNode>().ToList() is { Count: > 0 } items ? items : null;
         /// <summary>The START AT values, or null when there is no START AT.</summary>
         public IReadOnlyList<DaxBaseNode> StartAt => Children.OfType<StartAtNode>().FirstOrDefault()?.Children;
     }

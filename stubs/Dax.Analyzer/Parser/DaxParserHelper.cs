@@ -173,11 +173,11 @@ namespace Dax.Analyzer.Parser
             return NotFoundToken.Instance;
         }
 
-        /// <summary>The last token that is not whitespace and ends before pos.</summary>
+        /// <summary>The last token that is not whitespace and starts before pos (the caret may be inside it).</summary>
         public static IToken GetNonWsTokenBefore(IReadOnlyList<IToken> tokens, int pos)
         {
             for (int i = tokens.Count - 1; i >= 0; i--)
-                if (tokens[i].StopIndex < pos && !IsWhitespace(tokens[i])) return tokens[i];
+                if (tokens[i].StartIndex < pos && !IsWhitespace(tokens[i])) return tokens[i];
             return NotFoundToken.Instance;
         }
 

@@ -113,7 +113,7 @@ namespace Dax.Analyzer
                     Visit(e.Expression, ctx, scope, new EvaluationRule(EvaluationRuleType.Table));
                     e.Result = e.Expression?.Result ?? DaxResult.Unknown;
                     if (e.Expression?.Result?.IsScalar == true) Error(e.Expression, "EVALUATE needs a table expression.");
-                    foreach (var item in e.OrderBy) { Visit(item, RowOf(ctx, e, e.Result, e.Expression), scope, rule); }
+                    if (e.OrderBy != null) foreach (var item in e.OrderBy) { Visit(item, RowOf(ctx, e, e.Result, e.Expression), scope, rule); }
                     if (e.StartAt != null) foreach (var v in e.StartAt) Visit(v, ctx, scope, rule);
                     break;
                 case OrderByNode or StartAtNode or ParenthesesNode:
@@ -504,6 +504,8 @@ namespace Dax.Analyzer
                     if (arg.Result?.IsScalar == true)
                     {
                         rule.ScalarPredicateColumns.AddRange(cols);
+                        // The predicate filters the rows of its columns: its result names them.
+                        arg.Result.Columns.AddRange(cols.Where(c => !arg.Result.Columns.Contains(c)));
                         if (cols.Select(c => c.TableName).Distinct().Count() > 1 || (!features.AllowMultipleColumnPredicates && cols.Count > 1))
                             Error(arg, "A filter expression may reference columns of a single table only.");
                     }

@@ -336,7 +336,7 @@ namespace Dax.Analyzer.Syntax
                     case DaxString s: sb.Append('"').Append(s.Value.Replace("\"", "\"\"")).Append('"'); break;
                     case DaxNumber n: sb.Append(o.UseSemicolons ? n.Text.Replace('.', ',') : n.Text); break;
                     case DaxBool bo: sb.Append(bo.Value ? "TRUE()" : "FALSE()"); break;
-                    case DaxColumnRef cr: if (cr.Table != null) sb.Append(cr.Table.Length == 0 ? "''" : Quote(cr.Table)); sb.Append(Bracket(cr.Column)); break;
+                    case DaxColumnRef cr: if (!string.IsNullOrEmpty(cr.Table)) sb.Append(Quote(cr.Table)); sb.Append(Bracket(cr.Column)); break;
                     case DaxMeasureRef m: sb.Append(Bracket(m.Measure)); break;
                     case DaxTableRef t: sb.Append(Quote(t.Name)); break;
                     case DaxVariableRef v: sb.Append(v.Name); break;
@@ -472,7 +472,7 @@ namespace Dax.Analyzer.Syntax
                             q.EvaluateStatements.Select(e => (DaxEvaluate)Convert(e)).ToImmutableArray());
                     case EvaluateNode e:
                         return new DaxEvaluate(Expr(e.Expression),
-                            e.OrderBy.Select(i => Keep(new DaxOrderBy(Expr(i.Expression), i.Order), i)).ToImmutableArray(),
+                            e.OrderBy == null ? default : e.OrderBy.Select(i => Keep(new DaxOrderBy(Expr(i.Expression), i.Order), i)).ToImmutableArray(),
                             e.StartAt == null ? default : e.StartAt.Select(Expr).ToImmutableArray());
                     case LiteralNode l:
                         return l.Type switch

@@ -65,6 +65,12 @@ namespace DevExpress.Utils
     }
 
     /// <summary>Holds colours, font and text options; controls read them when they paint.</summary>
+    /// <summary>A string format for drawing text (wraps a System.Drawing StringFormat).</summary>
+    public class StringFormatInfo
+    {
+        public StringFormatInfo(StringFormat format) { Value = format; }
+        public StringFormat Value { get; }
+    }
     public class AppearanceObject
     {
         Font font;
@@ -104,6 +110,7 @@ namespace DevExpress.Utils
         public Size CalcTextSizeInt(GraphicsCache cache, string s, int width) => Size.Ceiling(CalcTextSize(cache, s, width));
         public void DrawString(GraphicsCache cache, string s, Rectangle bounds) => cache.DrawString(s, GetFont(), new SolidBrush(GetForeColor()), bounds, GetStringFormat());
         public void DrawString(GraphicsCache cache, string s, Rectangle bounds, StringFormat format) => cache.DrawString(s, GetFont(), new SolidBrush(GetForeColor()), bounds, format);
+        public void DrawString(GraphicsCache cache, string s, Rectangle bounds, StringFormatInfo format) => DrawString(cache, s, bounds, format.Value);
         public void DrawString(GraphicsCache cache, string s, Rectangle bounds, Brush brush) => cache.DrawString(s, GetFont(), brush, bounds, GetStringFormat());
         public void DrawString(GraphicsCache cache, string s, Rectangle bounds, Font font, Brush brush, StringFormat format) => cache.DrawString(s, font, brush, bounds, format);
         public void FillRectangle(GraphicsCache cache, Rectangle bounds) => cache.FillRectangle(new SolidBrush(GetBackColor()), bounds);

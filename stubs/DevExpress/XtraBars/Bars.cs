@@ -347,6 +347,7 @@ namespace DevExpress.XtraBars
     {
         object editValue; RepositoryItem edit;
         public BarEditItem() { }
+        public BarEditItem(BarManager manager) { Manager = manager; }
         public BarEditItem(BarManager manager, RepositoryItem edit) { Manager = manager; Edit = edit; }
         public RepositoryItem Edit { get => edit; set { edit = value; Update(); } }
         public object EditValue { get => editValue; set { if (Equals(editValue, value)) return; editValue = value; foreach (var h in ToolStripItems.OfType<ToolStripControlHost>()) if (h.Control is DevExpress.XtraEditors.BaseEdit be) be.EditValue = value; EditValueChanged?.Invoke(this, EventArgs.Empty); } }

@@ -190,6 +190,28 @@ namespace DevExpress.XtraBars.Docking2010
     using DevExpress.XtraBars.Docking2010.Views;
 
     public interface IDocumentsHostWindow { DocumentManager DocumentManager { get; } bool DestroyOnRemovingChildren { get; } }
+
+    /// <summary>
+    /// Asks for a workspace name: a label, a text box and OK/Cancel. Its title and label are form
+    /// resources, which XtraLocalizer's container resource query may replace.
+    /// </summary>
+    public class WorkspaceNameForm : Form
+    {
+        readonly TextBox name = new TextBox { Dock = DockStyle.Top };
+        public WorkspaceNameForm(string workspaceName = null)
+        {
+            Text = DevExpress.Utils.Localization.XtraLocalizer.GetContainerResource(typeof(WorkspaceNameForm), "$this.Text", "Workspace Name");
+            var label = new Label { Dock = DockStyle.Top, Text = DevExpress.Utils.Localization.XtraLocalizer.GetContainerResource(typeof(WorkspaceNameForm), "labelControl1.Text", "Name:") };
+            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+            name.Text = workspaceName ?? "";
+            Controls.AddRange(new Control[] { name, label, ok, cancel });
+            AcceptButton = ok; CancelButton = cancel;
+            FormBorderStyle = FormBorderStyle.FixedDialog; StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new Size(300, 110);
+        }
+        public string WorkspaceName => name.Text;
+    }
     public class DocumentManagerViewCollection : Collection<BaseView> { public void AddRange(BaseView[] views) { foreach (var v in views) Add(v); } }
 
     /// <summary>Shows documents through its View in its container control (or MDI parent).</summary>

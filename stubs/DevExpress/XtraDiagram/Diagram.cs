@@ -189,6 +189,9 @@ namespace DevExpress.XtraDiagram
         public DiagramShape(ShapeDescription shape, float x, float y, float width, float height) : this(shape) { Position = new PointFloat(x, y); Size = new SizeF(width, height); }
         public ShapeDescription Shape { get; set; } = BasicShapes.Rectangle;
         public string Content { get; set; }
+        /// <summary>The smallest size the shape is resized to.</summary>
+        public float MinWidth { get; set; }
+        public float MinHeight { get; set; }
 
         protected internal override void DrawDefault(GraphicsCache cache, DiagramAppearanceObject appearance)
         {

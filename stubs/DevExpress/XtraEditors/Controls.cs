@@ -132,6 +132,7 @@ namespace DevExpress.XtraEditors.Controls
         public CheckedListBoxItem(object value) : base(value) { }
         public CheckedListBoxItem(object value, bool isChecked) : base(value) { CheckState = isChecked ? CheckState.Checked : CheckState.Unchecked; }
         public CheckedListBoxItem(object value, string description) : base(value, description) { }
+        public CheckedListBoxItem(object value, CheckState state) : base(value) { CheckState = state; }
         public CheckedListBoxItem(object value, string description, CheckState state) : base(value, description) { CheckState = state; }
         public CheckedListBoxItem(object value, string description, CheckState state, bool enabled) : base(value, description) { CheckState = state; Enabled = enabled; }
         public CheckState CheckState { get; set; }
@@ -142,6 +143,7 @@ namespace DevExpress.XtraEditors.Controls
         public ImageListBoxItem() { }
         public ImageListBoxItem(object value) : base(value) { }
         public ImageListBoxItem(object value, int imageIndex) : base(value) { ImageOptions.ImageIndex = imageIndex; }
+        public ImageListBoxItem(object value, string description) : base(value, description) { }
         public ImageListBoxItem(object value, string description, int imageIndex) : base(value, description) { ImageOptions.ImageIndex = imageIndex; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public int ImageIndex { get => ImageOptions.ImageIndex; set => ImageOptions.ImageIndex = value; }
@@ -204,6 +206,7 @@ namespace DevExpress.XtraEditors.Controls
     {
         public event EventHandler ListChanged;
         public void AddRange(CheckedListBoxItem[] items) { foreach (var i in items) Add(i); }
+        public void AddRange(object[] values) { foreach (var v in values) Add(v as CheckedListBoxItem ?? new CheckedListBoxItem(v)); }
         public void Add(object value, bool isChecked) => Add(new CheckedListBoxItem(value, isChecked));
         public void Add(object value, string description) => Add(new CheckedListBoxItem(value, description));
         public void Add(object value, string description, CheckState state, bool enabled) => Add(new CheckedListBoxItem(value, description, state, enabled));

@@ -125,7 +125,19 @@ namespace DevExpress.XtraGrid.Columns
     }
 }
 
-namespace DevExpress.XtraGrid { public enum ColumnSortMode { Default, Value, DisplayText, Custom } }
+namespace DevExpress.XtraGrid
+{
+    public enum ColumnSortMode { Default, Value, DisplayText, Custom }
+    /// <summary>The sort entries of a grid view: its sorted columns by SortIndex (sorted without an index last).</summary>
+    public class GridColumnSortInfoCollection
+    {
+        readonly DevExpress.XtraGrid.Views.Grid.GridView view;
+        public GridColumnSortInfoCollection(DevExpress.XtraGrid.Views.Grid.GridView view) { this.view = view; }
+        System.Collections.Generic.List<DevExpress.XtraGrid.Columns.GridColumn> Sorted => view.Columns.Where(c => c.SortOrder != DevExpress.Data.ColumnSortOrder.None).OrderBy(c => c.SortIndex < 0 ? int.MaxValue : c.SortIndex).ToList();
+        public int Count => Sorted.Count;
+        public void RemoveAt(int index) { var c = Sorted[index]; c.SortOrder = DevExpress.Data.ColumnSortOrder.None; c.SortIndex = -1; }
+    }
+}
 
 namespace DevExpress.XtraGrid.Views.Base
 {
@@ -205,7 +217,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsCustomization { public bool AllowFilter { get; set; } = true; public bool AllowSort { get; set; } = true; public bool AllowGroup { get; set; } = true; public bool AllowColumnMoving { get; set; } = true; public bool AllowColumnResizing { get; set; } = true; public bool AllowQuickHideColumns { get; set; } = true; public bool AllowRowSizing { get; set; } public bool AllowMergedGrouping2 { get; set; } public DefaultBoolean AllowMergedGrouping { get; set; } }
     public class GridOptionsMenu { public bool EnableColumnMenu { get; set; } = true; public bool EnableFooterMenu { get; set; } = true; public bool EnableGroupPanelMenu { get; set; } = true; public bool ShowAutoFilterRowItem { get; set; } = true; public bool ShowGroupSortSummaryItems { get; set; } = true; public bool ShowConditionalFormattingItem { get; set; } public bool ShowAddNewSummaryItem2 { get; set; } public DefaultBoolean ShowAddNewSummaryItem { get; set; } public bool ShowSplitItem { get; set; } public bool DialogFormBorderEffect2 { get; set; } public DefaultBoolean ShowFooterItem { get; set; } }
     public class GridOptionsFind { public bool AlwaysVisible { get; set; } public bool AllowFindPanel { get; set; } = true; public bool ShowCloseButton { get; set; } = true; public bool ShowFindButton { get; set; } = true; public bool ShowClearButton { get; set; } = true; public int FindDelay { get; set; } = 1000; public string FindNullPrompt { get; set; } public string FindFilterColumns { get; set; } = "*"; public bool HighlightFindResults { get; set; } = true; public DevExpress.XtraEditors.FindPanelBehavior Behavior { get; set; } public DevExpress.Data.Filtering.FilterCondition Condition { get; set; } public DevExpress.XtraTreeList.FindMode FindMode { get; set; } public bool SearchInPreview { get; set; } }
-    public class GridOptionsFilter { public bool AllowFilterEditor { get; set; } = true; public bool AllowColumnMRUFilterList { get; set; } = true; public bool AllowMRUFilterList { get; set; } = true; public bool UseNewCustomFilterDialog { get; set; } public bool ShowAllTableValuesInFilterPopup { get; set; } public DefaultBoolean ShowCustomFunctions { get; set; } public int ColumnFilterPopupMode2 { get; set; } public DevExpress.XtraGrid.Columns.FilterPopupMode ColumnFilterPopupMode { get; set; } public DefaultBoolean DefaultFilterEditorView2 { get; set; } public bool AllowAutoFilterConditionChange2 { get; set; } public DefaultBoolean AllowAutoFilterConditionChange { get; set; } public DefaultBoolean FilterEditorAggregateEditing2 { get; set; } public int MaxCheckedListItemCount { get; set; } }
+    public class GridOptionsFilter { public bool AllowFilterEditor { get; set; } = true; public bool AllowColumnMRUFilterList { get; set; } = true; public bool AllowMRUFilterList { get; set; } = true; public bool UseNewCustomFilterDialog { get; set; } public bool ShowAllTableValuesInFilterPopup { get; set; } public DefaultBoolean ShowCustomFunctions { get; set; } public int ColumnFilterPopupMode2 { get; set; } public DevExpress.XtraGrid.Columns.FilterPopupMode ColumnFilterPopupMode { get; set; } public DefaultBoolean DefaultFilterEditorView2 { get; set; } public bool AllowAutoFilterConditionChange2 { get; set; } public DefaultBoolean AllowAutoFilterConditionChange { get; set; } public DefaultBoolean FilterEditorAggregateEditing2 { get; set; } public int MaxCheckedListItemCount { get; set; } public bool FilterEditorUseMenuForOperandsAndOperators { get; set; } public bool ShowAllTableValuesInCheckedFilterPopup { get; set; } = true; public int ColumnFilterPopupMaxRecordsCount { get; set; } = 1000; }
     public class GridOptionsClipboard { public DefaultBoolean AllowCopy { get; set; } public DefaultBoolean CopyColumnHeaders { get; set; } public DefaultBoolean AllowHtmlFormat { get; set; } public DefaultBoolean AllowRtfFormat { get; set; } public DefaultBoolean AllowExcelFormat { get; set; } public DefaultBoolean AllowCsvFormat { get; set; } public DefaultBoolean AllowTxtFormat { get; set; } public DefaultBoolean ShowProgress2 { get; set; } public int ClipboardMode { get; set; } public DefaultBoolean PasteMode2 { get; set; } }
     public class GridOptionsPrint { public bool PrintHeader { get; set; } = true; public bool AutoWidth { get; set; } = true; }
     public class GridOptionsLayout { public bool StoreAllOptions { get; set; } public bool StoreAppearance { get; set; } public bool StoreDataSettings { get; set; } = true; public bool StoreVisualOptions { get; set; } = true; public GridOptionsLayoutColumns Columns { get; } = new GridOptionsLayoutColumns(); }
@@ -268,6 +280,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsScrollAnnotations OptionsScrollAnnotations { get; } = new GridOptionsScrollAnnotations();
         public GridViewAppearances Appearance { get; } = new GridViewAppearances();
         public GridViewAppearances AppearancePrint { get; } = new GridViewAppearances();
+        /// <summary>The appearances the rows are painted with (the view's own Appearance; skins change nothing here).</summary>
+        public GridViewAppearances PaintAppearance => Appearance;
+        /// <summary>The sorted columns in sort order; removing an entry unsorts its column.</summary>
+        public GridColumnSortInfoCollection SortInfo => new GridColumnSortInfoCollection(this);
+        public ViewInfo.GridViewInfo GetViewInfo() => ViewInfo;
+        /// <summary>The images the view's cells and menus refer to by index.</summary>
+        public object Images { get; set; }
         public Collection<object> FormatRules { get; } = new Collection<object>();
         public int RowHeight { get; set; } = -1;
         public int ColumnPanelRowHeight { get; set; } = -1;
@@ -614,7 +633,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public bool IsValid => HitTest != GridHitTest.None;
         public bool InFilterPanel => HitTest == GridHitTest.FilterPanel;
     }
-    public class GridViewInfo { readonly GridView view; public GridViewInfo(GridView v) { view = v; } public Rectangle ViewRects2 => view.Dgv?.ClientRectangle ?? Rectangle.Empty; public GridRowInfo GetGridRowInfo(int rowHandle) => new GridRowInfo { RowHandle = rowHandle }; }
+    public class GridViewInfo { readonly GridView view; public GridViewInfo(GridView v) { view = v; } public int MinRowHeight => view.Dgv?.RowTemplate.Height ?? 19; public Rectangle ViewRects2 => view.Dgv?.ClientRectangle ?? Rectangle.Empty; public GridRowInfo GetGridRowInfo(int rowHandle) => new GridRowInfo { RowHandle = rowHandle }; /// <summary>The rows shown on screen.</summary>
+        public List<GridRowInfo> RowsInfo => view.Dgv == null ? new List<GridRowInfo>() : view.Dgv.Rows.Cast<DataGridViewRow>().Where(r => r.Displayed).Select(r => new GridRowInfo { RowHandle = r.Index, Bounds = view.Dgv.GetRowDisplayRectangle(r.Index, false) }).ToList(); }
     public class GridRowInfo { public int RowHandle { get; set; } public Rectangle Bounds { get; set; } }
 }
 

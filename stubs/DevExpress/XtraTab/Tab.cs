@@ -118,8 +118,10 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         }
     }
     /// <summary>Checks controls against their rules and shows failures through an error provider.</summary>
-    public class DXValidationProvider : Component
+    public class DXValidationProvider : Component, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         readonly Dictionary<Control, ValidationRule> rules = new();
         readonly DXErrorProvider errors = new DXErrorProvider();
         public DXValidationProvider() { }

@@ -60,6 +60,7 @@ namespace DevExpress.XtraTreeList.Columns
     public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
     public class TreeListColumnCollection : Collection<TreeListColumn>
     {
+        public void ForEach(Action<TreeListColumn> action) { foreach (var c in this.ToList()) action(c); }
         readonly TreeList owner;
         internal TreeListColumnCollection(TreeList t) { owner = t; }
         public TreeListColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName) ?? this.FirstOrDefault(c => c.Name == fieldName);
@@ -82,6 +83,8 @@ namespace DevExpress.XtraTreeList.Nodes
     public class TreeListNode
     {
         public void Expand() => Expanded = true;
+        /// <summary>Expands the node, and all nodes below it when recursive.</summary>
+        public void Expand(bool recursive) { if (recursive) ExpandAll(); else Expanded = true; }
         internal readonly Dictionary<object, object> values = new();
         bool expanded; CheckState checkState; internal bool? hasChildrenVirtual;
         internal TreeListNodes owner;
@@ -173,6 +176,8 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNodesIterator(TreeList tree) { this.tree = tree; }
         public void DoOperation(TreeListOperation op) { foreach (var n in tree.Nodes) if (!Visit(n, op)) return; }
         public void DoLocalOperation(TreeListOperation op, TreeListNodes nodes) { foreach (var n in nodes) if (!Visit(n, op)) return; }
+        /// <summary>Every node of the tree, each parent before its children.</summary>
+        public IEnumerable<TreeListNode> All { get { var all = new List<TreeListNode>(); void Add(TreeListNodes ns) { foreach (var n in ns) { all.Add(n); Add(n.Nodes); } } Add(tree.Nodes); return all; } }
         static bool Visit(TreeListNode n, TreeListOperation op) { op.Execute(n); if (!op.CanContinueIteration(n)) return false; if (op.NeedsVisitChildren(n)) foreach (var c in n.Nodes) if (!Visit(c, op)) return false; return true; }
     }
 }
@@ -349,6 +354,9 @@ namespace DevExpress.XtraTreeList
         public object SelectImageList { get; set; }
         public string KeyFieldName { get; set; } = "ID";
         public string ParentFieldName { get; set; } = "ParentID";
+        /// <summary>For a list of records that hold their children: the property listing a record's children.</summary>
+        public string ChildListFieldName { get; set; }
+        public TreeListNodesIterator NodesIterator => new TreeListNodesIterator(this);
         public string CheckBoxFieldName { get; set; }
         public string ImageIndexFieldName { get; set; }
         public string PreviewFieldName { get; set; }
@@ -615,6 +623,11 @@ namespace DevExpress.XtraTreeList
             }
         }
         /// <summary>Rebuilds the nodes from the data source: virtual, parent/key fields, or a flat list.</summary>
+        private void AddChildList(TreeListNode node, object record)
+        {
+            if (string.IsNullOrEmpty(ChildListFieldName) || !(ReadField(record, ChildListFieldName) is IEnumerable children) || children is string) return;
+            foreach (var child in children) { var n = new TreeListNode(nextId++, node.Nodes) { DataRecord = child }; node.Nodes.AddInternal(n); AddChildList(n, child); }
+        }
         public void RefreshDataSource()
         {
             if (dataSource == null) return;
@@ -631,7 +644,7 @@ namespace DevExpress.XtraTreeList
                 var pending = new List<(object rec, object parent)>();
                 foreach (var rec in list.Cast<object>())
                 {
-                    if (!hierarchical) { var n = new TreeListNode(nextId++, Nodes) { DataRecord = rec }; Nodes.AddInternal(n); continue; }
+                    if (!hierarchical) { var n = new TreeListNode(nextId++, Nodes) { DataRecord = rec }; Nodes.AddInternal(n); AddChildList(n, rec); continue; }
                     pending.Add((rec, ReadField(rec, ParentFieldName)));
                 }
                 foreach (var (rec, _) in pending) { var n = new TreeListNode(nextId++, null) { DataRecord = rec }; var key = ReadField(rec, KeyFieldName); if (key != null) byKey[key] = n; }

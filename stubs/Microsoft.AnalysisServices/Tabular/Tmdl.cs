@@ -10,7 +10,7 @@ using Microsoft.AnalysisServices.Tabular.Serialization;
 
 namespace Microsoft.AnalysisServices.Tabular.Serialization
 {
-    public enum NewLineStyle { SystemDefault = 0, WindowsStyle = 1, UnixStyle = 2 }
+    public enum NewLineStyle { Default = 0, WindowsStyle = 1, UnixStyle = 2 }
 
     public class MetadataSerializationOptions
     {
@@ -48,7 +48,7 @@ namespace Microsoft.AnalysisServices.Tabular
             var json = JsonSerializer.Write(obj, new SerializeOptions { SplitMultilineStrings = false, IgnoreChildren = !options.IncludeChildren });
             WriteNode(sb, Singular(obj), json, 0, options);
             var text = sb.ToString();
-            var newline = options.NewLineStyle == NewLineStyle.WindowsStyle || (options.NewLineStyle == NewLineStyle.SystemDefault && Environment.NewLine == "\r\n") ? "\r\n" : "\n";
+            var newline = options.NewLineStyle == NewLineStyle.WindowsStyle || (options.NewLineStyle == NewLineStyle.Default && Environment.NewLine == "\r\n") ? "\r\n" : "\n";
             return newline == "\n" ? text : text.Replace("\n", newline);
         }
 

@@ -1,3 +1,4 @@
+using Dax.Analyzer.Ast;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;

@@ -1,3 +1,4 @@
+using Dax.Analyzer.Ast;
 using System;
 using System.Linq;
 using Dax.Analyzer;

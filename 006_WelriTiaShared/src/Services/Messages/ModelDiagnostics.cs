@@ -3,7 +3,6 @@ using System.Linq;
 using Dax.Analyzer;
 using Microsoft.AnalysisServices.Tabular;
 using WelriTia.Shared.Services.Documents;
-using WelriTia.Shared.UI.Preferences;
 using WelriTia.TOMWrapper;
 
 namespace WelriTia.Shared.Services.Messages;

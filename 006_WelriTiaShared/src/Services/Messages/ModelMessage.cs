@@ -1,3 +1,4 @@
+using Dax.Analyzer.Ast;
 using System.Collections.Immutable;
 using Dax.Analyzer;
 using WelriTia.Shared.Services.Documents;

@@ -9,6 +9,7 @@ using WelriTia.TOMWrapper.Utils;
 using TomCalculatedColumn = Microsoft.AnalysisServices.Tabular.CalculatedColumn;
 using TomColumn = Microsoft.AnalysisServices.Tabular.Column;
 using MetadataObject = Microsoft.AnalysisServices.Tabular.MetadataObject;
+using ObjectState = Microsoft.AnalysisServices.Tabular.ObjectState;
 
 namespace WelriTia.Shared.Services.Messages
 {

@@ -123,6 +123,7 @@ namespace WelriTia.TOMWrapper
             TOM.Hierarchy => typeof(Hierarchy),
             TOM.Level => typeof(Level),
             TOM.Partition p when p.Source is TOM.MPartitionSource => typeof(MPartition),
+            TOM.Partition p when p.Source is TOM.EntityPartitionSource => typeof(EntityPartition),
             TOM.Partition => typeof(Partition),
             TOM.SingleColumnRelationship => typeof(SingleColumnRelationship),
             TOM.Perspective => typeof(Perspective),

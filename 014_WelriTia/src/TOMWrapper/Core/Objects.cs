@@ -6,7 +6,11 @@ namespace WelriTia.TOMWrapper
     public abstract class Column : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, ITabularTableObject, ILineageTagObject, IFormattableObject
     {
         internal new TOM.Column MetadataObject { get => base.MetadataObject as TOM.Column; set => base.MetadataObject = value; }
+        /// <summary>Whether the server can query the object (Ready) or why not.</summary>
+        [Browsable(false)] public TOM.ObjectState State => MetadataObject.State;
         protected Column(TOM.Column column, TabularModelHandler handler) : base(column, handler) { }
+        /// <summary>The relationships that start or end at this column.</summary>
+        [Browsable(false)] public IEnumerable<SingleColumnRelationship> UsedInRelationships => Model.Relationships.Where(r => r.FromColumn == this || r.ToColumn == this);
 
         [Browsable(false)] public Table Table => Handler.GetWrapperObject(MetadataObject.Table) as Table;
         public bool IsHidden { get => MetadataObject.IsHidden; set => SetValue(nameof(IsHidden), IsHidden, value, v => MetadataObject.IsHidden = v); }
@@ -293,6 +297,8 @@ namespace WelriTia.TOMWrapper
     public class Partition : TabularNamedObject, IDescriptionObject, IAnnotationObject, IExpressionObject
     {
         internal new TOM.Partition MetadataObject { get => base.MetadataObject as TOM.Partition; set => base.MetadataObject = value; }
+        /// <summary>Whether the server can query the object (Ready) or why not.</summary>
+        [Browsable(false)] public TOM.ObjectState State => MetadataObject.State;
         private protected Partition(TOM.Partition partition, TabularModelHandler handler) : base(partition, handler) { }
 
         [Browsable(false)] public Table Table => Handler.GetWrapperObject(MetadataObject.Table) as Table;
@@ -403,6 +409,8 @@ namespace WelriTia.TOMWrapper
     public sealed class SingleColumnRelationship : TabularNamedObject, IAnnotationObject
     {
         internal new TOM.SingleColumnRelationship MetadataObject { get => base.MetadataObject as TOM.SingleColumnRelationship; set => base.MetadataObject = value; }
+        /// <summary>Whether the server can query the object (Ready) or why not.</summary>
+        [Browsable(false)] public TOM.ObjectState State => MetadataObject.State;
         private SingleColumnRelationship(TOM.SingleColumnRelationship r, TabularModelHandler handler) : base(r, handler) { }
 
         public Column FromColumn { get => Handler.GetWrapperObject(MetadataObject.FromColumn) as Column; set => SetValue(nameof(FromColumn), FromColumn, value, v => MetadataObject.FromColumn = v?.MetadataObject); }

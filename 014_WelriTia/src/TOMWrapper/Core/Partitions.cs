@@ -8,6 +8,22 @@ namespace WelriTia.TOMWrapper
         private MPartition(TOM.Partition partition, TabularModelHandler handler) : base(partition, handler) { }
     }
 
+    /// <summary>A Direct Lake partition: an entity of the lakehouse or warehouse that a shared expression reaches.</summary>
+    public sealed class EntityPartition : Partition
+    {
+        private EntityPartition(TOM.Partition partition, TabularModelHandler handler) : base(partition, handler) { }
+        private TOM.EntityPartitionSource EntitySource => (TOM.EntityPartitionSource)MetadataObject.Source;
+
+        /// <summary>The shared expression that reaches the lakehouse or warehouse.</summary>
+        public NamedExpression ExpressionSource
+        {
+            get => EntitySource.ExpressionSource is { } e ? Handler.GetWrapperObject(e) as NamedExpression : null;
+            set => SetValue(nameof(ExpressionSource), ExpressionSource, value, v => EntitySource.ExpressionSource = v?.MetadataObject);
+        }
+        public string EntityName { get => EntitySource.EntityName; set => SetValue(nameof(EntityName), EntityName, value, v => EntitySource.EntityName = v); }
+        public string SchemaName { get => EntitySource.SchemaName; set => SetValue(nameof(SchemaName), SchemaName, value, v => EntitySource.SchemaName = v); }
+    }
+
     /// <summary>A table's incremental refresh policy; its expressions are kept on the table.</summary>
     public sealed class RefreshPolicy
     {

@@ -6,6 +6,8 @@ namespace WelriTia.TOMWrapper
     public class Table : TabularNamedObject, ITabularObjectContainer, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, IDaxDependantObject, ILineageTagObject
     {
         internal new TOM.Table MetadataObject { get => base.MetadataObject as TOM.Table; set => base.MetadataObject = value; }
+        /// <summary>The relationships that start or end at this table.</summary>
+        [Browsable(false)] public IEnumerable<SingleColumnRelationship> UsedInRelationships => Model.Relationships.Where(r => r.FromTable == this || r.ToTable == this);
 
         protected Table(TOM.Table table, TabularModelHandler handler) : base(table, handler)
         {
@@ -164,7 +166,7 @@ namespace WelriTia.TOMWrapper
         /// <summary>Removes the relationships and the perspective and role entries that name this table.</summary>
         public override void RemoveReferences()
         {
-            foreach (var r in Model.Relationships.Where(r => r.FromTable == this || r.ToTable == this).ToList()) r.Delete();
+            foreach (var r in UsedInRelationships.ToList()) r.Delete();
             foreach (var role in Model.Roles)
                 foreach (var tp in role.TablePermissions.Where(tp => tp.Table == this).ToList()) role.TablePermissions.Remove(tp);
         }

@@ -14,6 +14,8 @@ namespace WelriTia.TOMWrapper
         PowerBIGovernance PowerBIGovernance { get; }
         long Version { get; }
         string Source { get; }
+        /// <summary>The ID the database had when loaded (the one to find it by on its server).</summary>
+        string OriginalDatabaseId { get; }
         bool HasSerializeOptions { get; }
         Serialization.SerializeOptions SerializeOptions { get; set; }
         TabularObject GetWrapperObject(TOM.MetadataObject obj);

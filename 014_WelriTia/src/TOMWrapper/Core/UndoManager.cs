@@ -45,6 +45,9 @@ namespace WelriTia.TOMWrapper.Undo
         public int UndoSize => undoStack.Count;
         public int RedoSize => redoStack.Count;
         public IEnumerable<IUndoAction> UndoActions => undoStack;
+        /// <summary>The name of the step that Undo (Redo) would take back (do again), or null if there is none.</summary>
+        public string UndoText => CanUndo ? undoStack.Peek().ActionName : null;
+        public string RedoText => CanRedo ? redoStack.Peek().ActionName : null;
 
         public event EventHandler UndoStateChanged;
         internal event EventHandler<UndoActionEventArgs> UndoActionAdded;

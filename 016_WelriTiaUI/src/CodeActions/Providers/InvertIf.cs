@@ -1,6 +1,7 @@
 using Dax.Analyzer;
 using Dax.Analyzer.Ast;
 using Dax.Analyzer.Internal;
+using Dax.Analyzer.Parser;
 using System.Linq;
 using WelriTia.UI.Resources;
 

@@ -647,10 +647,10 @@ namespace WelriTia.UI.Views.Diagram
         public void AddTables(IEnumerable<Table> tables, bool autoArrange = false)
         {
             // RectangleF.Empty makes AddTable keep the item's default position and size.
-            AddTables(tables.Select(t => (t, RectangleF.Empty, ColumnDisplayMode.All)), autoArrange);
+            AddTables(tables.Select(t => (t, RectangleF.Empty, ColumnDisplayMode.AllColumns)), autoArrange);
         }
 
-        public void AddTables(IEnumerable<(Table table, RectangleF position, ColumnDisplayMode mode)> tables, bool autoArrange = false)
+        public void AddTables(IEnumerable<(Table table, RectangleF position, ColumnDisplayMode mode)> tables, bool autoArrange = false, bool raiseChangedEvents = true)
         {
             var tableList = (tables as IList<(Table table, RectangleF position, ColumnDisplayMode mode)>) ?? tables.ToList();
             // An empty batch returns before TablesAdded is raised.
@@ -692,7 +692,7 @@ namespace WelriTia.UI.Views.Diagram
             FitToDrawing();
             EndRouting();
 
-            TablesAdded?.Invoke(this, EventArgs.Empty);
+            if (raiseChangedEvents) TablesAdded?.Invoke(this, EventArgs.Empty);
         }
 
         public event EventHandler TablesAdded;
@@ -771,7 +771,7 @@ namespace WelriTia.UI.Views.Diagram
             }
         }
 
-        private void AddTable(Table table, RectangleF? position = null, ColumnDisplayMode mode = ColumnDisplayMode.All)
+        private void AddTable(Table table, RectangleF? position = null, ColumnDisplayMode mode = ColumnDisplayMode.AllColumns)
         {
             // Tables already on the diagram or removed from the model are ignored silently.
             if (_itemMap.ContainsKey(table) || table.IsRemoved)

@@ -36,6 +36,6 @@ namespace WelriTia.UI.Views.Diagram
   {
     None,
     KeysOnly,
-    All
+    AllColumns
   }
 }

@@ -102,7 +102,7 @@ namespace WelriTia.UI.Views.Editors
 
         private int oldSelectionStart;
 
-        protected override void WndProc(ref Message msg)
+        protected override void WndProc(ref System.Windows.Forms.Message msg)
         {
             base.WndProc(ref msg);
 

@@ -2,6 +2,7 @@ using DaxLib.Packaging;
 using Microsoft.AnalysisServices;
 using Microsoft.AnalysisServices.Tabular;
 using Microsoft.AnalysisServices.Tabular.Serialization;
+using Tabular = Microsoft.AnalysisServices.Tabular;
 using System.Data.Common;
 
 namespace WelriTia.Utils

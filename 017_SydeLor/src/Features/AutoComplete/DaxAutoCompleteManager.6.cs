@@ -13,23 +13,25 @@ namespace SydeLor.Features.AutoComplete
 {
     public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteItem>
     {
-        private const int TokenMParameter = 6;
-        private const int TokenMeasure = 7;
-        private const int TokenColumn = 8;
-        private const int TokenTable = 9;
-        private const int TokenCreate = 11;
-        private const int TokenFunction = 12;
-        private const int TokenDefine = 14;
-        private const int TokenEvaluate = 15;
-        private const int TokenOrder = 16;
-        private const int TokenBy = 17;
-        private const int TokenStart = 18;
-        private const int TokenAt = 19;
-        private const int TokenReturn = 20;
-        private const int TokenVar = 21;
-        private const int TokenOpenBracket = 124;
-        private const int TokenComma = 131;
-        private const int TokenColon = 151;
+        // the lexer's keyword and symbol types, by name (the numbers written here were another
+        // grammar's: 14 and 15 made DEFINE and EVALUATE items read START and AT)
+        private const int TokenMParameter = DaxLexer.MPARAMETER;
+        private const int TokenMeasure = DaxLexer.MEASURE;
+        private const int TokenColumn = DaxLexer.COLUMN;
+        private const int TokenTable = DaxLexer.TABLE;
+        private const int TokenCreate = DaxLexer.CREATEORREPLACE;
+        private const int TokenFunction = DaxLexer.FUNCTION;
+        private const int TokenDefine = DaxLexer.DEFINE;
+        private const int TokenEvaluate = DaxLexer.EVALUATE;
+        private const int TokenOrder = DaxLexer.ORDER;
+        private const int TokenBy = DaxLexer.BY;
+        private const int TokenStart = DaxLexer.START;
+        private const int TokenAt = DaxLexer.AT;
+        private const int TokenReturn = DaxLexer.RETURN;
+        private const int TokenVar = DaxLexer.VAR;
+        private const int TokenOpenBracket = DaxLexer.COLUMN_REF;
+        private const int TokenComma = DaxLexer.COMMA;
+        private const int TokenColon = DaxLexer.COLON;
 
         private const int ParamSpecString = 45;
         private const int ParamSpecNumeric = 46;

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using WelriTia.Shared.Infrastructure;
 using WelriTia.Shared.Services.Connectivity.Odbc;
+using WelriTia.TOMWrapper.Extensions;
 
 namespace WelriTia.Shared.Services.Connectivity.Databricks
 {

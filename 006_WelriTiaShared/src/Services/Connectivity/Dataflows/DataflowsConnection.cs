@@ -87,7 +87,7 @@ namespace WelriTia.Shared.Services.Connectivity.Dataflows
 
         public async Task<IList<Entity>> GetEntitiesByDataflowAsync(Guid dataflowId, CancellationToken cancellationToken = default)
         {
-            await using var stream = (await _client.Dataflows.GetDataflowAsync(WorkspaceId, dataflowId, cancellationToken).ConfigureAwait(false)).Value;
+            using var stream = (await _client.Dataflows.GetDataflowAsync(WorkspaceId, dataflowId, cancellationToken).ConfigureAwait(false)).Value;
             using var sr = new StreamReader(stream);
             var entities = JsonConvert.DeserializeObject<Models.Dataflow>(await sr.ReadToEndAsync(cancellationToken).ConfigureAwait(false));
             return entities.Entities;

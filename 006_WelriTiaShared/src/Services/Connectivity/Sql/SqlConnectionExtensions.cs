@@ -60,7 +60,7 @@ order by c.column_id";
             var result = new List<DataObject>();
             var cmd = sqlConnection.CreateCommand();
             cmd.CommandText = "SELECT TABLE_SCHEMA, TABLE_NAME, TABLE_TYPE FROM INFORMATION_SCHEMA.TABLES";
-            await using var reader = await cmd.ExecuteReaderAsync(cancellationToken).ConfigureAwait(false);
+            using var reader = await cmd.ExecuteReaderAsync(cancellationToken).ConfigureAwait(false);
             while (await reader.ReadAsync(cancellationToken))
             {
                 result.Add(new DataObject(catalog, reader.GetString(0), reader.GetString(1), reader.GetString(2)));

@@ -50,17 +50,17 @@ namespace WelriTia.Shared.Services.Connectivity.Sql
         }
         public async Task<IList<SourceColumnInfo>> GetColumnsAsync(TableImportSettings settings, DataObject dataObject, CancellationToken cancellationToken)
         {
-            await using var sqlConnection = await GetOpenConnectionAsync(settings, dataObject.Catalog.Name, cancellationToken).ConfigureAwait(false);
+            using var sqlConnection = await GetOpenConnectionAsync(settings, dataObject.Catalog.Name, cancellationToken).ConfigureAwait(false);
             return await sqlConnection.GetColumnsAsync(dataObject, cancellationToken).ConfigureAwait(false);
         }
         public async Task GetSampleDataAsync(TableImportSettings settings, DataObject dataObject, SampleData sampleData, CancellationToken cancellationToken)
         {
-            await using var sqlConnection = await GetOpenConnectionAsync(settings, dataObject.Catalog.Name, cancellationToken).ConfigureAwait(false);
+            using var sqlConnection = await GetOpenConnectionAsync(settings, dataObject.Catalog.Name, cancellationToken).ConfigureAwait(false);
             await sqlConnection.GetSampleDataAsync(dataObject, sampleData, cancellationToken).ConfigureAwait(false);
         }
         public async Task<IList<DataObject>> GetTablesAndViewsAsync(TableImportSettings settings, DataCatalog catalog, CancellationToken cancellationToken)
         {
-            await using var sqlConnection = await GetOpenConnectionAsync(settings, catalog.Name, cancellationToken).ConfigureAwait(false);
+            using var sqlConnection = await GetOpenConnectionAsync(settings, catalog.Name, cancellationToken).ConfigureAwait(false);
             return await sqlConnection.GetTablesAndViewsAsync(catalog, cancellationToken).ConfigureAwait(false);
         }
 

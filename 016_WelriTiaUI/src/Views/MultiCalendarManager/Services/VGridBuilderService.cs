@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
+using DataColumn = System.Data.DataColumn;
 using System.Text;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;

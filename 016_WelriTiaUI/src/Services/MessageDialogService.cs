@@ -41,7 +41,7 @@ namespace WelriTia.UI.Services
 
         public PromptResult ShowPrompt(string title, string message, PromptOptions buttons, PromptIcon icon)
         {
-            var result = SuspendWaitForm(() => XtraMessageBox.Show(Owner, message, title, (MessageBoxButtons)buttons, (MessageBoxIcon)icon));
+            var result = ShowPrompt(title, message, (MessageBoxButtons)buttons, (MessageBoxIcon)icon);
             return result switch
             {
                 DialogResult.OK => PromptResult.OK,
@@ -54,6 +54,9 @@ namespace WelriTia.UI.Services
                 _ => PromptResult.None
             };
         }
+
+        public DialogResult ShowPrompt(string title, string message, MessageBoxButtons buttons, MessageBoxIcon icon)
+            => SuspendWaitForm(() => XtraMessageBox.Show(Owner, message, title, buttons, icon));
 
         public DialogResult ShowCustomPrompt(string title, string message, DialogResult[] results, string[] captions, Icon icon)
             => ShowCustomPrompt(title, message, results, results.Select((r, i) => new CustomButton(i < captions.Length ? captions[i] : r.ToString(), r)).ToArray(), icon);

@@ -13,6 +13,8 @@ namespace WelriTia.UI.Services
     {
         DialogResult ShowCustomPrompt(string title, string message, DialogResult[] results, string[] captions, Icon icon);
         DialogResult ShowCustomPrompt(string title, string message, DialogResult[] results, CustomButton[] buttons, Icon icon);
+        /// <summary>A message box with the WinForms buttons and icon, returning the button the user chose.</summary>
+        DialogResult ShowPrompt(string title, string message, MessageBoxButtons buttons, MessageBoxIcon icon);
         void WaitAction(Action action, [System.ComponentModel.Localizable(false)] string userAction, string caption);
     }
 }

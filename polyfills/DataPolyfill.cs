@@ -1,7 +1,6 @@
 // Polyfill: the async schema reads of ADO.NET objects that .NET 5 added and net48's System.Data
 // lacks (not in the Polyfill package). They run synchronously, as the base
-// classes of .NET do for providers without an async path. Kept in 006 until the shared polyfills/
-// folder takes it.
+// classes of .NET do for providers without an async path.
 using System.Data;
 using System.Data.Common;
 using System.Threading;

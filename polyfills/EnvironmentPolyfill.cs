@@ -1,5 +1,4 @@
 // Polyfill: Environment.TickCount64 (.NET Core 3.0), which net48 lacks (not in the Polyfill package).
-// Kept in 001 until the shared polyfills/ folder takes it.
 namespace System;
 
 [Microsoft.CodeAnalysis.Embedded]

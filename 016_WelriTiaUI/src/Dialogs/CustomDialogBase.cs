@@ -1,0 +1,38 @@
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.DXErrorProvider;
+
+namespace WelriTia.UI.Dialogs
+{
+    /// <summary>
+    /// The content of a dialog: a user control that a dialog form hosts with its OK and Cancel
+    /// buttons. The content says whether its input is valid (IsValid, from its validation rules
+    /// unless it sets the value itself) and raises ValidationChanged through OnValidation, so the
+    /// form can enable OK.
+    /// </summary>
+    public class CustomDialogBase : XtraUserControl
+    {
+        protected DXValidationProvider validationProvider = new DXValidationProvider();
+        private bool? isValid;
+
+        /// <summary>Raised by OnValidation: IsValid may have changed.</summary>
+        public event EventHandler ValidationChanged;
+
+        /// <summary>The form that shows the dialog, once it is shown.</summary>
+        public XtraBaseForm Form { get; private set; }
+
+        public virtual bool IsValid
+        {
+            get => isValid ?? validationProvider.Validate();
+            protected set => isValid = value;
+        }
+
+        protected virtual void OnValidation() => ValidationChanged?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>Called by the form once it shows the dialog.</summary>
+        public virtual void Shown(XtraBaseForm form)
+        {
+            Form = form;
+            OnValidation();
+        }
+    }
+}

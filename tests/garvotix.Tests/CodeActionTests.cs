@@ -1,0 +1,56 @@
+using System.Linq;
+using Dax.Analyzer.Ast;
+using Microsoft.AnalysisServices.Tabular;
+using WelriTia.UI.CodeActions;
+using Xunit;
+
+namespace garvotix.Tests;
+
+/// <summary>
+/// The DAX code actions: the controller asks its providers which fixes apply to the nodes at the
+/// caret, and a fix rewrites that node's text in the code.
+/// </summary>
+public class CodeActionTests
+{
+    private static Model SalesModel()
+    {
+        var model = new Model();
+        var sales = new Table { Name = "Sales" };
+        sales.Columns.Add(new DataColumn { Name = "Amount", DataType = DataType.Double });
+        sales.Columns.Add(new DataColumn { Name = "Color", DataType = DataType.String });
+        model.Tables.Add(sales);
+        return model;
+    }
+
+    private static string Apply(string dax, string at, string actionName)
+    {
+        var root = AstHelper.Parse(SalesModel(), dax).SemanticTree;
+        var actions = new CodeActionsController().GetCodeActions(root, dax.IndexOf(at));
+        return actions.Single(a => a.Name == actionName).Apply(dax);
+    }
+
+    [Fact]
+    public void Invert_if_flips_the_comparison_and_swaps_the_branches()
+    {
+        Assert.Equal("IF(SUM(Sales[Amount]) <= 10, \"low\", \"high\")",
+            Apply("IF(SUM(Sales[Amount]) > 10, \"high\", \"low\")", "IF", "CodeActionInvertIf"));
+    }
+
+    [Fact]
+    public void Scalar_predicate_of_calculate_becomes_a_filter_over_all_of_its_column()
+    {
+        Assert.Equal("CALCULATE(SUM(Sales[Amount]), FILTER(ALL(Sales[Color]), Sales[Color] = \"Red\"))",
+            Apply("CALCULATE(SUM(Sales[Amount]), Sales[Color] = \"Red\")", "=", "CodeActionRewriteUsingFilter"));
+    }
+
+    [Fact]
+    public void Equality_tests_of_one_column_become_an_in_list_but_other_columns_do_not()
+    {
+        Assert.Equal("CALCULATE(SUM(Sales[Amount]), Sales[Color] IN { \"Red\", \"Blue\" })",
+            Apply("CALCULATE(SUM(Sales[Amount]), Sales[Color] = \"Red\" || Sales[Color] = \"Blue\")", "||", "CodeActionSimplifyUsingIn"));
+
+        var dax = "CALCULATE(SUM(Sales[Amount]), Sales[Color] = \"Red\" || Sales[Amount] = 1)";
+        var actions = new CodeActionsController().GetCodeActions(AstHelper.Parse(SalesModel(), dax).SemanticTree, dax.IndexOf("||"));
+        Assert.DoesNotContain(actions, a => a.Name == "CodeActionSimplifyUsingIn");
+    }
+}
