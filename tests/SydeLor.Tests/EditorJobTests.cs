@@ -61,6 +61,8 @@ namespace SydeLor.Tests
 
         private static IList<AutoCompleteItem> TypeAndList(Editor editor, string before, string typed)
         {
+            if (editor.AutoCompleteManager.Popup.Visible)
+                editor.Press(Keys.Escape);
             editor.Text = before;
             editor.At(before.Length);
             editor.Type(typed);

@@ -33,7 +33,7 @@ public sealed class DeletedObject : ITabularNamedObject
     /// <summary>
     /// Objects without a name show their type name instead.
     /// </summary>
-    public string Name => (wrapper as TabularNamedObject)?.Name ?? wrapper.GetTypeName(skipContext:true);
+    public string Name => (wrapper as TabularNamedObject)?.Name ?? TabularObjectHelper.GetTypeName(wrapper);
 
     public ObjectType ObjectType => wrapper.ObjectType;
 

@@ -31,7 +31,7 @@ internal sealed class DeletedObjectGroup : ITabularNamedObject
     /// <summary>
     /// Reported as a Group so it is treated and named like other group nodes.
     /// </summary>
-    ObjectType ITabularObject.ObjectType => (ObjectType)ExpObjectType.Group;
+    ObjectType ITabularObject.ObjectType => ObjectType.Group;
 
     Model ITabularObject.Model => ((ITabularObject)Parent).Model;
 

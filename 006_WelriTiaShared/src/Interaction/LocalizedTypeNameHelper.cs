@@ -42,12 +42,12 @@ internal static class LocalizedTypeNameHelper
         // resource is missing.
         if (context is not Context.None) return context.GetTypeNameFormat(culture);
 
-        // The cast reaches kinds that have no context mapping, such as groups and folders.
-        var resourceKey = (ExpObjectType)objType switch
+        // Kinds that have no context mapping, such as groups and folders.
+        var resourceKey = objType switch
         {
-            ExpObjectType.Model => nameof(Strings.ObjectTypeName_Model),
-            ExpObjectType.Group => nameof(Strings.ObjectTypeName_Group),
-            ExpObjectType.Folder => nameof(Strings.ObjectTypeName_Folder),
+            ObjectType.Model => nameof(Strings.ObjectTypeName_Model),
+            ObjectType.Group => nameof(Strings.ObjectTypeName_Group),
+            ObjectType.Folder => nameof(Strings.ObjectTypeName_Folder),
             _ => null
         };
 
@@ -75,10 +75,10 @@ internal static class LocalizedTypeNameHelper
             ObjectType.Relationship => Context.Relationship,
             ObjectType.Role => Context.Role,
             ObjectType.Perspective => Context.Perspective,
-            ObjectType.Translation => Context.Translation,
+            ObjectType.Culture => Context.Translation,
             ObjectType.Expression => Context.Expression,
             ObjectType.CalculationGroupTable or ObjectType.CalculationGroup => Context.CalculationGroupTable,
-            ObjectType.Function or ObjectType.UserDefinedFunction => Context.Function,
+            ObjectType.Function => Context.Function,
             ObjectType.TablePermission => Context.TablePermission,
             ObjectType.PartitionCollection => Context.PartitionCollection,
             ObjectType.CalculationItemCollection => Context.CalculationItemCollection,

@@ -215,6 +215,84 @@ namespace WelriTia.Shared.Interaction {
         }
 
         /// <summary>
+        /// Replaces the pattern in the name of each object (with includeTranslations also in its
+        /// translated names), as one undo step. Objects whose name can't be edited are skipped.
+        /// </summary>
+        private static void Rename(string pattern, string replaceWith, IEnumerable<ITabularNamedObject> objects, bool regex, bool includeTranslations, bool matchCase, bool wholeWordsOnly)
+        {
+            var list = objects.Where(o => o.CanEditName()).ToList();
+            if (string.IsNullOrEmpty(pattern) || list.Count == 0) return;
+            replaceWith ??= string.Empty;
+            string Replace(string text) => string.IsNullOrEmpty(text) ? text
+                : regex ? System.Text.RegularExpressions.Regex.Replace(text, wholeWordsOnly ? @"\b(?:" + pattern + @")\b" : pattern, replaceWith,
+                    matchCase ? System.Text.RegularExpressions.RegexOptions.None : System.Text.RegularExpressions.RegexOptions.IgnoreCase)
+                : WelriTia.Utils.Trie.Replace(text, new[] { pattern }, replaceWith, matchCase, wholeWordsOnly);
+
+            var handler = list[0].Handler;
+            handler.BeginUpdate("Batch rename");
+            try
+            {
+                foreach (var obj in list)
+                {
+                    var newName = Replace(obj.Name);
+                    if (newName != obj.Name) obj.Name = newName;
+                    if (!includeTranslations || obj is not TabularNamedObject named) continue;
+                    foreach (var culture in handler.Database.Model.Cultures)
+                    {
+                        var caption = culture.ObjectTranslations[named.MetadataObject, Microsoft.AnalysisServices.Tabular.TranslatedProperty.Caption]?.Value;
+                        var newCaption = Replace(caption);
+                        if (newCaption != caption)
+                            culture.ObjectTranslations.SetTranslation(named.MetadataObject, Microsoft.AnalysisServices.Tabular.TranslatedProperty.Caption, newCaption);
+                    }
+                }
+            }
+            finally { handler.EndUpdate(); }
+        }
+
+        /// <summary>
+        /// One line that tells what is selected: nothing, the type of a single nameless node, the type
+        /// and name of a single object (with includeParent, its full DAX name), or the count and type of
+        /// several top-level objects. Hidden objects count only with includeHidden.
+        /// </summary>
+        public string Summary(System.Globalization.CultureInfo culture, bool includeParent = true, bool includeHidden = false)
+        {
+            string Text(string key) => WelriTia.Shared.Localization.Strings.ResourceManager.GetString(key, culture);
+            if (DirectCount == 0) return Text(nameof(WelriTia.Shared.Localization.Strings.SelectionSummary_NothingSelected));
+            var items = _selection.Where(o => includeHidden || !(o is IHideableObject h && h.IsHidden)).ToList();
+            if (items.Count == 0) return Text(nameof(WelriTia.Shared.Localization.Strings.SelectionSummary_Nothing));
+            if (items.Count == 1)
+            {
+                var o = items[0];
+                var typeName = WelriTia.Utils.Smart.Format(o.GetLocalizedTypeNameFormat(culture) ?? o.ObjectType.GetTypeName(), culture, 1);
+                if (o is LogicalGroup || o is TableGroup)
+                    return WelriTia.Utils.Smart.Format(Text(nameof(WelriTia.Shared.Localization.Strings.SelectionSummary_SingleObjectTypeOnly)), culture, typeName);
+                var name = includeParent && o is IDaxObject dax ? dax.DaxObjectFullName : o.Name;
+                return WelriTia.Utils.Smart.Format(Text(nameof(WelriTia.Shared.Localization.Strings.SelectionSummary_SingleObjectWithName)), culture, typeName, name);
+            }
+            var types = items.Select(o => o.GetLocalizedTypeNameFormat(culture)).Distinct().ToList();
+            var typesName = types.Count == 1 && types[0] != null
+                ? WelriTia.Utils.Smart.Format(types[0], culture, items.Count)
+                : Text(nameof(WelriTia.Shared.Localization.Strings.ObjectTypeName_Objects));
+            return WelriTia.Utils.Smart.Format(Text(nameof(WelriTia.Shared.Localization.Strings.SelectionSummary_MultipleObjects)), culture, items.Count, typesName);
+        }
+
+        /// <summary>
+        /// The items of type T (folders are not items).
+        /// </summary>
+        private IEnumerable<T> OfType<T>() => Enumerable.OfType<T>(this);
+
+        /// <summary>
+        /// The only item of type T, or a SelectionException when the selection holds none or more than one.
+        /// </summary>
+        private T One<T>()
+        {
+            var items = OfType<T>().Take(2).ToList();
+            if (items.Count == 0) throw new SelectionException($"The selection does not contain any objects of type '{typeof(T).Name}'.");
+            if (items.Count > 1) throw new SelectionException($"The selection contains more than one object of type '{typeof(T).Name}'.");
+            return items[0];
+        }
+
+        /// <summary>
         /// Yields each container before its contents. Folders are walked recursively, but a table
         /// group contributes only what its GetChildren returns.
         /// </summary>

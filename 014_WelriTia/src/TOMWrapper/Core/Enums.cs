@@ -49,6 +49,10 @@ namespace WelriTia.TOMWrapper
     {
         /// <summary>Tables of every kind (calculated and calculation group tables too).</summary>
         public static bool IsTable(this ObjectType objectType) => objectType is ObjectType.Table or ObjectType.CalculationGroupTable;
+
+        /// <summary>The type's name with spaces before inner capitals ("Calculation Item").</summary>
+        public static string GetTypeName(this ObjectType objectType) =>
+            System.Text.RegularExpressions.Regex.Replace(objectType.ToString(), "(?<=[a-z])(?=[A-Z])", " ");
     }
 }
 

@@ -14,12 +14,33 @@ namespace WelriTia.TOMWrapper
         protected void SetItems(IEnumerable<T> items) => this.items = items.ToList();
 
         public int Count => items.Count;
+
+        /// <summary>Deletes the objects of the list (those not already gone with another one), as one undo step.</summary>
+        public void Delete()
+        {
+            if (items.Count == 0) return;
+            var handler = items[0].Handler;
+            handler.BeginUpdate("Delete objects");
+            try { foreach (var obj in items.ToList()) if (!obj.IsRemoved) obj.Delete(); }
+            finally { handler.EndUpdate(); }
+        }
+
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public static class TabularObjectRecursionExtension
     {
+        /// <summary>The table that holds the object (a table is its own), or null for objects outside tables.</summary>
+        public static Table GetTable(this ITabularObject obj) => obj switch
+        {
+            Table t => t,
+            ITabularTableObject o => o.Table,
+            Level l => l.Hierarchy?.Table,
+            Folder f => f.Container.GetTable(),
+            _ => null,
+        };
+
         /// <summary>
         /// Every object below the object, depth first: the model's objects of every kind, a table's
         /// columns, measures, hierarchies, sets and partitions, a hierarchy's levels, a role's table

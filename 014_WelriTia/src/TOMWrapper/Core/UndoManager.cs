@@ -108,6 +108,11 @@ namespace WelriTia.TOMWrapper.Undo
         }
 
         public void Clear() { undoStack.Clear(); redoStack.Clear(); UndoStateChanged?.Invoke(this, EventArgs.Empty); }
+
+        /// <summary>The objects deleted since the last load or save and not restored, each with the collection it left.</summary>
+        internal IReadOnlyList<NetChange> ComputeSessionDeletions() =>
+            NetChangeAggregator.Aggregate(handler.Changes.Where(r => r.Object != null).ToList()).Changes.Where(c => c.Kind == NetChangeKind.Deleted).ToList();
+        internal IReadOnlyList<NetChange> GetSessionDeletions() => ComputeSessionDeletions();
     }
 
     /// <summary>An object added to or removed from a collection; replayed by object path, through its TOM JSON.</summary>

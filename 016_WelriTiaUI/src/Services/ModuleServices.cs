@@ -1,0 +1,21 @@
+// Services that WelriTiaModule.ConfigureServices registers and that no code of the program calls
+// yet. Each offers the members the program's code calls on it, none so far; a caller that needs one
+// adds it here.
+namespace WelriTia.UI.Services
+{
+    /// <summary>Notices when the program's window becomes active again.</summary>
+    internal interface IApplicationActivationMonitor { }
+    internal class ApplicationActivationMonitor : IApplicationActivationMonitor { }
+
+    /// <summary>Watches the loaded model's files for changes made outside the program.</summary>
+    internal interface IModelFileWatcherService { }
+    internal class ModelFileWatcherService : IModelFileWatcherService { }
+
+    /// <summary>Opens the preferences dialog of the Tools menu.</summary>
+    internal interface IPreferencesDialogService { }
+    internal class PreferencesDialogService : IPreferencesDialogService { }
+
+    /// <summary>Deploys the loaded model to a server.</summary>
+    internal interface ITabularDeployer { }
+    internal class TabularDeployer : ITabularDeployer { }
+}
