@@ -46,6 +46,22 @@ namespace Dax.Analyzer
         }
 
         /// <summary>
+        /// The DAX text reduced to what changes its meaning: the visible tokens, one space apart,
+        /// whitespace and comments left out and all but string literals upper-cased (keywords and
+        /// names are case-insensitive). Two texts that differ only in layout give the same string.
+        /// </summary>
+        public static string ToDaxComparableString(string dax)
+        {
+            var sb = new StringBuilder();
+            foreach (var t in Tokenize(dax, false))
+            {
+                if (sb.Length > 0) sb.Append(' ');
+                sb.Append(t.Type == DaxLexer.STRING_LITERAL ? t.RawText : t.RawText.ToUpperInvariant());
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
         /// Rewrites the separators of a DAX text for the other locale: to European, ',' becomes ';'
         /// and a decimal '.' becomes ','; to English the other way. Strings, names and comments stay.
         /// </summary>

@@ -25,6 +25,9 @@ namespace Dax.Analyzer.Parser
         // The functions callers match a call's function against.
         public const DaxFunction CALCULATE = DaxFunction.CALCULATE;
         public const DaxFunction CALCULATETABLE = DaxFunction.CALCULATETABLE;
+
+        /// <summary>Whether the token may name a table ('T' or a plain name); callable by its simple name.</summary>
+        public static bool IsMaybeTableRef(Antlr4.Runtime.IToken token) => DaxParserHelper.IsMaybeTableRef(token);
     }
 
     /// <summary>Other names for the lexer's token types.</summary>
