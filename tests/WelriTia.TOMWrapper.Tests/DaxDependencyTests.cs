@@ -75,6 +75,46 @@ namespace WelriTia.TOMWrapper.Tests
             Assert.Equal("Sales.Twice", f.Name);
         }
 
+        private static (TabularModelHandler, Table, Measure, Measure) Orders()
+        {
+            var h = (TabularModelHandler)Factory.FromNewModel(1600);
+            var orders = Table.CreateNew(h.Model, "Orders");
+            foreach (var c in new[] { "Qty", "Price", "CustKey" }) DataColumn.CreateNew(orders, c);
+            return (h, orders, Measure.CreateNew(orders, "Revenue", "SUMX(Orders, Orders[Qty] * Orders[Price])"),
+                Measure.CreateNew(orders, "Revenue per Customer", "DIVIDE([Revenue], DISTINCTCOUNT(Orders[CustKey]))"));
+        }
+
+        [Fact]
+        public void RenamingAMeasureColumnOrTableRewritesItsDependentsAsOneUndoStep()
+        {
+            var (h, orders, revenue, perCustomer) = Orders();
+            var steps = h.UndoManager.UndoSize;
+            revenue.Name = "Sales Amount";
+            Assert.Equal("DIVIDE([Sales Amount], DISTINCTCOUNT(Orders[CustKey]))", perCustomer.Expression);
+            Assert.Empty(perCustomer.GetErrors());
+            Assert.Equal(steps + 1, h.UndoManager.UndoSize);
+            h.UndoManager.Undo();
+            Assert.Equal("Revenue", revenue.Name);
+            Assert.Equal("DIVIDE([Revenue], DISTINCTCOUNT(Orders[CustKey]))", perCustomer.Expression);
+
+            orders.Columns["Qty"].Name = "Quantity";
+            orders.Name = "Sales Orders";
+            Assert.Equal("SUMX('Sales Orders', 'Sales Orders'[Quantity] * 'Sales Orders'[Price])", revenue.Expression);
+            Assert.Empty(revenue.GetErrors());
+        }
+
+        [Fact]
+        public void ADuplicateNameIsRefused()
+        {
+            var (h, orders, revenue, perCustomer) = Orders();
+            Assert.Throws<ArgumentException>(() => perCustomer.Name = "REVENUE");
+            Assert.Throws<ArgumentException>(() => orders.Columns["Qty"].Name = "Price");
+            Assert.Equal("Revenue per Customer", perCustomer.Name);
+            Assert.Equal("Qty", orders.Columns["Qty"].Name);
+            revenue.Name = "revenue";
+            Assert.Equal("revenue", revenue.Name);
+        }
+
         [Fact]
         public void ExpressionPropertiesAreCheckedAgainstTheObject()
         {

@@ -183,8 +183,36 @@ namespace WelriTia.TOMWrapper
             set
             {
                 var oldValue = Name;
-                SetValue(nameof(Name), oldValue, value, v => MetadataObject.Name = v);
+                if (oldValue == value) return;
+                CheckDuplicateName(value);
+                // With automatic fixup, the expressions that name the object take its new name, in the same undo step (functions cascade their own rename).
+                var fixup = Handler.Settings.AutoFixup && !Handler.UndoManager.UndoInProgress && this is not Function;
+                if (fixup) Handler.BeginUpdate("Rename " + TabularObjectHelper.GetTypeName(GetType()));
+                try
+                {
+                    SetValue(nameof(Name), oldValue, value, v =>
+                    {
+                        if (fixup && Handler.SemanticAnalyzer is { } analyzer) new WelriTia.Semantics.NameChange(this, v).Execute(analyzer, Handler.Settings);
+                        MetadataObject.Name = v;
+                    });
+                }
+                finally { if (fixup) Handler.EndUpdate(); }
             }
+        }
+
+        /// <summary>Refuses a name that another measure of the model, column of the table or calendar (or table, for a calendar) already has.</summary>
+        private void CheckDuplicateName(string name)
+        {
+            bool Taken(IEnumerable<ITabularNamedObject> others) => others.Any(o => o != this && string.Equals(o.Name, name, StringComparison.OrdinalIgnoreCase));
+            var message = this switch
+            {
+                Measure when Taken(Model.AllMeasures) => LocalizableStrings.DuplicateMeasureName,
+                Column c when Taken(c.Table.Columns) => LocalizableStrings.DuplicateColumnName,
+                Calendar when Taken(Model.AllCalendars) => LocalizableStrings.DuplicateCalendarName,
+                Calendar when Taken(Model.Tables) => LocalizableStrings.DuplicateCalendarTableName,
+                _ => null,
+            };
+            if (message != null) throw new ArgumentException(string.Format(message, name));
         }
 
         [Browsable(false)] public int MetadataIndex => Collection?.IndexOf(this) ?? -1;
