@@ -146,6 +146,27 @@ namespace WelriTia.TOMWrapper.Tests
         }
 
         [Fact]
+        public void SavesAndOpensEachFormatWithTheHandlersOptions()
+        {
+            var h = Load();
+            h.Model.Tables["Sales"].Measures["Total"].Expression = "SUM(Sales[Amount]) + 1";
+            h.SerializeOptions = SerializeOptions.Default with { TmdlApplySerializationDepth = true, Levels = System.Collections.Immutable.ImmutableHashSet.Create("Tables", "Tables/Measures", "Relationships") };
+            foreach (var format in new[] { SaveFormat.WelriTiaFolder, SaveFormat.TMDL, SaveFormat.ModelSchemaOnly })
+            {
+                var path = Path.Combine(dir, format.ToString()) + (format == SaveFormat.ModelSchemaOnly ? ".bim" : "");
+                h.Save(path, format);
+                var reloaded = Factory.FromPath(path);
+                Assert.Equal("SUM(Sales[Amount]) + 1", reloaded.Model.Tables["Sales"].Measures["Total"].Expression);
+                Assert.Equal(h.Model.Tables.Select(t => t.Name).OrderBy(n => n), reloaded.Model.Tables.Select(t => t.Name).OrderBy(n => n));
+                Assert.Same(reloaded.Model.Tables["Product"].Columns["ProductKey"], reloaded.Model.Relationships.Single().ToColumn);
+                Assert.Equal(2, reloaded.Model.Tables["Product"].Hierarchies["Products"].Levels.Count);
+                Assert.Equal(1600, reloaded.Database.CompatibilityLevel);
+            }
+            Assert.True(File.Exists(Path.Combine(dir, "WelriTiaFolder", "tables", "Sales", "measures", "Total.json")));
+            Assert.True(File.Exists(Path.Combine(dir, "TMDL", "tables", "Sales", "measures", "Total.tmdl")));
+        }
+
+        [Fact]
         public void SplitsTmdlIntoOneFilePerObject()
         {
             var h = Load();

@@ -111,13 +111,13 @@ namespace WelriTia.TOMWrapper
             Singleton = this;
         }
 
-        /// <summary>Loads a model from a .bim file (or a folder holding a Model.bim / database.json).</summary>
+        /// <summary>Loads a model from a .bim file, a folder of JSON files (database.json) or a TMDL folder.</summary>
         internal TabularModelHandler(string path, TabularModelHandlerSettings settings = null) : this(settings)
         {
-            var file = Directory.Exists(path) ? new[] { "Model.bim", "database.json" }.Select(f => Path.Combine(path, f)).FirstOrDefault(File.Exists) : path;
-            if (file == null || !File.Exists(file)) throw new FileNotFoundException("No model file found.", path);
+            var file = FindModelFile(path);
+            if (file == null) throw new FileNotFoundException("No model file found.", path);
             Source = file;
-            Load(TOM.JsonSerializer.DeserializeDatabase(File.ReadAllText(file)));
+            Load(ReadModel(file));
         }
 
         internal TabularModelHandler(int compatibilityLevel, TabularModelHandlerSettings settings = null, bool pbiDatasetModel = false, string name = null) : this(settings)
@@ -210,12 +210,7 @@ namespace WelriTia.TOMWrapper
 
         #region Saving
         /// <summary>Writes the model to a .bim file.</summary>
-        public void Save(string path)
-        {
-            File.WriteAllText(path, TOM.JsonSerializer.SerializeDatabase(Database));
-            Source = path;
-            changes.Clear();
-        }
+        public void Save(string path) => Save(path, Serialization.SaveFormat.ModelSchemaOnly);
 
         /// <summary>Writes the changes back to the connected database on its server.</summary>
         public void SaveDB()
