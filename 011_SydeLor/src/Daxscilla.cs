@@ -12,6 +12,7 @@ using SydeLor.Features;
 using SydeLor.Features.AutoBrace;
 using SydeLor.Features.AutoComplete;
 using SydeLor.Features.Calltips;
+using SydeLor.Features.Formatting;
 using SydeLor.Features.Refactoring;
 using SydeLor.PopupControl;
 using Model = Microsoft.AnalysisServices.Tabular.Model;
@@ -112,8 +113,16 @@ namespace SydeLor
         public bool FormatDocument(bool shortLines, bool debugCommas)
         {
             Tokenize();
-            var result = FormattingUtil.FormatDocument(this, CodeAssistSettings, shortLines, debugCommas);
-            return result.Success;
+            FormatResult result;
+            try { result = FormattingUtil.FormatDocument(this, CodeAssistSettings, shortLines, debugCommas); }
+            catch (CannotFormatException) { return false; }
+            if (!result.Success) return false;
+            // The formatted text replaces the whole text as one undo step; the selection stays on the same tokens.
+            BeginUndoAction();
+            Text = result.FormattedText;
+            SetSelection(result.SelectionRange.End, result.SelectionRange.Start);
+            EndUndoAction();
+            return true;
         }
 
         public void CommentSelection() => Commenting.CommentSelection(this, "//", CodeAssistSettings.AutoIndentNewline);

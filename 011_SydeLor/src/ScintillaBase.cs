@@ -98,11 +98,14 @@ namespace SydeLor
 
         public void ReplaceRange(int startPosition, int endPosition, string newText, bool moveCursor = true)
         {
+            var old = CurrentPosition;
             BeginUndoAction();
             DeleteRange(startPosition, endPosition - startPosition);
             InsertText(startPosition, newText);
             EndUndoAction();
-            var caret = moveCursor ? startPosition + (newText ?? "").Length : startPosition;
+            // A caret outside the replaced range stays where it was in the text (shifted by the edit).
+            var caret = old > endPosition ? old + (newText ?? "").Length - (endPosition - startPosition)
+                : old < startPosition ? old : moveCursor ? startPosition + (newText ?? "").Length : startPosition;
             SetSelection(caret, caret);
         }
 

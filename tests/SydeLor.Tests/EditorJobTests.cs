@@ -141,12 +141,39 @@ namespace SydeLor.Tests
         }
 
         [Fact]
+        public void Typing_a_function_call_keeps_the_caret_inside_its_brackets()
+        {
+            var editor = Open("[Total] * ");
+            editor.Type("ABS(");
+            Assert.Equal("[Total] * ABS ()", editor.Text);
+            Assert.Equal(15, editor.CurrentPosition);
+            editor.Type("2");
+            Assert.Equal("[Total] * ABS (2)", editor.Text);
+        }
+
+        [Fact]
         public void Format_line_formats_the_caret_line_and_keeps_its_comment()
         {
             var editor = Open("VAR x = 1\nRETURN sumx(Sales,Sales[Qty]) // rows");
             editor.At(12);
             Assert.True(editor.ExecuteCommand(1010));
             Assert.Equal("VAR x = 1\nRETURN sumx (Sales, Sales[Qty]) // rows", editor.Text);
+        }
+
+        [Fact]
+        public void Format_document_puts_the_formatted_text_in_the_editor_as_one_undo_step_and_refuses_what_cannot_be_formatted()
+        {
+            const string dax = "calculate(sumx(Sales,Sales[Qty]),filter(Sales,Sales[Price]>1),keepfilters(Sales[Qty]>1))";
+            var editor = Open(dax);
+            Assert.True(editor.ExecuteCommand(1011));
+            Assert.StartsWith("CALCULATE (", editor.Text);
+            Assert.Contains("KEEPFILTERS (Sales[Qty] > 1)", editor.Text);
+            editor.Undo();
+            Assert.Equal(dax, editor.Text);
+
+            editor.Text = "SUM(Sales[Qty]";
+            Assert.False(editor.FormatDocument(false, false));
+            Assert.Equal("SUM(Sales[Qty]", editor.Text);
         }
 
         [Fact]
