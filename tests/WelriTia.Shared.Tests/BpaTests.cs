@@ -23,9 +23,15 @@ namespace WelriTia.Shared.Tests
         public void BuiltInRulesFindTheViolationsOfAModel()
         {
             var model = NewModel();
+            var orders = model.Tables["Orders"];
+            var amount = DataColumn.CreateNew(orders, "Amount");
+            Hierarchy.CreateNew(orders, "Levels").AddLevel(amount);
+            model.Handler.Database.Model.Tables["Orders"].Measures["Count"].DataType = Microsoft.AnalysisServices.Tabular.DataType.Int64;
             var result = BpaHeadlessAnalyzer.Run(model, BuiltInBpaRules.GetBuiltInCollection().Rules);
 
+            Assert.True(result.Errors.Count == 0, string.Join("\n", result.Errors.Select(e => e.RuleId + ": " + e.ErrorMessage)));
             var hits = result.Results.Select(r => r.RuleId + "|" + r.Object?.Name).ToList();
+            Assert.Contains("TE3_BUILT_IN_FORMAT_STRING_MEASURES|Count", hits);
             Assert.Contains("TE3_BUILT_IN_EXPRESSION_REQUIRED|Empty", hits);
             Assert.Contains("TE3_BUILT_IN_TRIM_OBJECT_NAMES|Total ", hits);
             Assert.Contains("TE3_BUILT_IN_VISIBLE_MEASURES_NO_DESCRIPTION|Empty", hits);

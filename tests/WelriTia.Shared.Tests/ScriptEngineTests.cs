@@ -19,13 +19,15 @@ namespace WelriTia.Shared.Tests
             var info = new ScriptEngine().CompileScript(
                 "var t = Model.Tables[\"Orders\"];\n" +
                 "Measure.CreateNew(t, \"Total\", \"1\");\n" +
-                "Info(\"added \" + t.Measures.Count);", analyzeSafety: true);
+                "Info(\"added \" + t.Measures.Count);\n" +
+                "var c = DataColumn.CreateNew(t, \"Qty\"); c.DataType = DataType.Decimal; c.SummarizeBy = AggregateFunction.None;", analyzeSafety: true);
             Assert.False(info.HasErrors, string.Join("\n", info.Messages));
 
             using var agent = AgentContext.Enter();
             await info.ExecuteAsync(handler.Model, new Selection(new ITabularNamedObject[] { table }));
 
             Assert.Equal("1", table.Measures["Total"].Expression);
+            Assert.Equal(Microsoft.AnalysisServices.Tabular.AggregateFunction.None, table.Columns["Qty"].SummarizeBy);
             var message = Assert.Single(AgentContext.Current.TakeMessages());
             Assert.Equal(("Info", "added 1", 2), (message.Severity, message.Message, message.LineNumber));
         }

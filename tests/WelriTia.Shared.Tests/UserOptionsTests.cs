@@ -35,6 +35,7 @@ namespace WelriTia.Shared.Tests
             Assert.Equal("Sales_ws", loaded.WorkspaceDatabase);
             Assert.Equal("reader", loaded.DataSourceOverrides["SQL"].Username);
             Assert.Equal("s3cret-value", loaded.DataSourceOverrides["SQL"].Password);
+            Assert.Equal("reader", loaded.DataSourceOverrides["sql"].Username);
         }
 
         [Fact]

@@ -70,7 +70,16 @@ namespace WelriTia.Shared.Scripting
                                                                                                       , "WelriTia.SemanticBridge.Platforms.Databricks"
                                                                                                       , "WelriTia.Shared"
                                                                                                       , "WelriTia.Shared.Scripting"
-                                                                                                      , "WelriTia.Shared.Interaction" });
+                                                                                                      , "WelriTia.Shared.Interaction"
+                                                                                                      // The model's enums by the names the wrapper gives them (TOM's, behind its global aliases).
+                                                                                                      , "AggregateFunction = Microsoft.AnalysisServices.Tabular.AggregateFunction"
+                                                                                                      , "DataType = Microsoft.AnalysisServices.Tabular.DataType"
+                                                                                                      , "ModeType = Microsoft.AnalysisServices.Tabular.ModeType"
+                                                                                                      , "RefreshType = Microsoft.AnalysisServices.Tabular.RefreshType"
+                                                                                                      , "RelationshipEndCardinality = Microsoft.AnalysisServices.Tabular.RelationshipEndCardinality"
+                                                                                                      , "CrossFilteringBehavior = Microsoft.AnalysisServices.Tabular.CrossFilteringBehavior"
+                                                                                                      , "ObjectState = Microsoft.AnalysisServices.Tabular.ObjectState"
+                                                                                                      , "ExtendedPropertyType = Microsoft.AnalysisServices.Tabular.ExtendedPropertyType" });
 
         [System.ComponentModel.Localizable(false)]   // Full C# type names, not UI text.
         internal static ImmutableHashSet<string> SafeNamespaces { get; } = ImmutableHashSet.Create(
@@ -667,14 +676,15 @@ namespace WelriTia.Shared.Scripting
             var scriptOptions = ScriptConstants.WithParseOptions(ScriptOptions.Default
                 .AddReferences(typeof(WelriTia.TOMWrapper.Model).Assembly, typeof(ScriptEngine).Assembly, typeof(WelriTia.SemanticBridge.SemanticBridgeService).Assembly, RuntimeBinderAssembly)
                 .WithMetadataResolver(refResolver)
-                .AddImports(DefaultUsings)
+                .AddImports(DefaultUsings.Where(u => !u.Contains('=')))
                 .WithEmitDebugInformation(true), ScriptParseOptions);
 
             try
             {
                 // ScriptHost is the globals type, so names in the script resolve against a
-                // ScriptHost instance.
-                var script = CSharpScript.Create(code, scriptOptions, typeof(ScriptHost));
+                // ScriptHost instance. Imports can't be aliases: those come from a submission before the script.
+                var script = CSharpScript.Create(string.Concat(DefaultUsings.Where(u => u.Contains('=')).Select(u => $"using {u};")), scriptOptions, typeof(ScriptHost))
+                    .ContinueWith(code, scriptOptions);
 
                 // Creating the delegate compiles the script and throws CompilationErrorException
                 // on errors, which is caught below.

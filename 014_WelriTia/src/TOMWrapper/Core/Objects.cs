@@ -3,7 +3,7 @@ using TOM = Microsoft.AnalysisServices.Tabular;
 
 namespace WelriTia.TOMWrapper
 {
-    public abstract class Column : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, ITabularTableObject, ILineageTagObject, IFormattableObject
+    public abstract partial class Column : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IDaxObject, ITabularTableObject, ILineageTagObject, IFormattableObject
     {
         internal new TOM.Column MetadataObject { get => base.MetadataObject as TOM.Column; set => base.MetadataObject = value; }
         /// <summary>Whether the server can query the object (Ready) or why not.</summary>
@@ -121,7 +121,7 @@ namespace WelriTia.TOMWrapper
         }
     }
 
-    public sealed class Measure : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IExpressionObject, IDaxObject, IDaxDependantObject, ITabularTableObject, ILineageTagObject, IFormattableObject
+    public sealed partial class Measure : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IExpressionObject, IDaxObject, IDaxDependantObject, ITabularTableObject, ILineageTagObject, IFormattableObject
     {
         internal new TOM.Measure MetadataObject { get => base.MetadataObject as TOM.Measure; set => base.MetadataObject = value; }
         private Measure(TOM.Measure measure, TabularModelHandler handler) : base(measure, handler) { }
@@ -222,7 +222,7 @@ namespace WelriTia.TOMWrapper
         ExpressionProperty? IExpressionObject.DefaultExpressionProperty => null;
     }
 
-    public sealed class Hierarchy : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, ITabularTableObject
+    public sealed partial class Hierarchy : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, ITabularTableObject
     {
         internal new TOM.Hierarchy MetadataObject { get => base.MetadataObject as TOM.Hierarchy; set => base.MetadataObject = value; }
         private Hierarchy(TOM.Hierarchy hierarchy, TabularModelHandler handler) : base(hierarchy, handler)

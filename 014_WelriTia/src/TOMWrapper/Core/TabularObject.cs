@@ -8,7 +8,7 @@ namespace WelriTia.TOMWrapper
     /// The base of every wrapper object: it holds its TOM object, reads and writes it, records each
     /// change on the handler's undo stack and raises change notifications.
     /// </summary>
-    public abstract class TabularObject : ITabularObject, INotifyPropertyChanging, IHandlerObject
+    public abstract partial class TabularObject : ITabularObject, INotifyPropertyChanging, IHandlerObject
     {
         private TOM.MetadataObject metadataObject;
 
@@ -166,7 +166,7 @@ namespace WelriTia.TOMWrapper
     }
 
     /// <summary>A wrapper object with a name, living in a collection of its parent.</summary>
-    public abstract class TabularNamedObject : TabularObject, ITabularNamedObject, IComparable
+    public abstract partial class TabularNamedObject : TabularObject, ITabularNamedObject, IComparable
     {
         internal new TOM.NamedMetadataObject MetadataObject
         {

@@ -19,5 +19,14 @@ namespace WelriTia.TOMWrapper
                 obj.Handler.Database.Model.Cultures[culture].ObjectTranslations.SetTranslation(obj.MetadataObject, property, value);
             }
         }
+
+        public string this[Culture culture] { get => this[culture.Name]; set => this[culture.Name] = value; }
+
+        /// <summary>Sets the translation in every culture to the object's own (untranslated) value.</summary>
+        public void Reset()
+        {
+            var value = obj.MetadataObject.GetType().GetProperty(property == TOM.TranslatedProperty.Caption ? "Name" : property.ToString())?.GetValue(obj.MetadataObject) as string;
+            foreach (var culture in obj.Handler.Database.Model.Cultures) this[culture.Name] = value;
+        }
     }
 }
