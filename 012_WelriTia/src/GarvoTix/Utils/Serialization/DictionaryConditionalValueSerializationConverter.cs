@@ -17,8 +17,9 @@ namespace WelriTia.Utils.Serialization
         public override IDictionary<TKey, TValue> ReadJson(JsonReader reader, Type objectType, IDictionary<TKey, TValue> existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
             // Reading applies no filtering; entries left out when saving are simply absent when
-            // loading.
-            return serializer.Deserialize<IDictionary<TKey, TValue>>(reader);
+            // loading. The dictionary keeps the key comparer of the one it replaces.
+            var read = serializer.Deserialize<IDictionary<TKey, TValue>>(reader);
+            return read != null && existingValue is Dictionary<TKey, TValue> existing ? new Dictionary<TKey, TValue>(read, existing.Comparer) : read;
         }
 
         public override void WriteJson(JsonWriter writer, IDictionary<TKey, TValue> value, JsonSerializer serializer)
