@@ -91,6 +91,17 @@ namespace SydeLor.Tests
         }
 
         [Fact]
+        public void Functions_and_variables_of_a_variant_result_are_offered_where_a_value_is_expected()
+        {
+            var editor = Open();
+            Assert.Contains(TypeAndList(editor, "", "C"), i => i.ItemType == AutoCompleteItemType.Function && i.DisplayText == "CALCULATE");
+            var items = TypeAndList(editor, "", "I");
+            Assert.Contains(items, i => i.ItemType == AutoCompleteItemType.Function && i.DisplayText == "IF");
+            Assert.Contains(TypeAndList(editor, "", "S"), i => i.ItemType == AutoCompleteItemType.Function && i.DisplayText == "SWITCH");
+            Assert.Contains(TypeAndList(editor, "VAR rev = [Total]\nRETURN ", "r"), i => i.ItemType == AutoCompleteItemType.Variable && i.DisplayText == "rev");
+        }
+
+        [Fact]
         public void A_query_is_offered_its_statement_keywords()
         {
             var editor = Open("", DaxEditMode.Query);

@@ -60,9 +60,10 @@ namespace Dax.Analyzer.Util
         };
 
         public bool ReturnsTable() => Returns == ReturnValue.Table;
-        public bool ReturnsDate() => Returns == ReturnValue.DateTime;
-        public bool ReturnsText() => Returns == ReturnValue.Text;
-        public bool ReturnsNumeric() => Returns is ReturnValue.Numeric or ReturnValue.Integer or ReturnValue.Currency;
+        // A variant result may be any scalar: a date, a text or a number.
+        public bool ReturnsDate() => Returns is ReturnValue.DateTime or ReturnValue.Variant;
+        public bool ReturnsText() => Returns is ReturnValue.Text or ReturnValue.Variant;
+        public bool ReturnsNumeric() => Returns is ReturnValue.Numeric or ReturnValue.Integer or ReturnValue.Currency or ReturnValue.Variant;
 
         /// <summary>Functions the catalog advises against, or marks as deprecated; auto-complete hides them unless asked.</summary>
         public bool NotRecommended { get; set; }

@@ -191,6 +191,11 @@ namespace SydeLor.Features.AutoComplete
                             || (resultType.HasFlag(ResultType.Table)
                                 && v.Result.IsTable
                             )
+                            // A variant (a measure of unknown type, say) may be any scalar.
+                            || ((resultType.HasFlag(ResultType.Numeric) || resultType.HasFlag(ResultType.String) || resultType.HasFlag(ResultType.Date))
+                                && v.Result.IsScalar
+                                && v.Result.DataType == Microsoft.AnalysisServices.Tabular.DataType.Variant
+                            )
             ).ToList();
 
             //don't suggest any of the variables we're currently recursively in the scope of, like if we are in a {} declaration or the value part of it, and
