@@ -72,20 +72,17 @@ namespace Dax.Optimizer.Contracts
 
             // A positive delta means the text got shorter. For example, replacing [ABCDEF] (8
             // characters) with [Qty] (5 characters) gives a delta of 3, and every later position
-            // moves 3 to the left.
+            // moves 3 to the left; a longer name (XA restored as Sales) moves them to the right.
             int delta = obfuscated.Length - deobfuscated.Length;
             if (delta == 0)
             {
                 return;
             }
 
-            if (delta + escapeDelta < 0)
-            {
-                throw new InvalidOperationException($"Deobfuscated value cannot be longer than obfuscated value: [{obfuscated}] -> [{deobfuscated}]");
-            }
-
             // Only positions after the edited token move. Tokens at lower indexes lie before
-            // FromChar and keep their offsets.
+            // FromChar and keep their offsets. Nodes are compared with the nearer of the token's
+            // old and new ends.
+            int end = Math.Min(token.ToChar, token.ToChar - delta);
             token.ToChar -= delta;
             for (int i = token.Index + 1; i < _analysis.SyntaxTokens.Length; i++)
             {
@@ -96,14 +93,13 @@ namespace Dax.Optimizer.Contracts
 
             foreach (var node in _analysis.RecommendationNodes)
             {
-                // This compares against the token's new end position, so a node boundary at or
-                // after that point moves by delta.
-                if (node.From >= token.ToChar)
+                // A node boundary at or after the token's end moves by delta.
+                if (node.From >= end)
                 {
                     node.From -= delta;
                 }
 
-                if (node.To >= token.ToChar)
+                if (node.To >= end)
                 {
                     node.To -= delta;
                 }
@@ -114,12 +110,12 @@ namespace Dax.Optimizer.Contracts
                     // shifted by the same rule.
                     foreach (var otherNode in recommendation.RelatedNodes)
                     {
-                        if (otherNode.From >= token.ToChar)
+                        if (otherNode.From >= end)
                         {
                             otherNode.From -= delta;
                         }
 
-                        if (otherNode.To >= token.ToChar)
+                        if (otherNode.To >= end)
                         {
                             otherNode.To -= delta;
                         }

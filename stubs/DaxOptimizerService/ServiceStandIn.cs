@@ -3,7 +3,7 @@
 // access token (Basic base64(escape(clientId):secret)). It answers unpaid: an account has no
 // contract until the host (a test's own call) grants one with GrantContract. Uploaded VPAX files are
 // stored; a job's result is a zip holding DaxOptimizer.json that lists the measures of the uploaded
-// model with no findings (the optimizer's engine itself is not rebuilt).
+// model, with its DAX's syntax tokens and tree, and no findings (the optimizer's engine itself is not rebuilt).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -546,7 +546,7 @@ namespace DaxOptimizerService
 
         /// <summary>
         /// A zip holding DaxOptimizer.json: one object analysis per measure of the VPAX's model,
-        /// with no messages, rules or findings.
+        /// with its syntax tokens and tree and no messages, rules or findings.
         /// </summary>
         private static byte[] BuildReport(byte[] vpax)
         {
@@ -559,11 +559,13 @@ namespace DaxOptimizerService
             }
 
             var analyses = new JArray();
+            var tom = SyntaxReport.ModelOf(daxModel, NameOf);
             foreach (var table in daxModel["Tables"] as JArray ?? new JArray())
             {
                 foreach (var measure in table["Measures"] as JArray ?? new JArray())
                 {
                     var dax = NameOf(measure["MeasureExpression"], "Expression") ?? string.Empty;
+                    var (tokensJson, tokens) = SyntaxReport.Tokens(dax);
                     analyses.Add(new JObject
                     {
                         ["tableName"] = NameOf(table["TableName"], "Name"),
@@ -576,8 +578,8 @@ namespace DaxOptimizerService
                         ["recommendationCount"] = 0,
                         ["recommendationNodes"] = new JArray(),
                         ["referencedMeasures"] = new JArray(),
-                        ["syntaxTokens"] = new JArray(),
-                        ["syntaxTree"] = new JObject { ["type"] = 0 },
+                        ["syntaxTokens"] = tokensJson,
+                        ["syntaxTree"] = SyntaxReport.Tree(tom, dax, tokens),
                     });
                 }
             }

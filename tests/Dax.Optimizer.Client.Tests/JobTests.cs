@@ -88,10 +88,11 @@ public class JobTests : IClassFixture<ServiceFixture>
         }
 
         var path = Path.GetTempFileName();
-        new ObfuscationDictionary("d1", new[] { new ObfuscationText("Sales", "T1"), new ObfuscationText("Total", "M1") }).WriteTo(path, overwrite: true);
+        new ObfuscationDictionary("d1", new[] { new ObfuscationText("Sales", "T1"), new ObfuscationText("Total", "M1"), new ObfuscationText("Amount", "C1") }).WriteTo(path, overwrite: true);
         analysis.Deobfuscate(ObfuscationDictionary.ReadFrom(path));
 
         Assert.Equal(("Sales", "Total"), (analysis.ObjectAnalyses[0].TableName, analysis.ObjectAnalyses[0].ObjectName));
+        Assert.Equal("SUM ( Sales[Amount] )", analysis.ObjectAnalyses[0].Dax);
     }
 
     [Fact]

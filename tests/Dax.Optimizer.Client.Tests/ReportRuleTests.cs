@@ -48,11 +48,15 @@ public class ReportRuleTests
     }
 
     [Fact]
-    public void NameLongerThanItsObfuscatedTextIsRejected()
+    public void NameLongerThanItsObfuscatedTextIsRestored()
     {
         var analysis = Read();
 
-        Assert.Throws<InvalidOperationException>(() => analysis.Deobfuscate(Dictionary("MuchLongerColumnName")));
+        analysis.Deobfuscate(Dictionary("MuchLongerColumnName"));
+
+        var objectAnalysis = analysis.ObjectAnalyses[0];
+        Assert.Equal("SUM ( Sales[MuchLongerColumnName] )", objectAnalysis.Dax);
+        Assert.Equal(("[MuchLongerColumnName]", " "), (objectAnalysis.SyntaxTokens[1].Text, objectAnalysis.SyntaxTokens[2].Text));
     }
 
     [Fact]

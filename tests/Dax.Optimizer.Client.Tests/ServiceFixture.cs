@@ -50,14 +50,14 @@ public sealed class ServiceFixture : IDisposable
         return runtime;
     }
 
-    /// <summary>A VPAX whose model has table T1 with measure M1 (obfuscated names).</summary>
+    /// <summary>A VPAX whose model has table T1 with column C1 and measure M1 = SUM ( T1[C1] ) (obfuscated names).</summary>
     public static byte[] Vpax()
     {
         using var stream = new MemoryStream();
         using (var zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
         using (var writer = new StreamWriter(zip.CreateEntry("DaxModel.json").Open(), Encoding.UTF8))
         {
-            writer.Write("{\"ObfuscatorDictionaryId\":\"d1\",\"Tables\":[{\"TableName\":{\"Name\":\"T1\"},\"Measures\":[{\"MeasureName\":{\"Name\":\"M1\"},\"MeasureExpression\":{\"Expression\":\"SUM ( T1[C1] )\"}}]}]}");
+            writer.Write("{\"ObfuscatorDictionaryId\":\"d1\",\"Tables\":[{\"TableName\":{\"Name\":\"T1\"},\"Columns\":[{\"ColumnName\":{\"Name\":\"C1\"}}],\"Measures\":[{\"MeasureName\":{\"Name\":\"M1\"},\"MeasureExpression\":{\"Expression\":\"SUM ( T1[C1] )\"}}]}]}");
         }
 
         return stream.ToArray();
