@@ -55,6 +55,14 @@ namespace Dax.Formatter.Server
         {
             var tokens = Tokenize(dax);
             var root = Parse(tokens);
+            // What the DAX parser refuses is refused too, at the place of its first syntax error.
+            var error = AstHelper.Parse(new Microsoft.AnalysisServices.Tabular.Model(), dax, ExpressionType.Auto, locale: listSeparator == ';' ? DaxLocale.European : DaxLocale.English)
+                .Messages.FirstOrDefault(m => m.SyntaxError);
+            if (error != null)
+            {
+                var before = dax.Substring(0, Math.Min(Math.Max(error.FromChar, 0), dax.Length));
+                throw new DaxSyntaxException(error.Message, before.Count(c => c == '\n') + 1, before.Length - before.LastIndexOf('\n'));
+            }
             var output = new Output();
             RenderSequence(root, 0, output, statementLevel: true);
             return output.ToString();
