@@ -35,4 +35,10 @@ internal sealed class GitCommitFollowUpException : GitException
     /// The follow-up step that failed after the commit itself was made.
     /// </summary>
     public GitCommitFollowUp Step { get; }
+
+    public GitCommitFollowUpException(GitCommitFollowUp step, Exception innerException)
+        : base(innerException.Message, innerException)
+    {
+        Step = step;
+    }
 }

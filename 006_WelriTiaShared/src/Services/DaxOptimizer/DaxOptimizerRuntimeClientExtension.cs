@@ -7,8 +7,14 @@ using Dax.Optimizer.Client.Runtime;
 using Dax.Optimizer.Client.Runtime.Api;
 using Dax.Vpax.Tools;
 using System.IO.Compression;
+using Contract = Dax.Optimizer.Client.Runtime.Api.Contract;
+using Workspace = Dax.Optimizer.Client.Runtime.Api.Workspace;
+using WorkspaceModel = Dax.Optimizer.Client.Runtime.Api.WorkspaceModel;
 
 namespace WelriTia.Shared.Services.DaxOptimizer;
+
+// Inside the namespace, so it wins over WelriTia.Shared.Services.JobStatus (the refresh queue's).
+using JobStatus = Dax.Optimizer.Client.Runtime.Api.JobStatus;
 
 /// <summary>
 /// Extension methods that page through the optimizer service's collections and map its job results

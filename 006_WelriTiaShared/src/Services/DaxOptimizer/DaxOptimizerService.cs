@@ -24,6 +24,7 @@ using WelriTia.Shared.ViewModels.DaxOptimizer;
 using WelriTia.Utils;
 using WelriTia.TOMWrapper;
 using WelriTia.Shared.Localization;
+using VirtualMembership = Dax.Optimizer.Client.Runtime.Api.VirtualMembership;
 using Contract = WelriTia.Shared.ViewModels.DaxOptimizer.Contract;
 using Region = WelriTia.Shared.ViewModels.DaxOptimizer.Region;
 using Workspace = WelriTia.Shared.ViewModels.DaxOptimizer.Workspace;
@@ -724,7 +725,7 @@ namespace WelriTia.Shared.Services.DaxOptimizer {
                 preferencesProvider.Current.VertiPaqAnalyzerDirectLakeExtractionMode = DirectLakeExtractionMode.Full;
                 preferencesProvider.Current.VertiPaqAnalyzerSampleRI = 0;
                 preferencesProvider.Current.VertiPaqAnalyzerColumnBatchSize = 50;
-                vertiPaqAnalyzerService.CollectStats(clearCache: false);
+                vertiPaqAnalyzerService.CollectStats();
             }
             finally {
                 preferencesProvider.Current.VertiPaqAnalyzerReadStatsFromData = wasReadStatsFromData;
@@ -942,7 +943,7 @@ namespace WelriTia.Shared.Services.DaxOptimizer {
                 return directory;
             } catch {
                 // Fallback on WelriTia preferences folder if something goes wrong
-                var directory = Path.Combine(Preferences.PreferencesFilePath, "DaxOptimizer");
+                var directory = Path.Combine(PreferencesService.TE3AppDataPath, "DaxOptimizer");
                 Directory.CreateDirectory(directory);
                 return directory;
             }

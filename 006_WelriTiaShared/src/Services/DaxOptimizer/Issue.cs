@@ -28,7 +28,7 @@ internal record Issue(
     string            Measure,
     MeasureExpression MeasureExpression,
     IReadOnlyList<CharRange> Cases
-) : OptimizationItem(Relevance, CpuOptimization, CpuCost, CpuWeight, RamOptimization, RamCost, RamWeight)
+) : OptimizationItem(Measure, Relevance, CpuOptimization, CpuCost, CpuWeight, RamOptimization, RamCost, RamWeight)
 {
     /// <inheritdoc cref="OptimizationItem.Weight" />
     public double Weight => CpuWeight + RamWeight;
@@ -85,12 +85,12 @@ internal static class ObjectAnalysisExtensions
     /// </summary>
     public static ObjectAnalysis FindByRls(this IEnumerable<ObjectAnalysis> objectAnalyses, Rls rls)
         => objectAnalyses.FirstOrDefault(oa => oa.TableName == rls.TableName && oa.ObjectName == rls.Name &&
-                                               oa.ObjectType == ObjectType.Rls);
+                                               oa.ObjectType == ObjectType.RoleFilterExpression);
 
     /// <summary>
     /// Finds the object analysis of the given calculation item.
     /// </summary>
     public static ObjectAnalysis FindByCalcItem(this IEnumerable<ObjectAnalysis> objectAnalyses, CalcItem calcItem)
         => objectAnalyses.FirstOrDefault(oa => oa.TableName == calcItem.TableName && oa.ObjectName == calcItem.Name &&
-                                               oa.ObjectType == ObjectType.CalculationItem);
+                                               oa.ObjectType == ObjectType.CalculationItemExpression);
 }

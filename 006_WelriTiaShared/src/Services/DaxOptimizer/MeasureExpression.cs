@@ -53,9 +53,9 @@ internal static class MeasureExpressionExtensions
     public static ObjectType ToObjectType(this MeasureExpression expression)
         => expression switch
         {
-            MeasureExpression.KpiTrend => ObjectType.KpiTrend,
-            MeasureExpression.KpiTarget => ObjectType.KpiTarget,
-            MeasureExpression.KpiStatus => ObjectType.KpiStatus,
-            _ => ObjectType.Measure,
+            MeasureExpression.KpiTrend => ObjectType.KpiTrendExpression,
+            MeasureExpression.KpiTarget => ObjectType.KpiTargetExpression,
+            MeasureExpression.KpiStatus => ObjectType.KpiStatusExpression,
+            _ => ObjectType.MeasureExpression,
         };
 }

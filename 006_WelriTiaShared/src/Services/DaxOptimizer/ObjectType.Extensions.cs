@@ -17,9 +17,9 @@ internal static class ObjectTypeExtensions
     public static MeasureExpression ToMeasureExpression(this ObjectType objectType)
         => objectType switch
         {
-            ObjectType.KpiStatus => MeasureExpression.KpiStatus,
-            ObjectType.KpiTarget => MeasureExpression.KpiTarget,
-            ObjectType.KpiTrend => MeasureExpression.KpiTrend,
+            ObjectType.KpiStatusExpression => MeasureExpression.KpiStatus,
+            ObjectType.KpiTargetExpression => MeasureExpression.KpiTarget,
+            ObjectType.KpiTrendExpression => MeasureExpression.KpiTrend,
             _ => MeasureExpression.Expression,
         };
 
@@ -29,9 +29,9 @@ internal static class ObjectTypeExtensions
     public static ExpressionProperty ToExpressionProperty(this ObjectType objectType)
         => objectType switch
         {
-            ObjectType.KpiStatus => ExpressionProperty.StatusExpression,
-            ObjectType.KpiTarget => ExpressionProperty.TargetExpression,
-            ObjectType.KpiTrend => ExpressionProperty.TrendExpression,
+            ObjectType.KpiStatusExpression => ExpressionProperty.StatusExpression,
+            ObjectType.KpiTargetExpression => ExpressionProperty.TargetExpression,
+            ObjectType.KpiTrendExpression => ExpressionProperty.TrendExpression,
             _ => ExpressionProperty.Expression,
         };
 

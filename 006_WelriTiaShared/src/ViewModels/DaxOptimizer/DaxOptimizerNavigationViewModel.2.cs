@@ -1,7 +1,5 @@
 using System;
 using Microsoft.Extensions.DependencyInjection;
-using WelriTia.Shared.WebApi;
-using Daxscilla.Shared;
 
 namespace WelriTia.Shared.ViewModels.DaxOptimizer;
 

@@ -1,6 +1,7 @@
 using Dax.Optimizer.Contracts;
 using System.Collections.Immutable;
 using WelriTia.Shared.Services.DaxOptimizer;
+using Rule = WelriTia.Shared.Services.DaxOptimizer.Rule;
 
 namespace WelriTia.Shared.ViewModels.DaxOptimizer;
 
@@ -11,7 +12,7 @@ namespace WelriTia.Shared.ViewModels.DaxOptimizer;
 /// </summary>
 static class IssueHelper
 {
-    public static (IList<Measure> measures, MaxStats maxStats) GetMeasures(this IList<ObjectAnalysis> objectAnalyses, out bool supportsImpact)
+    public static (IList<Measure> Measures, MaxStats Stats) GetMeasures(this IList<ObjectAnalysis> objectAnalyses, out bool supportsImpact)
     {
         // Starts true and turns false once any recommendation on a listed object lacks a CPU or
         // materialization weight. The sums below still treat a missing weight as 0.
@@ -32,10 +33,12 @@ static class IssueHelper
 
             switch (objectAnalysis.ObjectType)
             {
-                case ObjectType.Measure:
-                case ObjectType.Calculation:
-                case ObjectType.CalculatedTablePartition:
-                case ObjectType.AlternateOfAggregation:
+                case ObjectType.MeasureExpression:
+                case ObjectType.KpiStatusExpression:
+                case ObjectType.KpiTargetExpression:
+                case ObjectType.KpiTrendExpression:
+                case ObjectType.CalculatedColumnExpression:
+                case ObjectType.CalculatedTableExpression:
 
                     if (objectAnalysis.RecommendationNodes.Any(r => r.Recommendations.Any(a => !a.CpuWeight.HasValue || !a.MaterializationWeight.HasValue)))
                     {
@@ -80,7 +83,7 @@ static class IssueHelper
     /// Same totals and peaks as GetMeasures, but for row-level security rules only. Missing weights
     /// still count as 0, and no supportsImpact flag is reported.
     /// </summary>
-    public static (IList<Rls> rlsItems, MaxStats maxStats) GetRlsItems(this IList<ObjectAnalysis> objectAnalyses)
+    public static (IList<Rls> RlsItems, MaxStats Stats) GetRlsItems(this IList<ObjectAnalysis> objectAnalyses)
     {
         var rlsItems = new List<Rls>(objectAnalyses.Count);
         double maxWeight = 0, maxIssues = 0, maxCpuScore = 0, maxMaterializationScore = 0;
@@ -93,7 +96,7 @@ static class IssueHelper
 
             switch (objectAnalysis.ObjectType)
             {
-                case ObjectType.Rls:
+                case ObjectType.RoleFilterExpression:
                     {
                         var cpuIssuesSum = objectAnalysis.RecommendationNodes.SelectMany(n => n.Recommendations).Sum(r => r.CpuWeight ?? 0);
                         var materializationIssuesSum = objectAnalysis.RecommendationNodes.SelectMany(n => n.Recommendations).Sum(r => r.MaterializationWeight ?? 0);
@@ -143,7 +146,7 @@ static class IssueHelper
 
             switch (objectAnalysis.ObjectType)
             {
-                case ObjectType.CalculationGroup:
+                case ObjectType.CalculationItemExpression:
                     
                     calcItems.Add(new CalcItem(objectAnalysis.ObjectName, objectAnalysis.TableName, objectAnalysis.RecommendationCount));
                     break;
@@ -158,7 +161,7 @@ static class IssueHelper
     /// recommendations add nothing and leave the peaks untouched, because peaks only change inside
     /// the group loop.
     /// </summary>
-    public static (IList<Issue> issues, MaxStats maxStats) GetIssues(this IList<ObjectAnalysis> objectAnalyses, IDictionary<string, Rule> rules, out bool supportsImpact)
+    public static (IList<Issue> Issues, MaxStats Stats) GetIssues(this IList<ObjectAnalysis> objectAnalyses, IDictionary<string, Rule> rules, out bool supportsImpact)
     {
         supportsImpact = true;
         var issues = ImmutableList.CreateBuilder<Issue>();
