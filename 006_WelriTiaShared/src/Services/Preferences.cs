@@ -32,6 +32,7 @@ namespace WelriTia.Shared.Services
         public bool MsalUseEmbeddedBrowser { get; set; }
 
         public DaxOptimizerPreferences DaxOptimizer { get; set; } = new();
+        public GitPreferences Git { get; set; } = new();
         public McpPreferences Mcp { get; set; } = new();
         public AIConsentPreferences AIConsent { get; set; } = new();
         public PermissionPreferences Permissions { get; set; }
@@ -39,6 +40,7 @@ namespace WelriTia.Shared.Services
         public void Loaded(bool fromExistingFile)
         {
             DaxOptimizer ??= new();
+            Git ??= new();
             Mcp ??= new();
             AIConsent ??= new();
         }
@@ -48,5 +50,11 @@ namespace WelriTia.Shared.Services
     {
         /// <summary>Where obfuscation dictionaries are kept; environment variables are expanded.</summary>
         public string ObfuscationDictionaryDirectory { get; set; } = @"%LOCALAPPDATA%\GarvoTix\DaxOptimizer";
+    }
+
+    internal class GitPreferences
+    {
+        /// <summary>The git executable; empty (or a file that does not exist) searches PATH for git.exe.</summary>
+        public string GitPath { get; set; }
     }
 }
