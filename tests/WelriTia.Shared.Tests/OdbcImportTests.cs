@@ -72,6 +72,8 @@ namespace WelriTia.Shared.Tests
             var sample = new SampleData(new DataTable());
             await service.GetSampleDataAsync(settings, table, sample, CancellationToken.None);
 
+            // The dialect read from the driver: the sample query was quoted and limited for PostgreSQL.
+            Assert.Equal((IdentifierQuoting.DoubleQuote, RowLimitClause.Limit), (settings.IdentifierQuoting, settings.RowLimitClause));
             Assert.Equal("public", table.Schema);
             Assert.Equal(new[] { "id:int4", "name:varchar", "balance:numeric" }, columns.Select(c => c.Name + ":" + c.DataType));
             Assert.Equal(new[] { "Ada", "Linus" }, sample.Data.Rows.OfType<DataRow>().Select(r => (string)r["name"]).OrderBy(n => n));

@@ -65,7 +65,7 @@ namespace WelriTia.Shared.Services.Connectivity.Odbc
                 bool Is(params string[] names) => names.Any(n => driver.IndexOf(n, StringComparison.OrdinalIgnoreCase) >= 0);
                 settings.RowLimitClause =
                     Is("sqlsrv", "sqlncli", "msodbcsql", "sql server") ? RowLimitClause.Top :
-                    Is("psql", "postgres", "myodbc", "maria", "snowflake", "spark", "databricks", "sqlite") ? RowLimitClause.Limit :
+                    Is("psql", "postgres", "myodbc", "maodbc", "maria", "snowflake", "spark", "databricks", "sqlite") ? RowLimitClause.Limit :
                     Is("tdata", "teradata") ? RowLimitClause.Sample :
                     Is("ora", "db2") ? RowLimitClause.ANSI :
                     RowLimitClause.None;
