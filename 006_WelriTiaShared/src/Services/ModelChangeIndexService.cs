@@ -213,7 +213,7 @@ sealed class ModelChangeIndexService : IModelChangeIndexService
                 }
 
                 changed.Add(netChange.Object);
-                // Every other kind, including PropertyChanged, counts as Modified. The object's
+                // Every other kind, including PropertiesChanged, counts as Modified. The object's
                 // own entry overwrites a Modified kind that an earlier composition child gave it.
                 kinds[netChange.Object] = netChange.Kind switch
                 {
@@ -239,7 +239,7 @@ sealed class ModelChangeIndexService : IModelChangeIndexService
                     NamesFor(properties, netChange.CompositionParent).Add(netChange.CompositionParentProperty);
                 }
 
-                if (netChange.Kind is NetChangeKind.Modified or NetChangeKind.PropertyChanged)
+                if (netChange.Kind is NetChangeKind.NameChanged or NetChangeKind.PropertiesChanged)
                 {
                     var names = NamesFor(properties, netChange.Object);
                     foreach (var property in netChange.Properties)

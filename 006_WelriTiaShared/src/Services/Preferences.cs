@@ -8,7 +8,7 @@ namespace WelriTia.Shared.Services
     /// <summary>
     /// The machine-wide settings kept in Preferences.json (see <see cref="PreferencesService"/>).
     /// </summary>
-    internal class Preferences : IPreferences
+    internal partial class Preferences : IPreferences
     {
         public bool BackgroundBpa { get; set; } = true;
         public bool ShowCascadingErrors { get; set; }

@@ -2,8 +2,6 @@ using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
 using System.Text.Json.Nodes;
-using WelriTia.Shared.Services.AI.Tools;
-using WelriTia.Shared.Services.AI.Tools.Parameters;
 using WelriTia.TOMWrapper.Utils;
 
 namespace WelriTia.Shared.Services.AI

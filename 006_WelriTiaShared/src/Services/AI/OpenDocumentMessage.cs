@@ -1,3 +1,4 @@
+using Dax.Analyzer.Ast;
 #nullable enable
 
 namespace WelriTia.Shared.Services.AI

@@ -29,7 +29,7 @@ namespace WelriTia.TOMWrapper.Undo
     }
 
     /// <summary>The handler's undo and redo stacks; the actions of a batch form one step.</summary>
-    public sealed class UndoManager
+    public sealed partial class UndoManager
     {
         private readonly TabularModelHandler handler;
         private readonly Stack<IUndoAction> undoStack = new Stack<IUndoAction>();
