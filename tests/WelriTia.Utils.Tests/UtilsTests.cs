@@ -93,6 +93,22 @@ public class StreamingXmlTagParserTests
 
         Assert.Equal(new[] { "start:a", "end:a", "start:note", "content:x", "content:</b>", "content:y", "end:note" }, events);
     }
+
+    [Theory]
+    [InlineData(new[] { "<artifact>List<int> x; if (a < b) y();</artifact>" })]
+    [InlineData(new[] { "<artifact>List<int> x; if (a ", "< b) y();</artif", "act>" })]
+    public void ContentWithLessThanSignIsKeptUpToTheClosingTag(string[] chunks)
+    {
+        var content = ""; var ended = 0;
+        var parser = new StreamingXmlTagParser(new[] { "artifact" });
+        parser.OnTagContent += s => content += s;
+        parser.OnTagEnd += _ => ended++;
+        foreach (var chunk in chunks)
+            parser.ProcessChunk(chunk);
+
+        Assert.Equal("List<int> x; if (a < b) y();", content);
+        Assert.Equal(1, ended);
+    }
 }
 
 public class CollectionTests

@@ -28,7 +28,8 @@ namespace WelriTia.AI.Mcp
                 var tokenRequired = EffectiveRequireToken;
                 var effectivePort = _policies.McpPort ?? port ?? McpPreferences.Port;
                 var telemetry = new McpTelemetry(_telemetry);
-                // Each session builds its options when it opens, so grants are read per session.
+                // Each session builds its options when it opens, from the grants captured here.
+                var grants = _runningGrants = PermissionGrants.FromService(_permissionService, PermissionSurface.Mcp);
                 var host = new McpServerHost(effectivePort, tokenRequired ? EnsureToken() : null,
                     sessionId => CreateServerOptions(sessionId, telemetry), log: null, _auditLog, telemetry);
                 host.Start();
@@ -38,8 +39,7 @@ namespace WelriTia.AI.Mcp
                 _runningPort = effectivePort;
                 _runningTokenRequired = tokenRequired;
                 _auditLog.Write(new AiAuditEvent("mcp_server", AiAuditSurface.Mcp).With("action", "start").With("port", effectivePort));
-                telemetry.ServerStarted(tokenRequired, _policies.McpPort.HasValue,
-                    PermissionGrants.FromService(_permissionService, PermissionSurface.Mcp), _policies.McpDisabledTools?.Count ?? 0);
+                telemetry.ServerStarted(tokenRequired, _policies.McpPort.HasValue, grants, _policies.McpDisabledTools?.Count ?? 0);
             }
             StateChanged?.Invoke(this, EventArgs.Empty);
         }

@@ -48,6 +48,15 @@ public class StreamingXmlTagParser
                 
                 // Look for the end of the current tag ">"
                 var tagEndIndex = remaining.IndexOf('>');
+                // A new '<' before that '>' makes the buffered '<' tag content; the scan restarts there.
+                var nextStart = remaining.IndexOf('<', _tagBuffer.Length == 0 ? 1 : 0);
+                if (nextStart >= 0 && (tagEndIndex < 0 || nextStart < tagEndIndex))
+                {
+                    OnTagContent?.Invoke(_tagBuffer.Append(remaining, 0, nextStart).ToString());
+                    _tagBuffer.Clear();
+                    position += nextStart;
+                    continue;
+                }
                 if (tagEndIndex >= 0)
                 {
                     _tagBuffer.Append(remaining.Substring(0, tagEndIndex + 1));

@@ -19,7 +19,7 @@ namespace WelriTia.TOMWrapper
         /// <summary>With automatic fixup, the calls of the renamed function take its new name (analyses from before the rename).</summary>
         public void CascadeUdfNameChange(Function function, string newName)
         {
-            if (handler.Settings.AutoFixup && !handler.UndoManager.UndoInProgress)
+            if (handler.CascadesChanges && !handler.UndoManager.UndoInProgress)
                 handler.SemanticAnalyzer?.Fixup(function.MetadataObject, newName, (ro, dax) => Utils.DaxDependencyHelper.SetDax(ro, handler, dax));
             handler.InvalidateSemantics();
         }
