@@ -95,15 +95,15 @@ public class StreamingXmlTagParserTests
     }
 
     [Theory]
-    [InlineData(new[] { "<artifact>List<int> x; if (a < b) y();</artifact>" })]
-    [InlineData(new[] { "<artifact>List<int> x; if (a ", "< b) y();</artif", "act>" })]
-    public void ContentWithLessThanSignIsKeptUpToTheClosingTag(string[] chunks)
+    [InlineData("<artifact>List<int> x; if (a < b) y();</artifact>")]
+    [InlineData("<artifact>List<int> x; if (a |< b) y();</artif|act>")]
+    public void ContentWithLessThanSignIsKeptUpToTheClosingTag(string chunks)
     {
         var content = ""; var ended = 0;
         var parser = new StreamingXmlTagParser(new[] { "artifact" });
         parser.OnTagContent += s => content += s;
         parser.OnTagEnd += _ => ended++;
-        foreach (var chunk in chunks)
+        foreach (var chunk in chunks.Split('|'))
             parser.ProcessChunk(chunk);
 
         Assert.Equal("List<int> x; if (a < b) y();", content);
