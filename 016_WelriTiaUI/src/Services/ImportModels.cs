@@ -1,5 +1,6 @@
 using System;
 using WelriTia.Shared.Services;
+using DataObject = WelriTia.Shared.Services.DataObject;
 
 namespace WelriTia.UI.Services;
 
@@ -72,7 +73,7 @@ class SourceObjectNode : Node
     /// Double-quoted, fully qualified identifier of the source object, used as its key; two objects
     /// with the same name in different schemas get different keys.
     /// </summary>
-    public string Key => SqlHelper.QuoteIdentifier(IdentifierQuoting.DoubleQuotes, DataObject);
+    public string Key => SqlHelper.QuoteIdentifier(IdentifierQuoting.DoubleQuote, DataObject);
 
     public string Schema => DataObject.Schema;
     public SourceObjectType Type { get; set; }
