@@ -38,7 +38,7 @@ internal class AzureAdAuthenticationService : IAzureAdAuthenticationService
     {
         get
         {
-            if (Scope == AzureAdScope.Unset)
+            if (Scope == AzureAdScope.Unspecified)
             {
                 throw new InvalidOperationException("Scope property not specified.");
             }
@@ -47,7 +47,7 @@ internal class AzureAdAuthenticationService : IAzureAdAuthenticationService
         }
         set
         {
-            if (Scope == AzureAdScope.Unset)
+            if (Scope == AzureAdScope.Unspecified)
             {
                 throw new InvalidOperationException("Scope property not specified.");
             }

@@ -41,6 +41,8 @@ namespace WelriTia.Shared.Services
             DaxOptimizer ??= new();
             Mcp ??= new();
             AIConsent ??= new();
+            // A first start (no preferences file yet) is when settings from WelriTia 2 are offered.
+            if (!fromExistingFile) WelriTia2Import = WelriTia2ImportState.Pending;
         }
     }
 

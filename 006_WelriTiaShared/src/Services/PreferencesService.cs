@@ -35,7 +35,7 @@ namespace WelriTia.Shared.Services
         }
 
         public void Save(string preferencesFileName, object serializablePreferences) =>
-            Write(preferencesFileName, JsonConvert.SerializeObject(serializablePreferences, Formatting.Indented));
+            Write(preferencesFileName, JsonConvert.SerializeObject(serializablePreferences, Serialization.JsonSerializerConfig.PreferencesSerializerSettings));
 
         public T LoadEncrypted<T>(string preferencesFileName, out bool success) where T : new() =>
             Read<T>(preferencesFileName, Crypto.Decrypt, out success, out _);

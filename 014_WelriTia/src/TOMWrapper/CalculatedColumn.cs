@@ -14,7 +14,7 @@ namespace WelriTia.TOMWrapper {
     /// <summary>
     /// Represents a Calculated Column of a Table in the semantic model.
     /// </summary>
-    public sealed class CalculatedColumn : Column, IExpressionObject, IClonableObject, IDaxDependantObject
+    public sealed partial class CalculatedColumn : Column, IExpressionObject, IClonableObject, IDaxDependantObject
     {
         internal new Microsoft.AnalysisServices.Tabular.CalculatedColumn MetadataObject
         {

@@ -1,3 +1,4 @@
+using Dax.Analyzer;
 using Microsoft.AnalysisServices;
 using Microsoft.AnalysisServices.AdomdClient;
 using WelriTia.TOMWrapper;

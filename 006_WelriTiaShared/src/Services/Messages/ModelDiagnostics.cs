@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dax.Analyzer;
-using Microsoft.AnalysisServices.Tabular;
+using MetadataObject = Microsoft.AnalysisServices.Tabular.MetadataObject;
 using WelriTia.Shared.Services.Documents;
 using WelriTia.TOMWrapper;
 

@@ -10,6 +10,7 @@ using TomCalculatedColumn = Microsoft.AnalysisServices.Tabular.CalculatedColumn;
 using TomColumn = Microsoft.AnalysisServices.Tabular.Column;
 using MetadataObject = Microsoft.AnalysisServices.Tabular.MetadataObject;
 using ObjectState = Microsoft.AnalysisServices.Tabular.ObjectState;
+using ColumnType = Microsoft.AnalysisServices.Tabular.ColumnType;
 
 namespace WelriTia.Shared.Services.Messages
 {

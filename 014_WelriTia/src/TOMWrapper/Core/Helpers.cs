@@ -34,7 +34,7 @@ namespace WelriTia.TOMWrapper
             return rooted || !path.StartsWith("Model.") ? path : path.Substring("Model.".Length);
         }
 
-        public static string GetName(ITabularObject obj) => obj is INamedObject n ? n.Name : obj?.ObjectType.ToString();
+        public static string GetName(this ITabularObject obj) => obj is INamedObject n ? n.Name : obj?.ObjectType.ToString();
 
         /// <summary>Power BI Premium / Fabric and Azure AS servers are enterprise tier; the store stand-in is not.</summary>
         public static bool IsEnterpriseTier(Microsoft.AnalysisServices.Core.Server server) =>

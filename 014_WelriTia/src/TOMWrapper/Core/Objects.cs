@@ -121,7 +121,7 @@ namespace WelriTia.TOMWrapper
         }
     }
 
-    public sealed class Measure : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IExpressionObject, IDaxObject, IDaxDependantObject, ITabularTableObject, ILineageTagObject, IFormattableObject
+    public sealed partial class Measure : TabularNamedObject, IHideableObject, IDescriptionObject, IAnnotationObject, IExpressionObject, IDaxObject, IDaxDependantObject, ITabularTableObject, ILineageTagObject, IFormattableObject
     {
         internal new TOM.Measure MetadataObject { get => base.MetadataObject as TOM.Measure; set => base.MetadataObject = value; }
         private Measure(TOM.Measure measure, TabularModelHandler handler) : base(measure, handler) { }
@@ -294,7 +294,7 @@ namespace WelriTia.TOMWrapper
         }
     }
 
-    public class Partition : TabularNamedObject, IDescriptionObject, IAnnotationObject, IExpressionObject
+    public partial class Partition : TabularNamedObject, IDescriptionObject, IAnnotationObject, IExpressionObject
     {
         internal new TOM.Partition MetadataObject { get => base.MetadataObject as TOM.Partition; set => base.MetadataObject = value; }
         /// <summary>Whether the server can query the object (Ready) or why not.</summary>
@@ -482,7 +482,7 @@ namespace WelriTia.TOMWrapper
         }
     }
 
-    public sealed class TablePermission : TabularNamedObject, IDaxDependantObject, IAnnotationObject
+    public sealed partial class TablePermission : TabularNamedObject, IDaxDependantObject, IAnnotationObject
     {
         private Utils.DependsOnList dependsOn;
         [Browsable(false)] public Utils.DependsOnList DependsOn => dependsOn ??= new Utils.DependsOnList(this);

@@ -330,7 +330,7 @@ namespace WelriTia.TOMWrapper
         public int Precedence { get => MetadataObject.Precedence; set => ((CalculationGroupTable)Table).CalculationGroupPrecedence = value; }
     }
 
-    public sealed class CalculationItem : TabularNamedObject, IDaxDependantObject, IDescriptionObject, IAnnotationObject
+    public sealed partial class CalculationItem : TabularNamedObject, IDaxDependantObject, IDescriptionObject, IAnnotationObject
     {
         private Utils.DependsOnList dependsOn;
         [Browsable(false)] public Utils.DependsOnList DependsOn => dependsOn ??= new Utils.DependsOnList(this);

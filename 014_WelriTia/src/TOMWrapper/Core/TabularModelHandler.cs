@@ -3,7 +3,7 @@ using TOM = Microsoft.AnalysisServices.Tabular;
 
 namespace WelriTia.TOMWrapper
 {
-    public interface ITabularModelHandler : IDisposable
+    public partial interface ITabularModelHandler : IDisposable
     {
         TOM.Database Database { get; }
         Model Model { get; }
