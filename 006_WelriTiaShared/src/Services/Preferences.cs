@@ -29,6 +29,8 @@ namespace WelriTia.Shared.Services
         /// <summary>The Power BI REST API of the cloud signed in to (one of PowerBIClientHelper.AvailableEndpoints).</summary>
         public string PbiEndpointBaseUrl { get; set; } = "https://api.powerbi.com";
         public string FabricEndpointBaseUrl { get; set; } = "https://api.fabric.microsoft.com";
+        /// <summary>The sign-in offered first for a Power BI or Azure Analysis Services server.</summary>
+        public AuthenticationMode PbiDefaultAuthMode { get; set; } = AuthenticationMode.MicrosoftEntraMFA;
         public bool MsalUseEmbeddedBrowser { get; set; }
 
         public DaxOptimizerPreferences DaxOptimizer { get; set; } = new();

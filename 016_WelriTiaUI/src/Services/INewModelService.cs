@@ -3,7 +3,6 @@ namespace WelriTia.UI.Services;
 using WelriTia.TOMWrapper;
 using WelriTia.UI.Integration;
 using WelriTia.UI.ViewModels;
-using static WelriTia.Shared.Application;
 
 /// <summary>
 /// Service responsible for creating a new model and connecting to workspaces, based on a <see cref="ModelSourceInfo"/> object.

@@ -276,7 +276,7 @@ internal class RecentServersManager : IRecentServersManager
 
         return new ConnectionProfile(
             serverName,
-            isPbiServer ? _preferencesProvider.Current.PbiDefaultAuthMode : AuthenticationMode.Windows,
+            isPbiServer ? _preferencesProvider.Current.PbiDefaultAuthMode : AuthenticationMode.Integrated,
             string.Empty,
             ModelAccessMode.ReadWrite,
             ConnectAsDialog.DefaultStatusBarColor);
