@@ -2,15 +2,9 @@ namespace WelriTia.UI.Services;
 
 using System;
 using System.ComponentModel;
-using Scintilla.Configuration;
-using WelriTia.PropertyGridUI.CustomEditors;
 using WelriTia.Shared.Scripting;
-using WelriTia.TreeGridUI;
-using WelriTia.TreeGridUI.EditorControls;
 using WelriTia.UI;
 using WelriTia.UI.Views;
-using static WelriTia.Shared.Application;
-using static global::WelriTia.TOMWrapper.ExpressionTokenHelp;
 
 /// <summary>
 /// Service responsible for Find &amp; Replace operations across editors and views.
