@@ -13,6 +13,23 @@ namespace WelriTia.UI.Utils
             return (Math.Max(a, b) + 0.05) / (Math.Min(a, b) + 0.05);
         }
 
+        /// <summary>"#RRGGBB", as the HTML-like color tags of the labels take it.</summary>
+        [System.ComponentModel.Localizable(false)]
+        public static string ToHex(this Color color) => $"#{color.R:X2}{color.G:X2}{color.B:X2}";
+
+        /// <summary>
+        /// The link color itself when it reads well on the background (contrast 4.5 or more), else the
+        /// color moved towards white on a dark background, or towards black on a light one, until it does.
+        /// </summary>
+        public static Color GetReadableLinkColor(this Color link, Color background)
+        {
+            var target = RelativeLuminance(background) < 0.5 ? Color.White : Color.Black;
+            var color = link;
+            for (var step = 1; step <= 10 && color.ContrastRatio(background) < 4.5; step++)
+                color = Color.FromArgb(link.A, link.R + (target.R - link.R) * step / 10, link.G + (target.G - link.G) * step / 10, link.B + (target.B - link.B) * step / 10);
+            return color;
+        }
+
         private static double RelativeLuminance(Color color)
             => 0.2126 * Linear(color.R) + 0.7152 * Linear(color.G) + 0.0722 * Linear(color.B);
 
