@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using WelriTia.Shared;
-using WelriTia.Shared.HelpWiki;
-using static global::WelriTia.TOMWrapper.HyperlinkLibrary;
 
 /// <summary>
 /// Service that handles hyperlink clicks.

@@ -3,14 +3,6 @@ using WelriTia.Shared.Services;
 
 namespace WelriTia.UI.Utils
 {
-    /// <summary>Refreshes the state of the main form's commands.</summary>
-    internal interface IUILinker
-    {
-        Control GlobalActiveControl { get; }
-        void Invalidate();
-        void InvalidateEdit();
-    }
-
     /// <summary>
     /// Holds the links between the main form's bar items and their commands and refreshes their enabled,
     /// visible and caption state, all at once (Invalidate) or the edit commands only (InvalidateEdit).
