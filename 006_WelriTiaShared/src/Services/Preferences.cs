@@ -8,7 +8,7 @@ namespace WelriTia.Shared.Services
     /// <summary>
     /// The machine-wide settings kept in Preferences.json (see <see cref="PreferencesService"/>).
     /// </summary>
-    internal class Preferences : IPreferences
+    internal partial class Preferences : IPreferences
     {
         public bool BackgroundBpa { get; set; } = true;
         public bool ShowCascadingErrors { get; set; }
@@ -43,6 +43,8 @@ namespace WelriTia.Shared.Services
             DaxOptimizer ??= new();
             Mcp ??= new();
             AIConsent ??= new();
+            // A first start (no preferences file yet) is when settings from WelriTia 2 are offered.
+            if (!fromExistingFile) WelriTia2Import = WelriTia2ImportState.Pending;
         }
     }
 
