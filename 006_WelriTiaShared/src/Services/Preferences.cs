@@ -8,7 +8,7 @@ namespace WelriTia.Shared.Services
     /// <summary>
     /// The machine-wide settings kept in Preferences.json (see <see cref="PreferencesService"/>).
     /// </summary>
-    internal class Preferences : IPreferences
+    internal partial class Preferences : IPreferences
     {
         public bool BackgroundBpa { get; set; } = true;
         public bool ShowCascadingErrors { get; set; }
@@ -29,6 +29,8 @@ namespace WelriTia.Shared.Services
         /// <summary>The Power BI REST API of the cloud signed in to (one of PowerBIClientHelper.AvailableEndpoints).</summary>
         public string PbiEndpointBaseUrl { get; set; } = "https://api.powerbi.com";
         public string FabricEndpointBaseUrl { get; set; } = "https://api.fabric.microsoft.com";
+        /// <summary>The sign-in offered first for a Power BI or Azure Analysis Services server.</summary>
+        public AuthenticationMode PbiDefaultAuthMode { get; set; } = AuthenticationMode.MicrosoftEntraMFA;
         public bool MsalUseEmbeddedBrowser { get; set; }
 
         public DaxOptimizerPreferences DaxOptimizer { get; set; } = new();
@@ -43,6 +45,8 @@ namespace WelriTia.Shared.Services
             Git ??= new();
             Mcp ??= new();
             AIConsent ??= new();
+            // A first start (no preferences file yet) is when settings from WelriTia 2 are offered.
+            if (!fromExistingFile) WelriTia2Import = WelriTia2ImportState.Pending;
         }
     }
 
