@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using WelriTia.TOMWrapper.Serialization;
 
 namespace WelriTia.Shared.Services
@@ -26,6 +27,7 @@ namespace WelriTia.Shared.Services
         public bool SaveToFolder_LocalTranslations { get; set; }
         public bool SaveToFolder_PrefixFiles { get; set; }
         /// <summary>The object levels a model saved to a folder is split into (see SerializeOptions.AllLevels).</summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public HashSet<string> SaveToFolder_Levels { get; set; } = new(SerializeOptions.Default.Levels);
         public TmdlSerializeOptions TmdlOptions { get; set; } = new();
 
