@@ -113,6 +113,13 @@ namespace WelriTia
             if (!e.Cancel && !Program.DesignMode) Program.DI<IUiService>().IsClosing = true;
         }
 
+        /// <summary>Help > About: the one About window, shown over the main form.</summary>
+        private void ShowAbout()
+        {
+            if (_aboutForm == null || _aboutForm.IsDisposed) _aboutForm = new UI.Dialogs.AboutForm();
+            _aboutForm.ShowDialog(this);
+        }
+
         private void Main_Resize(object sender, EventArgs e)
         {
             if (WindowState != FormWindowState.Minimized) lastNonMinimizedState = WindowState;
@@ -159,10 +166,11 @@ namespace WelriTia
             menuView.AddItems([menuViewToolbars, menuAutoToolbars]);
         }
 
-        /// <summary>The commands the start needs: exit, and the edit commands through the edit service.</summary>
+        /// <summary>The commands the start needs: exit, About, and the edit commands through the edit service.</summary>
         private void LinkCommands()
         {
             UILinker.Link(FileExit, Close);
+            UILinker.Link(HelpAbout, ShowAbout);
             UILinker.Link(EditUndo, es.Undo, es.CanUndo, edit: true);
             UILinker.Link(EditRedo, es.Redo, es.CanRedo, edit: true);
             UILinker.Link(EditCut, es.Cut, es.CanCut, edit: true);

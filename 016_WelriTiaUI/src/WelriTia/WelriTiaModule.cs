@@ -19,7 +19,6 @@ using WelriTia.Shared.Mcp;
 using WelriTia.Shared.Services;
 using WelriTia.Shared.Services.AI;
 using WelriTia.Shared.Services.DaxOptimizer;
-using WelriTia.Shared.Services.Dialogs;
 using WelriTia.Shared.Services.Messages;
 using WelriTia.Shared.Services.VertiPaqAnalyzer;
 using WelriTia.Shared.Permissions;
