@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using WelriTia.TOMWrapper;
 
-namespace WelriTia.UIServices
+namespace WelriTia.UI.Services
 {
     public static class TabularObjectImageProvider
     {
