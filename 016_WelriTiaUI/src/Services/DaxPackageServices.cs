@@ -81,8 +81,8 @@ namespace WelriTia.UI.Services
             this.cache = cache;
             var url = Environment.GetEnvironmentVariable(RegistryUrlVariable);
             Provider = string.IsNullOrEmpty(url) ? DaxLibClient.DaxLibApiUrl : new Uri(url);
-            client = new Lazy<DaxLibClient>(() => new DaxLibClient(
-                new ProductInformation(System.Windows.Forms.Application.ProductName.Replace(" ", ""), System.Windows.Forms.Application.ProductVersion), Provider));
+            var product = typeof(DaxPackageManagerService).Assembly.GetName();
+            client = new Lazy<DaxLibClient>(() => new DaxLibClient(new ProductInformation(product.Name, product.Version.ToString()), Provider));
         }
 
         public Uri Provider { get; }

@@ -47,7 +47,8 @@ namespace WelriTia.UI.Services
             {
                 var finder = new DynamicLinqFinder(searchString);
                 if (!finder.Valid) throw new ArgumentException(finder.Error);
-                foreach (var obj in objects.Where(finder.SatisfiesLinq))
+                // A filter that reads a property an object leaves empty (a null Name) does not match it.
+                foreach (var obj in objects.Where(o => { try { return finder.SatisfiesLinq(o); } catch (NullReferenceException) { return false; } }))
                     yield return new ModelTextMatch(obj, null, null, null);
                 yield break;
             }
