@@ -9,3 +9,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("garvotix.Tests")]
 [assembly: InternalsVisibleTo("WelriTia.SemanticBridge.Tests")]
 [assembly: InternalsVisibleTo("WelriTia.Shared.Tests")]
+[assembly: InternalsVisibleTo("garvotix.Tests")]
