@@ -113,8 +113,7 @@ namespace WelriTia.UI.Dialogs
         /// </summary>
         public async Task<bool> ConnectAsync(CancellationToken cancellationToken = default)
         {
-            Settings.Server = txtConnection.Text;
-            Settings.Database = string.IsNullOrEmpty(txtDatabase.Text) ? null : txtDatabase.Text;
+            ApplyConnection(txtConnection.Text, txtDatabase.Text);
             objects.Clear();
             try
             {
@@ -133,6 +132,34 @@ namespace WelriTia.UI.Dialogs
             {
                 treeObjects.DataSource = null;
                 treeObjects.DataSource = objects;
+            }
+        }
+
+        /// <summary>
+        /// Takes the connection as typed. For ODBC it is a connection string: its UID and PWD become
+        /// the credentials, its Database the database, the other keywords the driver options, and
+        /// the rest (no credentials) is the connection the M expressions name. A new source is an
+        /// implicit source of that connection.
+        /// </summary>
+        internal void ApplyConnection(string connection, string database)
+        {
+            if (Settings.ServerType == ServerType.Odbc)
+            {
+                var builder = new System.Data.Odbc.OdbcConnectionStringBuilder(connection ?? "");
+                if (builder.TryGetValue("UID", out var user)) Settings.UserId = user.ToString();
+                if (builder.TryGetValue("PWD", out var password)) Settings.Password = password.ToString();
+                if (string.IsNullOrEmpty(database) && builder.TryGetValue("Database", out var db)) database = db.ToString();
+                foreach (var key in new[] { "UID", "PWD", "Database" }) builder.Remove(key);
+                Settings.Options.Clear();
+                foreach (string key in builder.Keys) Settings.Options[key] = builder[key].ToString();
+                connection = builder.ConnectionString;
+            }
+            Settings.Server = connection;
+            Settings.Database = string.IsNullOrEmpty(database) ? null : database;
+            if (cmbSource.EditValue is DetailedServerType type)
+            {
+                Source = new VirtualDataSource { ImplicitDataSource = new ImplicitDataSource(type, connection, null, Settings.Database) };
+                Settings.VirtualDataSource = Source;
             }
         }
 
