@@ -8,7 +8,7 @@ namespace WelriTia.Shared.Services
     /// <summary>
     /// The machine-wide settings kept in Preferences.json (see <see cref="PreferencesService"/>).
     /// </summary>
-    internal class Preferences : IPreferences
+    internal partial class Preferences : IPreferences
     {
         public bool BackgroundBpa { get; set; } = true;
         public bool ShowCascadingErrors { get; set; }
@@ -29,9 +29,12 @@ namespace WelriTia.Shared.Services
         /// <summary>The Power BI REST API of the cloud signed in to (one of PowerBIClientHelper.AvailableEndpoints).</summary>
         public string PbiEndpointBaseUrl { get; set; } = "https://api.powerbi.com";
         public string FabricEndpointBaseUrl { get; set; } = "https://api.fabric.microsoft.com";
+        /// <summary>The sign-in offered first for a Power BI or Azure Analysis Services server.</summary>
+        public AuthenticationMode PbiDefaultAuthMode { get; set; } = AuthenticationMode.MicrosoftEntraMFA;
         public bool MsalUseEmbeddedBrowser { get; set; }
 
         public DaxOptimizerPreferences DaxOptimizer { get; set; } = new();
+        public GitPreferences Git { get; set; } = new();
         public McpPreferences Mcp { get; set; } = new();
         public AIConsentPreferences AIConsent { get; set; } = new();
         public PermissionPreferences Permissions { get; set; }
@@ -39,8 +42,11 @@ namespace WelriTia.Shared.Services
         public void Loaded(bool fromExistingFile)
         {
             DaxOptimizer ??= new();
+            Git ??= new();
             Mcp ??= new();
             AIConsent ??= new();
+            // A first start (no preferences file yet) is when settings from WelriTia 2 are offered.
+            if (!fromExistingFile) WelriTia2Import = WelriTia2ImportState.Pending;
         }
     }
 
@@ -48,5 +54,11 @@ namespace WelriTia.Shared.Services
     {
         /// <summary>Where obfuscation dictionaries are kept; environment variables are expanded.</summary>
         public string ObfuscationDictionaryDirectory { get; set; } = @"%LOCALAPPDATA%\GarvoTix\DaxOptimizer";
+    }
+
+    internal class GitPreferences
+    {
+        /// <summary>The git executable; empty (or a file that does not exist) searches PATH for git.exe.</summary>
+        public string GitPath { get; set; }
     }
 }
