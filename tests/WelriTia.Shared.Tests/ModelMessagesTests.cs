@@ -21,7 +21,7 @@ namespace WelriTia.Shared.Tests
                   { ""name"": ""Missing"", ""expression"": ""SUM(Sales[Nope])"" } ],
   ""partitions"": [ { ""name"": ""Sales"", ""source"": { ""type"": ""m"", ""expression"": ""#table({\""Amount\""}, {})"" } } ] } ] } }";
 
-        private static ITabularModelHandler Load()
+        internal static ITabularModelHandler Load()
         {
             var path = Path.Combine(Path.GetTempPath(), "msgs-" + Guid.NewGuid().ToString("N") + ".bim");
             File.WriteAllText(path, Bim);
@@ -57,15 +57,16 @@ namespace WelriTia.Shared.Tests
         }
 
         /// <summary>The model manager as the messages service sees it: the loaded handler and its analysis events.</summary>
-        private sealed class ModelManager : IModelManagerService
+        internal sealed class ModelManager : IModelManagerService
         {
             public ITabularModelHandler ModelHandler { get; set; }
+            public void Saved() => ModelSaved?.Invoke(this, EventArgs.Empty);
             public bool IsModelLoaded => ModelHandler != null;
             public void Complete(Dax.Analyzer.ISemanticAnalysisResults results) => SemanticAnalysisCompleted?.Invoke(this, new SemanticAnalysisCompletedEventArgs(results));
             public event EventHandler<SemanticAnalysisCompletedEventArgs> SemanticAnalysisCompleted;
             public event EventHandler<ModelLoadedEventArgs> ModelLoaded { add { } remove { } }
             public event EventHandler<EventArgs> ModelUnloaded { add { } remove { } }
-            public event EventHandler ModelSaved { add { } remove { } }
+            public event EventHandler ModelSaved;
             public event EventHandler<ITabularNamedObject> StructureChanged { add { } remove { } }
             public event EventHandler UpdateComplete { add { } remove { } }
             public event EventHandler<ObjectChangedEventArgs> ObjectChanged { add { } remove { } }
@@ -143,6 +144,42 @@ namespace WelriTia.Shared.Tests
             Assert.Equal(measures["Broken"], Assert.Single(delta.Resolved).ModelObject);
             Assert.Empty(delta.Introduced);
             Assert.Equal(measures["Broken"], Assert.Single(delta.ResolvedByRootCause()).RootErrors.Single().ModelObject);
+        }
+    }
+
+    public class ModelChangeIndexTests
+    {
+        private sealed class Ui : IUiService
+        {
+            public void Invoke(Action action) => action();
+            public T Invoke<T>(Func<T> action) => action();
+            public void InvokeAsync(Action action) => action();
+            public bool Post(Action action) { action(); return true; }
+            public bool IsClosing { get; set; }
+        }
+
+        [Fact]
+        public void TheIndexFollowsEditsAdditionsAndDeletionsUntilTheModelIsSaved()
+        {
+            var manager = new ModelMessagesTests.ModelManager { ModelHandler = ModelMessagesTests.Load() };
+            var index = new ModelChangeIndexService(manager, new Ui());
+            var sales = manager.ModelHandler.Model.Tables["Sales"];
+            Assert.False(index.HasChanges);
+
+            sales.Measures["Missing"].Expression = "1";
+            var added = Measure.CreateNew(sales, "New", "2");
+            var deleted = sales.Measures["Broken"];
+            deleted.Delete();
+
+            Assert.True(index.IsPropertyChanged(sales.Measures["Missing"], "Expression"));
+            Assert.Equal(ModelDiff.Diff.Modified, index.ChangeKindOf(sales.Measures["Missing"]));
+            Assert.Equal(ModelDiff.Diff.Added, index.ChangeKindOf(added));
+            Assert.Equal(sales, index.FormerParentOf(Assert.Single(index.DeletedObjects)));
+
+            ((TabularModelHandler)manager.ModelHandler).Save(Path.Combine(Path.GetTempPath(), "idx-" + Guid.NewGuid().ToString("N") + ".bim"));
+            manager.Saved();
+            Assert.False(index.HasChanges);
+            Assert.Empty(index.DeletedObjects);
         }
     }
 }
