@@ -1,8 +1,14 @@
 namespace WelriTia.TOMWrapper
 {
-    /// <summary>DAX and C# paths of wrapper objects that their classes do not declare themselves.</summary>
-    public static class ObjectPathExtensions
+    /// <summary>Members of wrapper objects that their classes and interfaces do not declare themselves.</summary>
+    public static class WrapperMemberExtensions
     {
+        extension(IExpressionObject obj)
+        {
+            /// <summary>The object's main expression (its default expression property), null when it has none.</summary>
+            public string Expression => obj.DefaultExpressionProperty is ExpressionProperty property ? obj.GetExpression(property) : null;
+        }
+
         extension(Hierarchy hierarchy)
         {
             /// <summary>'Table'[Hierarchy], the way the columns and measures name themselves.</summary>
