@@ -1,4 +1,5 @@
 using Microsoft.Data.Sqlite;
+using WelriTia.AI;
 using WelriTia.AI.KbSearcher;
 using Xunit;
 
@@ -99,6 +100,18 @@ INSERT INTO doc_labels (doc_id, label) VALUES ($r, $label);";
 
         Assert.Equal(new[] { "kb-slow", "kb-answer" }, searcher.Search("refresh", prioritizeAnswers: false).Select(r => r.Id));
         Assert.Equal(new[] { "kb-answer", "kb-slow" }, searcher.Search("refresh").Select(r => r.Id));
+    }
+
+    [Fact]
+    public async Task Search_tool_finds_documents_of_the_kb_beside_the_module()
+    {
+        using var kb = new KbHelper();
+        await kb.InitializeAsync(new KbUpdateService(), Path.Combine(_dir, "GarvoTix.AI.dll"), checkForUpdates: false);
+
+        var result = await new SearchKnowledgeBaseFunction(kb).InvokeAsync(new Microsoft.Extensions.AI.AIFunctionArguments { ["query"] = "row level security" });
+
+        Assert.Contains("Row level security", result!.ToString());
+        Assert.DoesNotContain("Poor performance", result.ToString());
     }
 
     [Fact]

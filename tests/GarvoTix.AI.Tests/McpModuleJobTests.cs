@@ -33,6 +33,7 @@ public sealed class McpModuleJobTests : IDisposable
 
     public McpModuleJobTests()
     {
+        _handler.Model.Name = "Model"; // TOM names a new model "Model"; the TOM stand-in leaves it null
         var orders = Table.CreateNew(_handler.Model, "Orders");
         DataColumn.CreateNew(orders, "Amount");
         Measure.CreateNew(orders, "Total Amount", "SUM(Orders[Amount])");
