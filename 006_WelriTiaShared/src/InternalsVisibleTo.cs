@@ -4,3 +4,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("garvotix")]
 [assembly: InternalsVisibleTo("GarvoTix.AI")]
 [assembly: InternalsVisibleTo("WelriTia.Shared.Tests")]
+[assembly: InternalsVisibleTo("garvotix.Tests")]

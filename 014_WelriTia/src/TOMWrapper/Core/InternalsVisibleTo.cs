@@ -8,3 +8,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("WelriTia.TOMWrapper.Tests")]
 [assembly: InternalsVisibleTo("WelriTia.SemanticBridge.Tests")]
 [assembly: InternalsVisibleTo("WelriTia.Shared.Tests")]
+[assembly: InternalsVisibleTo("garvotix.Tests")]
