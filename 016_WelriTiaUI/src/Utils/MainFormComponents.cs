@@ -7,7 +7,7 @@ namespace WelriTia.UI
     /// The image list the main form's bars, dock panels and documents share (items pick images by
     /// ImageIndex). DpiControl is the control whose DPI the images are scaled for.
     /// </summary>
-    public class SharedResources : DevExpress.Utils.SvgImageCollection
+    public partial class SharedResources : DevExpress.Utils.SvgImageCollection
     {
         public SharedResources() { }
         public SharedResources(IContainer container) : base(container) { }

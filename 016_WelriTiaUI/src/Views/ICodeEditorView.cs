@@ -4,5 +4,6 @@ namespace WelriTia.UI.Views
     interface ICodeEditorView
     {
         ICodeEditor Editor { get; }
+        string Caption { get; }
     }
 }

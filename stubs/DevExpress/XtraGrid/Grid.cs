@@ -168,7 +168,7 @@ namespace DevExpress.XtraGrid.Views.Base
     public class BaseView : Component, ISupportInitialize
     {
         protected int updating;
-        public GridControl GridControl { get; internal set; }
+        public GridControl GridControl { get; set; }
         public string Name { get; set; }
         public string ViewCaption { get; set; }
         public bool IsLoading => updating > 0;

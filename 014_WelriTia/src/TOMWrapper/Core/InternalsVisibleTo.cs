@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("Dax.Debugger")]
 [assembly: InternalsVisibleTo("Dax.Debugger.Tests")]
 [assembly: InternalsVisibleTo("WelriTia.TOMWrapper.Tests")]
-[assembly: InternalsVisibleTo("garvotix.Tests")]
 [assembly: InternalsVisibleTo("WelriTia.SemanticBridge.Tests")]
 [assembly: InternalsVisibleTo("WelriTia.Shared.Tests")]
 [assembly: InternalsVisibleTo("garvotix.Tests")]
