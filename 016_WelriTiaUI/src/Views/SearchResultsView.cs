@@ -14,7 +14,6 @@ using WelriTia.TOMWrapper;
 using WelriTia.UI.Resources;
 using WelriTia.UI.Services;
 using WelriTia.Utils;
-using WelriTia.UIServices;
 
 namespace WelriTia.UI.Views
 {
