@@ -81,14 +81,9 @@ namespace WelriTia.TOMWrapper
         [Browsable(false)] public string ErrorMessage => MetadataObject.ErrorMessage;
     }
 
-    public static class ColumnMessageExtension
+    public abstract partial class Column
     {
-        extension(Column column)
-        {
-            /// <summary>Data, calculated, calculated table or row number column.</summary>
-            public TOM.ColumnType Type => column.MetadataObject.Type;
-            /// <summary>Whether the column has an attribute hierarchy (can be used to sort by, filter in MDX).</summary>
-            public bool IsAvailableInMDX => column.MetadataObject.IsAvailableInMDX;
-        }
+        /// <summary>Data, calculated, calculated table or row number column.</summary>
+        [Browsable(false)] public TOM.ColumnType Type => MetadataObject.Type;
     }
 }
