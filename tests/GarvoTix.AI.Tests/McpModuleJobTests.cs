@@ -123,6 +123,11 @@ public sealed class McpModuleJobTests : IDisposable
             new() { ["script"] = "Model.Tables[\"Orders\"].Measures[\"Total Amount\"].Name = \"Revenue\";" });
         Assert.False(script.IsError, script.Text);
         Assert.Equal("Revenue", _handler.Model.Tables["Orders"].Measures.Single().Name);
+        // A script that throws leaves nothing behind: its rename is rolled back.
+        var failed = await CallAsync(client, "execute_csharp_script",
+            new() { ["script"] = "Model.Tables[\"Orders\"].Measures[\"Revenue\"].Name = \"X\"; throw new System.Exception(\"stop\");" });
+        Assert.Contains("runtime_error", failed.Text);
+        Assert.Equal("Revenue", _handler.Model.Tables["Orders"].Measures.Single().Name);
         await server.StopAsync();
         _audit!.Dispose();
         var records = File.ReadAllText(Directory.GetFiles(Path.Combine(_folder, "audit"), "*.jsonl").Single());
