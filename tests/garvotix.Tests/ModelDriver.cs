@@ -10,6 +10,9 @@ using WelriTia.Shared.BPA;
 using WelriTia.Shared.Services;
 using WelriTia.UI.Services;
 
+// The program's services are one static provider (Program.DI): tests that set it must not run side by side.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace garvotix.Tests;
 
 /// <summary>

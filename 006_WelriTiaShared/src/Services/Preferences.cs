@@ -29,6 +29,13 @@ namespace WelriTia.Shared.Services
         /// <summary>The Power BI REST API of the cloud signed in to (one of PowerBIClientHelper.AvailableEndpoints).</summary>
         public string PbiEndpointBaseUrl { get; set; } = "https://api.powerbi.com";
         public string FabricEndpointBaseUrl { get; set; } = "https://api.fabric.microsoft.com";
+        /// <summary>What copied objects carry: translations, perspective membership, row-level and object-level security.</summary>
+        public bool Copy_IncludeTranslations { get; set; } = true;
+        public bool Copy_IncludePerspectives { get; set; } = true;
+        public bool Copy_IncludeRLS { get; set; } = true;
+        public bool Copy_IncludeOLS { get; set; } = true;
+        /// <summary>Whether pasting a measure copied from this model into another table moves it there.</summary>
+        public bool InsertOptionsMoveObject { get; set; }
         /// <summary>The sign-in offered first for a Power BI or Azure Analysis Services server.</summary>
         public AuthenticationMode PbiDefaultAuthMode { get; set; } = AuthenticationMode.MicrosoftEntraMFA;
         public bool MsalUseEmbeddedBrowser { get; set; }

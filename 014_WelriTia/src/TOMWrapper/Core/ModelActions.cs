@@ -1,7 +1,7 @@
 namespace WelriTia.TOMWrapper
 {
     /// <summary>Composite edits of the model that move objects between parents.</summary>
-    public sealed class ModelActions
+    public sealed partial class ModelActions
     {
         private readonly TabularModelHandler handler;
         internal ModelActions(TabularModelHandler handler) { this.handler = handler; }

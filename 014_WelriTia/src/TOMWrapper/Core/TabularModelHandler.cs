@@ -19,6 +19,8 @@ namespace WelriTia.TOMWrapper
         bool HasSerializeOptions { get; }
         Serialization.SerializeOptions SerializeOptions { get; set; }
         TabularObject GetWrapperObject(TOM.MetadataObject obj);
+        /// <summary>The composite edits of the model (move, insert).</summary>
+        ModelActions Actions { get; }
         void BeginUpdate(string undoName);
         void BeginUpdate(string undoName, Undo.UndoGroup group);
         void EndUpdate(bool undoable = true, bool rollback = false, bool cascade = false);
@@ -81,7 +83,7 @@ namespace WelriTia.TOMWrapper
         public PowerBIGovernance PowerBIGovernance { get; }
         internal SemanticAnalysisCascader SemanticAnalysisCascader => cascader ??= new SemanticAnalysisCascader(this);
         private SemanticAnalysisCascader cascader;
-        internal ModelActions Actions => actions ??= new ModelActions(this);
+        public ModelActions Actions => actions ??= new ModelActions(this);
         private ModelActions actions;
         internal DaxDependencies DaxDependencies => daxDependencies ??= new DaxDependencies(this);
         private DaxDependencies daxDependencies;

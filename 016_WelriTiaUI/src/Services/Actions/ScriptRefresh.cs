@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using DevExpress.XtraBars;
-using WelriTia.TOMWrapper;
 using WelriTia.TOMWrapper.Utils;
 using WelriTia.UI.Utils;
 using static WelriTia.Shared.Interaction.Context;
@@ -28,7 +27,7 @@ namespace WelriTia.UI.Services.Actions
         DevExpress.XtraEditors.Repository.RepositoryItemComboBox cmbRefreshType;
 
         public BarEditItem RefreshTypeSelector { get; private set; }
-        public TOMWrapper.RefreshType RefreshType => (RefreshType)RefreshTypeSelector.EditValue;
+        public RefreshType RefreshType => (RefreshType)RefreshTypeSelector.EditValue;
 
         public ScriptRefresh(DevExpress.XtraBars.BarManager barManager)
         {
@@ -95,7 +94,7 @@ namespace WelriTia.UI.Services.Actions
         public static string GetScript(WelriTia.Shared.Interaction.Selection selection, RefreshType refreshType)
         {
             // Non-named objects in the selection are dropped before scripting.
-            return Scripter.ScriptRefresh(selection.OfType<TabularNamedObject>(), refreshType);
+            return Scripter.ScriptRefresh(selection.OfType<TOMWrapper.TabularNamedObject>(), refreshType);
         }
 
     }
