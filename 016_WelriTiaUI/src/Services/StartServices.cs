@@ -6,10 +6,6 @@ using WelriTia.TOMWrapper;
 // on it; those the main form only keeps for its later commands have none yet.
 namespace WelriTia.UI.Services
 {
-    /// <summary>The user's C# macros (the script view saves into them).</summary>
-    internal interface IMacrosService { }
-    internal class MacrosService : IMacrosService { }
-
     /// <summary>The most recently used files of the File menu.</summary>
     internal interface IMruManager { }
     internal class MruManager : IMruManager { }
