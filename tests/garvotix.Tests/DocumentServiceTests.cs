@@ -19,6 +19,7 @@ using WelriTia.UI.Views.MultiCalendarManager.State;
 using Xunit;
 using Table = WelriTia.TOMWrapper.Table;
 using Measure = WelriTia.TOMWrapper.Measure;
+using Model = WelriTia.TOMWrapper.Model;
 
 namespace garvotix.Tests;
 
@@ -233,5 +234,49 @@ public class DocumentServiceTests
         public PromptResult ShowPrompt(string title, string message, PromptOptions buttons, PromptIcon icon) => default;
         public void SuspendWaitForm(Action action) => action();
         public T SuspendWaitForm<T>(Func<T> action) => action();
+    }
+}
+
+/// <summary>A script saved as a macro is stored in MacroActions.json and comes back as a menu item that runs it.</summary>
+public class MacroTests
+{
+    [Fact]
+    public async Task Script_saved_as_macro_runs_from_its_item()
+    {
+        var path = Path.Combine(Path.GetTempPath(), "garvotix-macros-" + Guid.NewGuid().ToString("N") + ".json");
+        try
+        {
+            var service = new MacrosService(new MacroJsonLoader(path), new ScriptEngine(), Policies.None);
+            await service.LoadAsync(new Items());
+            Assert.True(service.MacrosEnabled);
+            service.EditProperties = m => { m.Name = "Tools\\Add total"; m.ValidContexts = WelriTia.Shared.Interaction.Context.Table; return true; };
+            var id = service.SaveAsNewMacro("Measure.CreateNew(Model.Tables[\"Sales\"], \"Total\", \"1\");");
+            service.EditProperties = _ => false;
+            Assert.Equal(-1, service.SaveAsNewMacro("Info(\"cancelled\");"));
+            Assert.True(service.SaveMacro("Measure.CreateNew(Model.Tables[\"Sales\"], \"Total\", \"2\");", ref id, true));
+
+            // The next start loads the saved macro and creates its item.
+            var items = new Items();
+            await new MacrosService(new MacroJsonLoader(path), new ScriptEngine(), Policies.None).LoadAsync(items);
+            var item = Assert.Single(items.Created);
+            Assert.Equal((id, "Tools\\Add total", WelriTia.Shared.Interaction.Context.Table), (item.id, item.name, item.contexts));
+
+            var handler = new TabularModelHandlerFactory().FromNewModel(1600, name: "Macro");
+            var sales = Table.CreateNew(handler.Model, "Sales");
+            Assert.True(item.enabled(null, handler.Model));
+            item.execute(null, handler.Model);
+            Assert.Equal("2", sales.Measures["Total"].Expression);
+        }
+        finally { File.Delete(path); }
+    }
+
+    private class Items : IMacroActionCreator
+    {
+        public List<(int id, string name, Func<WelriTia.Shared.Interaction.Selection, Model, bool> enabled, Action<WelriTia.Shared.Interaction.Selection, Model> execute, WelriTia.Shared.Interaction.Context contexts)> Created { get; } = new();
+        public void CreateMacroItem(int id, string name, Func<WelriTia.Shared.Interaction.Selection, Model, bool> enabled, Action<WelriTia.Shared.Interaction.Selection, Model> execute, WelriTia.Shared.Interaction.Context validContexts, string toolTip = null)
+            => Created.Add((id, name, enabled, execute, validContexts));
+        public void UpdateMacroItemName(int id, string newName) { }
+        public void DeleteMacroItem(int id) { }
+        public void RemoveUnassignedMacroItems() { }
     }
 }
