@@ -117,7 +117,7 @@ public class ImportAndSchemaCompareTests
             Task.FromResult<IList<TableInfo>>(tables.Select(t => source.TryGetValue(t.Name, out var columns) ? new TableInfo(t, columns) : new TableInfo(t, "no such table")).ToList());
     }
 
-    private sealed class Dialogs : IMessageDialogService
+    internal sealed class Dialogs : IMessageDialogService
     {
         public readonly List<string> Shown = new();
         public WelriTia.Shared.Services.IScriptOutputForm OutputForm => null;
@@ -134,7 +134,7 @@ public class ImportAndSchemaCompareTests
         public void WaitAction(Action action, string userAction, string caption) => action();
     }
 
-    private sealed class Provider(ITabularModelHandler handler) : IModelHandlerProvider
+    internal sealed class Provider(ITabularModelHandler handler) : IModelHandlerProvider
     {
         public ITabularModelHandler ModelHandler => handler;
         public bool IsModelLoaded => true;

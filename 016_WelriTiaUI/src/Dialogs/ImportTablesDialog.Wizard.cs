@@ -40,6 +40,12 @@ namespace WelriTia.UI.Dialogs
         public IReadOnlyList<ImportObjectInfo> Objects => objects;
         public PartitionType PartitionType { get; set; } = PartitionType.M;
 
+        /// <summary>What went wrong last (connection or read failure), empty when nothing did.</summary>
+        public string Status => lblStatus.Text;
+
+        /// <summary>The connection as typed (for ODBC, a connection string).</summary>
+        public string Connection { get => txtConnection.Text; set => txtConnection.Text = value; }
+
         public ImportTablesDialog(ITableImportWizardService service, ITabularModelHandler handler, VirtualDataSource source = null)
         {
             this.service = service;
@@ -117,7 +123,9 @@ namespace WelriTia.UI.Dialogs
             objects.Clear();
             try
             {
-                foreach (var catalog in await service.GetCatalogNodesAsync(Settings, cancellationToken))
+                // A database named in the connection limits the list to its catalog.
+                foreach (var catalog in (await service.GetCatalogNodesAsync(Settings, cancellationToken))
+                    .Where(c => Settings.Database == null || string.Equals(c.Catalog.Name, Settings.Database, StringComparison.OrdinalIgnoreCase)))
                     foreach (var sourceObject in await service.GetSourceObjectsAsync(Settings, catalog, cancellationToken))
                         objects.Add(new ImportObjectInfo(sourceObject));
                 lblStatus.Text = "";
@@ -151,7 +159,9 @@ namespace WelriTia.UI.Dialogs
                 if (string.IsNullOrEmpty(database) && builder.TryGetValue("Database", out var db)) database = db.ToString();
                 foreach (var key in new[] { "UID", "PWD", "Database" }) builder.Remove(key);
                 Settings.Options.Clear();
-                foreach (string key in builder.Keys) Settings.Options[key] = builder[key].ToString();
+                // The builder lists its Dsn and Driver keys even when the string has none.
+                foreach (string key in builder.Keys)
+                    if (!string.IsNullOrEmpty(builder[key]?.ToString())) Settings.Options[key] = builder[key].ToString();
                 connection = builder.ConnectionString;
             }
             Settings.Server = connection;
