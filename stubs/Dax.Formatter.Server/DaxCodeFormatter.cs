@@ -55,12 +55,14 @@ namespace Dax.Formatter.Server
         {
             var tokens = Tokenize(dax);
             var root = Parse(tokens);
-            // What the DAX parser refuses is refused too, at the place of its first syntax error.
-            var error = AstHelper.Parse(new Microsoft.AnalysisServices.Tabular.Model(), dax, ExpressionType.Auto, locale: listSeparator == ';' ? DaxLocale.European : DaxLocale.English)
+            // What the DAX parser refuses is refused too, at the place of its first syntax error; a leading
+            // "Name :=" / "Table[Name] =" definition (as clients send measures) is not part of the expression parsed.
+            var definition = System.Text.RegularExpressions.Regex.Match(dax, @"^\s*(?:'[^']*'|[A-Za-z_][\w.]*)?\s*(?:\[[^\]]*\])?\s*:?=(?!=)");
+            var error = AstHelper.Parse(new Microsoft.AnalysisServices.Tabular.Model(), dax.Substring(definition.Length), ExpressionType.Auto, locale: listSeparator == ';' ? DaxLocale.European : DaxLocale.English)
                 .Messages.FirstOrDefault(m => m.SyntaxError);
             if (error != null)
             {
-                var before = dax.Substring(0, Math.Min(Math.Max(error.FromChar, 0), dax.Length));
+                var before = dax.Substring(0, Math.Min(Math.Max(error.FromChar + definition.Length, 0), dax.Length));
                 throw new DaxSyntaxException(error.Message, before.Count(c => c == '\n') + 1, before.Length - before.LastIndexOf('\n'));
             }
             var output = new Output();
