@@ -55,12 +55,17 @@ namespace Dax.Formatter.Server
         {
             var tokens = Tokenize(dax);
             var root = Parse(tokens);
-            // What the DAX parser refuses is refused too, at the place of its first syntax error.
-            var error = AstHelper.Parse(new Microsoft.AnalysisServices.Tabular.Model(), dax, ExpressionType.Auto, locale: listSeparator == ';' ? DaxLocale.European : DaxLocale.English)
+            // What the DAX parser refuses is refused too, at the place of its first syntax error
+            // (of the expression after "name :=" when the text defines a measure).
+            var locale = listSeparator == ';' ? DaxLocale.European : DaxLocale.English;
+            var code = AstHelper.Tokenize(dax, locale);
+            var definition = code.Take(3).ToList().FindIndex(t => t.Type == DaxLexer.COLON && code.Count > t.TokenIndex + 1 && code[t.TokenIndex + 1].Type == DaxLexer.EQ);
+            var offset = definition < 0 ? 0 : code[definition + 1].StopIndex + 1;
+            var error = AstHelper.Parse(new Microsoft.AnalysisServices.Tabular.Model(), dax.Substring(offset), ExpressionType.Auto, locale: locale)
                 .Messages.FirstOrDefault(m => m.SyntaxError);
             if (error != null)
             {
-                var before = dax.Substring(0, Math.Min(Math.Max(error.FromChar, 0), dax.Length));
+                var before = dax.Substring(0, Math.Min(Math.Max(offset + error.FromChar, 0), dax.Length));
                 throw new DaxSyntaxException(error.Message, before.Count(c => c == '\n') + 1, before.Length - before.LastIndexOf('\n'));
             }
             var output = new Output();

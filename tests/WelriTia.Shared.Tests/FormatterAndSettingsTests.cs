@@ -27,9 +27,9 @@ namespace WelriTia.Shared.Tests
         private static void FormatJob()
         {
             var service = new WebDaxFormatterService(new DaxPreferences());
-            var results = service.FormatDaxMulti(new[] { "sum(Sales[Amount])", "CALCULATE(SUM(Sales[Amount]" }, false, null, false, null);
+            var results = service.FormatDaxMulti(new[] { "sum(Sales[Amount])", "CALCULATE(SUM(Sales[Amount]", "SUM(Orders[Units] +) * * 2" }, false, null, false, null);
             AppDomain.CurrentDomain.SetData("formatted", results[0].Formatted + "|" + results[0].Errors.Count);
-            AppDomain.CurrentDomain.SetData("broken", (results[1].Formatted ?? "null") + "|" + results[1].Errors.Count);
+            AppDomain.CurrentDomain.SetData("broken", (results[1].Formatted ?? "null") + "|" + results[1].Errors.Count + "|" + (results[2].Formatted ?? "null") + "|" + results[2].Errors.Count);
             AppDomain.CurrentDomain.SetData("short", service.FormatDax("sum(Sales[Amount])", false, null, true, null).Formatted);
         }
 
@@ -48,7 +48,7 @@ namespace WelriTia.Shared.Tests
             server.DoCallBack(FormatJob);
 
             Assert.Equal("SUM ( Sales[Amount] )|0", server.GetData("formatted"));
-            Assert.Equal("null|1", server.GetData("broken"));
+            Assert.Equal("null|1|null|1", server.GetData("broken"));
             Assert.Equal("SUM( Sales[Amount] )", server.GetData("short"));
         }
 
