@@ -12,6 +12,7 @@ namespace garvotix.Tests;
 /// Help > About: the window shows its controls with the designer's own texts (not the resource keys),
 /// the running build in place of the sample one, and the licence state (here: not activated).
 /// </summary>
+[Collection(ProgramServices.Name)]
 public class AboutFormTests
 {
     private static IEnumerable<Control> All(Control parent) =>
@@ -33,4 +34,14 @@ public class AboutFormTests
         Assert.Contains("Build " + PublicVersion.DisplayBuild, texts);
         Assert.Contains(Strings.NotActivated, texts);
     }
+}
+
+/// <summary>
+/// Tests that set or read the program's one service provider (Program.DI, Program.DesignMode) run one
+/// after another, never beside each other.
+/// </summary>
+[CollectionDefinition(Name)]
+public class ProgramServices
+{
+    public const string Name = "Program's services";
 }

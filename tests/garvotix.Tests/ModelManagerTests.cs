@@ -7,6 +7,7 @@ using Xunit;
 namespace garvotix.Tests;
 
 /// <summary>Open, edit and save a model through the program's model manager.</summary>
+[Collection(ProgramServices.Name)]
 public class ModelManagerTests
 {
     [Fact]

@@ -17,6 +17,7 @@ namespace garvotix.Tests;
 /// message loop) and the composition root it builds. One class, so the two never run at once: both set
 /// the program's one provider and main form.
 /// </summary>
+[Collection(ProgramServices.Name)]
 public class StartTests
 {
     /// <summary>Runs the action on an STA thread, as WinForms needs, and rethrows what it threw.</summary>
