@@ -33,6 +33,7 @@ public sealed class McpModuleJobTests : IDisposable
 
     public McpModuleJobTests()
     {
+        _handler.Model.Name = "Model"; // TOM names a new model "Model"; the TOM stand-in leaves it null
         var orders = Table.CreateNew(_handler.Model, "Orders");
         DataColumn.CreateNew(orders, "Amount");
         Measure.CreateNew(orders, "Total Amount", "SUM(Orders[Amount])");
@@ -121,6 +122,11 @@ public sealed class McpModuleJobTests : IDisposable
         var script = await CallAsync(client, "execute_csharp_script",
             new() { ["script"] = "Model.Tables[\"Orders\"].Measures[\"Total Amount\"].Name = \"Revenue\";" });
         Assert.False(script.IsError, script.Text);
+        Assert.Equal("Revenue", _handler.Model.Tables["Orders"].Measures.Single().Name);
+        // A script that throws leaves nothing behind: its rename is rolled back.
+        var failed = await CallAsync(client, "execute_csharp_script",
+            new() { ["script"] = "Model.Tables[\"Orders\"].Measures[\"Revenue\"].Name = \"X\"; throw new System.Exception(\"stop\");" });
+        Assert.Contains("runtime_error", failed.Text);
         Assert.Equal("Revenue", _handler.Model.Tables["Orders"].Measures.Single().Name);
         await server.StopAsync();
         _audit!.Dispose();
