@@ -55,7 +55,7 @@ public class OdbcImportJobTests
             "CREATE TABLE dlg_order (id integer PRIMARY KEY, customer_id integer, amount numeric(10,2))");
         // No message loop runs here: the dialog must not route the continuations of its reads to one.
         System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
-        var handler = new TabularModelHandlerFactory().FromNewModel(1600, name: "Shop");
+        var handler = new TabularModelHandlerFactory().FromNewModel(1600, pbiDatasetModel: true, name: "Shop");
         var telemetry = new Telemetry(Path.GetTempPath(), true);
         var tableImport = new TableImportService(new Prefs(), telemetry, null);
         var sources = new VirtualDataSourceService(new Host(handler), tableImport);

@@ -189,7 +189,6 @@ namespace WelriTia.UI.Dialogs
                 return 0;
             }
 
-            service.UpdateSource(Source, Settings);
             handler.BeginUpdate(Resources.Strings.ImportTables);
             try
             {
@@ -199,6 +198,16 @@ namespace WelriTia.UI.Dialogs
             {
                 handler.EndUpdate();
             }
+
+            // A new source now stands in the tables' M expressions: the settings are kept under the
+            // name the model's sources give it, so later reads (schema compare) find them.
+            if (cmbSource.EditValue is DetailedServerType)
+            {
+                Source = service.GetExistingDataSources().FirstOrDefault(d => d.ExplicitDataSource == null
+                    && d.ImplicitDataSource?.ServerType == Settings.ServerType && d.ImplicitDataSource.Connection == Settings.Server) ?? Source;
+                Settings.VirtualDataSource = Source;
+            }
+            service.UpdateSource(Source, Settings);
             return selected.Count;
         }
 
