@@ -74,7 +74,7 @@ namespace WelriTia.UI.Dialogs
             btnConnect.Click += async (s, e) => await ConnectAsync();
 
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-            var cancel = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxCancelButtonText, DialogResult = DialogResult.Cancel };
+            var cancel = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxCancelButtonText, DialogResult = DialogResult.Cancel, AutoSize = true };
             var ok = new SimpleButton { Text = DesignerStrings.ImportTableWizard_pageComplete_Text, AutoSize = true };
             ok.Click += async (s, e) => { if (await ImportAsync() > 0) { DialogResult = DialogResult.OK; Close(); } };
             buttons.Controls.Add(cancel);

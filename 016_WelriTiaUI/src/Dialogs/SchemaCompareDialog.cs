@@ -51,7 +51,7 @@ namespace WelriTia.UI.Dialogs
             treeList.BestFitColumns();
 
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-            var cancel = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxCancelButtonText, DialogResult = DialogResult.Cancel };
+            var cancel = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxCancelButtonText, DialogResult = DialogResult.Cancel, AutoSize = true };
             var ok = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxOkButtonText, DialogResult = DialogResult.OK };
             buttons.Controls.Add(cancel);
             buttons.Controls.Add(ok);
