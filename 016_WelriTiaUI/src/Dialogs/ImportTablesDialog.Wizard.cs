@@ -74,7 +74,7 @@ namespace WelriTia.UI.Dialogs
             btnConnect.Click += async (s, e) => await ConnectAsync();
 
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-            var cancel = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxCancelButtonText, DialogResult = DialogResult.Cancel };
+            var cancel = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxCancelButtonText, DialogResult = DialogResult.Cancel, AutoSize = true };
             var ok = new SimpleButton { Text = DesignerStrings.ImportTableWizard_pageComplete_Text, AutoSize = true };
             ok.Click += async (s, e) => { if (await ImportAsync() > 0) { DialogResult = DialogResult.OK; Close(); } };
             buttons.Controls.Add(cancel);
@@ -189,7 +189,6 @@ namespace WelriTia.UI.Dialogs
                 return 0;
             }
 
-            service.UpdateSource(Source, Settings);
             handler.BeginUpdate(Resources.Strings.ImportTables);
             try
             {
@@ -199,6 +198,16 @@ namespace WelriTia.UI.Dialogs
             {
                 handler.EndUpdate();
             }
+
+            // A new source now stands in the tables' M expressions: the settings are kept under the
+            // name the model's sources give it, so later reads (schema compare) find them.
+            if (cmbSource.EditValue is DetailedServerType)
+            {
+                Source = service.GetExistingDataSources().FirstOrDefault(d => d.ExplicitDataSource == null
+                    && d.ImplicitDataSource?.ServerType == Settings.ServerType && d.ImplicitDataSource.Connection == Settings.Server) ?? Source;
+                Settings.VirtualDataSource = Source;
+            }
+            service.UpdateSource(Source, Settings);
             return selected.Count;
         }
 
