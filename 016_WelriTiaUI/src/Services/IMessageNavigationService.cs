@@ -1,7 +1,6 @@
 using WelriTia.Shared.Services.Messages;
 using WelriTia.TOMWrapper;
 using WelriTia.Utils;
-using static WelriTia.Shared.Application;
 
 namespace WelriTia.UI.Services;
 

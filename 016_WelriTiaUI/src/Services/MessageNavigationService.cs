@@ -88,11 +88,11 @@ namespace WelriTia.UI.Services
                 var memberType = ExpressionProperty.Expression;
                 if (message.Message.StartsWith("Detail rows", StringComparison.Ordinal))
                 {
-                    memberType = ExpressionProperty.DetailRows;
+                    memberType = ExpressionProperty.DetailRowsExpression;
                 }
                 else if(message.Message.StartsWith("Format string", StringComparison.Ordinal))
                 {
-                    memberType = ExpressionProperty.FormatString;
+                    memberType = ExpressionProperty.FormatStringExpression;
                 }
 
                 NavigationService.GoTo(tb, 
@@ -103,7 +103,7 @@ namespace WelriTia.UI.Services
             if (message.Source is MetadataObject mo && !mo.IsRemoved)
             {
                 var wrapper = modelManagerService.ModelHandler.GetWrapperObject(mo);
-                NavigationService.GoTo(wrapper, false);
+                NavigationService.GoTo(wrapper, null);
             }
         }
 
