@@ -11,7 +11,7 @@ namespace WelriTia.Shared.BPA
     /// local user's and the local machine's rule files, then the built-in rules; a rule ID seen
     /// in an earlier source overrides the later ones.
     /// </summary>
-    internal class Analyzer
+    internal partial class Analyzer
     {
         private readonly IBpaRuleProvider ruleProvider;
 

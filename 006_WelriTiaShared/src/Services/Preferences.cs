@@ -50,6 +50,7 @@ namespace WelriTia.Shared.Services
         {
             DaxOptimizer ??= new();
             Git ??= new();
+            DataBrowsing ??= new();
             Mcp ??= new();
             AIConsent ??= new();
             // A first start (no preferences file yet) is when settings from WelriTia 2 are offered.

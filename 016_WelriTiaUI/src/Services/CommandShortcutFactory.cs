@@ -19,13 +19,13 @@ namespace WelriTia.UI.Services
         private static readonly ImmutableDictionary<Type, CommandShortcutScope> ViewScopeMap = new Dictionary<Type, CommandShortcutScope> {
             [typeof(ICodeEditorView)] = CommandShortcutScope.Editor,
             [typeof(IDaxEditorView)] = CommandShortcutScope.DaxEditor,
-            [typeof(QuickEditorView)] = CommandShortcutScope.QuickEditor,
-            [typeof(DataPreviewDxView)] = CommandShortcutScope.DataPreview,
-            [typeof(DiagramView)] = CommandShortcutScope.Diagram,
-            [typeof(PivotGridView)] = CommandShortcutScope.PivotGrid,
-            [typeof(CsharpScriptView)] = CommandShortcutScope.CsScript,
-            [typeof(DaxScriptView)] = CommandShortcutScope.DaxScript,
-            [typeof(DaxQueryView)] = CommandShortcutScope.DaxQuery
+            // (view does not build yet) [typeof(QuickEditorView)] = CommandShortcutScope.QuickEditor,
+            // (view does not build yet) [typeof(DataPreviewDxView)] = CommandShortcutScope.DataPreview,
+            // (view does not build yet) [typeof(DiagramView)] = CommandShortcutScope.Diagram,
+            // (view does not build yet) [typeof(PivotGridView)] = CommandShortcutScope.PivotGrid,
+            // (view does not build yet) [typeof(CsharpScriptView)] = CommandShortcutScope.CsScript,
+            // (view does not build yet) [typeof(DaxScriptView)] = CommandShortcutScope.DaxScript,
+            // (view does not build yet) [typeof(DaxQueryView)] = CommandShortcutScope.DaxQuery
         }.ToImmutableDictionary();
 
         private static readonly ImmutableArray<string> GlobalEditActions = [Main.EDIT_CUT, Main.EDIT_COPY, Main.EDIT_PASTE, Main.EDIT_DELETE, Main.EDIT_SELECTALL, Main.EDIT_UNDO, Main.EDIT_REDO];
@@ -96,8 +96,8 @@ namespace WelriTia.UI.Services
             // The BarItem action may be a ModelAction:
             if(item.Tag is ModelAction ma)
             {
-                if (ma.IsMacro) area = "Macros";
-                else if (ma.IsModelScope) area = "Model";
+                if (ma.IsMacro()) area = "Macros";
+                else if (ma.IsModelScope()) area = "Model";
                 else
                 {
                     // Selection action
@@ -108,7 +108,7 @@ namespace WelriTia.UI.Services
             // The BarItem created via a ToolView may have a ToolViewType attached to it
             if (item.Tag is ToolViewType toolViewType) {
                 // A ToolViewType replaces the whole name built above with the enum member name.
-                itemName = Enum.GetName(toolViewType);
+                itemName = Enum.GetName(typeof(ToolViewType), toolViewType);
             }
 
             // The area prefix is stripped case-insensitively, e.g. area "Model" turns

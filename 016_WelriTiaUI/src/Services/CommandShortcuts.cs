@@ -65,7 +65,7 @@ namespace WelriTia.UI.Services
         /// <summary>
         /// The TOM Explorer command with which this item is associated (<see cref="WelriTia.Command"/>).
         /// </summary>
-        [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "This member is referenced through reflection in " + nameof(WelriTia.Command))]
+        [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "This member is referenced through reflection in WelriTia.Command")]
         public int CommandId { get; }
 
         public override CommandShortcutScope Scope { get; }

@@ -13,7 +13,7 @@ namespace WelriTia.UI.Services
         /// The command's enum member name is the stored name, so renaming a member loses its saved
         /// customization.
         /// </summary>
-        public DaxscillaCommandShortcut(SydeLor.Commands.DaxscillaCommand command) : base(EditorDaxCategory, Enum.GetName(command), DaxscillaShortcuts.GetDefaultShortcut((int)command))
+        public DaxscillaCommandShortcut(SydeLor.Commands.DaxscillaCommand command) : base(EditorDaxCategory, Enum.GetName(typeof(SydeLor.Commands.DaxscillaCommand), command), DaxscillaShortcuts.GetDefaultShortcut((int)command))
         {
             this.Command = command;
 
@@ -41,13 +41,13 @@ namespace WelriTia.UI.Services
 
         private readonly IList<Keys> customizedShortcutList;
         private readonly IImmutableList<Keys> defaultShortcutList;
-        public override IList<Keys> CustomizedShortcuts => customizedShortcutList;
-        public override IImmutableList<Keys> DefaultShortcuts => defaultShortcutList;
+        public override IEnumerable<Keys> CustomizedShortcuts => customizedShortcutList;
+        public override IEnumerable<Keys> DefaultShortcuts => defaultShortcutList;
         /// <summary>
         /// Order does not matter: [Ctrl+A, Ctrl+B] against defaults [Ctrl+B, Ctrl+A] is not
         /// customized.
         /// </summary>
-        public override bool IsCustomized => CustomizedShortcuts.Count != DefaultShortcuts.Count || CustomizedShortcuts.Any(k => !DefaultShortcuts.Contains(k));
+        public override bool IsCustomized => customizedShortcutList.Count != defaultShortcutList.Count || CustomizedShortcuts.Any(k => !DefaultShortcuts.Contains(k));
 
         internal TextEditorCommandShortcut(string name, int commandId, IEnumerable<Keys> defaultShortcuts, IEnumerable<Keys> customizedShortcuts) : base(EditCategory, name)
         {
@@ -64,8 +64,8 @@ namespace WelriTia.UI.Services
         {
             // Unlike the single-key Reset, this also resets the editor's live bindings at once
             // instead of waiting for Apply.
-            this.CustomizedShortcuts.Clear();
-            (this.CustomizedShortcuts as List<Keys>).AddRange(this.DefaultShortcuts);
+            customizedShortcutList.Clear();
+            ((List<Keys>)customizedShortcutList).AddRange(defaultShortcutList);
             SydeLor.Keyboard.Reset(this.CommandId);
         }
 
@@ -78,7 +78,7 @@ namespace WelriTia.UI.Services
             }
 
             // Shortcuts accumulate; existing ones are not replaced.
-            CustomizedShortcuts.Add(shortcut);
+            customizedShortcutList.Add(shortcut);
             return true;
         }
     }

@@ -5,6 +5,10 @@ using WelriTia.UI.Views;
 using WelriTia.Shared.Services;
 using WelriTia.Shared.Services.AI;
 using WelriTia.Shared.Services.Documents;
+using IWorkDocumentView = WelriTia.Shared.Services.Documents.IWorkDocumentView;
+using WorkDocumentType = WelriTia.Shared.Services.Documents.WorkDocumentType;
+using IDocumentView = WelriTia.Shared.Services.Documents.IDocumentView;
+using WelriTia.UI.Resources;
 using WelriTia.Shared.Services.Messages;
 
 namespace WelriTia.UI.Services
@@ -33,7 +37,7 @@ namespace WelriTia.UI.Services
         private IEnumerable<AgentDocument> AgentDocuments()
         {
             foreach (var view in viewService.Views)
-                if (view is IWorkDocumentView document && view is not DebugScriptView && WorkDocumentToolKind.ToToolKind(document.Type) is { } kind)
+                if (view is IWorkDocumentView document && !IsDebugScriptView(view) && WorkDocumentToolKind.ToToolKind(document.Type) is { } kind)
                     yield return new AgentDocument(view, document, kind);
         }
 
@@ -41,7 +45,7 @@ namespace WelriTia.UI.Services
         /// Returns null for unknown ids and also for views filtered out of AgentDocuments, such as
         /// the debug script view, so callers treat those as not found.
         /// </summary>
-        private AgentDocument FindDocument(int documentId) => AgentDocuments().FirstOrDefault(d => d.View.SequenceId == documentId);
+        private AgentDocument FindDocument(int documentId) => AgentDocuments().FirstOrDefault(d => d.Document.SequenceId == documentId);
 
         /// <summary>
         /// Messages without a document are dropped. Indexing the lookup with an id that has no
@@ -58,14 +62,14 @@ namespace WelriTia.UI.Services
             var messagesByDocument = PostedMessagesByDocument();
             return Task.FromResult<IReadOnlyList<OpenDocumentInfo>>(AgentDocuments().Select(d => new OpenDocumentInfo
             {
-                Id = d.View.SequenceId,
+                Id = d.Document.SequenceId,
                 Type = d.Kind,
                 Title = d.View.Caption ?? "Untitled",
                 IsDirty = d.Document.IsDirty,
                 FileName = d.Document.FileName,
                 Content = includeContent && d.ServesContent ? d.Document.Content : null,
-                ErrorCount = messagesByDocument[d.View.SequenceId].Count(m => m.MessageType == MessageType.Error),
-                WarningCount = messagesByDocument[d.View.SequenceId].Count(m => m.MessageType == MessageType.Warning),
+                ErrorCount = messagesByDocument[d.Document.SequenceId].Count(m => m.MessageType == MessageType.Error),
+                WarningCount = messagesByDocument[d.Document.SequenceId].Count(m => m.MessageType == MessageType.Warning),
                 IsActive = ReferenceEquals(d.View, current)
             }).ToList());
         }
@@ -92,24 +96,29 @@ namespace WelriTia.UI.Services
             // Null means the id is not a visible agent document, while a known document with no
             // posted messages yields an empty list.
             if (document is null) return Task.FromResult<IReadOnlyList<OpenDocumentMessage>>(null);
-            return Task.FromResult<IReadOnlyList<OpenDocumentMessage>>(PostedMessagesByDocument()[document.View.SequenceId].Select(m =>
+            return Task.FromResult<IReadOnlyList<OpenDocumentMessage>>(PostedMessagesByDocument()[document.Document.SequenceId].Select(m =>
                 new OpenDocumentMessage(m.MessageType, m.Message, m.Line, m.Column, m.FromChar, m.ToChar, m.IsServerError)).ToList());
         }
 
-        public Task<int?> OpenCSharpScriptDocumentAsync(string title, string content) => OpenDocumentAsync<CsharpScriptView>(viewService.CanCreateCSharpScript(), title, content);
+        // OpenDocumentAsync<CsharpScriptView> / <DaxQueryView> once those views build; until then the view service
+        // refuses both kinds (CanCreate... is false) and the caller is told so (null).
+        public Task<int?> OpenCSharpScriptDocumentAsync(string title, string content) => Task.FromResult<int?>(null);
 
-        public Task<int?> OpenDaxQueryDocumentAsync(string title, string content) => OpenDocumentAsync<DaxQueryView>(viewService.CanCreateDaxQuery(), title, content);
+        public Task<int?> OpenDaxQueryDocumentAsync(string title, string content) => Task.FromResult<int?>(null);
+
+        /// <summary>The script view a debug session opens (a DAX query document, see ViewFactory) is not an agent document.</summary>
+        private bool IsDebugScriptView(BaseUIView view) => view is IDebugCodeView && view.Text == Strings.DebugCaption;
 
         private Task<int?> OpenDocumentAsync<TView>(bool canCreate, string title, string content) where TView : BaseUIView, new()
         {
             // Null tells the caller the view service does not allow creating this kind now.
             if (!canCreate) return Task.FromResult<int?>(null);
-            var view = viewService.New<TView>(title, activateIfExists: true);
+            var view = viewService.Views.OfType<TView>().FirstOrDefault(v => v.Text == title) ?? viewService.New<TView>(title);
             // Whatever view New returns gets its content replaced, including one that was
             // activated rather than created.
             if (view is IWorkDocumentView document)
                 document.Content = content;
-            return Task.FromResult<int?>(view.SequenceId);
+            return Task.FromResult<int?>((view as IDocumentView)?.SequenceId);
         }
     }
 }

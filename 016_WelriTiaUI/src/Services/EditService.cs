@@ -352,8 +352,8 @@ namespace WelriTia.UI.Services
                                 // With one pasted object, navigation goes to that object. With
                                 // several, it goes to the whole set. With none, the view stays
                                 // where it is.
-                                if (pasted.Count == 1) navigationService.TabularExplorerView.GoTo(pasted[0]);
-                                else if (pasted.Count > 1) navigationService.TabularExplorerView.GoTo(pasted);
+                                if (pasted.Count == 1) navigationService.TabularExplorerView.GoTo(new[] { (ITabularObject)pasted[0] });
+                                else if (pasted.Count > 1) navigationService.TabularExplorerView.GoTo(pasted.Cast<ITabularObject>());
 
                             }
                         }
@@ -440,10 +440,7 @@ namespace WelriTia.UI.Services
                             // this string must match that action's name.
                             actionManager.Execute("Delete");
                         }
-                        else if (viewService.CurrentDocument is DiagramView diagram)
-                        {
-                            diagram.RemoveSelected();
-                        }
+                        // else if the current document is a DiagramView: diagram.RemoveSelected() (DiagramView does not build yet)
                     }
                 }
             }

@@ -5,6 +5,8 @@ using System.Linq;
 using System.Windows.Forms;
 using WelriTia.Shared.Services;
 using WelriTia.Shared.Services.Documents;
+using IWorkDocumentView = WelriTia.Shared.Services.Documents.IWorkDocumentView;
+using WorkDocumentType = WelriTia.Shared.Services.Documents.WorkDocumentType;
 using WelriTia.UI.Resources;
 using WelriTia.UI.Views;
 

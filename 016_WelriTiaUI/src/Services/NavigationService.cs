@@ -22,13 +22,12 @@ namespace WelriTia.UI.Services
             switch (gotoBehavior.FocusTarget)
             {
                 case FocusTarget.Editor when obj is IExpressionObject expressionObject:
-                    toolViewManager.Get<QuickEditorView>(viewService).GoTo(expressionObject, gotoBehavior);
+                    // toolViewManager.Get<QuickEditorView>(viewService).GoTo(expressionObject, gotoBehavior) once QuickEditorView builds
                     toolViewManager.GotoView(ToolViewType.QuickEditor);
                     break;
                 case FocusTarget.PropertyGrid:
-                    var propertyGrid = toolViewManager.Get<PropertyGridView>(viewService);
+                    // toolViewManager.Get<PropertyGridView>(viewService).GoTo(gotoBehavior.PropertyGridItemPath) once PropertyGridView builds
                     toolViewManager.GotoView(ToolViewType.PropertyGrid);
-                    if (gotoBehavior.PropertyGridItemPath != null) propertyGrid.GoTo(gotoBehavior.PropertyGridItemPath);
                     break;
             }
         }

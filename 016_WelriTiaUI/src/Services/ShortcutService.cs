@@ -10,7 +10,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using WelriTia.UI.Actions;
-using WelriTia.UI.Shortcuts;
 using static SydeLor.Commands.DaxscillaCommands;
 
 namespace WelriTia.UI.Services

@@ -1,3 +1,4 @@
+using System;
 using WelriTia.UI.Views;
 
 namespace WelriTia.UI.Services;
@@ -8,5 +9,7 @@ namespace WelriTia.UI.Services;
 /// </summary>
 internal class ViewFactory(IViewService viewService) : IViewFactory
 {
-    public IDebugCodeView CreateDebugScriptView(string caption) => viewService.New<DaxQueryView>(caption);
+    // viewService.New<DaxQueryView>(caption) once DaxQueryView builds.
+    public IDebugCodeView CreateDebugScriptView(string caption) =>
+        throw new NotSupportedException("The DAX query view a debug session shows its script in does not build yet.");
 }

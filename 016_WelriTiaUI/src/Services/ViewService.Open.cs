@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using WelriTia.Shared.Services.Documents;
 using WelriTia.UI.Resources;
@@ -17,12 +18,16 @@ namespace WelriTia.UI.Services
             [WorkDocumentType.DaxQuery, WorkDocumentType.DaxScript, WorkDocumentType.CSharpScript, WorkDocumentType.PivotGrid, WorkDocumentType.Diagram];
 
         /// <summary>Queries and pivot grids run against the server the model was loaded from.</summary>
-        public bool CanCreateDaxQuery() => modelHandlerProvider.ModelHandler?.Database?.Server != null;
+        // The document views (DaxQueryView, PivotGridView, DaxScriptView, DiagramView, CsharpScriptView) do not
+        // build yet: until they do, no document type can be created and their commands stay disabled.
+        // With its view: DaxQuery needs a server (modelHandlerProvider.ModelHandler?.Database?.Server != null),
+        // PivotGrid as DaxQuery, DaxScript and Diagram a loaded model, C# scripts nothing (they survive a model change).
+        private const bool DocumentViewsBuild = false;
+        public bool CanCreateDaxQuery() => DocumentViewsBuild && modelHandlerProvider.ModelHandler?.Database?.Server != null;
         public bool CanCreatePivotGrid() => CanCreateDaxQuery();
-        public bool CanCreateDaxScript() => modelHandlerProvider.ModelHandler != null;
-        public bool CanCreateDiagram() => modelHandlerProvider.ModelHandler != null;
-        /// <summary>C# scripts don't need a model (they survive a model change).</summary>
-        public bool CanCreateCSharpScript() => true;
+        public bool CanCreateDaxScript() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
+        public bool CanCreateDiagram() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
+        public bool CanCreateCSharpScript() => DocumentViewsBuild;
 
         private bool CanCreate(WorkDocumentType type) => type switch
         {
@@ -33,14 +38,10 @@ namespace WelriTia.UI.Services
             _ => CanCreateCSharpScript()
         };
 
-        private static BaseUIView CreateView(WorkDocumentType type) => type switch
-        {
-            WorkDocumentType.DaxQuery => new DaxQueryView(),
-            WorkDocumentType.PivotGrid => new PivotGridView(),
-            WorkDocumentType.DaxScript => new DaxScriptView(),
-            WorkDocumentType.Diagram => new DiagramView(),
-            _ => new CsharpScriptView()
-        };
+        // DaxQuery => new DaxQueryView(), PivotGrid => new PivotGridView(), DaxScript => new DaxScriptView(),
+        // Diagram => new DiagramView(), CSharpScript => new CsharpScriptView(): none of these views builds yet.
+        private static BaseUIView CreateView(WorkDocumentType type) =>
+            throw new NotSupportedException($"The {type} document view does not build yet.");
 
         /// <summary>Asks for a document file and opens it.</summary>
         public void Open()

@@ -75,7 +75,7 @@ internal sealed class WelriTia2SettingsPrompt
         // joined by newlines.
         var details = string.Join(Environment.NewLine, items.Select(i => "• " + i));
         return question + Environment.NewLine + Environment.NewLine
-            + string.Format(Strings.WelriTia2ImportDetails, details, PreferencesDialogPaths.FileFormats);
+            + string.Format(Strings.WelriTia2ImportDetails, details, Strings.FileFormats);
     }
 
     /// <summary>

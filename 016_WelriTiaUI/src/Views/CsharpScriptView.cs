@@ -48,7 +48,7 @@ namespace WelriTia.UI.Views
 
         string IWorkDocumentView.Content { get => scintilla.Text; set => scintilla.Text = value; }
         bool IWorkDocumentView.ShouldSetSavePointAfterLoad() => true;
-        WorkDocumentType IWorkDocumentView.Type => WorkDocumentType.CsharpScript;
+        WorkDocumentType IWorkDocumentView.Type => WorkDocumentType.CSharpScript;
 
         bool ICustomSaveWorkDocumentView.CustomSave()
         {

@@ -15,9 +15,11 @@ internal interface IWorkDocumentView : IDocumentView
 
 internal enum WorkDocumentType
 {
-    ModelDiagram,
+    Diagram,
     DaxScript,
-    AutomationScript,
+    CSharpScript,
     DaxQuery,
-    PivotGrid
+    PivotGrid,
+    /// <summary>A data preview (browse) of a table, kept or closed on a model change like the other data documents.</summary>
+    Browse
 }

@@ -22,7 +22,7 @@ namespace WelriTia.Shared.Services.Documents
         /// </summary>
         public static string ToToolKind(this WorkDocumentType type) => type switch
         {
-            WorkDocumentType.AutomationScript => CSharp,
+            WorkDocumentType.CSharpScript => CSharp,
             WorkDocumentType.DaxQuery => DaxQuery,
             WorkDocumentType.DaxScript => DaxScript,
             WorkDocumentType.PivotGrid => PivotGrid,
