@@ -52,7 +52,7 @@ public class StartTests
                     menus = main.BarManager.MainMenu.ItemLinks.Count;
                     state = Program.DI<IActivationFlow>().State;
                 }
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f != main && f.Modal).ToList())
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f != main && f.Visible && f.TopLevel).ToList())
                 {
                     dialogs.Add(form.Text);
                     form.Close();

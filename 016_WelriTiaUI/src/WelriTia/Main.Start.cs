@@ -104,6 +104,8 @@ namespace WelriTia
         {
             if (Program.DesignMode) return;
             UILinker.Invalidate();
+            // A licence state reached before the window had its handle was not shown yet.
+            if (activationFlow.State != ActivationState.NotChecked) OnActivationStateChanged();
         }
 
         /// <summary>Once the main window is really closing, work posted to the UI thread is refused.</summary>
