@@ -178,6 +178,7 @@ namespace WelriTia
             UILinker.Link(EditPaste, es.Paste, es.CanPaste, edit: true);
             UILinker.Link(EditDelete, es.Delete, es.CanDelete, edit: true);
             UILinker.Link(EditSelectAll, es.SelectAll, es.CanSelectAll, edit: true);
+            LinkModelCommands();
         }
     }
 }

@@ -49,6 +49,7 @@ namespace WelriTia.UI.Services.Actions
             this.toolViewManager = toolViewManager;
             this.telemetry = telemetry;
             HookMenu(tomContextMenu);
+            Views.TabularExplorerView.ContextMenu = tomContextMenu;
         }
 
         public BarManager BarManager { get; }
