@@ -22,6 +22,8 @@ namespace WelriTia
             App = new App(this);
 
             InitializeComponent();
+            // the bar manager hosts the tool windows' dock panels on the form's dock manager
+            barManager.DockManager ??= dockManager;
             CreateBarItems();
             if (Program.DesignMode) return;
 
