@@ -13,7 +13,7 @@ namespace WelriTia.UI.Controls
     /// The DAX code editor the views host: a Daxscilla with the model whose objects it offers, and
     /// the editor's commands (code assist, formatting, commenting, refactoring) for the menus.
     /// </summary>
-    internal class DaxEditor : SkinnedScintillaEditor<Daxscilla>, ICodeEditor
+    internal partial class DaxEditor : SkinnedScintillaEditor<Daxscilla>, ICodeEditor
     {
         private bool hasError;
 

@@ -19,7 +19,7 @@ namespace WelriTia.UI.Services
         private static readonly ImmutableDictionary<Type, CommandShortcutScope> ViewScopeMap = new Dictionary<Type, CommandShortcutScope> {
             [typeof(ICodeEditorView)] = CommandShortcutScope.Editor,
             [typeof(IDaxEditorView)] = CommandShortcutScope.DaxEditor,
-            // (view does not build yet) [typeof(QuickEditorView)] = CommandShortcutScope.QuickEditor,
+            [typeof(QuickEditorView)] = CommandShortcutScope.QuickEditor,
             // (view does not build yet) [typeof(DataPreviewDxView)] = CommandShortcutScope.DataPreview,
             // (view does not build yet) [typeof(DiagramView)] = CommandShortcutScope.Diagram,
             // (view does not build yet) [typeof(PivotGridView)] = CommandShortcutScope.PivotGrid,

@@ -22,7 +22,7 @@ namespace WelriTia.UI.Services
             switch (gotoBehavior.FocusTarget)
             {
                 case FocusTarget.Editor when obj is IExpressionObject expressionObject:
-                    // toolViewManager.Get<QuickEditorView>(viewService).GoTo(expressionObject, gotoBehavior) once QuickEditorView builds
+                    toolViewManager.Get<QuickEditorView>(viewService).GoTo(expressionObject, gotoBehavior);
                     toolViewManager.GotoView(ToolViewType.QuickEditor);
                     break;
                 case FocusTarget.PropertyGrid:

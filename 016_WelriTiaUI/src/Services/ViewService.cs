@@ -84,6 +84,8 @@ namespace WelriTia.UI.Services
             views.Add(view);
             view.Enter += View_Enter;
             view.RegisterView();
+            // the messages of the views' code and data are listed in the Messages window
+            if (view is WelriTia.Shared.Services.IMessagePoster poster) Program.DI<WelriTia.Shared.Services.Messages.IModelMessagesService>().RegisterMessagePoster(poster);
         }
 
         public void UnregisterView(BaseUIView view)
@@ -91,6 +93,7 @@ namespace WelriTia.UI.Services
             if (!views.Remove(view)) return;
             view.Enter -= View_Enter;
             view.UnregisterView();
+            if (view is WelriTia.Shared.Services.IMessagePoster poster) Program.DI<WelriTia.Shared.Services.Messages.IModelMessagesService>().UnregisterMessagePoster(poster);
             if (currentView == view) CurrentView = null;
             ViewClosed?.Invoke(this, new ViewEventArgs(view));
         }

@@ -10,7 +10,7 @@ namespace WelriTia.UI.Views
     /// view service calls while the view is open (RegisterView / UnregisterView), a one-time
     /// InitView once the view has a handle, and the skin it is drawn in (OnSkinChanged).
     /// </summary>
-    public class BaseUIView : XtraUserControl
+    public partial class BaseUIView : XtraUserControl
     {
         private string caption;
         private bool initialized;

@@ -186,7 +186,7 @@ namespace WelriTia.UI.Views
 
                 // The referencing object is assigned before reanalysis so the analysis runs
                 // against the object being edited.
-                dax.scintilla.EditObject = Controller.GetReferencingObject();
+                dax.scintilla.Object = Controller.GetReferencingObject();
                 dax.scintilla.SafeReanalyze();
             }
             Editor.AllowEdit = Controller.AllowEdit;

@@ -9,5 +9,6 @@ namespace WelriTia.UI.Actions { }
 namespace WelriTia.UI.Actions.Core { }
 namespace WelriTia.UI.ContextProviders { }
 namespace WelriTia.UI.Forms { }
+namespace WelriTia.UI.XmlaTrace { }
 namespace WelriTia.UI.ViewModels { }
 namespace WelriTia.Licensing.Client.Models.ActivationModels { }
