@@ -28,7 +28,7 @@ namespace SydeLor
         /// </summary>
         private static void Reanalyze(Daxscilla daxscilla)
         {
-            daxscilla.DependencyResolver.ClearCache();
+            daxscilla.DependencyResolver?.ClearCache();
             daxscilla.Reanalyze();
         }
     }

@@ -54,6 +54,8 @@ internal sealed class ModelDriver : IDisposable
         services.AddSingleton<IBpaRuleProvider>(new BpaRuleProvider(Path.Combine(Folder, "user"), Path.Combine(Folder, "machine")));
         services.AddSingleton<IBpaService, BpaService>();
         services.AddSingleton<IActionManager, WelriTia.UI.Services.Actions.ActionManager>();
+        services.AddSingleton<WelriTia.UI.ViewModels.TabularExplorerViewModel>();
+        services.AddSingleton<IPreferencesService>(new PreferencesService(Path.Combine(Folder, "preferences")));
         Services = services.BuildServiceProvider();
         typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Services);
     }

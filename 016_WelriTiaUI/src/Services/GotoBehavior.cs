@@ -23,8 +23,9 @@ namespace WelriTia.UI.Services
         public bool SelectionOnly { get; set; }
         public FocusTarget FocusTarget { get; set; }
         public ExpressionProperty? PreselectEditorProperty { get; set; }
-        public int HighlightFrom { get; set; }
-        public int HighlightTo { get; set; }
+        /// <summary>-1 (the default) highlights nothing.</summary>
+        public int HighlightFrom { get; set; } = -1;
+        public int HighlightTo { get; set; } = -1;
         public string? PropertyGridItemPath { get; set; }
     }
 }

@@ -21,7 +21,7 @@ namespace WelriTia.UI.Services
     /// asking first when unsaved changes would be lost. It forwards the handler's change notifications
     /// (one UpdateComplete per finished edit, undo or redo) and tracks whether the model is dirty.
     /// </summary>
-    internal class ModelManagerService : IModelManagerService
+    internal partial class ModelManagerService : IModelManagerService
     {
         private readonly ITabularModelHandlerFactory handlerFactory;
         private readonly IFileDialogService fileDialogService;
@@ -131,6 +131,7 @@ namespace WelriTia.UI.Services
             }
             ModelLoaded?.Invoke(this, new ModelLoadedEventArgs { ModelHandler = handler });
             ModelDirtyChanged?.Invoke(this, EventArgs.Empty);
+            AnalyzeSemantics();
         }
 
         private UserOptions LoadUserOptions()
@@ -171,6 +172,7 @@ namespace WelriTia.UI.Services
             if (handler.UndoManager.UndoSize == 0 && handler.UndoManager.RedoSize == 0) return;
             SetDirty(true);
             UpdateComplete?.Invoke(this, EventArgs.Empty);
+            AnalyzeSemantics();
         }
 
         private void Handler_ObjectChanged(object sender, ObjectChangedEventArgs e)
@@ -178,6 +180,7 @@ namespace WelriTia.UI.Services
             SetDirty(true);
             ObjectChanged?.Invoke(this, e);
             if (e.PropertyName == "Name" && e.TabularObject is ITabularNamedObject named) StructureChanged?.Invoke(this, named);
+            AnalyzeSemanticsAfterEdit();
             if (e.PropertyName == nameof(Microsoft.AnalysisServices.Tabular.Database.CompatibilityLevel) && e.OldValue is int oldLevel && e.NewValue is int newLevel)
                 CompatibilityLevelChanged?.Invoke(this, new CompatibilityLevelChangedEventArgs(oldLevel, newLevel));
         }

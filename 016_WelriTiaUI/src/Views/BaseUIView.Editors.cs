@@ -39,7 +39,7 @@ namespace WelriTia.UI.Views
         protected void EnsureIsVisible()
         {
             if (Program.DesignMode) return;
-            Program.DI<IViewService>().GoTo(this);
+            Program.DI<IViewService>()?.GoTo(this);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace WelriTia
     {
         /// <summary>
         /// The editors' commands: the expression editor tool window (accept or cancel its edit, back and
-        /// forward through the objects it showed).
+        /// forward through the objects it showed), and the Messages tool window.
         /// </summary>
         private void LinkEditorsCommands()
         {
@@ -18,6 +18,8 @@ namespace WelriTia
             UILinker.Link(QuickEditorForward, quickEditor.Controller.NavigateForward, () => quickEditor.Controller.CanNavigateForward);
             quickEditor.DirtyChanged += (s, e) => UILinker.Invalidate();
             quickEditor.Controller.PropertyChanged += (s, e) => UILinker.Invalidate();
+
+            toolViewManager.Get<MessagesView>(viewService);
         }
     }
 }
