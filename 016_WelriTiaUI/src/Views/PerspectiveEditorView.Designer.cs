@@ -31,7 +31,7 @@ namespace WelriTia.UI.Views
             this.components = new System.ComponentModel.Container();
             this.treeList = new DevExpress.XtraTreeList.TreeList();
             this.colName = new DevExpress.XtraTreeList.Columns.TreeListColumn();
-            this.sharedResources1 = new WelriTia.UI.Views.SharedResources(this.components);
+            this.sharedResources1 = new WelriTia.UI.SharedResources(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.treeList)).BeginInit();
             this.SuspendLayout();
             // 

@@ -171,7 +171,7 @@ namespace WelriTia.UI.Views
         {
             if (e.Column == colName && e.Clicks == 2)
             {
-                var tabularObject = e.Node.GetObject();
+                var tabularObject = e.Node.GetObject() as ITabularObject;
                 // Folders are not opened on double-click.
                 if (tabularObject != null && !(tabularObject is Folder))
                 {

@@ -7,7 +7,7 @@ namespace WelriTia
     {
         /// <summary>
         /// The editors' commands: the expression editor tool window (accept or cancel its edit, back and
-        /// forward through the objects it showed), and the Messages tool window.
+        /// forward through the objects it showed), the Messages and the Perspectives tool windows.
         /// </summary>
         private void LinkEditorsCommands()
         {
@@ -20,6 +20,7 @@ namespace WelriTia
             quickEditor.Controller.PropertyChanged += (s, e) => UILinker.Invalidate();
 
             toolViewManager.Get<MessagesView>(viewService);
+            toolViewManager.Get<PerspectiveEditorView>(viewService);
         }
     }
 }
