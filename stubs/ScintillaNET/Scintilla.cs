@@ -31,6 +31,7 @@ namespace ScintillaNET
         private readonly Dictionary<Keys, Command> cmdKeys = new Dictionary<Keys, Command>();
         private readonly Dictionary<int, string> keywords = new Dictionary<int, string>();
         private int zoom;
+        public int Zoom { get => zoom; set { zoom = value; ShowDefaultStyle(); } }
 
         public Scintilla()
         {

@@ -13,12 +13,14 @@ namespace WelriTia.UI.Controls
     /// The DAX code editor the views host: a Daxscilla with the model whose objects it offers, and
     /// the editor's commands (code assist, formatting, commenting, refactoring) for the menus.
     /// </summary>
-    internal class DaxEditor : SkinnedScintillaEditor<Daxscilla>, ICodeEditor
+    internal partial class DaxEditor : SkinnedScintillaEditor<Daxscilla>, ICodeEditor
     {
         private bool hasError;
 
         public DaxEditor()
         {
+            // completions show in the program's autocomplete list
+            scintilla.AutoCompleteManager.Popup = new WelriTia.UI.Views.Editors.DaxAutoCompletePopupController(scintilla);
             // the editor analyses its text again on each change of content; the messages follow it
             scintilla.UpdateUI += (_, e) =>
             {

@@ -13,6 +13,29 @@ namespace WelriTia.UI.DxExtensions
         public bool AdjustColumnWidthsOnZoom { get; set; }
         private int zoomFactor;
 
+        /// <summary>The font size steps the user zoomed by (Ctrl+wheel); ZoomFactorChanged follows each change.</summary>
+        public int ZoomFactor => zoomFactor;
+        public event System.EventHandler ZoomFactorChanged;
+
+        /// <summary>Whether children are loaded as their parent expands (this tree holds all of its nodes: off).</summary>
+        public bool EnableDynamicLoading { get; set; }
+
+        /// <summary>Whether a wheel turn the tree can't scroll any further scrolls its parent (kept only: the tree scrolls itself).</summary>
+        public bool SendScrollToParent { get; set; }
+
+        /// <summary>Whether Left and Right collapse and expand the focused node.</summary>
+        public bool UseArrowsForExpandCollapse { get; set; }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (UseArrowsForExpandCollapse && FocusedNode is { HasChildren: true } node && e.KeyCode is Keys.Left or Keys.Right)
+            {
+                node.Expanded = e.KeyCode == Keys.Right;
+                e.Handled = true;
+            }
+            base.OnKeyDown(e);
+        }
+
         protected override void OnMouseWheelCore(MouseEventArgs e)
         {
             if (Control.ModifierKeys == Keys.Control)
@@ -40,6 +63,7 @@ namespace WelriTia.UI.DxExtensions
                         col.Width = (int)(col.Width * newSize / origSize);
                 }
                 EndUpdate();
+                ZoomFactorChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }
     }

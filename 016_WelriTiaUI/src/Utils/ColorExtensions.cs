@@ -13,6 +13,9 @@ namespace WelriTia.UI.Utils
             return (Math.Max(a, b) + 0.05) / (Math.Min(a, b) + 0.05);
         }
 
+        /// <summary>The color an HTML color text names ("#RRGGBB" or a color name).</summary>
+        public static Color FromHtml(string html) => ColorTranslator.FromHtml(html);
+
         /// <summary>"#RRGGBB", as the HTML-like color tags of the labels take it.</summary>
         [System.ComponentModel.Localizable(false)]
         public static string ToHex(this Color color) => $"#{color.R:X2}{color.G:X2}{color.B:X2}";

@@ -36,14 +36,12 @@ using WelriTia.Shared.Scripting;
 using WelriTia.Shared.Services;
 using WelriTia.Shared.Services.Documents;
 using WelriTia.TOMWrapper;
-using WelriTia.UI.Services.DaxOutput;
-using WelriTia.UI.Views.InfoWindows;
 using WelriTia.Utils;
 using Timer = System.Windows.Forms.Timer;
 
 namespace WelriTia.UI.Views;
 
-internal class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEditorView, IDocumentView, IZoomableView, IRefreshableDataView, IWorkDocumentView, IValueAggregationProvider, IPreferencesListenerView,
+internal partial class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEditorView, IDocumentView, IZoomableView, IRefreshableDataView, IWorkDocumentView, IValueAggregationProvider, IPreferencesListenerView,
 	    IModelRebindableView, IDebugCodeView
 {
     private enum ExecuteMode
@@ -115,7 +113,7 @@ internal class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEditorView
         _viewService = Program.DI<IViewService>();
 		    _exportDataService = Program.DI<IExportDataService>();
 		    AutoRefresh = PreferencesHelper.Current.DataBrowsing.AutoExecuteDaxQuery;
-		    KeepSortingAndFiltering = PreferencesHelper.Current.DataBrowsing.KeepFilteringAndSortingDaxQuery;
+		    KeepSortingAndFiltering = PreferencesHelper.Current.DataBrowsing.KeepFilteringAndSortingDaxQuery ? KeepSortingAndFilteringOption.WhenQueryUnchanged : KeepSortingAndFilteringOption.Never;
 
 	        daxEditor.SetSkin(CurrentSkinIsDark);
 
@@ -685,7 +683,7 @@ internal class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEditorView
 	                }));
 	            // A cancel usually surfaces here as an error from the closed reader, so the flag
 	            // decides whether the outcome is reported as Cancelled or Failed.
-	            return _cancellationRequested ? UserActionOutcome.Cancelled : UserActionOutcome.Failed;
+	            return _cancellationRequested ? UserActionOutcome.Cancelled : UserActionOutcome.Failure;
 	        }
 	    }
 
@@ -1120,7 +1118,7 @@ internal class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEditorView
                     case KeepSortingAndFilteringOption.Never:
                         oldGridSettings.RestoreGridSettings(newView, false);
                         break;
-                    case KeepSortingAndFilteringOption.OnUnchangedQueryOnly:
+                    case KeepSortingAndFilteringOption.WhenQueryUnchanged:
                         if (currentQuery == _lastComparableDax)
                         {
                             oldGridSettings.RestoreGridSettings(newView, true);

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using SydeLor;
-using SydeLor.Localization;
+using WelriTia.UI.Resources;
 using Dax.Debugger;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
@@ -206,24 +206,23 @@ namespace WelriTia.UI.Views {
             }
 
             switch (node.Type) {
-                case CallTreeNodeType.Evaluate:
-                case CallTreeNodeType.Query:
+                case CallTreeNodeType.UserDefinedFunction:
                     e.NodeImageIndex = 9;
                     break;
 
-                case CallTreeNodeType.Add:
+                case CallTreeNodeType.Measure:
                     e.NodeImageIndex = 28;
                     break;
 
-                case CallTreeNodeType.ApplyModifier:
+                case CallTreeNodeType.Table:
                     e.NodeImageIndex = 34;
                     break;
 
-                case CallTreeNodeType.VarAssign:
+                case CallTreeNodeType.Column:
                     e.NodeImageIndex = 6;
                     break;
 
-                case CallTreeNodeType.VarReturn:
+                case CallTreeNodeType.Variable:
                     e.NodeImageIndex = 78;
                     break;
 
@@ -231,7 +230,7 @@ namespace WelriTia.UI.Views {
                     e.NodeImageIndex = 131;
                     break;
 
-                case CallTreeNodeType.PerformanceCounter:
+                case CallTreeNodeType.Arithmetic:
                     e.NodeImageIndex = 79;
                     break;
 
@@ -283,7 +282,7 @@ namespace WelriTia.UI.Views {
         }
 
         internal override void DebugContextChanged(DebugContextChangedEventArgs e) {
-            if (e.Type.HasFlag(DebugContextChangeType.Tree)) {
+            if (e.Type.HasFlag(DebugContextChangeType.Reset)) {
                 // Clearing first makes the tree drop its previous nodes before binding the new
                 // one-item root list. Children come through the "Children" field.
                 treeCalls.DataSource = null;
@@ -299,12 +298,12 @@ namespace WelriTia.UI.Views {
                 // After a rebind, the StackNode branch reveals a current step other than the root.
                 if (DebugSession != null && DebugSession.CallTree.Root != DebugSession.CallTree.Current) {
                     // Fake a new contextchangedevent for the CallStackChanged
-                    DebugContextChanged(new DebugContextChangedEventArgs(DebugContextChangeType.StackNode));
+                    DebugContextChanged(new DebugContextChangedEventArgs(DebugContextChangeType.CallTreePosition));
                 }
             }
 
             // sets focus to the current item
-            if (e.Type.HasFlag(DebugContextChangeType.StackNode)) {
+            if (e.Type.HasFlag(DebugContextChangeType.CallTreePosition)) {
                 var node = FindTreeListNode(DebugSession.CallTree.Current);
                 var nodes = new System.Collections.Generic.List<TreeListNode>();
                 // Collects the node and its ancestors, from the node up to the root.
@@ -324,7 +323,7 @@ namespace WelriTia.UI.Views {
                 treeCalls.MakeNodeVisible(node);
             }
 
-            if (e.Type.HasFlag(DebugContextChangeType.Cache)) {
+            if (e.Type.HasFlag(DebugContextChangeType.CallTreeStatus)) {
                 // A cache change only needs a repaint, not a rebind.
                 treeCalls.Refresh();
             }

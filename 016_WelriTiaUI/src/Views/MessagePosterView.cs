@@ -9,7 +9,7 @@ namespace WelriTia.UI.Views
     /// A view whose code or data yields messages (errors, warnings) for the Messages window: it
     /// posts its current list through <see cref="MessagesChanged"/>, named after its caption.
     /// </summary>
-    public class MessagePosterView : BaseUIView, IMessagePoster
+    public partial class MessagePosterView : BaseUIView, IMessagePoster
     {
         internal event EventHandler<MessagesChangedEventArgs> MessagesChanged;
         event EventHandler<MessagesChangedEventArgs> IMessagePoster.MessagesChanged { add => MessagesChanged += value; remove => MessagesChanged -= value; }

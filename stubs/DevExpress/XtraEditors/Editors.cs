@@ -618,19 +618,24 @@ namespace DevExpress.XtraEditors
     }
     public class SidePanel : PanelControl { }
 
-    public class SplitGroupPanel : PanelControl
+    public class SplitGroupPanel : PanelControl, System.ComponentModel.ISupportInitialize
     {
         public bool ShowCaption2 { get; set; }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
     /// <summary>Two panels split by a movable bar, over a SplitContainer.</summary>
     public class SplitContainerControl : SplitContainer
     {
-        public bool Collapsed { get => collapsedState; set { collapsedState = value; (CollapsePanel == SplitCollapsePanel.Panel1 ? Panel1 : Panel2).Visible = !value; } }
+        public bool Collapsed { get => collapsedState; set { collapsedState = value; if (CollapsePanel == SplitCollapsePanel.Panel1) Panel1Collapsed = value; else Panel2Collapsed = value; } }
         private bool collapsedState;
         public SplitCollapsePanel CollapsePanel { get; set; } = SplitCollapsePanel.Panel2;
         SplitPanelVisibility panelVisibility;
-        public SplitContainerControl() { }
-        public SplitterPanel Panel1Ex => Panel1;
+        /// <summary>Each side's content panel, filling the split container's own panel.</summary>
+        public new SplitGroupPanel Panel1 { get; } = new SplitGroupPanel { Dock = DockStyle.Fill, BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder };
+        public new SplitGroupPanel Panel2 { get; } = new SplitGroupPanel { Dock = DockStyle.Fill, BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder };
+        public SplitContainerControl() { base.Panel1.Controls.Add(Panel1); base.Panel2.Controls.Add(Panel2); }
+        public SplitterPanel Panel1Ex => base.Panel1;
         public bool Horizontal { get => Orientation == Orientation.Vertical; set => Orientation = value ? Orientation.Vertical : Orientation.Horizontal; }
         public int SplitterPosition { get => SplitterDistance; set { if (value > 0) try { SplitterDistance = value; } catch (InvalidOperationException) { } } }
         public SplitPanelVisibility PanelVisibility { get => panelVisibility; set { panelVisibility = value; Panel1Collapsed = value == SplitPanelVisibility.Panel2; Panel2Collapsed = value == SplitPanelVisibility.Panel1; } }

@@ -321,6 +321,8 @@ namespace DevExpress.XtraTreeList
     /// <summary>The tree list control: paints a header row and one row per visible node.</summary>
     public class TreeList : DevExpress.XtraEditors.BaseControl, ISupportInitialize, DevExpress.XtraEditors.ISearchControlClient
     {
+        /// <summary>Padding around the cells' text (kept only).</summary>
+        public Padding CellTextPadding { get; set; }
         readonly VScrollBar vscroll = new VScrollBar { Dock = DockStyle.Right };
         TreeListNode focused; object dataSource; int nextId; int updating; TreeListColumn focusedColumn;
         public TreeList()

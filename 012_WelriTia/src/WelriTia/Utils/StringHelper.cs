@@ -23,6 +23,10 @@ public static class StringHelper
     /// <summary>Puts a space before each inner capital that starts a word: "DataOnly" gives "Data Only".</summary>
     public static string SplitCamelCase(string value) =>
         value == null ? null : Regex.Replace(value, "(?<=[a-z0-9])(?=[A-Z])|(?<=[A-Z])(?=[A-Z][a-z])", " ");
+
+    /// <summary>Replaces each of the characters with the text at the same index, in one pass: ('a', "b") and ('b', "c") turn "ab" into "bc".</summary>
+    public static string Replace(string value, char[] characters, string[] replacements) =>
+        value == null ? null : string.Concat(value.Select(c => Array.IndexOf(characters, c) is var i and >= 0 ? replacements[i] : c.ToString()));
 }
 
 /// <summary>

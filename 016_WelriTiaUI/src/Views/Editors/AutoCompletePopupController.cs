@@ -58,7 +58,7 @@ namespace WelriTia.UI.Views.Editors
 
         public void Show(int position, IList<AutoCompleteItem> items, string filterString)
         {
-            popup.ShowKpiButton = UiPreferences.Current.DaxscillaPreferences.CodeAssistPreferences.KpiAutoCompleteMode != Dax.Code.DaxKpiAutoCompleteMode.Never;
+            popup.ShowKpiButton = UiPreferences.Current.DaxscillaPreferences.CodeAssistPreferences.KpiAutoCompleteMode != SydeLor.Configuration.KpiAutoCompleteMode.NeverShow;
 
             // Category toggles are reset on every show, so earlier choices do not carry over.
             popup.ClearFilters();
@@ -86,9 +86,9 @@ namespace WelriTia.UI.Views.Editors
             }
         }
 
-        public void HandleKey(KeyEventArgs key)
+        public bool HandleKey(KeyEventArgs key)
         {
-            popup.HandleKeyPress(key);
+            return popup.HandleKeyPress(key);
         }
 
         public void FilterItems(string filterString)

@@ -53,7 +53,7 @@ namespace WelriTia.UI.Views.Editors
             this.barDockControlBottom = new DevExpress.XtraBars.BarDockControl();
             this.barDockControlLeft = new DevExpress.XtraBars.BarDockControl();
             this.barDockControlRight = new DevExpress.XtraBars.BarDockControl();
-            this.sharedResources1 = new WelriTia.UI.Views.Editors.SharedResources(this.components);
+            this.sharedResources1 = new WelriTia.UI.SharedResources(this.components);
             this.listBox = new WelriTia.UI.Views.Editors.ImageListBoxControlExtended();
             this.lblFilter = new WelriTia.UI.Views.Editors.LabelControlExtended();
             ((System.ComponentModel.ISupportInitialize)(this.barManager)).BeginInit();

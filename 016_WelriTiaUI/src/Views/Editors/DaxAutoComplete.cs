@@ -222,7 +222,10 @@ namespace WelriTia.UI.Views.Editors
             }
         }
 
-        public void HandleKeyPress(KeyEventArgs e)
+        /// <summary>
+        /// Moves the selection for the navigation keys; true when the key moved it.
+        /// </summary>
+        public bool HandleKeyPress(KeyEventArgs e)
         {
             // The page size uses this height. Falling back to 1 avoids dividing by zero on an
             // empty list.
@@ -231,18 +234,19 @@ namespace WelriTia.UI.Views.Editors
             {
                 // The guards keep the index in range, so keys at either end do nothing.
                 case Keys.Down when listBox.SelectedIndex < listBox.ItemCount - 1:
-                    listBox.SelectedIndex++; break;
+                    listBox.SelectedIndex++; return true;
                 case Keys.Up when listBox.SelectedIndex > 0:
-                    listBox.SelectedIndex--; break;
+                    listBox.SelectedIndex--; return true;
                 case Keys.Next when listBox.SelectedIndex < listBox.ItemCount - 1:
                     // With a 200-pixel client and 20-pixel rows, a page is 10 rows. Moving 9 keeps
                     // the old bottom row visible: index 5 goes to 14, clamped to the last index.
                     listBox.SelectedIndex = System.Math.Min(listBox.ItemCount - 1, listBox.SelectedIndex + listBox.ClientSize.Height / itemHeight - 1);
-                    break;
+                    return true;
                 case Keys.Prior when listBox.SelectedIndex > 0:
                     listBox.SelectedIndex = System.Math.Max(0, listBox.SelectedIndex - listBox.ClientSize.Height / itemHeight + 1);
-                    break;
+                    return true;
             }
+            return false;
         }
     }
 }

@@ -83,7 +83,7 @@ namespace WelriTia.UI.Views.Editors
             Items = items;
             FilterString = filterString;
 
-            popup.ShowKpiButton = ((SydeLor.Configuration.IAutoCompleteSettings)UI.Services.UiPreferences.Current.DaxscillaPreferences.CodeAssistPreferences).KpiAutoCompleteMode != SydeLor.AutoCompleteTypes.KpiAutoCompleteMode.Disabled;
+            popup.ShowKpiButton = ((SydeLor.Configuration.IAutoCompleteSettings)UI.Services.UiPreferences.Current.DaxscillaPreferences.CodeAssistPreferences).KpiAutoCompleteMode != SydeLor.Configuration.KpiAutoCompleteMode.NeverShow;
 
             popup.ClearFilters();
 

@@ -129,7 +129,7 @@ namespace WelriTia.UI.Views.Editors
             // The semantic feature settings are reapplied each time another model is loaded.
             modelManager.ModelLoaded += (s, e) =>
             {
-                SetModel(e.Model.MetadataObject);
+                SetModel(e.ModelHandler.Model.MetadataObject);
             };
 
             var autoCompletePopupController = new DaxAutoCompletePopupController(this)
@@ -269,12 +269,12 @@ namespace WelriTia.UI.Views.Editors
             remove { }
         }
 
-        WordWrapIndicators ITextEditor.WordWrapIndicators
+        WordWrapIndicators SydeLor.Contracts.ITextEditor.WordWrapIndicators
         {
             get
             {
                 //Feature not applicable for this editor
-                return WordWrapIndicators.none;
+                return WordWrapIndicators.None;
             }
             set
             {
@@ -430,10 +430,10 @@ namespace WelriTia.UI.Views.Editors
 
         public void Tokenize()
         {
-            this.tokens = global::Dax.Analyzer.Ast.AstHelper.Tokenize(Text, UiPreferences.Current.DaxscillaPreferences.DaxLocale, true);
+            this.tokens = global::Dax.Analyzer.Ast.AstHelper.Tokenize(Text, (DaxLocale)UiPreferences.Current.DaxscillaPreferences.DaxLocale, true);
         }
 
-        int ITextEditor.SelectionStart => SelectionStart;
+        int SydeLor.Contracts.ITextEditor.SelectionStart => SelectionStart;
 
         private record VirtualLine(int Position, int Indentation, int EndPosition, int Index, int IndentationPosition, string Text) : ILine
         {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
-using SydeLor.AutoCompleteTypes;
 using SydeLor.Features.Calltips;
 using Microsoft.AnalysisServices.Tabular;
 using Dax.Analyzer.Ast;
