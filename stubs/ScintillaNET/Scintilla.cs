@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace ScintillaNET
 {
-    public class Scintilla : TextBox
+    public partial class Scintilla : TextBox
     {
         internal struct Sel { public int Caret, Anchor; public Sel(int c, int a) { Caret = c; Anchor = a; } }
         internal class FoldData { public int Level = 0x400; public bool Expanded = true; public bool Visible = true; public string DisplayText; }

@@ -10,7 +10,7 @@ namespace WelriTia.UI.Controls
     /// <summary>
     /// Implements a Scintilla control that provides syntax highlighting for C# scripts
     /// </summary>
-    public class ScintillaCSharp : ScintillaBase
+    public partial class ScintillaCSharp : ScintillaBase
     {
         /// <summary>
         /// Gets a value indicating if the editor is currently performing a refactoring or similar operation

@@ -122,20 +122,35 @@ namespace WelriTia.UI.Services
 
             scriptOutputForm.Reset();
             handler.BeginUpdate(string.IsNullOrEmpty(scriptName) ? "Script" : scriptName, WelriTia.TOMWrapper.Undo.UndoGroup.Script);
+            // Output, Info, Warning and Error of a script outside an agent call write to the console:
+            // what the run writes there is shown in the script output form.
+            var console = Console.Out;
+            var output = new System.IO.StringWriter();
+            Console.SetOut(output);
             try
             {
                 await compiled.ExecuteAsync(handler.Model, selection);
             }
             catch (Exception ex)
             {
+                Console.SetOut(console);
+                ShowOutput(output, scriptName);
                 handler.EndUpdate(rollback: undoErrors);
                 var inner = ex is System.Reflection.TargetInvocationException { InnerException: { } ie } ? ie : ex;
                 var (line, column) = ScriptPosition(inner);
                 ScriptExecutionFailed?.Invoke(this, new ScriptExecutionFailedEventArgs(inner.Message, inner, line, column));
                 return false;
             }
+            Console.SetOut(console);
             handler.EndUpdate();
+            ShowOutput(output, scriptName);
             return true;
+        }
+
+        private void ShowOutput(System.IO.StringWriter output, string scriptName)
+        {
+            var text = output.ToString().TrimEnd();
+            if (text.Length > 0) scriptOutputForm.ShowObject(text, string.IsNullOrEmpty(scriptName) ? "Script" : scriptName);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace WelriTia.UI.Services
         public bool CanCreatePivotGrid() => CanCreateDaxQuery();
         public bool CanCreateDaxScript() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
         public bool CanCreateDiagram() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
-        public bool CanCreateCSharpScript() => DocumentViewsBuild;
+        public bool CanCreateCSharpScript() => true;
 
         private bool CanCreate(WorkDocumentType type) => type switch
         {
@@ -40,8 +40,11 @@ namespace WelriTia.UI.Services
 
         // DaxQuery => new DaxQueryView(), PivotGrid => new PivotGridView(), DaxScript => new DaxScriptView(),
         // Diagram => new DiagramView(), CSharpScript => new CsharpScriptView(): none of these views builds yet.
-        private static BaseUIView CreateView(WorkDocumentType type) =>
-            throw new NotSupportedException($"The {type} document view does not build yet.");
+        private static BaseUIView CreateView(WorkDocumentType type) => type switch
+        {
+            WorkDocumentType.CSharpScript => new CsharpScriptView(),
+            _ => throw new NotSupportedException($"The {type} document view does not build yet.")
+        };
 
         /// <summary>Asks for a document file and opens it.</summary>
         public void Open()

@@ -25,6 +25,14 @@ namespace WelriTia.UI.Views
 
         protected bool CurrentSkinIsDark => FrameHelper.IsDarkSkin(UserLookAndFeel.Default);
 
+        private static int lastSequenceId;
+
+        /// <summary>Identifies the view by its order of creation (documents are told apart by it).</summary>
+        public int SequenceId { get; } = System.Threading.Interlocked.Increment(ref lastSequenceId);
+
+        /// <summary>Refreshes the main form's commands (enabled state, captions) after the view's state changed.</summary>
+        protected void InvalidateUI() => Main.Singleton?.UILinker?.Invalidate();
+
         /// <summary>Runs once, when the view first gets a handle.</summary>
         protected virtual void InitView() { }
 

@@ -12,13 +12,15 @@ using WelriTia.UI.Controls;
 using WelriTia.UI.Resources;
 using WelriTia.UI.Services;
 using WelriTia.UI.ViewModels;
+using Message = WelriTia.Shared.Services.Message;
+using WorkDocumentType = WelriTia.Shared.Services.Documents.WorkDocumentType;
 
 namespace WelriTia.UI.Views
 {
     /// <summary>
     /// C# script editor view, which also supports recording user actions as script code.
     /// </summary>
-    internal class CsharpScriptView : MessagePosterView, ICodeEditorView, IMessagePoster, IDocumentView, IZoomableView, ICustomSaveWorkDocumentView, IWorkDocumentView, ICSharpEditorView, IPreferencesListenerView
+    internal partial class CsharpScriptView : MessagePosterView, ICodeEditorView, IMessagePoster, IDocumentView, IZoomableView, ICustomSaveWorkDocumentView, IWorkDocumentView, ICSharpEditorView, IPreferencesListenerView
     {
         #region Fields
 

@@ -647,7 +647,7 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>Owns bars and items; places each bar's strip in the dock control on its side of the form.</summary>
-    public class BarManager : Component, ISupportInitialize, DevExpress.Utils.Menu.IDXMenuManager
+    public partial class BarManager : Component, ISupportInitialize, DevExpress.Utils.Menu.IDXMenuManager
     {
         Control form; Bar mainMenu, statusBar; int initializing; object images;
         public BarManager() { Bars = new BarCollection(this); Items = new BarItems(this); DockControls = new BarDockControls(this); }
