@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace ScintillaNET
 {
-    public partial class Scintilla : TextBox
+    public class Scintilla : TextBox
     {
         internal struct Sel { public int Caret, Anchor; public Sel(int c, int a) { Caret = c; Anchor = a; } }
         internal class FoldData { public int Level = 0x400; public bool Expanded = true; public bool Visible = true; public string DisplayText; }
@@ -31,6 +31,7 @@ namespace ScintillaNET
         private readonly Dictionary<Keys, Command> cmdKeys = new Dictionary<Keys, Command>();
         private readonly Dictionary<int, string> keywords = new Dictionary<int, string>();
         private int zoom;
+        public int Zoom { get => zoom; set { zoom = value; ShowDefaultStyle(); } }
 
         public Scintilla()
         {
