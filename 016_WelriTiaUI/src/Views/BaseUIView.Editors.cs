@@ -26,15 +26,6 @@ namespace WelriTia.UI.Views
         /// <summary>Whether <see cref="GetOrAddControl{T}"/> has created the control yet.</summary>
         protected bool IsControlCreated<T>() where T : Control => Controls.OfType<T>().Any();
 
-        /// <summary>A code editor view's zoom can be reset while its editor is zoomed in or out (IZoomableView).</summary>
-        public bool CanResetZoom => this is ICodeEditorView { Editor.Scintilla: { } scintilla } && scintilla.Zoom != 0;
-
-        /// <summary>Puts a code editor view's editor back to its normal size.</summary>
-        public void ResetZoom()
-        {
-            if (this is ICodeEditorView { Editor.Scintilla: { } scintilla }) scintilla.Zoom = 0;
-        }
-
         /// <summary>Brings the view forward: its document is activated, or its tool window shown.</summary>
         protected void EnsureIsVisible()
         {

@@ -29,7 +29,7 @@ namespace WelriTia.UI.Views
     /// DisabledEditor stands in when no expression applies, so Editor is never null once
     /// constructed.
     /// </summary>
-    internal class QuickEditorView : MessagePosterView, IDaxEditorView, ICodeEditorView, IMessagePoster, IDocumentView, IZoomableView, IMEditorView, ISqlEditorView, IToolView, IPreferencesListenerView, ICommitableView
+    internal partial class QuickEditorView : MessagePosterView, IDaxEditorView, ICodeEditorView, IMessagePoster, IDocumentView, IZoomableView, IMEditorView, ISqlEditorView, IToolView, IPreferencesListenerView, ICommitableView
     {
         private readonly IObjectLinkService objectLinkService;
         private System.ComponentModel.IContainer components;

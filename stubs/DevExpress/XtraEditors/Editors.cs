@@ -833,9 +833,11 @@ namespace DevExpress.XtraEditors
     public class QueryDisplayTextEventArgs : EventArgs { public QueryDisplayTextEventArgs(object value, string text) { EditValue = value; DisplayText = text; } public object EditValue { get; } public string DisplayText { get; set; } }
     public delegate void QueryDisplayTextEventHandler(object sender, QueryDisplayTextEventArgs e);
     /// <summary>The control a PopupContainerEdit shows in its drop-down.</summary>
-    public class PopupContainerControl : PanelControl
+    public class PopupContainerControl : PanelControl, ISupportInitialize
     {
         public PopupContainerControl() { Visible = false; }
+        public void BeginInit() { }
+        public void EndInit() { }
         public PopupContainerEdit OwnerEdit { get; internal set; }
     }
 
