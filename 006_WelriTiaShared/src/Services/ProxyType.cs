@@ -7,5 +7,5 @@ internal enum ProxyType
 {
     None,
     System,
-    Custom
+    CustomProxy
 }

@@ -9,7 +9,7 @@ namespace WelriTia.Shared.Services
         {
             ProxyType.None => Strings.ProxyTypeNone,
             ProxyType.System => Strings.ProxyTypeSystem,
-            ProxyType.Custom => Strings.ProxyTypeCustom,
+            ProxyType.CustomProxy => Strings.ProxyTypeCustom,
             _ => throw new ArgumentOutOfRangeException(nameof(proxyType), proxyType, null)
         };
     }

@@ -5,8 +5,8 @@ namespace WelriTia.Shared.Services;
 /// </summary>
 internal enum SnowflakeAuthenticator
 {
-    Snowflake,
-    Browser,
+    DefaultSnowflake,
+    ExternalBrowser,
     OAuth,
     KeyPair,
 }

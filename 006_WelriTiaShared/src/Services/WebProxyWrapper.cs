@@ -43,7 +43,7 @@ namespace WelriTia.Shared.Services
 			{
 				return GetNoProxy();
 			}
-			else if (preferences.ProxyType == ProxyType.Custom)
+			else if (preferences.ProxyType == ProxyType.CustomProxy)
 			{
 				return GetCustomWebProxy();
 			}

@@ -23,7 +23,12 @@ namespace WelriTia.UI.Dialogs
         public virtual bool IsValid
         {
             get => isValid ?? validationProvider.Validate();
-            protected set => isValid = value;
+            protected set
+            {
+                // a dialog that sets its validity itself tells the form too, so OK follows it
+                isValid = value;
+                ValidationChanged?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         protected virtual void OnValidation() => ValidationChanged?.Invoke(this, EventArgs.Empty);

@@ -120,6 +120,7 @@ namespace WelriTia.UI.Dialogs
         public async Task<bool> ConnectAsync(CancellationToken cancellationToken = default)
         {
             ApplyConnection(txtConnection.Text, txtDatabase.Text);
+            if (Settings.ServerType == ServerType.Snowflake && !PromptSnowflake()) return false;
             objects.Clear();
             try
             {
@@ -141,6 +142,27 @@ namespace WelriTia.UI.Dialogs
                 treeObjects.DataSource = null;
                 treeObjects.DataSource = objects;
             }
+        }
+
+        /// <summary>Snowflake asks for its warehouse and sign-in in its own dialog (<see cref="SnowflakeConnectDialog"/>).</summary>
+        internal Func<IAuthenticationDialog<ISnowflakeTableImportSettings>> CreateSnowflakeDialog { get; set; } = () => new SnowflakeConnectDialog();
+
+        private bool PromptSnowflake()
+        {
+            var dialog = CreateSnowflakeDialog();
+            try
+            {
+                if (dialog.ShowDialog(Settings, new ConnectionPromptConfiguration(PromptReason.TableImport), this) != DialogResult.OK) return false;
+                dialog.Apply(Settings);
+            }
+            finally
+            {
+                (dialog as IDisposable)?.Dispose();
+            }
+            txtConnection.Text = Settings.Server;
+            txtDatabase.Text = Settings.Database;
+            ApplyConnection(Settings.Server, Settings.Database);
+            return true;
         }
 
         /// <summary>

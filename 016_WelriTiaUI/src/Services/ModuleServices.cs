@@ -11,10 +11,6 @@ namespace WelriTia.UI.Services
     internal interface IModelFileWatcherService { }
     internal class ModelFileWatcherService : IModelFileWatcherService { }
 
-    /// <summary>Opens the preferences dialog of the Tools menu.</summary>
-    internal interface IPreferencesDialogService { }
-    internal class PreferencesDialogService : IPreferencesDialogService { }
-
     /// <summary>Deploys the loaded model to a server.</summary>
     internal interface ITabularDeployer { }
     internal class TabularDeployer : ITabularDeployer { }

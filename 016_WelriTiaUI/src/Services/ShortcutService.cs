@@ -18,7 +18,10 @@ namespace WelriTia.UI.Services
     {
         private readonly IBarManagerProvider barManagerProvider;
         private static readonly KeysConverter KC = new KeysConverter();
-        private static readonly DaxscillaCommand[] foldCommands;
+        /// <summary>The editors' folding commands, whose shortcuts are customized like the others.</summary>
+        private static readonly DaxscillaCommand[] foldCommands =
+            [DaxscillaCommand.CollapseAllFolds, DaxscillaCommand.ExpandAllFolds, DaxscillaCommand.ToggleAllFolds,
+             DaxscillaCommand.CollapseFold, DaxscillaCommand.ExpandFold, DaxscillaCommand.ToggleFold];
 
         public bool hasModifications;
         private Dictionary<CommandShortcutScope, Dictionary<Keys, CommandShortcut>> shortcutCache;

@@ -22,6 +22,9 @@ namespace WelriTia.UI.Services
     internal interface IMetricViewImportService
     {
         WelriTia.SemanticBridge.Orchestration.TransformationResult<WelriTia.SemanticBridge.AbstractModel.Root?> Import(string metricViewYaml, string databricksHostName, string databricksHttpPath);
+        /// <summary>The command: asks for the YAML file and the Databricks connection, imports, and reports the result.</summary>
+        void ExecuteImport();
+        bool CanExecuteImport();
     }
 }
 
@@ -36,8 +39,53 @@ namespace WelriTia.UI
     /// ("Import Metric View"); the step is rolled back when nothing was written. The bridge is the one
     /// the initialization service created (it is absent while the feature is not enabled).
     /// </summary>
-    internal class MetricViewImportService(IModelHandlerProvider modelHandlerProvider, ISemanticBridgeInitializationService semanticBridgeInit) : Services.IMetricViewImportService
+    internal class MetricViewImportService(IModelHandlerProvider modelHandlerProvider, ISemanticBridgeInitializationService semanticBridgeInit, Services.IMessageDialogService messageDialogService) : Services.IMetricViewImportService
     {
+        public bool CanExecuteImport() => Services.MetricViewImportService.Logic.DetermineMenuState(modelHandlerProvider.IsModelLoaded).Enabled;
+
+        /// <summary>
+        /// Without a model or without the semantic bridge the user is told so. Otherwise the dialog asks
+        /// for the file and the connection; the file's YAML is imported and the result shown, its
+        /// diagnostics on request.
+        /// </summary>
+        public void ExecuteImport()
+        {
+            if (!modelHandlerProvider.IsModelLoaded)
+            {
+                messageDialogService.ShowWarning(Resources.Strings.MetricViewImportService_ExecuteImport_No_Model_Loaded, Resources.Strings.MetricViewImportService_ExecuteImport_Please_open_or_create_a_model_before_importing_);
+                return;
+            }
+            if (semanticBridgeInit.Init is not ServiceInitializationResult.Success)
+            {
+                messageDialogService.ShowError(Resources.Strings.MetricViewImportService_ExecuteImport_Semantic_Bridge_Not_Available, Resources.Strings.MetricViewImportService_ExecuteImport_Semantic_Bridge_Not_Available);
+                return;
+            }
+            using var dialog = new Dialogs.MetricViewImportDialog();
+            if (Services.CustomDialogExtensions.ShowCustomDialog(messageDialogService, Resources.Strings.MetricViewImportService_DialogTitle_Import_from_Metric_View_YAML, dialog) != DialogResult.OK) return;
+
+            WelriTia.SemanticBridge.Orchestration.TransformationResult<WelriTia.SemanticBridge.AbstractModel.Root?> result;
+            try
+            {
+                var yaml = File.ReadAllText(dialog.YamlPath);
+                result = Import(yaml, dialog.DatabricksHostName, dialog.DatabricksHttpPath);
+            }
+            catch (IOException ex)
+            {
+                messageDialogService.ShowError(Resources.Strings.MetricViewImportLogic_ImportResultTitleFailed_Failed_to_import_Metric_View, ex.Message);
+                return;
+            }
+            var (title, message) = Services.MetricViewImportService.Logic.FormatImportResult(result);
+            var ok = new Services.CustomButton(Resources.Strings.MetricViewImportService_OK_button, DialogResult.OK);
+            if (result.Diagnostics is not { Count: > 0 } diagnostics)
+            {
+                messageDialogService.ShowCustomPrompt(title, message, [DialogResult.OK], [ok], result.Value is null ? SystemIcons.Error : SystemIcons.Information);
+                return;
+            }
+            var view = new Services.CustomButton(Resources.Strings.MetricViewImportService_ViewDiagnosticsButtonText_View_Diagnostics, DialogResult.Yes);
+            if (messageDialogService.ShowCustomPrompt(title, message, [DialogResult.OK, DialogResult.Yes], [ok, view], result.Value is null ? SystemIcons.Error : SystemIcons.Warning) == DialogResult.Yes)
+                messageDialogService.ShowInformation(title, string.Join(Environment.NewLine, diagnostics));
+        }
+
         public WelriTia.SemanticBridge.Orchestration.TransformationResult<WelriTia.SemanticBridge.AbstractModel.Root?> Import(string metricViewYaml, string databricksHostName, string databricksHttpPath)
         {
             if (semanticBridgeInit.Init is not ServiceInitializationResult.Success { Service: var semanticBridge })

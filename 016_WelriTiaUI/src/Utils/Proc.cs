@@ -16,6 +16,8 @@ namespace WelriTia.UI
         public static void SetScaledMinimumSize(Control owner, Control control, int width, int height) => control.MinimumSize = Scale(owner, width, height);
         /// <summary>0 leaves that dimension unlimited.</summary>
         public static void SetScaledMaximumSize(Control owner, Control control, int width, int height) => control.MaximumSize = Scale(owner, width, height);
+        /// <summary>Limits the width only.</summary>
+        public static void SetScaledMaximumSize(this Control owner, Control control, int width) => SetScaledMaximumSize(owner, control, width, 0);
 
         private static Size Scale(Control owner, int width, int height)
         {

@@ -11,10 +11,10 @@ namespace WelriTia.Shared.Services
         /// </summary>
         public static SnowflakeAuthenticator ToEnum(string authenticator) => authenticator?.Trim().ToLowerInvariant() switch
         {
-            "externalbrowser" => SnowflakeAuthenticator.Browser,
+            "externalbrowser" => SnowflakeAuthenticator.ExternalBrowser,
             "oauth" => SnowflakeAuthenticator.OAuth,
             "snowflake_jwt" => SnowflakeAuthenticator.KeyPair,
-            _ => SnowflakeAuthenticator.Snowflake
+            _ => SnowflakeAuthenticator.DefaultSnowflake
         };
     }
 }

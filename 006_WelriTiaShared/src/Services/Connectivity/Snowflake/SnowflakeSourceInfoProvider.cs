@@ -116,7 +116,7 @@ namespace WelriTia.Shared.Services.Connectivity.Snowflake
         {
             // Without an "authenticator" option the default Snowflake authenticator is assumed.
             // The option itself is still passed on to the driver with the other options below.
-            var authenticator = settings.Options.TryGetValue("authenticator", out var auth) ? SnowflakeAuthenticatorExtension.ToEnum(auth) : SnowflakeAuthenticator.Snowflake;
+            var authenticator = settings.Options.TryGetValue("authenticator", out var auth) ? SnowflakeAuthenticatorExtension.ToEnum(auth) : SnowflakeAuthenticator.DefaultSnowflake;
             var snowflakeCsb = new DbConnectionStringBuilder();
             if (settings.Server is not null && settings.Server.Contains('.'))
             {
