@@ -186,6 +186,7 @@ namespace WelriTia
             LinkModelCommands();
             LinkEditorsCommands();
             LinkCSharpScriptCommands();
+            LinkPreferencesCommands();
         }
     }
 }
