@@ -89,4 +89,75 @@ public class EditorsTests
         Assert.DoesNotContain(view.Messages, m => m.MessageType == Dax.Analyzer.Ast.MessageType.Error);
         form.Close();
     }
+
+    [Fact]
+    public void Objects_included_and_excluded_in_a_perspective_through_the_perspective_editor_are_saved()
+    {
+        using var driver = new ModelDriver();
+        var manager = driver.ModelManager;
+        var path = driver.WriteBim();
+        manager.OpenFromFile(path, true);
+        using var view = new PerspectiveEditorView();
+        var model = manager.ModelHandler.Model;
+        Perspective.CreateNew(model, "Reporting");
+        var tree = view.Data.TreeList;
+        var perspective = tree.Columns["Reporting"];
+        Assert.NotNull(perspective);
+        var sales = model.Tables["Sales"];
+
+        DevExpress.XtraTreeList.Nodes.TreeListNode Node(object obj)
+        {
+            tree.FindNode(n => tree.GetDataRecordByNode(n) == sales).Expanded = true;
+            return tree.FindNode(n => tree.GetDataRecordByNode(n) == obj);
+        }
+
+        tree.SetCellValue(Node(sales), perspective, true);
+        Assert.All(sales.Columns.Cast<ITabularPerspectiveObject>().Append(sales.Measures["Total"]), o => Assert.True(o.InPerspective["Reporting"]));
+        tree.SetCellValue(Node(sales.Columns["ProductKey"]), perspective, false);
+        Assert.False(sales.Columns["ProductKey"].InPerspective["Reporting"]);
+        Assert.Equal(false, Node(sales).GetValue(perspective));
+        manager.ModelHandler.UndoManager.Undo();
+        Assert.True(sales.Columns["ProductKey"].InPerspective["Reporting"]);
+        tree.SetCellValue(Node(sales.Measures["Total"]), perspective, false);
+
+        Assert.True(manager.Save());
+        manager.CloseModel();
+        manager.OpenFromFile(path, true);
+        sales = manager.ModelHandler.Model.Tables["Sales"];
+        Assert.True(sales.Columns["Amount"].InPerspective["Reporting"]);
+        Assert.False(sales.Measures["Total"].InPerspective["Reporting"]);
+        Assert.False(manager.ModelHandler.Model.Tables["Product"].Columns["Name"].InPerspective["Reporting"]);
+    }
+
+    [Fact]
+    public void Serialize_options_edited_for_a_tmdl_folder_are_used_by_the_next_save()
+    {
+        using var driver = new ModelDriver();
+        var manager = driver.ModelManager;
+        manager.OpenFromFile(driver.WriteBim(), true);
+        var folder = Path.Combine(driver.Folder, "tmdl");
+        Assert.True(manager.SaveTo(folder, WelriTia.TOMWrapper.Serialization.SaveFormat.TMDL));
+        Assert.True(manager.CanShowSerializeOptions());
+        string Sales() => File.ReadAllText(Directory.GetFiles(folder, "Sales.tmdl", SearchOption.AllDirectories).Single());
+        Assert.Contains("\tmeasure", Sales());
+
+        // the user picks indentation with spaces in the dialog and presses OK
+        void Answer(object s, EventArgs e)
+        {
+            var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == WelriTia.UI.Resources.Strings.SerializationSettingsTitle);
+            if (form == null) return;
+            Application.Idle -= Answer;
+            var indentation = (DevExpress.XtraEditors.ComboBoxEdit)form.Controls.Find(WelriTia.UI.Resources.Strings.Indentation, true).Single();
+            indentation.EditValue = WelriTia.UI.Resources.Strings.IndentationModeSpaces;
+            form.DialogResult = DialogResult.OK;
+        }
+        Application.Idle += Answer;
+        Assert.True(manager.ShowSerializeOptions());
+        Assert.Equal(4, manager.ModelHandler.SerializeOptions.TmdlOptions.SpacesIndentation);
+        Assert.True(manager.IsDirty);
+
+        Assert.True(manager.Save());
+        Assert.DoesNotContain("\t", Sales());
+        Assert.Contains("    measure", Sales());
+    }
 }

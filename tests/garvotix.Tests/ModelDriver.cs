@@ -56,6 +56,7 @@ internal sealed class ModelDriver : IDisposable
         services.AddSingleton<IActionManager, WelriTia.UI.Services.Actions.ActionManager>();
         services.AddSingleton<WelriTia.UI.ViewModels.TabularExplorerViewModel>();
         services.AddSingleton<IPreferencesService>(new PreferencesService(Path.Combine(Folder, "preferences")));
+        services.AddSingleton<WelriTia.UI.ViewModels.IPerspectiveEditorViewModel, WelriTia.UI.ViewModels.PerspectiveEditorViewModel>();
         Services = services.BuildServiceProvider();
         typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Services);
     }

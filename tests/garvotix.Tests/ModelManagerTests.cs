@@ -28,7 +28,7 @@ public class ModelManagerTests
         driver.Dialog.Path = Path.Combine(driver.Folder, "SalesTmdl");
         Assert.True(manager.SaveAsFolder(useTmdl: true));
         Assert.False(manager.IsDirty);
-        Assert.Equal(WelriTia.Shared.Services.ModelDiskMode.Tmdl, manager.ModelDiskMode);
+        Assert.Equal(WelriTia.Shared.Services.ModelDiskMode.TmdlFolder, manager.ModelDiskMode);
         manager.CloseModel();
         Assert.False(manager.IsModelLoaded);
 

@@ -8,7 +8,7 @@ namespace WelriTia.Shared.Services
         BimFile,
         Folder,
         Pbit,
-        Tmdl,
+        TmdlFolder,
         Unsaved
     }
 }

@@ -68,7 +68,7 @@ namespace WelriTia.UI.Services
             handler == null || ModelPath == null ? ModelDiskMode.Unsaved
             : File.Exists(ModelPath) ? ModelDiskMode.BimFile
             : File.Exists(Path.Combine(ModelPath, "database.json")) ? ModelDiskMode.Folder
-            : ModelDiskMode.Tmdl;
+            : ModelDiskMode.TmdlFolder;
 
         /// <summary>A model from disk that also has a workspace database; this program opens models without one.</summary>
         public WorkspaceMode WorkspaceMode => WorkspaceMode.None;
@@ -452,10 +452,7 @@ namespace WelriTia.UI.Services
         public bool CanDeploy() => false;
         public void Deploy() => throw new NotSupportedException();
 
-        public bool CanShowSerializeOptions() => handler != null && (ModelDiskMode is ModelDiskMode.Folder or ModelDiskMode.Tmdl);
-
-        /// <summary>Shows the serialization options of a model saved as a folder; true when they changed.</summary>
-        public bool ShowSerializeOptions() => false;
+        public bool CanShowSerializeOptions() => handler != null && (ModelDiskMode is ModelDiskMode.Folder or ModelDiskMode.TmdlFolder);
 
         public void UpdateSettings() { }
 

@@ -7,7 +7,7 @@ namespace WelriTia
     {
         /// <summary>
         /// The editors' commands: the expression editor tool window (accept or cancel its edit, back and
-        /// forward through the objects it showed), the Messages and the Perspectives tool windows.
+        /// forward through the objects it showed), the serialization settings of a model saved as a folder, the Messages and the Perspectives tool windows.
         /// </summary>
         private void LinkEditorsCommands()
         {
@@ -18,6 +18,9 @@ namespace WelriTia
             UILinker.Link(QuickEditorForward, quickEditor.Controller.NavigateForward, () => quickEditor.Controller.CanNavigateForward);
             quickEditor.DirtyChanged += (s, e) => UILinker.Invalidate();
             quickEditor.Controller.PropertyChanged += (s, e) => UILinker.Invalidate();
+
+            var models = Program.DI<IModelManagerService>();
+            UILinker.Link(ModelSerializeOptions, () => models.ShowSerializeOptions(), models.CanShowSerializeOptions);
 
             toolViewManager.Get<MessagesView>(viewService);
             toolViewManager.Get<PerspectiveEditorView>(viewService);

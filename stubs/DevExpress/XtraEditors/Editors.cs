@@ -404,6 +404,8 @@ namespace DevExpress.XtraEditors
     public class MemoExEdit : MemoEdit { }
     public class SpinEdit : TextEdit
     {
+        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemSpinEdit();
+        public new RepositoryItemSpinEdit Properties => (RepositoryItemSpinEdit)base.Properties;
         public decimal Value { get => EditValue == null ? 0 : Convert.ToDecimal(EditValue); set => EditValue = value; }
         protected override object ParseText(string text) => decimal.TryParse(text, out var d) ? d : (object)text;
     }
@@ -711,7 +713,7 @@ namespace DevExpress.XtraEditors
     public enum ScrollUIMode { Default, Classic, Desktop, Touch, Fluent }
 
     /// <summary>A list box of arbitrary items over a WinForms ListBox.</summary>
-    public class BaseListBoxControl : ListBox
+    public partial class BaseListBoxControl : ListBox
     {
         public BaseListBoxControl() { IntegralHeight = false; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
