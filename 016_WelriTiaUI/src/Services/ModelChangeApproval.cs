@@ -9,6 +9,7 @@ using IWorkDocumentView = WelriTia.Shared.Services.Documents.IWorkDocumentView;
 using WorkDocumentType = WelriTia.Shared.Services.Documents.WorkDocumentType;
 using WelriTia.UI.Resources;
 using WelriTia.UI.Views;
+using WelriTia.UI.Utils;
 
 namespace WelriTia.UI.Services;
 

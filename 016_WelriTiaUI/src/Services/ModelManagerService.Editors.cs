@@ -26,5 +26,12 @@ namespace WelriTia.UI.Services
         {
             if (handler is TabularModelHandler { Tree.UpdateLocks: 0, UndoManager: { UndoInProgress: false, BatchDepth: 0 } }) AnalyzeSemantics();
         }
+    
+        /// <summary>
+        /// Before the model is replaced or closed, the documents that do not survive it close (after
+        /// the retained pivot grid prompt and the unsaved check of ModelChangeApproval); false when
+        /// the user cancels.
+        /// </summary>
+        private bool DocumentsApproveModelChange() => Program.DI<IViewService>()?.SaveAndClose(false) ?? true;
     }
 }

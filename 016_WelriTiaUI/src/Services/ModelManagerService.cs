@@ -422,13 +422,13 @@ namespace WelriTia.UI.Services
         /// </summary>
         public bool UnsavedModelCheck()
         {
-            if (!IsDirty) return true;
+            if (!IsDirty) return DocumentsApproveModelChange();
             var answer = messageDialogService.ShowPrompt(Strings.UnsavedChangesTitle, string.Format(Strings.UnsavedChangesMessage, handler.Database.Name),
                 MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             return answer switch
             {
-                DialogResult.Yes => Save(),
-                DialogResult.No => true,
+                DialogResult.Yes => Save() && DocumentsApproveModelChange(),
+                DialogResult.No => DocumentsApproveModelChange(),
                 _ => false
             };
         }

@@ -132,8 +132,8 @@ namespace WelriTia.UI.Services
 
         public bool SaveAndClose(bool closePersistent, bool closeRetainedDocuments = false)
         {
-            var toClose = WorkDocumentTypeExtension.DocumentsClosedByModelChange(Documents.OfType<IWorkDocumentView>(), closePersistent, closeRetainedDocuments);
-            if (!workDocumentService.UnsavedCheck(toClose)) return false;
+            var toClose = ModelChangeApproval.Approve(Documents.OfType<IWorkDocumentView>(), Program.DI<IMessageDialogService>(), workDocumentService, closePersistent, closeRetainedDocuments);
+            if (toClose == null) return false;
             foreach (var view in toClose.OfType<BaseUIView>()) Close(view);
             return true;
         }

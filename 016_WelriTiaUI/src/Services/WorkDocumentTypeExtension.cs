@@ -32,7 +32,7 @@ internal static class WorkDocumentTypeExtension {
     /// Example: with both flags false, a DaxQuery whose preference is off closes, while a C# script
     /// stays open.
     /// </summary>
-    public static List<IWorkDocumentView> DocumentsClosedByModelChange(IEnumerable<IWorkDocumentView> documents,
+    public static List<IWorkDocumentView> DocumentsClosedByModelChange(this IEnumerable<IWorkDocumentView> documents,
         bool closePersistent, bool closeRetainedDocuments)
         => closePersistent
             ? documents.ToList()
