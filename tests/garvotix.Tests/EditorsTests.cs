@@ -160,4 +160,27 @@ public class EditorsTests
         Assert.DoesNotContain("\t", Sales());
         Assert.Contains("    measure", Sales());
     }
+
+    [Fact]
+    public void Model_files_changed_outside_the_program_are_reloaded_when_the_user_agrees()
+    {
+        using var driver = new ModelDriver();
+        var manager = driver.ModelManager;
+        var watcher = new ModelFileWatcherService(manager, driver.Dialog);
+        var path = driver.WriteBim();
+        manager.OpenFromFile(path, true);
+        Assert.False(watcher.CheckForExternalChanges());
+        manager.ModelHandler.Model.Tables["Sales"].Measures["Total"].Expression = "1";
+        Assert.True(manager.Save());
+        Assert.False(watcher.CheckForExternalChanges());
+
+        File.WriteAllText(path, ModelDriver.SalesBim.Replace("SUM(Sales[Amount])", "SUM(Sales[Amount]) + 1"));
+        driver.Dialog.Answer = DialogResult.No;
+        Assert.False(watcher.CheckForExternalChanges());
+        Assert.Equal("1", manager.ModelHandler.Model.Tables["Sales"].Measures["Total"].Expression);
+        File.WriteAllText(path, ModelDriver.SalesBim.Replace("SUM(Sales[Amount])", "SUM(Sales[Amount]) + 22"));
+        driver.Dialog.Answer = DialogResult.Yes;
+        Assert.True(watcher.CheckForExternalChanges());
+        Assert.Equal("SUM(Sales[Amount]) + 22", manager.ModelHandler.Model.Tables["Sales"].Measures["Total"].Expression);
+    }
 }

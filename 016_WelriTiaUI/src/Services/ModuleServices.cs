@@ -7,10 +7,6 @@ namespace WelriTia.UI.Services
     internal interface IApplicationActivationMonitor { }
     internal class ApplicationActivationMonitor : IApplicationActivationMonitor { }
 
-    /// <summary>Watches the loaded model's files for changes made outside the program.</summary>
-    internal interface IModelFileWatcherService { }
-    internal class ModelFileWatcherService : IModelFileWatcherService { }
-
     /// <summary>Deploys the loaded model to a server.</summary>
     internal interface ITabularDeployer { }
     internal class TabularDeployer : ITabularDeployer { }

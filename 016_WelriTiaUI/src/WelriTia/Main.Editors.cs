@@ -1,4 +1,5 @@
 using WelriTia.Shared.Services;
+using WelriTia.UI.Services;
 using WelriTia.UI.Views;
 
 namespace WelriTia
@@ -7,7 +8,8 @@ namespace WelriTia
     {
         /// <summary>
         /// The editors' commands: the expression editor tool window (accept or cancel its edit, back and
-        /// forward through the objects it showed), the serialization settings of a model saved as a folder, the Messages and the Perspectives tool windows.
+        /// forward through the objects it showed), the serialization settings of a model saved as a
+        /// folder; the watcher of the model's files; the Messages and the Perspectives tool windows.
         /// </summary>
         private void LinkEditorsCommands()
         {
@@ -21,6 +23,9 @@ namespace WelriTia
 
             var models = Program.DI<IModelManagerService>();
             UILinker.Link(ModelSerializeOptions, () => models.ShowSerializeOptions(), models.CanShowSerializeOptions);
+
+            // the model's files are watched for changes made outside the program
+            Program.DI<IModelFileWatcherService>();
 
             toolViewManager.Get<MessagesView>(viewService);
             toolViewManager.Get<PerspectiveEditorView>(viewService);
