@@ -35,7 +35,7 @@ namespace WelriTia.Shared.Services
         public bool Copy_IncludeRLS { get; set; } = true;
         public bool Copy_IncludeOLS { get; set; } = true;
         /// <summary>Whether pasting a measure copied from this model into another table moves it there.</summary>
-        public bool InsertOptionsMoveObject { get; set; }
+        public WelriTia.TOMWrapper.InsertOptions InsertOptionsMoveObject { get; set; } = new();
         /// <summary>The sign-in offered first for a Power BI or Azure Analysis Services server.</summary>
         public AuthenticationMode PbiDefaultAuthMode { get; set; } = AuthenticationMode.MicrosoftEntraMFA;
         public bool MsalUseEmbeddedBrowser { get; set; }

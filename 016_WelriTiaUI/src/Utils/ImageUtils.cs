@@ -2,7 +2,7 @@ using System.Drawing.Drawing2D;
 
 namespace WelriTia.UI.Utils
 {
-    /// <summary>Small images drawn in code: the frames of the loading spinner.</summary>
+    /// <summary>Small images drawn in code: the frames of the loading spinner, resized icons.</summary>
     internal static class ImageUtils
     {
         private static readonly Bitmap[] spinnerFrames = new Bitmap[8];
@@ -11,6 +11,17 @@ namespace WelriTia.UI.Utils
         /// Frame 0-7 of the spinner: eight dots on a circle, the brightest one a step further round
         /// in each frame and the others fading behind it.
         /// </summary>
+        /// <summary>A copy of the image drawn at the given size (a blank bitmap for no image).</summary>
+        public static Bitmap ResizeImage(Image image, int width, int height)
+        {
+            var bitmap = new Bitmap(Math.Max(1, width), Math.Max(1, height));
+            if (image == null) return bitmap;
+            using var g = Graphics.FromImage(bitmap);
+            g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+            g.DrawImage(image, 0, 0, bitmap.Width, bitmap.Height);
+            return bitmap;
+        }
+
         public static Image GetSpinnerImage(int frame)
         {
             frame = ((frame % 8) + 8) % 8;

@@ -11,6 +11,8 @@ using WelriTia.TOMWrapper.Utils;
 using WelriTia.UI.Resources;
 using Calendar = WelriTia.TOMWrapper.Calendar;
 using PartitionSourceType = Microsoft.AnalysisServices.Tabular.PartitionSourceType;
+using CompatibilityMode = Microsoft.AnalysisServices.CompatibilityMode;
+using ColumnType = Microsoft.AnalysisServices.Tabular.ColumnType;
 
 namespace WelriTia.UI.ViewModels
 {

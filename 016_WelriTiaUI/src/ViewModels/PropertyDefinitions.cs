@@ -20,7 +20,8 @@ namespace WelriTia.UI.ViewModels
     KpiTarget,
     KpiTrend,
     Expressions,
-    RowLevelSecurity
+    RowLevelSecurity,
+    None
   }
 
   /// <summary>

@@ -357,7 +357,7 @@ namespace WelriTia.UI.Views
             {
                 var (status, message) = editor.GetValidation(property);
                 // A status of None clears the mark by passing a null message.
-                Form.RelationshipChecks.SetError(edit, status == ValidationStatus.None ? null : message,
+                Form.RelationshipChecks.SetError(edit, status == ValidationStatus.Ok ? null : message,
                     status == ValidationStatus.Error ? ErrorType.Default
                     : status == ValidationStatus.Warning ? ErrorType.Warning
                     : status == ValidationStatus.Information ? ErrorType.Information

@@ -163,7 +163,7 @@ namespace WelriTia.UI.Views
                 // message goes to the control's own handling instead of being handed over again.
                 if (m.Msg == WM_MOUSEWHEEL && !form.passingWheel && keep?.Invoke() != true)
                 {
-                    long lp = m.LParam;
+                    long lp = (long)m.LParam;
                     // The high word of WParam is the signed wheel delta, for example 120 for one
                     // notch away from the user and -120 toward. LParam holds the pointer's screen
                     // position as two signed 16-bit words, which are negative on monitors left of
@@ -211,7 +211,7 @@ namespace WelriTia.UI.Views
                 base.OnClosed(e);
                 // Disposal is deferred until the close has finished. BeginInvoke needs a handle,
                 // so a popup that never got one is left alone.
-                if (IsHandleCreated) BeginInvoke(Dispose);
+                if (IsHandleCreated) BeginInvoke((Action)Dispose);
             }
         }
 

@@ -31,7 +31,7 @@ using WelriTia.UI.Services.Actions;
 using WelriTia.UI.Utils;
 using WelriTia.UI.ViewModels;
 using static WelriTia.UI.Events.AppEventManager;
-using static WelriTia.UI.Services.PreferencesHelper;
+using static WelriTia.UI.PreferencesHelper;
 
 #nullable enable
 

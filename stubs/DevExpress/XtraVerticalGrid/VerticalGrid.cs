@@ -399,7 +399,7 @@ namespace DevExpress.XtraVerticalGrid
     }
 
     /// <summary>Property grid: rows are the (browsable) properties of the selected object(s), grouped by category.</summary>
-    public class PropertyGridControl : VGridControlBase
+    public partial class PropertyGridControl : VGridControlBase
     {
         private object[] selected = new object[0];
         private readonly Dictionary<BaseRow, (PropertyDescriptor descriptor, object instance)> descriptors = new Dictionary<BaseRow, (PropertyDescriptor, object)>();

@@ -107,6 +107,12 @@ namespace WelriTia.TOMWrapper
     /// <summary>Where objects that are inserted or moved land.</summary>
     public interface IInsertOptions { }
 
+    /// <summary>The user's insert options: whether a measure pasted from this model into another table moves there.</summary>
+    public sealed class InsertOptions : IInsertOptions
+    {
+        public bool MoveObjects { get; set; }
+    }
+
     public interface ITabularObjectCollection : System.Collections.IEnumerable
     {
         string CollectionName { get; }

@@ -86,7 +86,7 @@ namespace WelriTia.TOMWrapper
         public string Name { get => TOMDatabase.Name; set => Set(nameof(Name), Name, value, v => TOMDatabase.Name = v); }
         public string ID => TOMDatabase.ID;
         public int CompatibilityLevel { get => TOMDatabase.CompatibilityLevel; set => Set(nameof(CompatibilityLevel), CompatibilityLevel, value, v => TOMDatabase.CompatibilityLevel = v); }
-        public Microsoft.AnalysisServices.CompatibilityMode CompatibilityMode => TOMDatabase.CompatibilityMode;
+        public Microsoft.AnalysisServices.CompatibilityMode CompatibilityMode { get => TOMDatabase.CompatibilityMode; set => Set(nameof(CompatibilityMode), CompatibilityMode, value, v => TOMDatabase.CompatibilityMode = v); }
         public string ServerName => TOMDatabase.Server?.Name;
 
         public ObjectType ObjectType => ObjectType.Database;

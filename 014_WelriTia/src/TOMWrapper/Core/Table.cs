@@ -320,9 +320,14 @@ namespace WelriTia.TOMWrapper
     }
 
     /// <summary>The calculation group of a calculation group table: an owned sub-object.</summary>
-    public sealed class CalculationGroup
+    public sealed class CalculationGroup : ITabularObject
     {
         internal CalculationGroup(Table table) { Table = table; }
+        public ObjectType ObjectType => ObjectType.CalculationGroup;
+        public Model Model => Table.Model;
+        public bool IsRemoved => Table.IsRemoved;
+        public void ReapplyReferences() { }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged { add { Table.PropertyChanged += value; } remove { Table.PropertyChanged -= value; } }
         internal TOM.CalculationGroup MetadataObject => Table.MetadataObject.CalculationGroup;
         public Table Table { get; }
         public CalculationItemCollection CalculationItems => (Table as CalculationGroupTable)?.CalculationItems;

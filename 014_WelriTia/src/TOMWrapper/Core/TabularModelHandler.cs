@@ -65,6 +65,9 @@ namespace WelriTia.TOMWrapper
             return type == typeof(Measure) || type == typeof(CalculatedTable)
                 || type == typeof(CalculationGroupTable) || type == typeof(CalculationItem) || type == typeof(Hierarchy) || type == typeof(Level);
         }
+
+        /// <summary>What may be created may be deleted (moving a measure to another table is both).</summary>
+        public bool AllowDelete(Type type) => AllowCreate(type);
     }
 
     /// <summary>

@@ -94,13 +94,14 @@ namespace WelriTia.TOMWrapper
         /// <summary>
         /// Adds copies of the container's objects, as one undo step: tables to the model; columns,
         /// measures and hierarchies to the table of the target (the target itself, or the table of the
-        /// object or folder selected). A name already taken gets a new one. With moveObjects, an object
+        /// object or folder selected). A name already taken gets a new one. With the options' MoveObjects, an object
         /// copied from this model that still stands in another table is moved there instead. Objects
         /// that have no place at the target are left out; the user is told when none could be pasted.
         /// </summary>
         public IList<ITabularNamedObject> InsertObjects(ObjectJsonContainer container,
-            Func<string, string, MessageBoxButtons, MessageBoxIcon, DialogResult> questionCallback, ITabularNamedObject target, bool moveObjects)
+            Func<string, string, MessageBoxButtons, MessageBoxIcon, DialogResult> questionCallback, ITabularNamedObject target, IInsertOptions insertOptions)
         {
+            var moveObjects = (insertOptions as InsertOptions)?.MoveObjects == true;
             var model = handler.Model;
             var table = target as Table ?? (target as ITabularTableObject)?.Table ?? ((target as Folder)?.Container as Table);
             var inserted = new List<ITabularNamedObject>();

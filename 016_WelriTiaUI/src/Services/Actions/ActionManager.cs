@@ -13,6 +13,9 @@ namespace WelriTia.UI.Services.Actions
         private readonly Dictionary<string, IBaseAction> actions = new();
         private bool standardActionsCreated;
 
+        /// <summary>The program's action manager (the registered one).</summary>
+        internal static ActionManager Instance => Program.DI<IActionManager>() as ActionManager;
+
         public IBaseAction this[string actionName] => actions.TryGetValue(actionName, out var action) ? action : null;
 
         public IEnumerable<string> Actions => actions.Keys;

@@ -68,6 +68,22 @@ namespace WelriTia.UI.Services.Actions
 
         public virtual void Execute(object arg) => ExecuteAsync(arg).GetAwaiter().GetResult();
 
+        /// <summary>Runs the action on the given objects instead of the current selection, when it is enabled for them.</summary>
+        public void ExecuteWithSelection(object arg, IEnumerable<ITabularNamedObject> objects)
+        {
+            var selection = new Selection(objects);
+            var provider = SelectionProvider;
+            SelectionProvider = () => selection;
+            try
+            {
+                if (Enabled(arg ?? selection)) Execute(arg ?? selection);
+            }
+            finally
+            {
+                SelectionProvider = provider;
+            }
+        }
+
         public async Task ExecuteAsync(object arg)
         {
             var handler = HandlerProvider?.Invoke();
