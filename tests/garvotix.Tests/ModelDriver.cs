@@ -54,6 +54,7 @@ internal sealed class ModelDriver : IDisposable
         services.AddSingleton<IBpaRuleProvider>(new BpaRuleProvider(Path.Combine(Folder, "user"), Path.Combine(Folder, "machine")));
         services.AddSingleton<IBpaService, BpaService>();
         services.AddSingleton<IActionManager, WelriTia.UI.Services.Actions.ActionManager>();
+        PropertyGridTests.AddServices(services);
         Services = services.BuildServiceProvider();
         typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Services);
     }

@@ -26,7 +26,7 @@ namespace WelriTia.UI.Services
                     toolViewManager.GotoView(ToolViewType.QuickEditor);
                     break;
                 case FocusTarget.PropertyGrid:
-                    // toolViewManager.Get<PropertyGridView>(viewService).GoTo(gotoBehavior.PropertyGridItemPath) once PropertyGridView builds
+                    toolViewManager.Get<PropertyGridView>(viewService).GoTo(gotoBehavior.PropertyGridItemPath);
                     toolViewManager.GotoView(ToolViewType.PropertyGrid);
                     break;
             }
