@@ -588,7 +588,7 @@ namespace DevExpress.XtraEditors
     public delegate void OpenLinkEventHandler(object sender, OpenLinkEventArgs e);
 
     /// <summary>A panel with a border style and appearance.</summary>
-    public class PanelControl : Panel
+    public partial class PanelControl : Panel
     {
         public PanelControl() { }
         BorderStyles borderStyle;

@@ -11,7 +11,7 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.Repository
 {
-    public class RepositoryItem : Component
+    public partial class RepositoryItem : Component
     {
         bool readOnly; string nullText = ""; bool locked;
         public RepositoryItem() { Appearance.Changed += (s, e) => OnPropertiesChanged(); }

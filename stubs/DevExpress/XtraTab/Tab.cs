@@ -24,7 +24,7 @@ namespace DevExpress.XtraTab
     public enum TabHeaderLocation { Top, Bottom, Left, Right }
     public enum ClosePageButtonShowMode { Default, InActiveTabPageHeader, InAllTabPageHeaders, InTabControlHeader }
     /// <summary>Tab pages; SelectedPageChanging can cancel a switch.</summary>
-    public class XtraTabControl : TabControl
+    public partial class XtraTabControl : TabControl
     {
         public TabOrientation HeaderOrientation { get; set; }
         public bool UseDisabledStatePainter { get; set; } = true;

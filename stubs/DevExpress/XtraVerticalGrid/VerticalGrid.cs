@@ -161,7 +161,7 @@ namespace DevExpress.XtraVerticalGrid
     }
 
     /// <summary>Rows down the left, values to the right, one value column per record.</summary>
-    public abstract class VGridControlBase : Control
+    public abstract partial class VGridControlBase : Control
     {
         private int updateCount;
         private BaseRow focusedRow;
