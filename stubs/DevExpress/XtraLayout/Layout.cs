@@ -245,7 +245,7 @@ namespace DevExpress.XtraLayout
                     bool lastRow = item.Location.Y + item.Size.Height >= items.Max(i => i.Location.Y + i.Size.Height);
                     r = new Rectangle(x1, inner.Y + item.Location.Y, x2 - x1, lastRow ? Math.Max(item.Size.Height, inner.Bottom - inner.Y - item.Location.Y) : item.Size.Height);
                 }
-                else { int h = item is LayoutControlItem lci && lci.Control != null ? Math.Max(lci.Control.Height, 24) + 4 : 26; r = new Rectangle(inner.X, y, inner.Width, h); y += h; }
+                else { int h = Needed(item); r = new Rectangle(inner.X, y, inner.Width, h); y += h; }
                 if (item is LayoutGroup sub) LayoutGroup(sub, r);
                 else if (item is LayoutControlItem ci && ci.Control != null)
                 {
@@ -257,8 +257,21 @@ namespace DevExpress.XtraLayout
                     c.Visible = true;
                 }
             }
-            foreach (var hidden in g.Items.Where(i => !i.Visible).OfType<LayoutControlItem>()) if (hidden.Control != null) hidden.Control.Visible = false;
+            foreach (var hidden in g.Items.Where(i => !i.Visible)) HideControls(hidden);
         }
+        static void HideControls(BaseLayoutItem item)
+        {
+            if (item is LayoutControlItem { Control: { } c }) c.Visible = false;
+            else if (item is LayoutGroup g) foreach (var i in g.Items) HideControls(i);
+        }
+        /// <summary>The height an item takes when stacked: its control's (at least one row), or its visible items' in a group.</summary>
+        static int Needed(BaseLayoutItem item) => item switch
+        {
+            LayoutControlItem lci when lci.Control != null => Math.Max(lci.Control.Height, 24) + 4,
+            LayoutGroup g when g.Items.Any(i => i.Visible) && !g.Items.Where(i => i.Visible).All(i => !i.Size.IsEmpty) =>
+                g.Items.Where(i => i.Visible).Sum(Needed) + (g.GroupBordersVisible ? 24 : 0),
+            _ => 26
+        };
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
