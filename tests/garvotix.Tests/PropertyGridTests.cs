@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
 using Microsoft.Extensions.DependencyInjection;
 using WelriTia.Shared.Services;
 using WelriTia.TOMWrapper;
@@ -24,6 +26,39 @@ public class PropertyGridTests
     private sealed class PreviewFeatures : FeatureSwitchServiceBase
     {
         public override FeatureSwitches Features { get; } = new([TE3_BasicPropertiesView]);
+    }
+
+    [Fact]
+    public void A_field_of_the_basic_form_is_written_when_the_pending_edit_is_committed()
+    {
+        UiPreferences.Current = new UiPreferences();
+        UiPreferences.Current.PublicPreviews.BasicPropertiesView = true;
+        try
+        {
+            using var driver = new ModelDriver();
+            var manager = driver.ModelManager;
+            manager.OpenFromFile(driver.WriteBim(), true);
+            using var form = new Form();
+            var view = new PropertyGridView { Dock = DockStyle.Fill };
+            form.Controls.Add(view);
+            form.Show();
+            view.RegisterView();
+            var measure = manager.ModelHandler.Model.Tables["Sales"].Measures["Total"];
+            ((TabularExplorerViewModel)driver.Services.GetRequiredService<ITabularExplorerViewModel>()).SetSelection([measure]);
+
+            var box = (TextEdit)view.BasicForm.EditorOf(nameof(Measure.FormatString));
+            box.Focus();
+            box.Text = "0.0%";
+            view.Accept();
+            Assert.Equal("0.0%", measure.FormatString);
+            manager.ModelHandler.UndoManager.Undo();
+            Assert.True(string.IsNullOrEmpty(measure.FormatString));
+            view.UnregisterView();
+        }
+        finally
+        {
+            UiPreferences.Current = null;
+        }
     }
 
     [Fact]

@@ -211,14 +211,14 @@ namespace DevExpress.XtraEditors
         protected override void OnPropertiesChanged()
         {
             var p = Properties;
-            Box.ReadOnly = p.ReadOnly;
+            // a hidden text editor still shows the value; it only takes no typing
+            Box.ReadOnly = p.ReadOnly || p.TextEditStyle == TextEditStyles.HideTextEditor;
             if (p.UseSystemPasswordChar) Box.UseSystemPasswordChar = true;
             else if (p.PasswordChar != '\0') Box.PasswordChar = p.PasswordChar;
             if (p.MaxLength > 0) Box.MaxLength = p.MaxLength;
             if (p.Appearance.Options.UseBackColor) Box.BackColor = p.Appearance.BackColor;
             if (p.Appearance.Options.UseForeColor) Box.ForeColor = p.Appearance.ForeColor;
             if (p.Appearance.IsFontSet) Box.Font = p.Appearance.Font;
-            Box.Visible = p.TextEditStyle != TextEditStyles.HideTextEditor;
             Box.Enabled = p.TextEditStyle != TextEditStyles.DisableTextEditor || true;
             base.OnPropertiesChanged();
         }
