@@ -21,17 +21,17 @@ namespace garvotix.Tests;
 public class StartTests
 {
     /// <summary>Runs the action on an STA thread, as WinForms needs, and rethrows what it threw.</summary>
-    private static void OnUiThread(Action action)
+    private static void OnUiThread(Action action, Func<string> progress = null)
     {
         Exception error = null;
         var thread = new Thread(() => { try { action(); } catch (Exception ex) { error = ex; } });
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start();
-        Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "the start did not end");
+        Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "the start did not end: " + progress?.Invoke());
         if (error != null) throw new Exception("failed on the UI thread", error);
     }
 
-    [Fact(Skip = "hangs since the TOM Explorer is docked at start: the refusal's message box is not answered by the timer under Mono (the exe shows the refusal by hand)")]
+    [Fact]
     public void Start_opens_the_main_window_and_closes_it_on_the_refused_licence()
     {
         var dialogs = new List<string>();
@@ -40,28 +40,31 @@ public class StartTests
         var menus = 0;
         OnUiThread(() =>
         {
-            // Ticks in every message loop of this thread: it notes the main window and the licence state,
-            // and answers the message boxes the program shows.
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (_, _) =>
+            // Every 100 ms a pool thread asks the UI thread (through the main window's queue, which every
+            // message loop of that thread serves, the modal ones too) to note the main window and the
+            // licence state, and to answer the message boxes the program shows.
+            using var poll = new System.Threading.Timer(_ =>
             {
                 var main = Main.Singleton;
-                if (main is { IsDisposed: false, IsHandleCreated: true })
+                if (main is not { IsDisposed: false, IsHandleCreated: true }) return;
+                try
                 {
-                    title = main.Text;
-                    menus = main.BarManager.MainMenu.ItemLinks.Count;
-                    state = Program.DI<IActivationFlow>().State;
+                    main.BeginInvoke(new Action(() =>
+                    {
+                        title = main.Text;
+                        menus = main.BarManager.MainMenu.ItemLinks.Count;
+                        state = Program.DI<IActivationFlow>().State;
+                        foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f != main && f.Visible && f.TopLevel && !f.InvokeRequired).ToList())
+                        {
+                            dialogs.Add(form.Text);
+                            form.Close();
+                        }
+                    }));
                 }
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f != main && f.Visible && f.TopLevel).ToList())
-                {
-                    dialogs.Add(form.Text);
-                    form.Close();
-                }
-            };
-            timer.Start();
+                catch (InvalidOperationException) { } // the window closed meanwhile
+            }, null, 100, 100);
             typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, null);
-            timer.Dispose();
-        });
+        }, () => $"state={state} title={title}, dialogs answered: {string.Join("|", dialogs)}, open forms: {string.Join("|", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text))}");
 
         // No licence key is stored: the check asks for one, the title says the program is not activated,
         // and the program tells the user and closes its main window (Application.Run returned).
