@@ -36,6 +36,8 @@ namespace WelriTia.UI.Utils
             return link;
         }
 
+        public bool IsLinked(BarItem item) => links.Any(l => l.Item == item);
+
         public void Invalidate()
         {
             if (suspended > 0) return;

@@ -21,6 +21,7 @@ namespace WelriTia
             UILinker.Link(FileOpenModelFromFolder, models.OpenFromFolder, models.CanOpenFromFolder);
             UILinker.Link(FileOpenModelFromDatabase, models.OpenFromDB, models.CanOpenFromDb);
             UILinker.Link(FileSaveModel, () => models.Save(), models.CanSave);
+            UILinker.Link(FileSaveAs, () => models.SaveAs(), models.CanSaveAs);
             UILinker.Link(FileSaveAsFolder, () => models.SaveAsFolder(true), models.CanSaveAsFolder);
             UILinker.Link(FileRevert, models.Revert, models.CanRevert);
             UILinker.Link(FileCloseModel, models.CloseModel, () => models.IsModelLoaded);

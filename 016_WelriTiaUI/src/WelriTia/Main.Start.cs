@@ -51,6 +51,7 @@ namespace WelriTia
 
             activationFlow.ActivationStateChanged += ActivationFlow_ActivationStateChanged;
             LinkCommands();
+            DisableUnlinkedCommands();
         }
 
         public BarManager BarManager => barManager;
@@ -168,6 +169,13 @@ namespace WelriTia
             }
             menuWindow.AddItems([menuAutoDocuments, menuAutoWorkspaces, menuWindowTheme, menuWindowPalette, menuWindowLanguage]);
             menuView.AddItems([menuViewToolbars, menuAutoToolbars]);
+        }
+
+        /// <summary>A command button that no behaviour is linked to stays disabled.</summary>
+        private void DisableUnlinkedCommands()
+        {
+            foreach (var field in typeof(Main).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(BarButtonItem).IsAssignableFrom(f.FieldType)))
+                if (field.GetValue(this) is BarButtonItem item && !UILinker.IsLinked(item)) item.Enabled = false;
         }
 
         /// <summary>The commands the start needs: exit, About, and the edit commands through the edit service.</summary>
