@@ -128,6 +128,8 @@ namespace WelriTia.UI.Services
                 tabularHandler.ObjectChanged += Handler_ObjectChanged;
                 tabularHandler.ObjectDeleted += Handler_ObjectDeleted;
                 tabularHandler.ObjectAdded += Handler_ObjectAdded;
+                // Telemetry masks the loaded model's names from here on.
+                WelriTia.Shared.Services.SensitiveProcessor.SetSensitiveFromModel(tabularHandler.Database.Model);
             }
             ModelLoaded?.Invoke(this, new ModelLoadedEventArgs { ModelHandler = handler });
             ModelDirtyChanged?.Invoke(this, EventArgs.Empty);
