@@ -21,8 +21,8 @@ namespace WelriTia.UI.Services
             [typeof(IDaxEditorView)] = CommandShortcutScope.DaxEditor,
             // (view does not build yet) [typeof(QuickEditorView)] = CommandShortcutScope.QuickEditor,
             // (view does not build yet) [typeof(DataPreviewDxView)] = CommandShortcutScope.DataPreview,
-            // (view does not build yet) [typeof(DiagramView)] = CommandShortcutScope.Diagram,
-            // (view does not build yet) [typeof(PivotGridView)] = CommandShortcutScope.PivotGrid,
+            [typeof(DiagramView)] = CommandShortcutScope.Diagram,
+            [typeof(PivotGridView)] = CommandShortcutScope.PivotGrid,
             // (view does not build yet) [typeof(CsharpScriptView)] = CommandShortcutScope.CsScript,
             // (view does not build yet) [typeof(DaxScriptView)] = CommandShortcutScope.DaxScript,
             // (view does not build yet) [typeof(DaxQueryView)] = CommandShortcutScope.DaxQuery

@@ -440,7 +440,10 @@ namespace WelriTia.UI.Services
                             // this string must match that action's name.
                             actionManager.Execute("Delete");
                         }
-                        // else if the current document is a DiagramView: diagram.RemoveSelected() (DiagramView does not build yet)
+                        else if (viewService.CurrentView is DiagramView diagram)
+                        {
+                            diagram.Remove();
+                        }
                     }
                 }
             }

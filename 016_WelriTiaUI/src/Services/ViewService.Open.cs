@@ -18,15 +18,15 @@ namespace WelriTia.UI.Services
             [WorkDocumentType.DaxQuery, WorkDocumentType.DaxScript, WorkDocumentType.CSharpScript, WorkDocumentType.PivotGrid, WorkDocumentType.Diagram];
 
         /// <summary>Queries and pivot grids run against the server the model was loaded from.</summary>
-        // The document views (DaxQueryView, PivotGridView, DaxScriptView, DiagramView, CsharpScriptView) do not
-        // build yet: until they do, no document type can be created and their commands stay disabled.
+        // The document views DaxQueryView, DaxScriptView and CsharpScriptView do not build yet: until they do,
+        // their document types can't be created and their commands stay disabled (DiagramView and PivotGridView build).
         // With its view: DaxQuery needs a server (modelHandlerProvider.ModelHandler?.Database?.Server != null),
         // PivotGrid as DaxQuery, DaxScript and Diagram a loaded model, C# scripts nothing (they survive a model change).
         private const bool DocumentViewsBuild = false;
         public bool CanCreateDaxQuery() => DocumentViewsBuild && modelHandlerProvider.ModelHandler?.Database?.Server != null;
-        public bool CanCreatePivotGrid() => CanCreateDaxQuery();
+        public bool CanCreatePivotGrid() => modelHandlerProvider.ModelHandler?.Database?.Server != null;
         public bool CanCreateDaxScript() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
-        public bool CanCreateDiagram() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
+        public bool CanCreateDiagram() => modelHandlerProvider.ModelHandler != null;
         public bool CanCreateCSharpScript() => DocumentViewsBuild;
 
         private bool CanCreate(WorkDocumentType type) => type switch
@@ -38,10 +38,14 @@ namespace WelriTia.UI.Services
             _ => CanCreateCSharpScript()
         };
 
-        // DaxQuery => new DaxQueryView(), PivotGrid => new PivotGridView(), DaxScript => new DaxScriptView(),
-        // Diagram => new DiagramView(), CSharpScript => new CsharpScriptView(): none of these views builds yet.
-        private static BaseUIView CreateView(WorkDocumentType type) =>
-            throw new NotSupportedException($"The {type} document view does not build yet.");
+        // DaxQuery => new DaxQueryView(), DaxScript => new DaxScriptView(),
+        // CSharpScript => new CsharpScriptView(): these views don't build yet.
+        private static BaseUIView CreateView(WorkDocumentType type) => type switch
+        {
+            WorkDocumentType.Diagram => new DiagramView(),
+            WorkDocumentType.PivotGrid => new PivotGridView(),
+            _ => throw new NotSupportedException($"The {type} document view does not build yet.")
+        };
 
         /// <summary>Asks for a document file and opens it.</summary>
         public void Open()

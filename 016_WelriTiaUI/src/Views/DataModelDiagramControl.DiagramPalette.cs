@@ -6,7 +6,7 @@ namespace WelriTia.UI.Views;
 /// Colour set for drawing tables, columns, scrollbars and relationship connectors; pick Light or
 /// Dark to match the diagram's theme.
 /// </summary>
-public class DiagramPalette
+public partial class DiagramPalette
 {
     public Color TableColor { get; private set; }
     public Color TableBorder { get; private set; }

@@ -14,7 +14,7 @@ namespace WelriTia.UI.Views;
 /// Read-only connector for one relationship that draws its own "many" ends and filter-direction
 /// arrows.
 /// </summary>
-public class RelationshipConnector : DiagramConnector
+public partial class RelationshipConnector : DiagramConnector
 {
     readonly DataModelDiagramControl diagram;
 
@@ -88,7 +88,7 @@ public class RelationshipConnector : DiagramConnector
     {
         // Highlight and selection both use the selected colour and a thicker 3-pixel line.
         e.Appearance.BackColor2 = diagram.Palette.ConnectorSelected;
-        if (Highlight || e.Item.IsSelected)
+        if (Highlight || IsSelected)
         {
             e.Appearance.ForeColor = diagram.Palette.ConnectorSelected;
             e.Appearance.BorderColor = diagram.Palette.ConnectorSelected;

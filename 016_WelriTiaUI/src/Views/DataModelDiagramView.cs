@@ -21,7 +21,7 @@ using Constraint = DevExpress.Diagram.Core.Constraint;
 
 namespace WelriTia.UI.Views
 {
-    public class TableDiagramItem : DiagramShape, IMouseInteractItem
+    public partial class TableDiagramItem : DiagramShape, IMouseInteractItem
     {
         private bool isResizing;
         bool IMouseInteractItem.IsResizing { get => isResizing; set => isResizing = value; }
@@ -45,12 +45,8 @@ namespace WelriTia.UI.Views
                 if (_selectedColumn == value && IsSelected)
                     return;
                 
-                // Clear all highlights:
-                foreach(var item in diagram.Items)
-                {
-                    if (item is TableDiagramItem tableItem) tableItem.HighlightedColumns.Clear();
-                    if (item is RelationshipConnector relConnector) relConnector.Highlight = false;
-                }
+                // Clear all highlights (the connectors are no items of the diagram):
+                diagram.ClearHighlights(invalidate: false);
                 
                 _selectedColumn = value;
                 if (_selectedColumn != null)
@@ -263,8 +259,8 @@ namespace WelriTia.UI.Views
         public void RefreshColumns()
         {
             Columns.Clear();
-            // Columns used in relationships come first, then all columns by name.
-            Columns.AddRange(Table.Columns.OrderByDescending(c => c.UsedInRelationships.Any()).ThenBy(c => c.Name));
+            // The columns the display mode shows: those used in relationships first, then by name.
+            Columns.AddRange(Table.Columns.Where(IsShown).OrderByDescending(c => c.UsedInRelationships.Any()).ThenBy(c => c.Name));
         }
 
         public TableDiagramItem(Table table, DataModelDiagramControl diagram)
@@ -303,7 +299,7 @@ namespace WelriTia.UI.Views
             base.OnBoundsChanged(e);
             // Rerouting is skipped while moving so connectors are updated once the move is
             // finished.
-            if(!IsMoving) diagram.RerouteConnectors(this);
+            if(!IsMoving) diagram.RerouteConnectors();
         }
 
         bool scrollbarVisible = false;

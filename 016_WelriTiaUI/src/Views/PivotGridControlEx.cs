@@ -13,6 +13,11 @@ using DevExpress.XtraPivotGrid;
 using DevExpress.XtraPivotGrid.Data;
 using DevExpress.XtraPivotGrid.ViewInfo;
 using WelriTia.TOMWrapper;
+// The grid reads the TOM database itself, not its wrapper.
+using Column = Microsoft.AnalysisServices.Tabular.Column;
+using Database = Microsoft.AnalysisServices.Tabular.Database;
+using Measure = Microsoft.AnalysisServices.Tabular.Measure;
+using Table = Microsoft.AnalysisServices.Tabular.Table;
 
 namespace WelriTia.UI.Views
 {

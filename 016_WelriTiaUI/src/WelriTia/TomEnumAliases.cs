@@ -5,3 +5,4 @@ global using DataType = Microsoft.AnalysisServices.Tabular.DataType;
 global using RelationshipEndCardinality = Microsoft.AnalysisServices.Tabular.RelationshipEndCardinality;
 global using RefreshType = Microsoft.AnalysisServices.Tabular.RefreshType;
 global using ModeType = Microsoft.AnalysisServices.Tabular.ModeType;
+global using CrossFilteringBehavior = Microsoft.AnalysisServices.Tabular.CrossFilteringBehavior;

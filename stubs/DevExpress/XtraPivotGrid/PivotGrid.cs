@@ -208,6 +208,12 @@ namespace DevExpress.PivotGrid.OLAP
         public OLAPHierarchies() : base(StringComparer.OrdinalIgnoreCase) { }
         protected override string GetKeyForItem(OLAPHierarchy item) => item.UniqueName;
         public bool ContainsKey(string uniqueName) => Contains(uniqueName);
+        /// <summary>Populating the metadata again replaces a hierarchy of the same name.</summary>
+        protected override void InsertItem(int index, OLAPHierarchy item)
+        {
+            if (Contains(item.UniqueName)) { var at = IndexOf(this[item.UniqueName]); RemoveAt(at); index = Math.Min(index, Count); }
+            base.InsertItem(index, item);
+        }
     }
 
     public class OLAPMemberPropertiesMetadata : Dictionary<string, OLAPDataType> { }

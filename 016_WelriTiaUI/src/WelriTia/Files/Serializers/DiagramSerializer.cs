@@ -8,6 +8,7 @@ using WelriTia.Shared.Services;
 using WelriTia.TOMWrapper;
 using WelriTia.UI.Resources;
 using WelriTia.UI.Services;
+using WelriTia.UI.Views;
 using WelriTia.UI.Views.Diagram;
 using WelriTia.Utils;
 
