@@ -118,7 +118,7 @@ namespace DevExpress.Skins
             "Control" => SystemColors.Control, "ControlText" => SystemColors.ControlText, "Window" => SystemColors.Window, "WindowText" => SystemColors.WindowText,
             "Highlight" => SystemColors.Highlight, "HighlightText" => SystemColors.HighlightText, "DisabledText" => SystemColors.GrayText, "Critical" => Color.Firebrick,
             "Warning" => Color.DarkOrange, "Information" => Color.SteelBlue, "Question" => Color.SteelBlue, "Success" => Color.ForestGreen, "Primary" => SystemColors.Highlight,
-            "HotTrackedColor" => SystemColors.HotTrack, "HideSelection" => SystemColors.ControlLight, _ => SystemColors.ControlText
+            "HotTrackedColor" => SystemColors.HotTrack, "HideSelection" => SystemColors.ControlLight, "DisabledControl" => SystemColors.ControlLight, _ => SystemColors.ControlText
         };
         public Color GetColor(string name) => this[name];
         public Color GetColor(string name, Color defaultColor) { var c = this[name]; return c.IsEmpty ? defaultColor : c; }

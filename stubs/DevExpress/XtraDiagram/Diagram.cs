@@ -395,6 +395,10 @@ namespace DevExpress.XtraDiagram
         }
 
         public DiagramItemCollection Items { get; }
+#pragma warning disable CS0067 // no DPI change reaches a control under Xvfb
+        /// <summary>The DPI of the parent changed; Mono's Control has no such event, so the diagram declares its own.</summary>
+        public new event EventHandler DpiChangedAfterParent;
+#pragma warning restore CS0067
         public IList<DiagramItem> SelectedItems => selection.AsReadOnly();
         public DiagramItem PrimarySelection => selection.FirstOrDefault();
         public DiagramController Controller { get; }

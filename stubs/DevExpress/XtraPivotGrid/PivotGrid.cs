@@ -577,15 +577,15 @@ namespace DevExpress.XtraPivotGrid
         /// <summary>Adds a field for every column of the data source (local mode) or metadata column (OLAP).</summary>
         public void RetrieveFields(PivotArea area, bool visible)
         {
-            IEnumerable<string> names;
+            IEnumerable<(string Name, string Caption)> names;
             if (Data.IsOLAP && Data.OLAPDataSource is PivotOLAPDataSourceBase olap)
             {
                 olap.OLAPMetadata.PopulateColumns(olap);
-                names = olap.OLAPMetadata.Columns.Select(c => c.UniqueName);
+                names = olap.OLAPMetadata.Columns.Select(c => (c.UniqueName, c.Caption));
             }
-            else names = LocalData.ColumnNames(dataSource);
-            foreach (var n in names.ToList())
-                if (Fields[n] == null) { var f = Fields.Add(n, area); f.Visible = visible; }
+            else names = LocalData.ColumnNames(dataSource).Select(n => (n, (string)null));
+            foreach (var (n, caption) in names.ToList())
+                if (Fields[n] == null) { var f = Fields.Add(n, area); f.Visible = visible; f.Caption = caption; }
         }
 
         public void RefreshData() => Data.DoRefresh();

@@ -711,8 +711,9 @@ namespace WelriTia.UI.Views.Diagram
         /// <summary>
         /// Dynamically overrides <see cref="ILayersHost"/> to suppress calls to "FocusSurface" methods
         /// while focus capture is suppressed. All other calls are forwarded to the inner host.
+        /// Public: on Mono the proxy type that DispatchProxy generates may only derive from a class it can see.
         /// </summary>
-        private class FocusGuardingLayersHost : System.Reflection.DispatchProxy
+        public class FocusGuardingLayersHost : System.Reflection.DispatchProxy
         {
             private DataModelDiagramControl owner;
             private ILayersHost inner;
