@@ -34,6 +34,7 @@ namespace WelriTia
             macrosService = Program.DI<IMacrosService>();
             toolViewManager = Program.DI<IToolViewManager>();
             viewService = Program.DI<IViewService>();
+            viewService.RegisterDocumentsHost(this);
             debugService = Program.DI<IDebugService>();
             debugToolWindows = new DebugToolWindows(toolViewManager);
             notificationService = Program.DI<INotificationService>();
