@@ -34,6 +34,7 @@ namespace WelriTia
             macrosService = Program.DI<IMacrosService>();
             toolViewManager = Program.DI<IToolViewManager>();
             viewService = Program.DI<IViewService>();
+            viewService.RegisterDocumentsHost(this);
             debugService = Program.DI<IDebugService>();
             debugToolWindows = new DebugToolWindows(toolViewManager);
             notificationService = Program.DI<INotificationService>();
@@ -51,6 +52,7 @@ namespace WelriTia
 
             activationFlow.ActivationStateChanged += ActivationFlow_ActivationStateChanged;
             LinkCommands();
+            DisableUnlinkedCommands();
         }
 
         public BarManager BarManager => barManager;
@@ -170,6 +172,13 @@ namespace WelriTia
             menuView.AddItems([menuViewToolbars, menuAutoToolbars]);
         }
 
+        /// <summary>A command button that no behaviour is linked to stays disabled.</summary>
+        private void DisableUnlinkedCommands()
+        {
+            foreach (var field in typeof(Main).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(BarButtonItem).IsAssignableFrom(f.FieldType)))
+                if (field.GetValue(this) is BarButtonItem item && !UILinker.IsLinked(item)) item.Enabled = false;
+        }
+
         /// <summary>The commands the start needs: exit, About, and the edit commands through the edit service.</summary>
         private void LinkCommands()
         {
@@ -184,6 +193,7 @@ namespace WelriTia
             UILinker.Link(EditSelectAll, es.SelectAll, es.CanSelectAll, edit: true);
             LinkModelCommands();
             LinkPropertyGridCommands();
+            LinkDiagramCommands();
         }
     }
 }
