@@ -57,6 +57,7 @@ internal sealed class ModelDriver : IDisposable
         services.AddSingleton<WelriTia.UI.ViewModels.TabularExplorerViewModel>();
         services.AddSingleton<IPreferencesService>(new PreferencesService(Path.Combine(Folder, "preferences")));
         services.AddSingleton<WelriTia.UI.ViewModels.IPerspectiveEditorViewModel, WelriTia.UI.ViewModels.PerspectiveEditorViewModel>();
+        PropertyGridTests.AddServices(services);
         Services = services.BuildServiceProvider();
         typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Services);
     }
