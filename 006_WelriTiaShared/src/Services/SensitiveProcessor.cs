@@ -16,8 +16,9 @@ namespace WelriTia.Shared.Services;
 /// </summary>
 internal class SensitiveProcessor(ITelemetryProcessor next) : ITelemetryProcessor
 {
-    // We are using a Trie data structure to make finding and replacing sensitive strings efficient
-    static TrieNode trie;
+    // We are using a Trie data structure to make finding and replacing sensitive strings efficient;
+    // until words are added it holds none, so nothing is masked but user profile folders
+    static TrieNode trie = Trie.Create([], false);
 
     // We want to mask sensitive strings from model object names, database info, etc. But we don't want to mask common DAX
     // function names and other such keywords. So we keep a WhiteList of known words that are safe to keep. This whitelist

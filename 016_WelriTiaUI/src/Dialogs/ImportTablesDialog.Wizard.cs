@@ -159,6 +159,17 @@ namespace WelriTia.UI.Dialogs
             {
                 (dialog as IDisposable)?.Dispose();
             }
+            // the connection is built from the options: the sign-in, the key file and the extra properties the dialog took
+            Settings.Options["authenticator"] = Settings.Authenticator switch
+            {
+                SnowflakeAuthenticator.ExternalBrowser => "externalbrowser",
+                SnowflakeAuthenticator.OAuth => "oauth",
+                SnowflakeAuthenticator.KeyPair => "snowflake_jwt",
+                _ => "snowflake"
+            };
+            if (!string.IsNullOrEmpty(Settings.PrivateKeyFile)) Settings.Options["private_key_file"] = Settings.PrivateKeyFile;
+            foreach (var option in (Settings.AdditionalOptions ?? "").Split([';'], StringSplitOptions.RemoveEmptyEntries).Where(o => o.Contains('=')))
+                Settings.Options[option.Substring(0, option.IndexOf('=')).Trim()] = option.Substring(option.IndexOf('=') + 1).Trim();
             txtConnection.Text = Settings.Server;
             txtDatabase.Text = Settings.Database;
             ApplyConnection(Settings.Server, Settings.Database);

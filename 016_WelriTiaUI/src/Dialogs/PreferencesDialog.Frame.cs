@@ -22,7 +22,7 @@ namespace WelriTia.UI.Dialogs;
 /// </summary>
 public partial class PreferencesDialog
 {
-    private readonly FluentCreatorInstance fluent = new();
+    private readonly FluentCreatorInstance fluent;
     private readonly Preferences tePrefs;
     private readonly UiPreferences uiPrefs;
     private readonly TextEdit txtSearch = new() { Dock = DockStyle.Top, Name = "txtSearch" };
@@ -39,6 +39,8 @@ public partial class PreferencesDialog
     {
         this.tePrefs = tePrefs;
         this.uiPrefs = uiPrefs;
+        // a page may show a setting of the other preferences (the recent-item counts on the UI page)
+        fluent = new FluentCreatorInstance(tePrefs, uiPrefs);
         Name = nameof(PreferencesDialog);
         Size = new Size(900, 600);
 
@@ -150,7 +152,7 @@ public partial class PreferencesDialog
 
     private sealed record SearchResult(PreferenceSearchItem Item)
     {
-        public override string ToString() => Item.DisplayPath + (Item.ItemType == PreferenceSearchItemType.Preference ? " / " + Item.PreferenceName : "");
+        public override string ToString() => Item.ItemType == PreferenceSearchItemType.Preference ? Item.PreferenceName + " (" + Item.DisplayPath + ")" : Item.DisplayPath;
     }
 
     private string GetVersionText() => Strings.WelriTia + " " + PublicVersion.DisplayBuild;

@@ -55,6 +55,12 @@ namespace WelriTia.UI.DxExtensions
         public List<FluentPage> Pages { get; } = new();
         public List<FluentEntry> Entries { get; } = new();
 
+        /// <param name="instances">Objects whose properties any page may bind by name, besides its own object.</param>
+        public FluentCreatorInstance(params object[] instances)
+        {
+            foreach (var instance in instances) Remember(instance);
+        }
+
         /// <summary>Builds into an existing layout (a host with one page) for the given object.</summary>
         public static FluentCreatorInstance Start(LayoutControl layout, object instance = null)
         {

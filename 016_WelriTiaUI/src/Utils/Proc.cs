@@ -21,7 +21,9 @@ namespace WelriTia.UI
 
         private static Size Scale(Control owner, int width, int height)
         {
-            var factor = owner.DeviceDpi / 96f;
+            // the screen's DPI (Control.DeviceDpi is missing under Mono); the program runs on one monitor's DPI
+            using var graphics = Graphics.FromHwnd(IntPtr.Zero);
+            var factor = graphics.DpiX / 96f;
             return new Size((int)(width * factor), (int)(height * factor));
         }
     }

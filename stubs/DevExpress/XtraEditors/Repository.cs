@@ -11,8 +11,10 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.Repository
 {
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         bool readOnly; string nullText = ""; bool locked;
         public RepositoryItem() { Appearance.Changed += (s, e) => OnPropertiesChanged(); }
         /// <summary>Raised when an editor of this item turns its value into display text.</summary>

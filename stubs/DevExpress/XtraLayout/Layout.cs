@@ -45,7 +45,7 @@ namespace DevExpress.XtraLayout
     public class RowDefinition { public RowDefinition() { } public RowDefinition(double height, System.Windows.Forms.SizeType type) { Height = height; SizeType = type; } public double Height { get; set; } public System.Windows.Forms.SizeType SizeType { get; set; } }
 
     /// <summary>Base of layout items: a name, text, bounds and visibility.</summary>
-    public abstract class BaseLayoutItem : Component
+    public abstract class BaseLayoutItem : Component, ISupportInitialize
     {
         string text; LayoutVisibility visibility; Point location; Size size;
         public LayoutGroup Parent { get; internal set; }
@@ -217,6 +217,8 @@ namespace DevExpress.XtraLayout
         public LayoutControlItem AddItem(string text, Control control) => Root.AddItem(text, control);
         protected override void OnResize(EventArgs e) { base.OnResize(e); LayoutItems(); }
         protected override void OnControlAdded(ControlEventArgs e) { base.OnControlAdded(e); }
+        readonly Dictionary<LayoutGroup, Rectangle> groupBounds = new Dictionary<LayoutGroup, Rectangle>();
+        Rectangle GroupBounds(LayoutGroup g) => groupBounds.TryGetValue(g, out var r) ? r : Rectangle.Empty;
         /// <summary>Places every item: at its own bounds when it has a size, else stacked under the previous one.</summary>
         internal void LayoutItems()
         {
@@ -246,7 +248,7 @@ namespace DevExpress.XtraLayout
                     r = new Rectangle(x1, inner.Y + item.Location.Y, x2 - x1, lastRow ? Math.Max(item.Size.Height, inner.Bottom - inner.Y - item.Location.Y) : item.Size.Height);
                 }
                 else { int h = item is LayoutControlItem lci && lci.Control != null ? Math.Max(lci.Control.Height, 24) + 4 : 26; r = new Rectangle(inner.X, y, inner.Width, h); y += h; }
-                if (item is LayoutGroup sub) LayoutGroup(sub, r);
+                if (item is LayoutGroup sub) { groupBounds[sub] = r; LayoutGroup(sub, r); }
                 else if (item is LayoutControlItem ci && ci.Control != null)
                 {
                     var c = ci.Control;
@@ -262,6 +264,9 @@ namespace DevExpress.XtraLayout
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
+            // a bordered group shows its caption above its items
+            foreach (var g in Items.OfType<LayoutGroup>().Where(g => g.Visible && g.GroupBordersVisible && g.TextVisible && !string.IsNullOrEmpty(g.Text) && GroupBounds(g) is { IsEmpty: false }))
+                TextRenderer.DrawText(e.Graphics, g.Text, new Font(Font, FontStyle.Bold), new Rectangle(GroupBounds(g).X + 2, GroupBounds(g).Y + 2, GroupBounds(g).Width, Font.Height + 4), ForeColor, TextFormatFlags.Left);
             foreach (var ci in Items.OfType<LayoutControlItem>().Where(i => i.Visible && i.TextVisible && !string.IsNullOrEmpty(i.Text) && i.Control != null))
             {
                 var c = ci.Control;
