@@ -28,6 +28,8 @@ namespace Microsoft.Web.WebView2.Core
 
         public string Source { get; private set; } = "about:blank";
 
+        public CoreWebView2Settings Settings { get; } = new CoreWebView2Settings();
+
         /// <summary>The text of the page last loaded.</summary>
         internal string DocumentText { get; private set; } = "";
 

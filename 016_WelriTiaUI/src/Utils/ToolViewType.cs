@@ -22,6 +22,7 @@ namespace WelriTia.UI.Utils
         DebugWatch,
         DebugCallStack,
         DebugCallTree,
+        DaxPackageManager,
     }
 
     /// <summary>Where a floating toolbar stands, as saved with the bar layout.</summary>

@@ -10,13 +10,14 @@ namespace WelriTia;
 /// loaded model and the perspective and culture the explorer currently shows. Created by the main
 /// form's constructor before any service is resolved.
 /// </summary>
-internal class App : UI.IUiApp
+internal partial class App : UI.IUiApp
 {
     private readonly Main main;
 
     public App(Main main)
     {
         this.main = main;
+        Instance = this;
         SharedApp.Init(this);
     }
 

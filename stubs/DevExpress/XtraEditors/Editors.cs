@@ -460,7 +460,7 @@ namespace DevExpress.XtraEditors
         public SuperToolTip SuperTip { get; set; }
         public DevExpress.XtraEditors.Controls.BorderStyles ButtonStyle { get; set; }
         public PaintStyles PaintStyle { get; set; }
-        public ShowFocusRectangle ShowFocusRectangle { get; set; }
+        public DefaultBoolean ShowFocusRectangle { get; set; }
         public bool AutoWidthInLayoutControl { get; set; }
         public object StyleController { get; set; }
         /// <summary>The size that fits the caption and image.</summary>
@@ -502,6 +502,8 @@ namespace DevExpress.XtraEditors
     public class LabelControl : Label
     {
         public LabelControl() { AutoSize = true; }
+        BorderStyles borderStyle;
+        public new BorderStyles BorderStyle { get => borderStyle; set { borderStyle = value; base.BorderStyle = value is BorderStyles.NoBorder or BorderStyles.Default ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; } }
         public LabelControlAppearanceObject Appearance { get; } = new LabelControlAppearanceObject();
         public AppearanceObject AppearanceHovered { get; } = new AppearanceObject();
         public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
@@ -588,8 +590,10 @@ namespace DevExpress.XtraEditors
     public delegate void OpenLinkEventHandler(object sender, OpenLinkEventArgs e);
 
     /// <summary>A panel with a border style and appearance.</summary>
-    public class PanelControl : Panel
+    public class PanelControl : Panel, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public PanelControl() { }
         BorderStyles borderStyle;
         public new BorderStyles BorderStyle { get => borderStyle; set { borderStyle = value; base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; } }
@@ -625,12 +629,21 @@ namespace DevExpress.XtraEditors
     /// <summary>Two panels split by a movable bar, over a SplitContainer.</summary>
     public class SplitContainerControl : SplitContainer
     {
-        public bool Collapsed { get => collapsedState; set { collapsedState = value; (CollapsePanel == SplitCollapsePanel.Panel1 ? Panel1 : Panel2).Visible = !value; } }
+        public bool Collapsed { get => collapsedState; set { collapsedState = value; (CollapsePanel == SplitCollapsePanel.Panel1 ? base.Panel1 : base.Panel2).Visible = !value; } }
         private bool collapsedState;
         public SplitCollapsePanel CollapsePanel { get; set; } = SplitCollapsePanel.Panel2;
         SplitPanelVisibility panelVisibility;
-        public SplitContainerControl() { }
-        public SplitterPanel Panel1Ex => Panel1;
+        public SplitContainerControl()
+        {
+            Panel1 = new SplitGroupPanel { Dock = DockStyle.Fill, BorderStyle = BorderStyles.NoBorder };
+            Panel2 = new SplitGroupPanel { Dock = DockStyle.Fill, BorderStyle = BorderStyles.NoBorder };
+            base.Panel1.Controls.Add(Panel1);
+            base.Panel2.Controls.Add(Panel2);
+        }
+        /// <summary>The suite's panels (each fills its side of the split).</summary>
+        public new SplitGroupPanel Panel1 { get; }
+        public new SplitGroupPanel Panel2 { get; }
+        public SplitterPanel Panel1Ex => base.Panel1;
         public bool Horizontal { get => Orientation == Orientation.Vertical; set => Orientation = value ? Orientation.Vertical : Orientation.Horizontal; }
         public int SplitterPosition { get => SplitterDistance; set { if (value > 0) try { SplitterDistance = value; } catch (InvalidOperationException) { } } }
         public SplitPanelVisibility PanelVisibility { get => panelVisibility; set { panelVisibility = value; Panel1Collapsed = value == SplitPanelVisibility.Panel2; Panel2Collapsed = value == SplitPanelVisibility.Panel1; } }
@@ -639,7 +652,7 @@ namespace DevExpress.XtraEditors
         public bool IsSplitterFixed2 { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel(null);
-        public bool ShowSplitGlyph { get; set; }
+        public DefaultBoolean ShowSplitGlyph { get; set; }
         public DefaultBoolean ShowSplitGlyph2 { get; set; }
         public event EventHandler SplitterPositionChanged { add => SplitterMoved += (s, e) => value(s, e); remove { } }
     }
@@ -680,9 +693,14 @@ namespace DevExpress.XtraEditors
     public interface ISearchControlClient { void ApplyFindFilter(string text); }
 
     /// <summary>Shows an HTML template's text content.</summary>
-    public class HtmlContentControl : XtraScrollableControl
+    public class HtmlContentControl : XtraScrollableControl, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public Utils.Html.HtmlTemplate HtmlTemplate { get; } = new Utils.Html.HtmlTemplate();
+        public DefaultBoolean AllowContentSelection { get; set; }
+        /// <summary>Raised when the selected text changes (the stand-in paints the text only, so nothing is ever selected).</summary>
+        public event EventHandler SelectedTextChanged { add { } remove { } }
         public object DataContext { get; set; }
         public event EventHandler<Utils.Html.HtmlElementMouseEventArgs> ElementMouseClick;
         public Utils.Html.DxHtmlElement FindElementById(string id) => null;

@@ -11,8 +11,10 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.Repository
 {
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         bool readOnly; string nullText = ""; bool locked;
         public RepositoryItem() { Appearance.Changed += (s, e) => OnPropertiesChanged(); }
         /// <summary>Raised when an editor of this item turns its value into display text.</summary>
@@ -219,6 +221,7 @@ namespace DevExpress.XtraEditors.Repository
     }
     public class RepositoryItemCheckEdit : RepositoryItem
     {
+        public bool AutoWidth { get; set; }
         public DevExpress.XtraEditors.Controls.StyleIndeterminate NullStyle { get; set; }
         string caption = ""; bool allowGrayed;
         public override string EditorTypeName => "CheckEdit";
@@ -284,6 +287,8 @@ namespace DevExpress.XtraEditors.Repository
     }
     public class RepositoryItemPictureEdit : RepositoryItem
     {
+        /// <summary>The image shown when the value is no image.</summary>
+        public ImageOptions ErrorImageOptions { get; } = new ImageOptions();
         public PictureSizeMode SizeMode { get; set; }
         public bool ShowMenu { get; set; }
         public bool AllowZoom2 { get; set; }

@@ -22,7 +22,7 @@ namespace DevExpress.XtraGrid
     public class ViewRepositoryCollection : Collection<Views.Base.BaseView> { public void AddRange(Views.Base.BaseView[] v) { foreach (var i in v) Add(i); } }
 
     /// <summary>Hosts its MainView; the view shows the data source's rows.</summary>
-    public class GridControl : DevExpress.XtraEditors.BaseControl, ISupportInitialize
+    public partial class GridControl : DevExpress.XtraEditors.BaseControl, ISupportInitialize
     {
         public bool UseDisabledStatePainter { get; set; } = true;
         BaseView mainView; object dataSource;

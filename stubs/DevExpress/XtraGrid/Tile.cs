@@ -27,7 +27,7 @@ namespace DevExpress.XtraGrid.Views.Tile
         public VertAlignment VerticalContentAlignment { get; set; }
     }
     public class TileViewOptionsBehavior { public bool AllowMousePanning { get; set; } public bool ReadOnly { get; set; } public bool Editable { get; set; } = true; }
-    public class TileViewOptionsHtmlTemplate { public bool AllowContentSelection { get; set; } public bool ItemAutoHeight { get; set; } }
+    public class TileViewOptionsHtmlTemplate { public DefaultBoolean AllowContentSelection { get; set; } public bool ItemAutoHeight { get; set; } }
     public class TileViewCustomItemTemplateEventArgs : EventArgs
     {
         public TileViewCustomItemTemplateEventArgs(int rowHandle, HtmlTemplate template) { RowHandle = rowHandle; Template = template; }

@@ -13,7 +13,7 @@ using WelriTia.Shared.ViewModels.DaxOptimizer;
 using WelriTia.TOMWrapper;
 using WelriTia.UI.DxExtensions;
 using WelriTia.UI.Extensions;
-using WelriTia.UI.Properties;
+using WelriTia.Properties;
 using WelriTia.UI.Resources;
 using WelriTia.UI.Services;
 

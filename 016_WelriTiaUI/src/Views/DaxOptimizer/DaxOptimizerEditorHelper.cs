@@ -74,9 +74,9 @@ internal static class DaxOptimizerEditorHelper
         {
             existingExpression = objectAnalysis.ObjectType switch
             {
-                ObjectType.KpiStatus => measure.KpiStatusExpression?.Expression,
-                ObjectType.KpiTarget => measure.KpiTargetExpression?.Expression,
-                ObjectType.KpiTrend => measure.KpiTrendExpression?.Expression,
+                ObjectType.KpiStatusExpression => measure.KpiStatusExpression?.Expression,
+                ObjectType.KpiTargetExpression => measure.KpiTargetExpression?.Expression,
+                ObjectType.KpiTrendExpression => measure.KpiTrendExpression?.Expression,
                 _ => measure.MeasureExpression.Expression
             };
         }
@@ -103,7 +103,7 @@ internal static class DaxOptimizerEditorHelper
 
         daxEditor.scintilla.IndicatorCurrent = LastColorIndex;
 
-        foreach (var syntaxNode in objectAnalysis.SyntaxTree.Bfs().Where(n => n.Type == SyntaxNodeType.FunctionInvocation))
+        foreach (var syntaxNode in objectAnalysis.SyntaxTree.Bfs().Where(n => n.Type == SyntaxNodeType.FunctionNode))
         {
             // Nodes without character positions cannot be placed in the text and are skipped.
             if (syntaxNode.FromChar.HasValue && syntaxNode.ToChar.HasValue)
