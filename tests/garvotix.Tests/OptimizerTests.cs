@@ -63,11 +63,18 @@ public class OptimizerTests
         return port;
     }
 
-    private static void Pump(Func<bool> done)
+    private static void Pump(Func<bool> done, Func<string> state = null)
     {
         var until = DateTime.Now.AddSeconds(20);
         while (!done() && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
-        Assert.True(done());
+        Assert.True(done(), state?.Invoke());
+    }
+
+    /// <summary>Waits for the view's work, running the UI thread's messages (its awaits continue there).</summary>
+    private static void Run(Task task)
+    {
+        Pump(() => task.IsCompleted);
+        task.GetAwaiter().GetResult();
     }
 
     private static void WritePackage(string folder, string version, string tmdl)
@@ -86,7 +93,7 @@ public class OptimizerTests
         Directory.CreateDirectory(packages);
         WritePackage(packages, "1.0.0", "createOrReplace\n\tfunction 'Lib.Math.Add' = (a, b) => a + b\n");
         WritePackage(packages, "1.1.0", "createOrReplace\n\tfunction 'Lib.Math.Add' = (a, b) => b + a\n\tfunction 'Lib.Math.Neg' = (a) => -a\n");
-        using var registry = new DaxLibRegistry.RegistryServer(packages, port);
+        using var registry = new global::DaxLibRegistry.RegistryServer(packages, port);
         registry.Start();
         Environment.SetEnvironmentVariable(DaxPackageManagerService.RegistryUrlVariable, registry.BaseAddress.ToString());
         try
@@ -94,26 +101,29 @@ public class OptimizerTests
             using var driver = new ViewDriver(s => s.AddSingleton<IDaxPackageManagerService>(new DaxPackageManagerService(new DaxPackageCacheService(Path.Combine(packages, "cache")))));
             driver.Model.ModelManager.OpenFromFile(driver.Model.WriteBim(), true);
             var model = driver.Model.ModelManager.ModelHandler.Model;
-            using var view = new DaxPackageManagerView();
+            using var form = new Form();
+            using var view = new DaxPackageManagerView { Dock = DockStyle.Fill };
+            form.Controls.Add(view);
             view.RegisterView();
-            view.CreateControl();
-            Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1);
-            Pump(() => view.DetailsLoading.IsCompleted && view.SelectedVersion != null);
+            form.Show();
+            Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1, () => view.Loading.Status + " " + view.Packages.Count + " " + view.ErrorText);
+            Pump(() => view.DetailsLoading.IsCompleted && view.SelectedVersion != null, () => view.DetailsLoading.Status + " " + view.DetailsLoading.Exception + " " + view.ErrorText);
             Assert.Equal("1.1.0", view.SelectedVersion.ToNormalizedString());
 
             // The model is at compatibility level 1600: a package's functions need 1702, so nothing installs.
             Assert.False(view.Packages[0].UdfCompatible);
-            view.InstallSelectedAsync().Wait();
+            Run(view.InstallSelectedAsync());
             Assert.Empty(model.Functions);
 
             model.Database.CompatibilityLevel = 1702;
             view.Reload();
             Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1 && view.Packages[0].UdfCompatible);
             Pump(() => view.DetailsLoading.IsCompleted && view.SelectedVersion != null);
-            var install = view.InstallSelectedAsync();
-            Pump(() => install.IsCompleted);
+            Run(view.InstallSelectedAsync());
             Assert.Equal(new[] { "Lib.Math.Add", "Lib.Math.Neg" }, model.Functions.Select(f => f.Name));
 
+            Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1 && view.Packages[0].IsInstalled);
+            Assert.Equal("1.1.0", view.Packages[0].InstalledVersion);
             view.RemoveSelected();
             Assert.Empty(model.Functions);
         }
@@ -125,9 +135,9 @@ public class OptimizerTests
     }
 
     [Fact]
-    public async Task Dax_optimizer_connects_refuses_an_upload_without_a_contract_then_uploads_and_shows_the_analysis()
+    public void Dax_optimizer_connects_refuses_an_upload_without_a_contract_then_uploads_and_shows_the_analysis()
     {
-        using var stand = new DaxOptimizerService.ServiceStandIn(FreePort());
+        using var stand = new global::DaxOptimizerService.ServiceStandIn(FreePort());
         stand.AddAccount("analyst@example.com", "client:1", "s3cret");
         stand.Start();
         DaxOptimizerEnvironment.Default.ServiceUri = stand.LicensingUri;
@@ -136,7 +146,9 @@ public class OptimizerTests
             s.AddSingleton<IPolicies>(new Policies(new NoPolicies()));
             s.AddSingleton<IVertiPaqAnalyzerService>(p => new VertiPaqAnalyzerService(p.GetRequiredService<IModelManagerService>(), null,
                 p.GetRequiredService<ISimpleMessageDialogService>(), p.GetRequiredService<IPreferencesProvider>(), new Product()));
-            s.AddSingleton<IDaxOptimizerService, WelriTia.Shared.Services.DaxOptimizer.DaxOptimizerService>();
+            s.AddSingleton<IDaxOptimizerService>(p => new WelriTia.Shared.Services.DaxOptimizer.DaxOptimizerService(p.GetRequiredService<IModelHandlerProvider>(),
+                p.GetRequiredService<IVertiPaqAnalyzerService>(), p.GetRequiredService<IPreferencesProvider>(), p.GetRequiredService<IPolicies>(),
+                p.GetRequiredService<ITelemetry>(), null, p.GetRequiredService<ISimpleMessageDialogService>()));
         });
         driver.Model.Dialog.Current.DaxOptimizer.ObfuscationDictionaryDirectory = Path.Combine(driver.Model.Folder, "dict");
         var server = Path.Combine(driver.Model.Folder, "server");
@@ -156,18 +168,18 @@ public class OptimizerTests
         using var view = new DaxOptimizerView();
         view.RegisterView();
         Assert.False(view.ShowsModelPage);
-        await view.ConnectAsync(false);
+        Run(view.ConnectAsync(false));
         Assert.True(view.ShowsModelPage);
         Assert.Equal("My workspace", view.ViewModel.Workspace.Name);
 
         // Unpaid: no contract, so the upload is refused with the reason.
-        await view.UploadAsync();
+        Run(view.UploadAsync());
         Assert.Contains(nameof(WelriTia.UI.Resources.Strings.DaxOptimizerCannotUpload), driver.Model.Dialog.Shown);
         Assert.Null(view.ViewModel.Model);
 
         stand.GrantContract("analyst@example.com", null);
-        await view.ConnectAsync(false);
-        await view.UploadAsync();
+        Run(view.ConnectAsync(false));
+        Run(view.UploadAsync());
         Assert.Equal("Sales", view.ViewModel.Model.Name);
         Assert.Equal(VersionStatus.Analyzed, view.ViewModel.VersionStatus);
         Assert.Equal(new[] { "Products", "Total" }, view.ViewModel.Data.Measures.Select(m => m.MeasureName).OrderBy(n => n));

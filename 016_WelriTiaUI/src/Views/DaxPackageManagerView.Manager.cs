@@ -103,6 +103,9 @@ namespace WelriTia.UI.Views
         internal Task Loading { get; private set; } = Task.CompletedTask;
         internal Task DetailsLoading { get; private set; } = Task.CompletedTask;
 
+        /// <summary>The error the view shows last (empty while none is shown).</summary>
+        internal string ErrorText => flyoutPanel_Error.IsPopupOpen ? labelControl_Error.Text : "";
+
         private ITabularModelHandler? Handler => modelHandlerProvider.ModelHandler;
         private int CompatibilityLevel => Handler?.Model.Database.CompatibilityLevel ?? 0;
 
@@ -229,6 +232,8 @@ namespace WelriTia.UI.Views
                 foreach (var v in versions) comboBoxEdit_Version.Properties.Items.Add(v.ToNormalizedString());
                 var preselect = info.LatestVersion ?? info.Version;
                 comboBoxEdit_Version.SelectedIndex = Math.Max(0, versions.ToList().FindIndex(v => v.ToNormalizedString() == preselect));
+                // The same version picked again raises no change: the button still follows the package shown.
+                UpdateInstallButton();
             }
             catch (OperationCanceledException) { }
             catch (Exception ex)

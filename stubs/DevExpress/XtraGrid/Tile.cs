@@ -72,6 +72,7 @@ namespace DevExpress.XtraGrid.Views.Tile
             for (int i = 0; i < binding.Count; i++) list.Items.Add(i);
             list.EndUpdate();
             RaiseDataSourceChanged();
+            GridControl?.RaiseDataSourceChanged();
         }
         string TileText(int rowHandle)
         {
