@@ -169,7 +169,7 @@ namespace WelriTia.UI.Views
                             info.LatestMetadata = await packageManager.GetMetadataAsync(key.PackageId, latest, cancellationToken);
                             if (latest == key.Version) info.InstalledMetadata = info.LatestMetadata;
                         }
-                        catch (Exception ex) when (ex is not OperationCanceledException)
+                        catch (Exception ex) when (!cancellationToken.IsCancellationRequested)
                         {
                             // The package is still listed as installed; only its newest version is unknown.
                             ShowError(string.Format(Strings.DaxPackageManager_FailedToCheckForUpdates, ex.Message));
@@ -181,7 +181,7 @@ namespace WelriTia.UI.Views
                 gridControl_Packages.DataSource = items;
                 roundButton_UpdateAll.Enabled = tab == PackageTab.Updates && Handler != null && items.Any(i => i.HasUpdate && i.UdfCompatible);
             }
-            catch (OperationCanceledException) { }
+            catch (Exception) when (cancellationToken.IsCancellationRequested) { }
             catch (Exception ex)
             {
                 gridControl_Packages.DataSource = new List<DaxLibInfo>();
@@ -235,7 +235,7 @@ namespace WelriTia.UI.Views
                 // The same version picked again raises no change: the button still follows the package shown.
                 UpdateInstallButton();
             }
-            catch (OperationCanceledException) { }
+            catch (Exception) when (cancellationToken.IsCancellationRequested) { }
             catch (Exception ex)
             {
                 ShowError(string.Format(Strings.DaxPackageManager_FailedToFetchPackageVersions, ex.Message));
@@ -268,13 +268,15 @@ namespace WelriTia.UI.Views
         {
             UpdateInstallButton();
             if (selected == null || SelectedVersion is not { } version) return;
+            // A request given up (another package or version shown) may end in any exception here.
+            var cancellationToken = detailLoading?.Token ?? default;
             try
             {
-                var metadata = await packageManager.GetMetadataAsync(PackageId.Parse(selected.PackageId), version, detailLoading?.Token ?? default);
+                var metadata = await packageManager.GetMetadataAsync(PackageId.Parse(selected.PackageId), version, cancellationToken);
                 if (selected?.PackageId == metadata.PackageId.ToString() && SelectedVersion == version)
                     htmlContentControl_PackageDetails.DataContext = new DaxLibDetails(metadata);
             }
-            catch (OperationCanceledException) { }
+            catch (Exception) when (cancellationToken.IsCancellationRequested) { }
             catch (Exception ex)
             {
                 ShowError(string.Format(Strings.DaxPackageManager_FailedToDownloadPackageDetails, ex.Message));
