@@ -201,8 +201,9 @@ namespace WelriTia.UI.Views
                 Label(DesignerStrings.DaxOptimizerView_barVersionSelector_Caption), barVersionSelector,
                 btnUpload, barStatus]);
 
-            lblWelcome = new HyperlinkLabelControl { Text = DesignerStrings.DaxOptimizerView_lblWelcome_Text, Dock = DockStyle.Top, AutoSizeMode = LabelAutoSizeMode.Vertical, Padding = new Padding(8) };
-            lblFreeRedemption = new HyperlinkLabelControl { Text = DesignerStrings.DaxOptimizerView_lblFreeRedemption_Text, Dock = DockStyle.Top, AutoSizeMode = LabelAutoSizeMode.Vertical, Padding = new Padding(8) };
+            lblWelcome = new HyperlinkLabelControl { Text = DesignerStrings.DaxOptimizerView_lblWelcome_Text, Dock = DockStyle.Top, AutoSizeMode = LabelAutoSizeMode.None, Height = 190, Padding = new Padding(8) };
+            lblFreeRedemption = new HyperlinkLabelControl { Text = DesignerStrings.DaxOptimizerView_lblFreeRedemption_Text, Dock = DockStyle.Top, AutoSizeMode = LabelAutoSizeMode.None, Height = 70, Padding = new Padding(8) };
+            lblWelcome.Appearance.TextOptions.WordWrap = lblFreeRedemption.Appearance.TextOptions.WordWrap = DevExpress.Utils.WordWrap.Wrap;
             lblWelcome.HyperlinkClick += Welcome_HyperlinkClick;
             lblFreeRedemption.HyperlinkClick += Welcome_HyperlinkClick;
             pageWelcome = new PanelControl { Dock = DockStyle.Fill, Text = DesignerStrings.DaxOptimizerView_pageWelcome_Caption };
