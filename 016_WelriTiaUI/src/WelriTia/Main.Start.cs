@@ -197,6 +197,7 @@ namespace WelriTia
             LinkPreferencesCommands();
             LinkPropertyGridCommands();
             LinkDiagramCommands();
+            LinkOptimizerCommands();
         }
     }
 }

@@ -462,7 +462,7 @@ namespace DevExpress.XtraEditors
         public SuperToolTip SuperTip { get; set; }
         public DevExpress.XtraEditors.Controls.BorderStyles ButtonStyle { get; set; }
         public PaintStyles PaintStyle { get; set; }
-        public ShowFocusRectangle ShowFocusRectangle { get; set; }
+        public DefaultBoolean ShowFocusRectangle { get; set; }
         public bool AutoWidthInLayoutControl { get; set; }
         public object StyleController { get; set; }
         /// <summary>The size that fits the caption and image.</summary>
@@ -504,6 +504,8 @@ namespace DevExpress.XtraEditors
     public class LabelControl : Label
     {
         public LabelControl() { AutoSize = true; }
+        BorderStyles borderStyle;
+        public new BorderStyles BorderStyle { get => borderStyle; set { borderStyle = value; base.BorderStyle = value is BorderStyles.NoBorder or BorderStyles.Default ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; } }
         public LabelControlAppearanceObject Appearance { get; } = new LabelControlAppearanceObject();
         public AppearanceObject AppearanceHovered { get; } = new AppearanceObject();
         public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
@@ -646,7 +648,7 @@ namespace DevExpress.XtraEditors
         public bool IsSplitterFixed2 { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel(null);
-        public bool ShowSplitGlyph { get; set; }
+        public DefaultBoolean ShowSplitGlyph { get; set; }
         public DefaultBoolean ShowSplitGlyph2 { get; set; }
         public event EventHandler SplitterPositionChanged { add => SplitterMoved += (s, e) => value(s, e); remove { } }
     }
@@ -687,9 +689,14 @@ namespace DevExpress.XtraEditors
     public interface ISearchControlClient { void ApplyFindFilter(string text); }
 
     /// <summary>Shows an HTML template's text content.</summary>
-    public class HtmlContentControl : XtraScrollableControl
+    public class HtmlContentControl : XtraScrollableControl, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public Utils.Html.HtmlTemplate HtmlTemplate { get; } = new Utils.Html.HtmlTemplate();
+        public DefaultBoolean AllowContentSelection { get; set; }
+        /// <summary>Raised when the selected text changes (the stand-in paints the text only, so nothing is ever selected).</summary>
+        public event EventHandler SelectedTextChanged { add { } remove { } }
         public object DataContext { get; set; }
         public event EventHandler<Utils.Html.HtmlElementMouseEventArgs> ElementMouseClick;
         public Utils.Html.DxHtmlElement FindElementById(string id) => null;

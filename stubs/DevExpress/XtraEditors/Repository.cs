@@ -219,6 +219,7 @@ namespace DevExpress.XtraEditors.Repository
     }
     public class RepositoryItemCheckEdit : RepositoryItem
     {
+        public bool AutoWidth { get; set; }
         public DevExpress.XtraEditors.Controls.StyleIndeterminate NullStyle { get; set; }
         string caption = ""; bool allowGrayed;
         public override string EditorTypeName => "CheckEdit";
@@ -284,6 +285,8 @@ namespace DevExpress.XtraEditors.Repository
     }
     public class RepositoryItemPictureEdit : RepositoryItem
     {
+        /// <summary>The image shown when the value is no image.</summary>
+        public ImageOptions ErrorImageOptions { get; } = new ImageOptions();
         public PictureSizeMode SizeMode { get; set; }
         public bool ShowMenu { get; set; }
         public bool AllowZoom2 { get; set; }
