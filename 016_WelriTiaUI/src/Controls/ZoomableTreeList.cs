@@ -15,11 +15,6 @@ namespace WelriTia.UI.DxExtensions
         /// <summary>Space around the text of a cell (-1 sides keep the default).</summary>
         public Padding CellTextPadding { get; set; } = new Padding(-1);
 
-        /// <summary>Whether a wheel scroll the tree can't take further goes on to its parent.</summary>
-        public bool SendScrollToParent { get; set; }
-
-        /// <summary>Whether Left/Right collapse and expand the focused node.</summary>
-        public bool UseArrowsForExpandCollapse { get; set; }
         private int zoomFactor;
 
         /// <summary>The font size steps the user zoomed by (Ctrl+wheel); ZoomFactorChanged follows each change.</summary>
