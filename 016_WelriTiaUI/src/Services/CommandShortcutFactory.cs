@@ -25,7 +25,7 @@ namespace WelriTia.UI.Services
             // (view does not build yet) [typeof(PivotGridView)] = CommandShortcutScope.PivotGrid,
             // (view does not build yet) [typeof(CsharpScriptView)] = CommandShortcutScope.CsScript,
             // (view does not build yet) [typeof(DaxScriptView)] = CommandShortcutScope.DaxScript,
-            // (view does not build yet) [typeof(DaxQueryView)] = CommandShortcutScope.DaxQuery
+            [typeof(DaxQueryView)] = CommandShortcutScope.DaxQuery
         }.ToImmutableDictionary();
 
         private static readonly ImmutableArray<string> GlobalEditActions = [Main.EDIT_CUT, Main.EDIT_COPY, Main.EDIT_PASTE, Main.EDIT_DELETE, Main.EDIT_SELECTALL, Main.EDIT_UNDO, Main.EDIT_REDO];

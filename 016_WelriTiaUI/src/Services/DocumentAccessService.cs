@@ -100,11 +100,11 @@ namespace WelriTia.UI.Services
                 new OpenDocumentMessage(m.MessageType, m.Message, m.Line, m.Column, m.FromChar, m.ToChar, m.IsServerError)).ToList());
         }
 
-        // OpenDocumentAsync<CsharpScriptView> / <DaxQueryView> once those views build; until then the view service
-        // refuses both kinds (CanCreate... is false) and the caller is told so (null).
+        // OpenDocumentAsync<CsharpScriptView> once that view builds; until then the view service
+        // refuses the kind (CanCreate... is false) and the caller is told so (null).
         public Task<int?> OpenCSharpScriptDocumentAsync(string title, string content) => Task.FromResult<int?>(null);
 
-        public Task<int?> OpenDaxQueryDocumentAsync(string title, string content) => Task.FromResult<int?>(null);
+        public Task<int?> OpenDaxQueryDocumentAsync(string title, string content) => OpenDocumentAsync<DaxQueryView>(viewService.CanCreateDaxQuery(), title, content);
 
         /// <summary>The script view a debug session opens (a DAX query document, see ViewFactory) is not an agent document.</summary>
         private bool IsDebugScriptView(BaseUIView view) => view is IDebugCodeView && view.Text == Strings.DebugCaption;

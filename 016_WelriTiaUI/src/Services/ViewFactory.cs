@@ -9,7 +9,5 @@ namespace WelriTia.UI.Services;
 /// </summary>
 internal class ViewFactory(IViewService viewService) : IViewFactory
 {
-    // viewService.New<DaxQueryView>(caption) once DaxQueryView builds.
-    public IDebugCodeView CreateDebugScriptView(string caption) =>
-        throw new NotSupportedException("The DAX query view a debug session shows its script in does not build yet.");
+    public IDebugCodeView CreateDebugScriptView(string caption) => viewService.New<DaxQueryView>(caption, true);
 }

@@ -18,13 +18,13 @@ namespace WelriTia.UI.Services
             [WorkDocumentType.DaxQuery, WorkDocumentType.DaxScript, WorkDocumentType.CSharpScript, WorkDocumentType.PivotGrid, WorkDocumentType.Diagram];
 
         /// <summary>Queries and pivot grids run against the server the model was loaded from.</summary>
-        // The document views (DaxQueryView, PivotGridView, DaxScriptView, DiagramView, CsharpScriptView) do not
-        // build yet: until they do, no document type can be created and their commands stay disabled.
-        // With its view: DaxQuery needs a server (modelHandlerProvider.ModelHandler?.Database?.Server != null),
-        // PivotGrid as DaxQuery, DaxScript and Diagram a loaded model, C# scripts nothing (they survive a model change).
+        // The document views PivotGridView, DaxScriptView, DiagramView, CsharpScriptView do not
+        // build yet: until they do, their document types can't be created and their commands stay disabled.
+        // With its view: PivotGrid needs a server as DaxQuery, DaxScript and Diagram a loaded model, C# scripts
+        // nothing (they survive a model change).
         private const bool DocumentViewsBuild = false;
-        public bool CanCreateDaxQuery() => DocumentViewsBuild && modelHandlerProvider.ModelHandler?.Database?.Server != null;
-        public bool CanCreatePivotGrid() => CanCreateDaxQuery();
+        public bool CanCreateDaxQuery() => modelHandlerProvider.ModelHandler?.Database?.Server != null;
+        public bool CanCreatePivotGrid() => DocumentViewsBuild && CanCreateDaxQuery();
         public bool CanCreateDaxScript() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
         public bool CanCreateDiagram() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
         public bool CanCreateCSharpScript() => DocumentViewsBuild;
@@ -38,10 +38,13 @@ namespace WelriTia.UI.Services
             _ => CanCreateCSharpScript()
         };
 
-        // DaxQuery => new DaxQueryView(), PivotGrid => new PivotGridView(), DaxScript => new DaxScriptView(),
+        // PivotGrid => new PivotGridView(), DaxScript => new DaxScriptView(),
         // Diagram => new DiagramView(), CSharpScript => new CsharpScriptView(): none of these views builds yet.
-        private static BaseUIView CreateView(WorkDocumentType type) =>
-            throw new NotSupportedException($"The {type} document view does not build yet.");
+        private static BaseUIView CreateView(WorkDocumentType type) => type switch
+        {
+            WorkDocumentType.DaxQuery => new DaxQueryView(),
+            _ => throw new NotSupportedException($"The {type} document view does not build yet.")
+        };
 
         /// <summary>Asks for a document file and opens it.</summary>
         public void Open()

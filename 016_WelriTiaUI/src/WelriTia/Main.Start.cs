@@ -183,6 +183,7 @@ namespace WelriTia
             UILinker.Link(EditDelete, es.Delete, es.CanDelete, edit: true);
             UILinker.Link(EditSelectAll, es.SelectAll, es.CanSelectAll, edit: true);
             LinkModelCommands();
+            LinkDaxQueryCommands();
         }
     }
 }

@@ -162,8 +162,10 @@ namespace DevExpress.Utils
     public class ImageCollectionImageOptions : ImageOptions { }
 
     /// <summary>A list of SVG images, reachable by index and by name.</summary>
-    public class SvgImageCollection : Component, IEnumerable<Svg.SvgImage>
+    public class SvgImageCollection : Component, IEnumerable<Svg.SvgImage>, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         readonly List<Svg.SvgImage> images = new();
         readonly List<string> names = new();
         public SvgImageCollection() { }

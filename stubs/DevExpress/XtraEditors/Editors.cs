@@ -711,9 +711,11 @@ namespace DevExpress.XtraEditors
     public enum ScrollUIMode { Default, Classic, Desktop, Touch, Fluent }
 
     /// <summary>A list box of arbitrary items over a WinForms ListBox.</summary>
-    public class BaseListBoxControl : ListBox
+    public class BaseListBoxControl : ListBox, System.ComponentModel.ISupportInitialize
     {
         public BaseListBoxControl() { IntegralHeight = false; }
+        public void BeginInit() { }
+        public void EndInit() { }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel(null);
         public BorderStyles BorderStyle2 { get; set; }
@@ -833,9 +835,11 @@ namespace DevExpress.XtraEditors
     public class QueryDisplayTextEventArgs : EventArgs { public QueryDisplayTextEventArgs(object value, string text) { EditValue = value; DisplayText = text; } public object EditValue { get; } public string DisplayText { get; set; } }
     public delegate void QueryDisplayTextEventHandler(object sender, QueryDisplayTextEventArgs e);
     /// <summary>The control a PopupContainerEdit shows in its drop-down.</summary>
-    public class PopupContainerControl : PanelControl
+    public class PopupContainerControl : PanelControl, System.ComponentModel.ISupportInitialize
     {
         public PopupContainerControl() { Visible = false; }
+        public void BeginInit() { }
+        public void EndInit() { }
         public PopupContainerEdit OwnerEdit { get; internal set; }
     }
 

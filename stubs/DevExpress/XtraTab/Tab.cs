@@ -24,8 +24,10 @@ namespace DevExpress.XtraTab
     public enum TabHeaderLocation { Top, Bottom, Left, Right }
     public enum ClosePageButtonShowMode { Default, InActiveTabPageHeader, InAllTabPageHeaders, InTabControlHeader }
     /// <summary>Tab pages; SelectedPageChanging can cancel a switch.</summary>
-    public class XtraTabControl : TabControl
+    public class XtraTabControl : TabControl, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public TabOrientation HeaderOrientation { get; set; }
         public bool UseDisabledStatePainter { get; set; } = true;
         XtraTabPage current;
