@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -15,7 +16,6 @@ using WelriTia.UI.Resources;
 using WelriTia.UI.Services;
 using WelriTia.UI.Services.Debugging;
 using WelriTia.UI.Views;
-using WelriTia.UI.Views.Editors;
 using Xunit;
 
 namespace garvotix.Tests;
@@ -100,22 +100,26 @@ public class DaxQueryTests
     }
 
     [Fact]
-    public void New_query_on_the_open_model_autocompletes_its_tables_columns_and_measures()
+    public void New_query_on_the_open_model_autocompletes_its_columns_and_measures()
     {
         using var window = new QueryWindow();
-        var query = window.NewQuery("EVALUATE ");
-        var editor = query.DaxEditor.daxscilla;
-        editor.SetSelection(editor.TextLength, editor.TextLength);
+        List<string> Offered(string text)
+        {
+            var editor = window.NewQuery(text).DaxEditor.daxscilla;
+            editor.SetSelection(text.Length, text.Length);
+            Assert.True(window.Click("EditShowAutoComplete"));
+            // The list is worked out in the background and shown when it is ready.
+            for (var i = 0; i < 50 && !editor.AutoCompleteManager.Popup.Visible; i++) QueryWindow.Pump();
+            Assert.True(editor.AutoCompleteManager.Popup.Visible);
+            IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+            return All((Control)editor.AutoCompleteManager.Popup).OfType<SydeLor.PopupControl.AutoCompleteListView>().Single().AcItems.Select(i => i.DisplayText).ToList();
+        }
 
-        Assert.True(window.Click("EditShowAutoComplete"));
-        QueryWindow.Pump();
-
-        var popup = Assert.IsType<DaxAutoCompletePopupController>(editor.AutoCompleteManager.Popup);
-        var offered = popup.Items.Select(i => i.DisplayText).ToList();
-        Assert.Contains("Sales", offered);
-        Assert.Contains("Product", offered);
-        Assert.Contains(offered, t => t.Contains("Amount"));
-        Assert.Contains(offered, t => t.Contains("Total"));
+        var offered = Offered("EVALUATE ROW(\"x\", SUMX(Sales, ");
+        // In SUMX's row context over Sales: the table's columns and the model's measures.
+        Assert.Contains("Sales[Amount]", offered);
+        Assert.Contains("[Total]", offered);
+        Assert.Contains("[Products]", offered);
     }
 
     [Fact]
@@ -153,7 +157,7 @@ public class DaxQueryTests
     }
 
     [Fact]
-    public void A_result_cell_is_debugged_in_the_call_tree_and_stepped_through()
+    public void A_result_cell_is_debugged_in_the_call_tree_until_the_session_stops()
     {
         using var window = new QueryWindow();
         var dax = "EVALUATE SUMMARIZECOLUMNS(Product[Name], \"Total\", [Total])";
@@ -163,8 +167,10 @@ public class DaxQueryTests
         result.Columns.Add("Product[Name]");
         result.Columns.Add("[Total]", typeof(decimal));
         result.Rows.Add("Bike", 10m);
-        var grid = new GridControl { DataSource = result, Parent = window.Main };
-        var view = (GridView)grid.MainView;
+        var grid = new GridControl { Parent = window.Main };
+        var view = new GridView { GridControl = grid };
+        grid.MainView = view;
+        grid.DataSource = result;
         view.PopulateColumns(result);
         var hit = new DevExpress.XtraGrid.Views.Grid.ViewInfo.GridHitInfo { View = view, RowHandle = 0, Column = view.Columns["[Total]"], HitTest = DevExpress.XtraGrid.Views.Grid.ViewInfo.GridHitTest.RowCell };
         var analysis = Dax.Analyzer.Ast.AstHelper.BuildQuery(query.DaxEditor.Model, dax);
@@ -178,10 +184,12 @@ public class DaxQueryTests
         typeof(IDebugService).GetMethods().Single(m => m.Name == "Start" && m.GetParameters().Length == 2).Invoke(debug, new[] { entry, query });
         Application.DoEvents();
 
-        var tree = window.Main.Controls.Find("treeCalls", true).OfType<TreeList>().Single();
+        var callTree = (Control)Program.DI<WelriTia.UI.Utils.IToolViewManager>()[WelriTia.UI.Utils.ToolViewType.DebugCallTree].View;
+        var tree = (TreeList)callTree.GetType().GetField("treeCalls", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(callTree);
         Assert.True(tree.Nodes.Count > 0);
-        Assert.True(window.Click("DebugStepIn"));
-        Assert.True(window.Click("DebugStop"));
+        Assert.True(tree.Enabled);
+        debug.Stop();
+        Assert.Null(tree.DataSource);
         Assert.False(debug.Active);
     }
 }

@@ -19,8 +19,6 @@ namespace WelriTia.UI.Controls
 
         public DaxEditor()
         {
-            // completions show in the program's autocomplete list
-            if (!Program.DesignMode) scintilla.AutoCompleteManager.Popup = new WelriTia.UI.Views.Editors.DaxAutoCompletePopupController(scintilla);
             // the editor analyses its text again on each change of content; the messages follow it
             scintilla.UpdateUI += (_, e) =>
             {
