@@ -18,13 +18,12 @@ namespace WelriTia.UI.Services
             [WorkDocumentType.DaxQuery, WorkDocumentType.DaxScript, WorkDocumentType.CSharpScript, WorkDocumentType.PivotGrid, WorkDocumentType.Diagram];
 
         /// <summary>Queries and pivot grids run against the server the model was loaded from.</summary>
-        // The document views DaxQueryView, DaxScriptView and CsharpScriptView do not build yet: until they do,
-        // their document types can't be created and their commands stay disabled (DiagramView and PivotGridView build).
-        // With its view: DaxQuery needs a server (modelHandlerProvider.ModelHandler?.Database?.Server != null),
-        // PivotGrid as DaxQuery, DaxScript and Diagram a loaded model, C# scripts nothing (they survive a model change).
+        // DaxScriptView exists nowhere: DAX script documents can't be created and their commands stay disabled.
+        // With its view: DaxQuery and PivotGrid need a server, DaxScript and Diagram a loaded model, C# scripts
+        // nothing (they survive a model change).
         private const bool DocumentViewsBuild = false;
-        public bool CanCreateDaxQuery() => DocumentViewsBuild && modelHandlerProvider.ModelHandler?.Database?.Server != null;
-        public bool CanCreatePivotGrid() => modelHandlerProvider.ModelHandler?.Database?.Server != null;
+        public bool CanCreateDaxQuery() => modelHandlerProvider.ModelHandler?.Database?.Server != null;
+        public bool CanCreatePivotGrid() => CanCreateDaxQuery();
         public bool CanCreateDaxScript() => DocumentViewsBuild && modelHandlerProvider.ModelHandler != null;
         public bool CanCreateDiagram() => modelHandlerProvider.ModelHandler != null;
         public bool CanCreateCSharpScript() => true;
@@ -38,9 +37,10 @@ namespace WelriTia.UI.Services
             _ => CanCreateCSharpScript()
         };
 
-        // DaxQuery => new DaxQueryView(), DaxScript => new DaxScriptView(): these views don't build yet.
+        // DaxScript => new DaxScriptView(): that view exists nowhere.
         private static BaseUIView CreateView(WorkDocumentType type) => type switch
         {
+            WorkDocumentType.DaxQuery => new DaxQueryView(),
             WorkDocumentType.CSharpScript => new CsharpScriptView(),
             WorkDocumentType.Diagram => new DiagramView(),
             WorkDocumentType.PivotGrid => new PivotGridView(),

@@ -198,6 +198,7 @@ namespace WelriTia
             LinkPropertyGridCommands();
             LinkDiagramCommands();
             LinkOptimizerCommands();
+            LinkDaxQueryCommands();
         }
     }
 }
