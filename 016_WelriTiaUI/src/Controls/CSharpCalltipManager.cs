@@ -92,9 +92,9 @@ namespace WelriTia.UI.Controls
         public void UpdateCalltipInfo()
         {
             var info = FindCall(scintilla.Text, scintilla.Position);
-            if (info != null && CalltipInfo?.Symbol != null && CalltipInfo.CalltipLocation == info.CalltipLocation)
+            if (info != null && CalltipInfo != null && CalltipInfo.CalltipLocation == info.CalltipLocation)
             {
-                // The same call: only the argument at the caret changes.
+                // The same call (its symbol kept, or still being looked up): only the argument at the caret changes.
                 CalltipInfo.CurrentParameterIndex = info.CurrentParameterIndex;
                 if (popup.Visible) popup.Invalidate();
                 return;

@@ -19,7 +19,9 @@ namespace WelriTia.UI
 
         private static Size Scale(Control owner, int width, int height)
         {
-            var factor = owner.DeviceDpi / 96f;
+            // The DPI of the owner's screen, read from its graphics (Mono's WinForms has no Control.DeviceDpi).
+            float factor;
+            using (var graphics = owner.CreateGraphics()) factor = graphics.DpiX / 96f;
             return new Size((int)(width * factor), (int)(height * factor));
         }
     }

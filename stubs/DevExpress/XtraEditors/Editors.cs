@@ -742,9 +742,11 @@ namespace DevExpress.XtraEditors
         public DefaultBoolean AllowHtmlDraw { get; set; }
     }
     /// <summary>A list of check boxes over a CheckedListBox; raises ItemCheck/ItemChecking.</summary>
-    public class CheckedListBoxControl : CheckedListBox
+    public class CheckedListBoxControl : CheckedListBox, ISupportInitialize
     {
         bool syncing;
+        public void BeginInit() { }
+        public void EndInit() { }
         public CheckedListBoxControl()
         {
             IntegralHeight = false; CheckOnClick = true;
@@ -813,13 +815,15 @@ namespace DevExpress.XtraEditors
             if (form == null || form.IsDisposed)
             {
                 form = new Popup.PopupContainerForm(this);
-                form.Deactivate += (s, e) => { if (!IsPopupOpen || !Properties.CloseOnLostFocus) return; var q = new CancelEventArgs(); QueryCloseUp?.Invoke(this, q); if (!q.Cancel) ClosePopup(); };
+                // A popup that leaves the focus in the edit does not lose it when the edit's own form is activated again.
+                form.Deactivate += (s, e) => { if (!IsPopupOpen || !Properties.CloseOnLostFocus || Form.ActiveForm != null && Form.ActiveForm == form.Owner && !Properties.FocusPopupControl) return; var q = new CancelEventArgs(); QueryCloseUp?.Invoke(this, q); if (!q.Cancel) ClosePopup(); };
             }
             var size = CalcPopupFormSize();
             c.OwnerEdit = this; c.Visible = true; c.Dock = DockStyle.Fill;
             if (c.Parent != form) form.Controls.Add(c);
             var owner = FindForm();
-            var at = Visible ? PointToScreen(new Point(0, Height)) : Cursor.Position;
+            // Below the edit, where its parent places it even while the edit itself is hidden.
+            var at = Parent != null ? Parent.PointToScreen(new Point(Left, Bottom)) : Cursor.Position;
             form.Bounds = new Rectangle(at, size);
             if (!form.Visible) { if (owner != null && form.Owner == null) form.Owner = owner; form.Show(); }
             if (Properties.FocusPopupControl) c.Focus(); else owner?.Activate();

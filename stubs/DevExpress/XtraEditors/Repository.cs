@@ -11,9 +11,11 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.Repository
 {
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
         bool readOnly; string nullText = ""; bool locked;
+        public void BeginInit() { }
+        public void EndInit() { }
         public RepositoryItem() { Appearance.Changed += (s, e) => OnPropertiesChanged(); }
         /// <summary>Raised when an editor of this item turns its value into display text.</summary>
         public event ConvertEditValueEventHandler FormatEditValue;

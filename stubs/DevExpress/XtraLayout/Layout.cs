@@ -45,7 +45,7 @@ namespace DevExpress.XtraLayout
     public class RowDefinition { public RowDefinition() { } public RowDefinition(double height, System.Windows.Forms.SizeType type) { Height = height; SizeType = type; } public double Height { get; set; } public System.Windows.Forms.SizeType SizeType { get; set; } }
 
     /// <summary>Base of layout items: a name, text, bounds and visibility.</summary>
-    public abstract class BaseLayoutItem : Component
+    public abstract class BaseLayoutItem : Component, ISupportInitialize
     {
         string text; LayoutVisibility visibility; Point location; Size size;
         public LayoutGroup Parent { get; internal set; }

@@ -31,7 +31,8 @@ namespace WelriTia.UI.Views.Editors
             listBox = new ListBoxControl { Dock = DockStyle.Fill, DisplayMember = nameof(CompletionItem.DisplayText) };
             listBox.DoubleClick += (s, e) => autoCompleter.Commit(SelectedItem);
             listBox.SelectedIndexChanged += (s, e) => ShowDescription();
-            standaloneBarDockControl1 = new StandaloneBarDockControl { Name = "standaloneBarDockControl1", Text = DesignerStrings.CSharpAutoCompletePopup_standaloneBarDockControl1_Text, Dock = DockStyle.Bottom, Height = 24 };
+            // The popup edit makes its list at least as wide as this tool bar.
+            standaloneBarDockControl1 = new StandaloneBarDockControl { Name = "standaloneBarDockControl1", Text = DesignerStrings.CSharpAutoCompletePopup_standaloneBarDockControl1_Text, Dock = DockStyle.Bottom, Height = 24, MinimumSize = new System.Drawing.Size(250, 24) };
             barManager = new BarManager { Form = this };
             barManager.DockControls.Add(standaloneBarDockControl1);
             bar1 = new Bar(barManager, DesignerStrings.CSharpAutoCompletePopup_bar1_Text) { DockStyle = BarDockStyle.Standalone, StandaloneBarDockControl = standaloneBarDockControl1 };
