@@ -85,7 +85,7 @@ public class CSharpScriptTests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
-            Assert.True(done(), "done in time");
+            Assert.True(done(), "done in time; shown: " + string.Join(" | ", Dialog.Shown) + " items: " + string.Join(",", Main.BarManager.Items.OfType<BarItem>().Where(i => i.Name?.StartsWith("Macro") == true).Select(i => i.Name + "=" + i.Caption)) + " status " + Get<IMacrosService>().Status + " n=" + Get<IMacrosService>().Macros.Count + " errors=" + string.Join(";", ((ScriptEngine)typeof(MacrosService).GetField("scriptEngine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Get<IMacrosService>())).MacroErrors ?? new List<string>()));
         }
 
         public void Dispose()
