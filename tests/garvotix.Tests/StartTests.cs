@@ -80,7 +80,7 @@ public class StartTests
         var failures = new List<string>();
         OnUiThread(() =>
         {
-            var provider = Program.BuildServices();
+            using var provider = Program.BuildServices();
             using var main = new Main();
             var registrations = new ServiceCollection();
             WelriTiaModule.ConfigureServices(registrations);
