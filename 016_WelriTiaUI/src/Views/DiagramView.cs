@@ -20,7 +20,6 @@ namespace WelriTia.UI.Views
     /// </summary>
     internal class DiagramView : BaseUIView, WelriTia.Shared.Services.Documents.IWorkDocumentView
     {
-        private static int lastSequenceId;
         private readonly IModelManagerService modelManager;
         private readonly IMessageDialogService messageDialogService;
         private string savePoint;
@@ -62,8 +61,6 @@ namespace WelriTia.UI.Views
         public bool ShouldSetSavePointAfterLoad() => true;
 
         public WelriTia.Shared.Services.Documents.WorkDocumentType Type => WelriTia.Shared.Services.Documents.WorkDocumentType.Diagram;
-
-        public int SequenceId { get; } = ++lastSequenceId;
 
         public bool IsDirty => Content != savePoint;
 

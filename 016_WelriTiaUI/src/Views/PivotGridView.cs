@@ -16,7 +16,6 @@ namespace WelriTia.UI.Views
     /// </summary>
     internal class PivotGridView : BaseUIView, WelriTia.Shared.Services.Documents.IWorkDocumentView
     {
-        private static int lastSequenceId;
         private string savePoint;
 
         public PivotGridView()
@@ -73,8 +72,6 @@ namespace WelriTia.UI.Views
         public bool ShouldSetSavePointAfterLoad() => true;
 
         public WelriTia.Shared.Services.Documents.WorkDocumentType Type => WelriTia.Shared.Services.Documents.WorkDocumentType.PivotGrid;
-
-        public int SequenceId { get; } = ++lastSequenceId;
 
         public bool IsDirty => Content != savePoint;
 

@@ -33,8 +33,6 @@ internal static partial class Program
         SplashScreenManager.ShowForm(typeof(WelriTiaSplashScreen));
 
         BuildServices();
-        // Telemetry masks the user's, machine's and domain's names (and each loaded model's names).
-        WelriTia.Shared.Services.SensitiveProcessor.AddSensitiveWords(Environment.UserName, Environment.MachineName, Environment.UserDomainName);
         var main = new WelriTia.Main();
 
         // The licence check runs while the main window opens; its outcome reaches the form through

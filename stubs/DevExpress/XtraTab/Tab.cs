@@ -26,8 +26,6 @@ namespace DevExpress.XtraTab
     /// <summary>Tab pages; SelectedPageChanging can cancel a switch.</summary>
     public partial class XtraTabControl : TabControl
     {
-        public void BeginInit() { }
-        public void EndInit() { }
         public TabOrientation HeaderOrientation { get; set; }
         public bool UseDisabledStatePainter { get; set; } = true;
         XtraTabPage current;
