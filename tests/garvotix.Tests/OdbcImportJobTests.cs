@@ -54,7 +54,14 @@ public class OdbcImportJobTests
             "CREATE TABLE dlg_customer (id integer PRIMARY KEY, name varchar(40)); " +
             "CREATE TABLE dlg_order (id integer PRIMARY KEY, customer_id integer, amount numeric(10,2))");
         // No message loop runs here: the dialog must not route the continuations of its reads to one.
+        // The switch is process-wide: the tests after this one (the start's among them) need it back.
         System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
+        try { await ImportAndDetectDrift(); }
+        finally { System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = true; }
+    }
+
+    private static async Task ImportAndDetectDrift()
+    {
         var handler = new TabularModelHandlerFactory().FromNewModel(1600, pbiDatasetModel: true, name: "Shop");
         var telemetry = new Telemetry(Path.GetTempPath(), true);
         var tableImport = new TableImportService(new Prefs(), telemetry, null);
