@@ -20,8 +20,6 @@ namespace WelriTia
         /// </summary>
         private void LinkDaxQueryCommands()
         {
-            // The work documents (the DAX query the first of them) open as documents of this window.
-            viewService.RegisterDocumentsHost(this);
             UILinker.Link(FileNewDaxQuery, () => viewService.New<DaxQueryView>(Strings.DaxQueryCaption), viewService.CanCreateDaxQuery);
             UILinker.Link(DaxQueryExecute, () => CurrentQuery.Execute(), () => CurrentQuery?.CanExecute() == true);
             UILinker.Link(DaxQueryExecuteFull, () => CurrentQuery.ExecuteFullQuery(), () => CurrentQuery?.CanExecuteFullQuery() == true);

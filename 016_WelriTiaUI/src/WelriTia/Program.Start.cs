@@ -23,6 +23,17 @@ internal static partial class Program
         return serviceProvider;
     }
 
+    /// <summary>
+    /// The main window as the start opens it: once it shows, the settings of WelriTia 2 are offered (once
+    /// per installation).
+    /// </summary>
+    internal static WelriTia.Main CreateMain()
+    {
+        var main = new WelriTia.Main();
+        main.Shown += (_, _) => main.OfferWelriTia2Settings();
+        return main;
+    }
+
     [STAThread]
     private static void Main()
     {
@@ -33,7 +44,7 @@ internal static partial class Program
         SplashScreenManager.ShowForm(typeof(WelriTiaSplashScreen));
 
         BuildServices();
-        var main = new WelriTia.Main();
+        var main = CreateMain();
 
         // The licence check runs while the main window opens; its outcome reaches the form through
         // IActivationFlow.ActivationStateChanged.
