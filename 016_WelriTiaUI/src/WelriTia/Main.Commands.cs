@@ -17,17 +17,17 @@ namespace WelriTia
             var models = Program.DI<IModelManagerService>();
             // the view service gives the save item its caption ("Save <document>") and state
             UILinker.Link(FileSave, viewService.Save, () => { viewService.UpdateSave(FileSave); return FileSave.Enabled; });
-            UILinker.Link(FileSaveAll, () => { if (!models.IsDirty || models.Save()) viewService.SaveAll(); }, () => models.IsDirty || viewService.CanSaveAll());
+            var saveAll = UILinker.Link(FileSaveAll, () => { if (!models.IsDirty || models.Save()) viewService.SaveAll(); }, () => models.IsDirty || viewService.CanSaveAll());
             UILinker.Link(FileCloseDocument, viewService.CloseDocument, viewService.CanCloseDocument);
             UILinker.Link(FileOpenOtherFile, viewService.Open);
             viewService.ViewCreated += (s, e) =>
             {
-                if (e.View is IDocumentView document) document.DirtyChanged += (_, _) => UILinker.Invalidate();
+                if (e.View is IDocumentView document) document.DirtyChanged += (_, _) => saveAll.Invalidate();
             };
 
-            UILinker.Link(menuEditModelUndo, es.ModelUndo, () => { menuEditModelUndo.Caption = es.GetModelUndoText(); return es.CanModelUndo(); });
-            UILinker.Link(menuEditModelRedo, es.ModelRedo, () => { menuEditModelRedo.Caption = es.GetModelRedoText(); return es.CanModelRedo(); });
-            models.ModelLoaded += (s, e) => e.ModelHandler.UndoManager.UndoStateChanged += (_, _) => UILinker.Invalidate();
+            var undo = UILinker.Link(menuEditModelUndo, es.ModelUndo, () => { menuEditModelUndo.Caption = es.GetModelUndoText(); return es.CanModelUndo(); });
+            var redo = UILinker.Link(menuEditModelRedo, es.ModelRedo, () => { menuEditModelRedo.Caption = es.GetModelRedoText(); return es.CanModelRedo(); });
+            models.ModelLoaded += (s, e) => e.ModelHandler.UndoManager.UndoStateChanged += (_, _) => { undo.Invalidate(); redo.Invalidate(); };
         }
 
         /// <summary>
