@@ -48,6 +48,12 @@ namespace WelriTia.UI.Controls
         private void OnContentChanged()
         {
             ContentChanged?.Invoke(this, EventArgs.Empty);
+            CheckDirty();
+        }
+
+        /// <summary>Raises DirtyChanged if IsDirty changed since it was last raised (after a save point set on the Scintilla itself).</summary>
+        public void CheckDirty()
+        {
             if (IsDirty != wasDirty) RaiseDirtyChanged();
         }
 

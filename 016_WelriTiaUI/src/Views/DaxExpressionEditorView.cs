@@ -11,10 +11,11 @@ using DevExpress.XtraBars;
 using Dax.Analyzer;
 using WelriTia.TOMWrapper;
 using WelriTia.TOMWrapper.Utils;
+using WelriTia.Shared.Services.Documents;
 
 namespace WelriTia.UI.Views
 {
-    public class DaxExpressionEditorView : MessagePosterView, IDaxEditorView, ICodeEditorView
+    internal partial class DaxExpressionEditorView : MessagePosterView, IDaxEditorView, ICodeEditorView
     {
         private bool suspendDirtyChanged;
 
@@ -107,7 +108,7 @@ namespace WelriTia.UI.Views
             if (obj == null)
             {
                 _editObject = null;
-                daxscilla.EditObject = null;
+                daxscilla.Object = null;
                 AfterEditObjectChanged();
                 return;
             }
@@ -120,14 +121,14 @@ namespace WelriTia.UI.Views
 
 
             // Get a list of DAX properties for the object:
-            var props = DaxDependencyHelper.GetDAXProperties(obj).ToList();
+            var props = obj.GetExpressionProperties().ToList();
 
 
             // Object has no DAX properties:
             if (props.Count == 0)
             {
                 _editObject = null;
-                daxscilla.EditObject = null;
+                daxscilla.Object = null;
                 AfterEditObjectChanged();
                 return;
             }
@@ -137,7 +138,7 @@ namespace WelriTia.UI.Views
             cmbScriptObjectProperty.Items.Clear();
             foreach (var p in props)
             {
-                cmbScriptObjectProperty.Items.Add(p.GetDescription(), p, imageIndex: 9);
+                cmbScriptObjectProperty.Items.Add(p.GetDescription(obj.ObjectType), p, imageIndex: 9);
             }
             cmbScriptObjectProperty.EndUpdate();
 
@@ -145,7 +146,7 @@ namespace WelriTia.UI.Views
             var editProperty = GetEditPropertyFromBehavior(obj, behavior);
 
             _editObject = obj;
-            daxscilla.EditObject = GetReferencingObject(_editObject, editProperty);
+            daxscilla.Object = GetReferencingObject(_editObject, editProperty);
 
             // The EditProperty setter only changes the dropdown, which raises EditValueChanged.
             // The flag makes that handler return early, so it neither auto-commits nor reloads a
@@ -201,10 +202,10 @@ namespace WelriTia.UI.Views
             switch (obj)
             {
                 case Measure msr:
-                    return new ReferencingObject(msr.MetadataObject, DaxPropertyHelper.Convert(property, msr));
+                    return new ReferencingObject(msr.MetadataObject, property.ToDaxProperty(msr));
 
                 case Table tbl:
-                    return new ReferencingObject(tbl.MetadataObject, DaxPropertyHelper.Convert(property, tbl));
+                    return new ReferencingObject(tbl.MetadataObject, property.ToDaxProperty(tbl));
 
                 case CalculatedColumn clc:
                     // Calculated columns and table permissions are referenced without a property
@@ -213,10 +214,10 @@ namespace WelriTia.UI.Views
 
                 case KPI kpi:
                     // A KPI's expressions are resolved against its measure's metadata object.
-                    return new ReferencingObject(kpi.Measure.MetadataObject, DaxPropertyHelper.Convert(property, kpi));
+                    return new ReferencingObject(kpi.Measure.MetadataObject, property.ToDaxProperty(kpi));
 
                 case CalculationItem calcItem:
-                    return new ReferencingObject(calcItem.MetadataObject, DaxPropertyHelper.Convert(property, calcItem));
+                    return new ReferencingObject(calcItem.MetadataObject, property.ToDaxProperty(calcItem));
 
                 case TablePermission tblPerm:
                     return new ReferencingObject(tblPerm.MetadataObject);
@@ -311,9 +312,9 @@ namespace WelriTia.UI.Views
         private void ModelHandler_ObjectChanged(object sender, ObjectChangedEventArgs e)
         {
             // Reload the expression when it was changed elsewhere and the editor holds no unsaved changes:
-            if (e.TabularObject == EditObject && e.PropertyName == EditProperty.GetName() && !Modified)
+            if (e.TabularObject == EditObject && e.PropertyName == EditProperty.GetName(EditObject.ObjectType) && !Modified)
             {
-                originalDax = _editObject?.GetDAX(EditProperty)?.Replace("\r","") ?? string.Empty;
+                originalDax = _editObject?.GetExpression(EditProperty)?.Replace("\r","") ?? string.Empty;
                 daxscilla.Dax = originalDax;
             }
 
@@ -381,7 +382,7 @@ namespace WelriTia.UI.Views
 
             // After committing, both originalDax and the editor save point match the text, so
             // Modified and IsDirty read false.
-            _editObject?.SetDAX(EditProperty, daxscilla.Dax);
+            _editObject?.SetExpression(EditProperty, daxscilla.Dax);
             originalDax = daxscilla.Dax;
 
             daxEditor.SetSavePoint();
@@ -390,7 +391,7 @@ namespace WelriTia.UI.Views
         public void Cancel()
         {
             var cursorBefore = daxscilla.CurrentPosition;
-            daxscilla.Dax = _editObject?.GetDAX(EditProperty) ?? string.Empty;
+            daxscilla.Dax = _editObject?.GetExpression(EditProperty) ?? string.Empty;
             // Reloading the text would move the caret, so its position is restored afterwards.
             daxscilla.CurrentPosition = cursorBefore;
 
@@ -414,7 +415,7 @@ namespace WelriTia.UI.Views
             if (EditObject == null) return false;
             // Without a model handler the property is treated as read-only. Otherwise governance
             // decides per object type and property name.
-            return modelManagerService.ModelHandler?.PowerBIGovernance.AllowEditProperty(EditObject.ObjectType, EditProperty.GetName()) ?? false;
+            return modelManagerService.ModelHandler?.PowerBIGovernance.AllowEditProperty(EditObject.ObjectType, EditProperty.GetName(EditObject.ObjectType)) ?? false;
         }
 
         private void UpdateItemLink()
@@ -440,7 +441,7 @@ namespace WelriTia.UI.Views
 
             // originalDax holds the expression with carriage returns removed. Modified compares
             // the editor text against it.
-            originalDax = EditObject?.GetDAX(EditProperty)?.Replace("\r", "") ?? string.Empty;
+            originalDax = EditObject?.GetExpression(EditProperty)?.Replace("\r", "") ?? string.Empty;
             Editor.Text = originalDax;
             
             // Undo cannot step back into the previous object's text, and the freshly loaded
@@ -465,7 +466,7 @@ namespace WelriTia.UI.Views
             daxscilla.ReadOnly = false;
 
             _editProperty = (ExpressionProperty)barPropertyNavigation.EditValue;
-            daxscilla.EditObject = GetReferencingObject(_editObject, _editProperty);
+            daxscilla.Object = GetReferencingObject(_editObject, _editProperty);
             AfterEditObjectChanged();
         }
         
@@ -520,7 +521,7 @@ namespace WelriTia.UI.Views
             if (weakRef?.Object != null)
             {
                 var obj = weakRef.Object;
-                App.GoTo(obj, new Services.GotoBehavior { PreselectEditorProperty = weakRef.Property });
+                Program.DI<Services.INavigationService>().GoTo(obj, new Services.GotoBehavior { PreselectEditorProperty = weakRef.Property });
             }
             browsingHistoryOrFuture = false;
             return weakRef?.Object != null;

@@ -68,6 +68,11 @@ namespace WelriTia.TOMWrapper
 
         /// <summary>What may be created may be deleted (moving a measure to another table is both).</summary>
         public bool AllowDelete(Type type) => AllowCreate(type);
+
+        /// <summary>A property may be edited where an object of its kind may be created (the type does not tell a calculated table from another).</summary>
+        public bool AllowEditProperty(ObjectType objectType, string propertyName) =>
+            !handler.IsPbiDesktop() || PbiDesktopFullyUnrestricted || objectType is ObjectType.Measure or ObjectType.Table
+                or ObjectType.CalculationGroupTable or ObjectType.CalculationItem or ObjectType.Hierarchy or ObjectType.Level;
     }
 
     /// <summary>
