@@ -1,3 +1,6 @@
+using System;
+using WelriTia.Shared.Services;
+
 namespace WelriTia.Shared.Scripting;
 
 /// <summary>
@@ -10,4 +13,21 @@ internal static class ScriptHelper
     public static void BeforeScriptExecutionDaxFormatting() { }
 
     public static void AfterScriptExecutionDaxFormatting() { }
+
+    /// <summary>
+    /// The DAX as the DAX formatting service formats it (long lines); the text as given when the
+    /// service can't be reached or refuses it.
+    /// </summary>
+    public static string FormatDax(string dax)
+    {
+        try
+        {
+            var response = new WebDaxFormatterService(null).FormatDax(dax, false, false, false, null);
+            return response.Formatted == null || response.Errors?.Count > 0 ? dax : response.Formatted;
+        }
+        catch (Exception)
+        {
+            return dax;
+        }
+    }
 }

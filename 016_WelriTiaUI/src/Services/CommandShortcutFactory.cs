@@ -20,7 +20,7 @@ namespace WelriTia.UI.Services
             [typeof(ICodeEditorView)] = CommandShortcutScope.Editor,
             [typeof(IDaxEditorView)] = CommandShortcutScope.DaxEditor,
             [typeof(QuickEditorView)] = CommandShortcutScope.QuickEditor,
-            // (view does not build yet) [typeof(DataPreviewDxView)] = CommandShortcutScope.DataPreview,
+            [typeof(DataPreviewDxView)] = CommandShortcutScope.DataPreview,
             [typeof(DiagramView)] = CommandShortcutScope.Diagram,
             [typeof(PivotGridView)] = CommandShortcutScope.PivotGrid,
             // (view does not build yet) [typeof(CsharpScriptView)] = CommandShortcutScope.CsScript,

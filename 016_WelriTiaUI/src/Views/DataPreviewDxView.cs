@@ -35,7 +35,6 @@ using Table = WelriTia.TOMWrapper.Table;
 using Column = WelriTia.TOMWrapper.Column;
 using ObjectState = Microsoft.AnalysisServices.Tabular.ObjectState;
 using ColumnType = Microsoft.AnalysisServices.Tabular.ColumnType;
-using RefreshType = WelriTia.TOMWrapper.RefreshType;
 using Message = WelriTia.Shared.Services.Message;
 
 
@@ -253,7 +252,7 @@ namespace WelriTia.UI.Views
             var  messages = new List<Message>(2);
             // The partition warning is listed before the server message and uses the same message
             // type.
-            if (Table.Partitions.Any(p => p.State != WelriTia.TOMWrapper.ObjectState.Ready))
+            if (Table.Partitions.Any(p => p.State != ObjectState.Ready))
             {
                 messages.Add(new Message(Strings.PartitionNotReadyTablePreview, -1, -1, 0, 0, type, MessageOrigin.Validation));
             }

@@ -38,7 +38,6 @@ namespace DevExpress.XtraGrid
         public DevExpress.Utils.Menu.IDXMenuManager MenuManager { get; set; }
         public bool UseEmbeddedNavigator { get; set; }
         public bool ShowOnlyPredefinedDetails { get; set; }
-        public object EmbeddedNavigator => null;
         public event EventHandler DataSourceChanged;
         internal void RaiseDataSourceChanged() => DataSourceChanged?.Invoke(this, EventArgs.Empty);
         public void RefreshDataSource() => mainView?.OnDataSourceChanged();
