@@ -200,6 +200,7 @@ namespace WelriTia
             LinkOptimizerCommands();
             LinkDaxQueryCommands();
             LinkCommandsCommands();
+            LinkDataPreviewCommands();
         }
     }
 }
