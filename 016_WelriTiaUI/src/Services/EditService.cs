@@ -498,8 +498,8 @@ namespace WelriTia.UI.Services
             if (control.IsTextbox())
             {
                 if (control is TextEdit te) return te.CanUndo;
-                if (control is TextBoxBase tb) return tb.CanUndo;
                 if (control is Scintilla sci) return sci.CanUndo;
+                if (control is TextBoxBase tb) return tb.CanUndo;
             }
             return CanModelUndo();
         }
@@ -536,15 +536,15 @@ namespace WelriTia.UI.Services
                     return;
                 }
 
-                if (active is TextBoxBase tb)
-                {
-                    tb.Undo();
-                    return;
-                }
-
                 if (active is Scintilla sci)
                 {
                     sci.Undo();
+                    return;
+                }
+
+                if (active is TextBoxBase tb)
+                {
+                    tb.Undo();
                     return;
                 }
             }
@@ -558,10 +558,10 @@ namespace WelriTia.UI.Services
             var control = uiLinker.GlobalActiveControl;
             if (control.IsTextbox())
             {
+                if (control is Scintilla sci) return sci.CanRedo;
                 // These controls always report no redo, and the model's redo is not offered while
                 // they have focus.
                 if (control is TextEdit || control is TextBoxBase) return false;
-                if (control is Scintilla sci) return sci.CanRedo;
             }
             return CanModelRedo();
         }
@@ -572,14 +572,14 @@ namespace WelriTia.UI.Services
         {
            if (active.IsTextbox())
             {
-                // This returns without calling ModelRedo, so redo does nothing at all while a
-                // TextEdit or TextBoxBase has focus.
-                if (active is TextEdit || active is TextBoxBase) return;
                 if (active is Scintilla sci)
                 {
                     sci.Redo();
                     return;
                 }
+                // This returns without calling ModelRedo, so redo does nothing at all while a
+                // TextEdit or TextBoxBase has focus.
+                if (active is TextEdit || active is TextBoxBase) return;
             }
             ModelRedo();
         }
