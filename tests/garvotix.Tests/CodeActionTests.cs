@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Dax.Analyzer.Ast;
 using Microsoft.AnalysisServices.Tabular;
 using WelriTia.UI.CodeActions;
@@ -52,5 +55,39 @@ public class CodeActionTests
         var dax = "CALCULATE(SUM(Sales[Amount]), Sales[Color] = \"Red\" || Sales[Amount] = 1)";
         var actions = new CodeActionsController().GetCodeActions(AstHelper.Parse(SalesModel(), dax).SemanticTree, dax.IndexOf("||"));
         Assert.DoesNotContain(actions, a => a.Name == "CodeActionSimplifyUsingIn");
+    }
+}
+
+/// <summary>
+/// A code action offered in the DAX query editor (the main window's Show code actions command):
+/// the chosen one rewrites the query as one edit, which the editor's undo takes back.
+/// </summary>
+[Collection(ProgramServices.Name)]
+public class CodeActionEditorTests
+{
+    [Fact]
+    public void Code_action_chosen_in_the_query_editor_applies_and_is_undone_and_redone()
+    {
+        using var window = new DaxQueryTests.QueryWindow();
+        const string dax = "EVALUATE ROW(\"x\", IF(SUM(Sales[Amount]) > 10, \"high\", \"low\"))";
+        var query = window.NewQuery(dax);
+        var editor = query.DaxEditor.daxscilla;
+        editor.SetSelection(dax.IndexOf("IF"), dax.IndexOf("IF"));
+        Assert.True(window.Click("ShowCodeActions"));
+
+        // Mono keeps the open tool strips in ToolStripManager's list.
+        var strips = (System.Collections.IList)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        var menu = strips.Cast<WeakReference>().Select(r => r.Target).OfType<ContextMenuStrip>().Last(m => m.Visible);
+        Assert.Equal("CodeActionInvertIf", Assert.Single(menu.Items.Cast<ToolStripItem>()).Text);
+        menu.Items[0].PerformClick();
+        menu.Close();
+        const string inverted = "EVALUATE ROW(\"x\", IF(SUM(Sales[Amount]) <= 10, \"low\", \"high\"))";
+        Assert.Equal(inverted, query.Content);
+
+        var edit = (WelriTia.UI.Services.EditService)WelriTia.Program.DI<WelriTia.UI.Services.IEditService>();
+        edit.Undo(editor);
+        Assert.Equal(dax, query.Content);
+        edit.Redo(editor);
+        Assert.Equal(inverted, query.Content);
     }
 }
