@@ -47,6 +47,13 @@ public class CodeActionTests
     }
 
     [Fact]
+    public void Year_to_date_total_becomes_calculate_over_its_dates()
+    {
+        Assert.Equal("CALCULATE(SUM(Sales[Amount]), DATESYTD(Sales[Amount]))",
+            Apply("TOTALYTD(SUM(Sales[Amount]), Sales[Amount])", "TOTALYTD", "CodeActionRewriteTotalXtd"));
+    }
+
+    [Fact]
     public void Equality_tests_of_one_column_become_an_in_list_but_other_columns_do_not()
     {
         Assert.Equal("CALCULATE(SUM(Sales[Amount]), Sales[Color] IN { \"Red\", \"Blue\" })",

@@ -15,6 +15,9 @@ namespace WelriTia.UI.CodeActions.Providers
         public override CodeActionCategory Category => CodeActionCategory.Refactor;
         public override string Id => "RW001";
 
+        public override CodeAction? GetCodeActionIfApplicable(DaxBaseNode node) =>
+            node is FunctionNode { Function: DaxFunction.TOTALMTD or DaxFunction.TOTALQTD or DaxFunction.TOTALYTD } ? new(this, node, Rewrite) : null;
+
         /// <summary>
         /// TOTALYTD, and any other function, falls through to DATESYTD.
         /// </summary>
