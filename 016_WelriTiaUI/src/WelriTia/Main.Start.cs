@@ -199,6 +199,7 @@ namespace WelriTia
             LinkDiagramCommands();
             LinkOptimizerCommands();
             LinkDaxQueryCommands();
+            LinkTranslationsCommands();
         }
     }
 }

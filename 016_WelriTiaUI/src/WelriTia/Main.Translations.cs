@@ -1,0 +1,33 @@
+using WelriTia.Shared.Services;
+using WelriTia.TOMWrapper;
+using WelriTia.UI.Utils;
+using WelriTia.UI.Views;
+
+namespace WelriTia
+{
+    public partial class Main
+    {
+        /// <summary>
+        /// The perspective and metadata translation editors: both tool windows are docked at start and
+        /// have their View menu buttons. New perspective adds a perspective to the model (a column of the
+        /// perspective editor); New culture adds the culture the user picks (columns of the translation editor).
+        /// </summary>
+        private void LinkTranslationsCommands()
+        {
+            var models = Program.DI<IModelManagerService>();
+            var translationEditor = toolViewManager.Get<MetadataTranslationEditorView>(viewService);
+            LinkToolView<PerspectiveEditorView>(ToolViewType.PerspectiveEditor);
+            LinkToolView<MetadataTranslationEditorView>(ToolViewType.MetadataTranslationEditor);
+
+            UILinker.Link(perspectiveEditorNew, () =>
+            {
+                Perspective.CreateNew(models.ModelHandler.Model);
+                toolViewManager.GotoView(ToolViewType.PerspectiveEditor);
+            }, () => models.ModelHandler != null);
+            UILinker.Link(metadataTranslationEditorNew, () =>
+            {
+                if (translationEditor.AddCulture() != null) toolViewManager.GotoView(ToolViewType.MetadataTranslationEditor);
+            }, () => models.ModelHandler != null);
+        }
+    }
+}
