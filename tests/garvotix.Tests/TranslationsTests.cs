@@ -59,17 +59,19 @@ public class TranslationsTests
     {
         using var window = new DaxQueryTests.QueryWindow();
         var path = OpenSales(window);
+        // the user types the culture's name in the dialog and presses OK (a timer: the dialog's loop raises no Idle here)
         bool NewCulture(string name)
         {
-            void Answer(object s, EventArgs e)
+            using var user = new Timer { Interval = 50 };
+            user.Tick += (s, e) =>
             {
                 var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == Strings.ChooseCultureCaption);
                 if (form == null) return;
-                Application.Idle -= Answer;
+                user.Stop();
                 form.Controls.OfType<ComboBoxEdit>().Single().Text = name;
                 form.DialogResult = DialogResult.OK;
-            }
-            Application.Idle += Answer;
+            };
+            user.Start();
             return window.Click("metadataTranslationEditorNew");
         }
 
@@ -78,11 +80,15 @@ public class TranslationsTests
         Assert.Equal("da-DK", Assert.Single(model.Cultures).Name);
         var tree = Editor<MetadataTranslationEditorView>().Data.TreeList;
         var danish = tree.Columns["da-DK.Caption"];
-        var sales = tree.FindNode(n => tree.GetDataRecordByNode(n) == model.Tables["Sales"]);
-        tree.SetCellValue(sales, danish, "Salg");
-        sales.Expanded = true;
-        tree.SetCellValue(tree.FindNode(n => tree.GetDataRecordByNode(n) == model.Tables["Sales"].Measures["Total"]), danish, "I alt");
-        Assert.Equal("Salg", sales.GetValue(danish));
+        var sales = model.Tables["Sales"];
+        DevExpress.XtraTreeList.Nodes.TreeListNode Node(object obj)
+        {
+            tree.FindNode(n => tree.GetDataRecordByNode(n) == sales).Expanded = true;
+            return tree.FindNode(n => tree.GetDataRecordByNode(n) == obj);
+        }
+        tree.SetCellValue(Node(sales), danish, "Salg");
+        tree.SetCellValue(Node(sales.Measures["Total"]), danish, "I alt");
+        Assert.Equal("Salg", Node(sales).GetValue(danish));
 
         window.Dialog.Shown.Clear();
         NewCulture("da-DK");
