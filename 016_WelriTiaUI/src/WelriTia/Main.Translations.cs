@@ -1,5 +1,8 @@
+using WelriTia.Shared.Interaction;
 using WelriTia.Shared.Services;
 using WelriTia.TOMWrapper;
+using WelriTia.UI.Resources;
+using WelriTia.UI.Services.Actions;
 using WelriTia.UI.Utils;
 using WelriTia.UI.Views;
 
@@ -11,6 +14,8 @@ namespace WelriTia
         /// The perspective and metadata translation editors: both tool windows are docked at start and
         /// have their View menu buttons. New perspective adds a perspective to the model (a column of the
         /// perspective editor); New culture adds the culture the user picks (columns of the translation editor).
+        /// A perspective's or culture's "show in editor" (the explorer's context menu, the basic properties'
+        /// button) brings its editor forward.
         /// </summary>
         private void LinkTranslationsCommands()
         {
@@ -28,6 +33,12 @@ namespace WelriTia
             {
                 if (translationEditor.AddCulture() != null) toolViewManager.GotoView(ToolViewType.MetadataTranslationEditor);
             }, () => models.ModelHandler != null);
+
+            var actions = Program.DI<IActionCreator>();
+            actions.CreateAction("OpenPerspectiveEditor", null, (s, m) => toolViewManager.GotoView(ToolViewType.PerspectiveEditor),
+                (s, m) => Strings.ShowInPerspectiveEditor, "OpenPerspectiveEditor", Context.Perspective, -1, ActionFlags.ContextMenu);
+            actions.CreateAction("OpenMetadataTranslationEditor", null, (s, m) => toolViewManager.GotoView(ToolViewType.MetadataTranslationEditor),
+                (s, m) => Strings.ShowInMetadataTranslationEditor, "OpenMetadataTranslationEditor", Context.Translation, -1, ActionFlags.ContextMenu);
         }
     }
 }
