@@ -12,7 +12,7 @@ namespace WelriTia
     {
         /// <summary>
         /// The perspective and metadata translation editors: both tool windows are docked at start and
-        /// have their View menu buttons. New perspective adds a perspective to the model (a column of the
+        /// have their View menu buttons, and their commands and display toggles are on their toolbars. New perspective adds a perspective to the model (a column of the
         /// perspective editor); New culture adds the culture the user picks (columns of the translation editor).
         /// A perspective's or culture's "show in editor" (the explorer's context menu, the basic properties'
         /// button) brings its editor forward.
@@ -23,6 +23,9 @@ namespace WelriTia
             var translationEditor = toolViewManager.Get<MetadataTranslationEditorView>(viewService);
             LinkToolView<PerspectiveEditorView>(ToolViewType.PerspectiveEditor);
             LinkToolView<MetadataTranslationEditorView>(ToolViewType.MetadataTranslationEditor);
+            barPerspectiveEditor.AddItems([perspectiveEditorNew, perspectiveEditorShowHidden, perspectiveEditorShowFolders]);
+            barMetadataTranslationEditor.AddItems([metadataTranslationEditorNew, metadataTranslationEditorShowHidden, metadataTranslationEditorNames,
+                metadataTranslationEditorDescriptions, metadataTranslationEditorDisplayFolders]);
 
             UILinker.Link(perspectiveEditorNew, () =>
             {
