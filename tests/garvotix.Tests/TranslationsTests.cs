@@ -89,6 +89,12 @@ public class TranslationsTests
         tree.SetCellValue(Node(sales), danish, "Salg");
         tree.SetCellValue(Node(sales.Measures["Total"]), danish, "I alt");
         Assert.Equal("Salg", Node(sales).GetValue(danish));
+        // A translation is one undo step, like any property edit.
+        var undo = Program.DI<IModelManagerService>().ModelHandler.UndoManager;
+        undo.Undo();
+        Assert.Null(sales.Measures["Total"].TranslatedNames["da-DK"]);
+        undo.Redo();
+        Assert.Equal("I alt", sales.Measures["Total"].TranslatedNames["da-DK"]);
 
         window.Dialog.Shown.Clear();
         NewCulture("da-DK");

@@ -17,6 +17,8 @@ namespace WelriTia.TOMWrapper
                 var old = this[culture];
                 if (old == value) return;
                 obj.Handler.Database.Model.Cultures[culture].ObjectTranslations.SetTranslation(obj.MetadataObject, property, value);
+                var name = property switch { TOM.TranslatedProperty.Caption => nameof(obj.TranslatedNames), TOM.TranslatedProperty.Description => nameof(obj.TranslatedDescriptions), _ => "TranslatedDisplayFolders" };
+                obj.Handler.UndoManager.Add(new Undo.UndoPathPropertyChangedAction(obj, name, old, value, culture));
             }
         }
 
