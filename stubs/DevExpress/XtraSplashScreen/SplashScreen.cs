@@ -176,6 +176,10 @@ namespace DevExpress.XtraSplashScreen
             }
             Default = new SplashScreenManager(parentForm, type, useFadeIn, useFadeOut);
             shown.Reset();
+            // Mono's WinForms posts every await continuation to one control it makes on the thread
+            // that first creates a control: that must be the caller's UI thread, not this splash
+            // thread, which ends with the splash.
+            _ = WindowsFormsSynchronizationContext.AutoInstall;
             thread = new Thread(() =>
             {
                 var f = (Form)Activator.CreateInstance(type);
