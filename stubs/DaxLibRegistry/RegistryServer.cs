@@ -63,7 +63,8 @@ public sealed class RegistryServer : IDisposable
         {
             try
             {
-                using var package = Package.Open(file);
+                using var stream = OpenRead(file);
+                using var package = Package.Open(stream);
                 entries.Add(new Entry(file, package.Manifest, File.GetLastWriteTimeUtc(file)));
             }
             catch (Exception)
@@ -73,6 +74,12 @@ public sealed class RegistryServer : IDisposable
         }
         return entries;
     }
+
+    /// <summary>
+    /// A package file, read while other requests read it too (Package.Open(path) takes the file for
+    /// itself: a request beside it was refused and left that package out of its answer).
+    /// </summary>
+    private static FileStream OpenRead(string file) => new(file, FileMode.Open, FileAccess.Read, FileShare.Read);
 
     private void Handle(HttpListenerContext context)
     {
@@ -135,7 +142,8 @@ public sealed class RegistryServer : IDisposable
         }
         else
         {
-            using var package = Package.Open(entry.File);
+            using var file = OpenRead(entry.File);
+            using var package = Package.Open(file);
             using var stream = part switch { "icon" => package.GetIcon(), "readme" => package.GetReadme(), _ => null };
             body = stream is null ? null : ((MemoryStream)stream).ToArray();
         }
