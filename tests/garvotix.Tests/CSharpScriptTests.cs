@@ -74,7 +74,12 @@ public class CSharpScriptTests
             var barItem = Item<BarItem>(item);
             Assert.True(barItem.Enabled, item + " is enabled");
             barItem.PerformClick();
-            Application.DoEvents();
+            // The command runs once the window's queue serves what the click posted to it.
+            for (var i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
         }
 
         public void WaitFor(Func<bool> done)
@@ -103,23 +108,11 @@ public class CSharpScriptTests
         public void ShowObject(object value, string caption) => shown.Add(value?.ToString());
     }
 
-    private static void OnUiThread(Action<ScriptProgram> job)
+    private static void OnUiThread(Action<ScriptProgram> job) => UiThread.Run(() =>
     {
-        Exception error = null;
-        var thread = new Thread(() =>
-        {
-            try
-            {
-                using var program = new ScriptProgram();
-                job(program);
-            }
-            catch (Exception ex) { error = ex; }
-        });
-        thread.SetApartmentState(ApartmentState.STA);
-        thread.Start();
-        Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "the job did not end");
-        if (error != null) throw new Exception("failed on the UI thread", error);
-    }
+        using var program = new ScriptProgram();
+        job(program);
+    });
 
     [Fact]
     public void New_script_command_opens_a_script_document()

@@ -88,120 +88,129 @@ public class OptimizerTests
     [Fact]
     public void Package_manager_searches_lists_versions_installs_and_removes_a_package_once_the_model_can_hold_functions()
     {
-        var port = FreePort();
-        var packages = Path.Combine(Path.GetTempPath(), "garvotix-registry-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(packages);
-        WritePackage(packages, "1.0.0", "createOrReplace\n\tfunction 'Lib.Math.Add' = (a, b) => a + b\n");
-        WritePackage(packages, "1.1.0", "createOrReplace\n\tfunction 'Lib.Math.Add' = (a, b) => b + a\n\tfunction 'Lib.Math.Neg' = (a) => -a\n");
-        using var registry = new global::DaxLibRegistry.RegistryServer(packages, port);
-        registry.Start();
-        Environment.SetEnvironmentVariable(DaxPackageManagerService.RegistryUrlVariable, registry.BaseAddress.ToString());
-        try
+        UiThread.Run(() =>
         {
-            using var driver = new ViewDriver(s => s.AddSingleton<IDaxPackageManagerService>(new DaxPackageManagerService(new DaxPackageCacheService(Path.Combine(packages, "cache")))));
-            driver.Model.ModelManager.OpenFromFile(driver.Model.WriteBim(), true);
-            var model = driver.Model.ModelManager.ModelHandler.Model;
-            using var form = new Form();
-            using var view = new DaxPackageManagerView { Dock = DockStyle.Fill };
-            form.Controls.Add(view);
-            view.RegisterView();
-            form.Show();
-            Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1, () => view.Loading.Status + " " + view.Packages.Count + " " + view.ErrorText);
-            Pump(() => view.DetailsLoading.IsCompleted && view.SelectedVersion != null, () => view.DetailsLoading.Status + " " + view.DetailsLoading.Exception + " " + view.ErrorText);
-            Assert.Equal("1.1.0", view.SelectedVersion.ToNormalizedString());
+            var port = FreePort();
+            var packages = Path.Combine(Path.GetTempPath(), "garvotix-registry-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(packages);
+            WritePackage(packages, "1.0.0", "createOrReplace\n\tfunction 'Lib.Math.Add' = (a, b) => a + b\n");
+            WritePackage(packages, "1.1.0", "createOrReplace\n\tfunction 'Lib.Math.Add' = (a, b) => b + a\n\tfunction 'Lib.Math.Neg' = (a) => -a\n");
+            using var registry = new global::DaxLibRegistry.RegistryServer(packages, port);
+            registry.Start();
+            Environment.SetEnvironmentVariable(DaxPackageManagerService.RegistryUrlVariable, registry.BaseAddress.ToString());
+            try
+            {
+                using var driver = new ViewDriver(s => s.AddSingleton<IDaxPackageManagerService>(new DaxPackageManagerService(new DaxPackageCacheService(Path.Combine(packages, "cache")))));
+                driver.Model.ModelManager.OpenFromFile(driver.Model.WriteBim(), true);
+                var model = driver.Model.ModelManager.ModelHandler.Model;
+                using var form = new Form();
+                using var view = new DaxPackageManagerView { Dock = DockStyle.Fill };
+                form.Controls.Add(view);
+                view.RegisterView();
+                form.Show();
+                Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1, () => view.Loading.Status + " " + view.Packages.Count + " " + view.ErrorText);
+                Pump(() => view.DetailsLoading.IsCompleted && view.SelectedVersion != null, () => view.DetailsLoading.Status + " " + view.DetailsLoading.Exception + " " + view.ErrorText);
+                Assert.Equal("1.1.0", view.SelectedVersion.ToNormalizedString());
 
-            // The model is at compatibility level 1600: a package's functions need 1702, so nothing installs.
-            Assert.False(view.Packages[0].UdfCompatible);
-            Run(view.InstallSelectedAsync());
-            Assert.Empty(model.Functions);
+                // The model is at compatibility level 1600: a package's functions need 1702, so nothing installs.
+                Assert.False(view.Packages[0].UdfCompatible);
+                Run(view.InstallSelectedAsync());
+                Assert.Empty(model.Functions);
 
-            model.Database.CompatibilityLevel = 1702;
-            view.Reload();
-            Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1 && view.Packages[0].UdfCompatible);
-            Pump(() => view.DetailsLoading.IsCompleted && view.SelectedVersion != null);
-            Run(view.InstallSelectedAsync());
-            Assert.Equal(new[] { "Lib.Math.Add", "Lib.Math.Neg" }, model.Functions.Select(f => f.Name));
+                model.Database.CompatibilityLevel = 1702;
+                view.Reload();
+                Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1 && view.Packages[0].UdfCompatible);
+                Pump(() => view.DetailsLoading.IsCompleted && view.SelectedVersion != null);
+                Run(view.InstallSelectedAsync());
+                Assert.Equal(new[] { "Lib.Math.Add", "Lib.Math.Neg" }, model.Functions.Select(f => f.Name));
 
-            Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1 && view.Packages[0].IsInstalled);
-            Assert.Equal("1.1.0", view.Packages[0].InstalledVersion);
-            view.RemoveSelected();
-            Assert.Empty(model.Functions);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable(DaxPackageManagerService.RegistryUrlVariable, null);
-            Directory.Delete(packages, true);
-        }
+                Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1 && view.Packages[0].IsInstalled);
+                Assert.Equal("1.1.0", view.Packages[0].InstalledVersion);
+                view.RemoveSelected();
+                Assert.Empty(model.Functions);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(DaxPackageManagerService.RegistryUrlVariable, null);
+                Directory.Delete(packages, true);
+            }
+        });
     }
 
     [Fact]
     public void Dax_optimizer_connects_refuses_an_upload_without_a_contract_then_uploads_and_shows_the_analysis()
     {
-        using var stand = new global::DaxOptimizerService.ServiceStandIn(FreePort());
-        stand.AddAccount("analyst@example.com", "client:1", "s3cret");
-        stand.Start();
-        DaxOptimizerEnvironment.Default.ServiceUri = stand.LicensingUri;
-        using var driver = new ViewDriver(s =>
+        UiThread.Run(() =>
         {
-            s.AddSingleton<IPolicies>(new Policies(new NoPolicies()));
-            s.AddSingleton<IVertiPaqAnalyzerService>(p => new VertiPaqAnalyzerService(p.GetRequiredService<IModelManagerService>(), null,
-                p.GetRequiredService<ISimpleMessageDialogService>(), p.GetRequiredService<IPreferencesProvider>(), new Product()));
-            s.AddSingleton<IDaxOptimizerService>(p => new WelriTia.Shared.Services.DaxOptimizer.DaxOptimizerService(p.GetRequiredService<IModelHandlerProvider>(),
-                p.GetRequiredService<IVertiPaqAnalyzerService>(), p.GetRequiredService<IPreferencesProvider>(), p.GetRequiredService<IPolicies>(),
-                p.GetRequiredService<ITelemetry>(), null, p.GetRequiredService<ISimpleMessageDialogService>()));
+            using var stand = new global::DaxOptimizerService.ServiceStandIn(FreePort());
+            stand.AddAccount("analyst@example.com", "client:1", "s3cret");
+            stand.Start();
+            DaxOptimizerEnvironment.Default.ServiceUri = stand.LicensingUri;
+            using var driver = new ViewDriver(s =>
+            {
+                s.AddSingleton<IPolicies>(new Policies(new NoPolicies()));
+                s.AddSingleton<IVertiPaqAnalyzerService>(p => new VertiPaqAnalyzerService(p.GetRequiredService<IModelManagerService>(), null,
+                    p.GetRequiredService<ISimpleMessageDialogService>(), p.GetRequiredService<IPreferencesProvider>(), new Product()));
+                s.AddSingleton<IDaxOptimizerService>(p => new WelriTia.Shared.Services.DaxOptimizer.DaxOptimizerService(p.GetRequiredService<IModelHandlerProvider>(),
+                    p.GetRequiredService<IVertiPaqAnalyzerService>(), p.GetRequiredService<IPreferencesProvider>(), p.GetRequiredService<IPolicies>(),
+                    p.GetRequiredService<ITelemetry>(), null, p.GetRequiredService<ISimpleMessageDialogService>()));
+            });
+            driver.Model.Dialog.Current.DaxOptimizer.ObfuscationDictionaryDirectory = Path.Combine(driver.Model.Folder, "dict");
+            var server = Path.Combine(driver.Model.Folder, "server");
+            Directory.CreateDirectory(server);
+            File.WriteAllText(Path.Combine(server, "Sales.bim"), ModelDriver.SalesBim);
+            driver.Model.Dialog.Server = server;
+            driver.Model.Dialog.Database = "Sales";
+            driver.Model.ModelManager.OpenFromDB();
+            var service = driver.Services.GetRequiredService<IDaxOptimizerService>();
+            // The service signs in as a user (MSAL, no identity server here); the test's own call hands it
+            // clients that sign in with the account's personal access token instead.
+            foreach (var (field, client) in new (string, object)[] {
+                ("licensingClient", new DaxOptimizerLicensingClient(DaxOptimizerClientSettings.CreatePersonalAccessTokenSettings("client:1", "s3cret"))),
+                ("runtimeClient", new DaxOptimizerRuntimeClient(DaxOptimizerClientSettings.CreatePersonalAccessTokenSettings("client:1", "s3cret"))) })
+                service.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(service, client);
+
+            using var view = new DaxOptimizerView();
+            view.RegisterView();
+            Assert.False(view.ShowsModelPage);
+            Run(view.ConnectAsync(false));
+            Assert.True(view.ShowsModelPage);
+            Assert.Equal("My workspace", view.ViewModel.Workspace.Name);
+
+            // Unpaid: no contract, so the upload is refused with the reason.
+            Run(view.UploadAsync());
+            Assert.Contains(nameof(WelriTia.UI.Resources.Strings.DaxOptimizerCannotUpload), driver.Model.Dialog.Shown);
+            Assert.Null(view.ViewModel.Model);
+
+            stand.GrantContract("analyst@example.com", null);
+            Run(view.ConnectAsync(false));
+            Run(view.UploadAsync());
+            Assert.Equal("Sales", view.ViewModel.Model.Name);
+            Assert.Equal(VersionStatus.Analyzed, view.ViewModel.VersionStatus);
+            Assert.Equal(new[] { "Products", "Total" }, view.ViewModel.Data.Measures.Select(m => m.MeasureName).OrderBy(n => n));
+
+            using var code = new DaxOptimizerCodeView();
+            code.SetObjectAnalysis(view.ViewModel.Data.Analysis.ObjectAnalyses.Single(a => a.ObjectName == "Total"));
+            Assert.Equal("SUM(Sales[Amount])", code.Code);
         });
-        driver.Model.Dialog.Current.DaxOptimizer.ObfuscationDictionaryDirectory = Path.Combine(driver.Model.Folder, "dict");
-        var server = Path.Combine(driver.Model.Folder, "server");
-        Directory.CreateDirectory(server);
-        File.WriteAllText(Path.Combine(server, "Sales.bim"), ModelDriver.SalesBim);
-        driver.Model.Dialog.Server = server;
-        driver.Model.Dialog.Database = "Sales";
-        driver.Model.ModelManager.OpenFromDB();
-        var service = driver.Services.GetRequiredService<IDaxOptimizerService>();
-        // The service signs in as a user (MSAL, no identity server here); the test's own call hands it
-        // clients that sign in with the account's personal access token instead.
-        foreach (var (field, client) in new (string, object)[] {
-            ("licensingClient", new DaxOptimizerLicensingClient(DaxOptimizerClientSettings.CreatePersonalAccessTokenSettings("client:1", "s3cret"))),
-            ("runtimeClient", new DaxOptimizerRuntimeClient(DaxOptimizerClientSettings.CreatePersonalAccessTokenSettings("client:1", "s3cret"))) })
-            service.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(service, client);
-
-        using var view = new DaxOptimizerView();
-        view.RegisterView();
-        Assert.False(view.ShowsModelPage);
-        Run(view.ConnectAsync(false));
-        Assert.True(view.ShowsModelPage);
-        Assert.Equal("My workspace", view.ViewModel.Workspace.Name);
-
-        // Unpaid: no contract, so the upload is refused with the reason.
-        Run(view.UploadAsync());
-        Assert.Contains(nameof(WelriTia.UI.Resources.Strings.DaxOptimizerCannotUpload), driver.Model.Dialog.Shown);
-        Assert.Null(view.ViewModel.Model);
-
-        stand.GrantContract("analyst@example.com", null);
-        Run(view.ConnectAsync(false));
-        Run(view.UploadAsync());
-        Assert.Equal("Sales", view.ViewModel.Model.Name);
-        Assert.Equal(VersionStatus.Analyzed, view.ViewModel.VersionStatus);
-        Assert.Equal(new[] { "Products", "Total" }, view.ViewModel.Data.Measures.Select(m => m.MeasureName).OrderBy(n => n));
-
-        using var code = new DaxOptimizerCodeView();
-        code.SetObjectAnalysis(view.ViewModel.Data.Analysis.ObjectAnalyses.Single(a => a.ObjectName == "Total"));
-        Assert.Equal("SUM(Sales[Amount])", code.Code);
     }
 
     [Fact]
     public void Whats_new_hosts_its_page_in_the_browser_and_loads_nothing_without_an_activation()
     {
-        using var driver = new ViewDriver(s => s.AddSingleton<IActivationFlow>(new ActivationFlow(new Version(3, 0), null, new NoRegistry())));
-        using var form = new Form();
-        using var view = new WhatsNewView { Dock = DockStyle.Fill };
-        form.Controls.Add(view);
-        view.RegisterView();
-        form.Show();
-        var webView = Assert.Single(view.Controls.OfType<Microsoft.Web.WebView2.WinForms.WebView2>());
-        Pump(() => webView.CoreWebView2 != null);
-        Application.DoEvents();
-        Assert.Null(webView.Source);
+        UiThread.Run(() =>
+        {
+            using var driver = new ViewDriver(s => s.AddSingleton<IActivationFlow>(new ActivationFlow(new Version(3, 0), null, new NoRegistry())));
+            using var form = new Form();
+            using var view = new WhatsNewView { Dock = DockStyle.Fill };
+            form.Controls.Add(view);
+            view.RegisterView();
+            form.Show();
+            var webView = Assert.Single(view.Controls.OfType<Microsoft.Web.WebView2.WinForms.WebView2>());
+            Pump(() => webView.CoreWebView2 != null);
+            Application.DoEvents();
+            Assert.Null(webView.Source);
+        });
     }
 
     private sealed class NoPolicies : IPolicySource
