@@ -8,21 +8,9 @@ set -u
 cd "$(dirname "$0")"
 dotnet build WelriTia.sln || exit 1
 log=$(mktemp)
-# The DAX Optimizer/package/What's new and C# script tests pass alone but wait forever on their UI
-# work after other garvotix tests ran in the same host (some state those leave behind, not yet found
-# under Mono): each of the two classes runs in a test host of its own.
-isolated=(garvotix.Tests.OptimizerTests garvotix.Tests.CSharpScriptTests)
-test_host() {
-  xvfb-run -a dotnet test "$1" --no-build --filter "$2" --blame-hang-timeout 90s --blame-hang-dump-type none 2>&1 | tee -a "$log"
-  return "${PIPESTATUS[0]}"
-}
 run() {
-  : > "$log"
-  local rest="" status=0
-  for c in "${isolated[@]}"; do rest="$rest${rest:+&}FullyQualifiedName!~$c"; done
-  test_host WelriTia.sln "$rest" || status=1
-  for c in "${isolated[@]}"; do test_host tests/garvotix.Tests/garvotix.Tests.csproj "FullyQualifiedName~$c" || status=1; done
-  return $status
+  xvfb-run -a dotnet test WelriTia.sln --no-build --blame-hang-timeout 90s --blame-hang-dump-type none 2>&1 | tee "$log"
+  return "${PIPESTATUS[0]}"
 }
 run && exit 0
 for attempt in 2 3 4 5 6; do
