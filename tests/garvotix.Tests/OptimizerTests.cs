@@ -146,15 +146,7 @@ public class OptimizerTests
             stand.AddAccount("analyst@example.com", "client:1", "s3cret");
             stand.Start();
             DaxOptimizerEnvironment.Default.ServiceUri = stand.LicensingUri;
-            using var driver = new ViewDriver(s =>
-            {
-                s.AddSingleton<IPolicies>(new Policies(new NoPolicies()));
-                s.AddSingleton<IVertiPaqAnalyzerService>(p => new VertiPaqAnalyzerService(p.GetRequiredService<IModelManagerService>(), null,
-                    p.GetRequiredService<ISimpleMessageDialogService>(), p.GetRequiredService<IPreferencesProvider>(), new Product()));
-                s.AddSingleton<IDaxOptimizerService>(p => new WelriTia.Shared.Services.DaxOptimizer.DaxOptimizerService(p.GetRequiredService<IModelHandlerProvider>(),
-                    p.GetRequiredService<IVertiPaqAnalyzerService>(), p.GetRequiredService<IPreferencesProvider>(), p.GetRequiredService<IPolicies>(),
-                    p.GetRequiredService<ITelemetry>(), null, p.GetRequiredService<ISimpleMessageDialogService>()));
-            });
+            using var driver = new ViewDriver(AddOptimizerService);
             driver.Model.Dialog.Current.DaxOptimizer.ObfuscationDictionaryDirectory = Path.Combine(driver.Model.Folder, "dict");
             var server = Path.Combine(driver.Model.Folder, "server");
             Directory.CreateDirectory(server);
@@ -193,6 +185,34 @@ public class OptimizerTests
             code.SetObjectAnalysis(view.ViewModel.Data.Analysis.ObjectAnalyses.Single(a => a.ObjectName == "Total"));
             Assert.Equal("SUM(Sales[Amount])", code.Code);
         });
+    }
+
+    [Fact]
+    public void Dax_optimizer_user_sign_in_without_an_identity_server_fails_and_tells_why()
+    {
+        UiThread.Run(() =>
+        {
+            using var driver = new ViewDriver(AddOptimizerService);
+            using var view = new DaxOptimizerView();
+            view.RegisterView();
+            // Reached from a pool thread (as after an await that resumed off the UI thread), MSAL shows its
+            // sign-in window through the UI thread's context: that thread serves it, and the failure is told.
+            Run(Task.Run(() => view.ConnectAsync(false)));
+            Assert.Equal(ServiceStatus.Failed, view.ViewModel.ServiceStatus);
+            Assert.NotEmpty(view.ViewModel.ConnectionErrorMessage);
+            Assert.False(view.ShowsModelPage);
+        });
+    }
+
+    /// <summary>The optimizer service as the program joins it, signing in as a user.</summary>
+    private static void AddOptimizerService(IServiceCollection s)
+    {
+        s.AddSingleton<IPolicies>(new Policies(new NoPolicies()));
+        s.AddSingleton<IVertiPaqAnalyzerService>(p => new VertiPaqAnalyzerService(p.GetRequiredService<IModelManagerService>(), null,
+            p.GetRequiredService<ISimpleMessageDialogService>(), p.GetRequiredService<IPreferencesProvider>(), new Product()));
+        s.AddSingleton<IDaxOptimizerService>(p => new WelriTia.Shared.Services.DaxOptimizer.DaxOptimizerService(p.GetRequiredService<IModelHandlerProvider>(),
+            p.GetRequiredService<IVertiPaqAnalyzerService>(), p.GetRequiredService<IPreferencesProvider>(), p.GetRequiredService<IPolicies>(),
+            p.GetRequiredService<ITelemetry>(), null, p.GetRequiredService<ISimpleMessageDialogService>()));
     }
 
     [Fact]
