@@ -192,4 +192,56 @@ public class DaxQueryTests
         Assert.Null(tree.DataSource);
         Assert.False(debug.Active);
     }
+    [Fact]
+    public void Stepping_moves_the_debugged_call_and_the_call_tree_and_query_text_follow()
+    {
+        using var window = new QueryWindow();
+        var query = window.NewQuery("DEFINE MEASURE Sales[Big] = SUMX(Sales, Sales[Amount] * 2)\nEVALUATE SUMMARIZECOLUMNS(Product[Name], \"Big\", [Big], \"Twice\", SUMX(Sales, Sales[Amount] * 2))");
+        Assert.True(window.Click("DaxQueryExecute"));
+        for (var deadline = DateTime.Now.AddSeconds(30); query.State == DaxQueryView.QueryState.Running && DateTime.Now < deadline;) Application.DoEvents();
+        // The engine's rows stand in the query's own grid, as after a successful run.
+        var result = new DataTable();
+        result.Columns.Add("Product[Name]");
+        result.Columns.Add("[Big]", typeof(decimal));
+        result.Columns.Add("[Twice]", typeof(decimal));
+        result.Rows.Add("Bike", 20m, 20m);
+        var view = ((List<GridView>)typeof(DaxQueryView).GetField("_views", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(query))[0];
+        view.AssignColumns(result);
+        typeof(DaxQueryView).GetField("_lastExecutedSuccess", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(query, true);
+        void DebugCell(string column)
+        {
+            // A right click on the cell opens the grid's menu; its debug item starts the session.
+            var grid = (DataGridView)typeof(GridView).GetField("Dgv", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            var cell = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == column).Index, 0, false);
+            DevExpress.Utils.Menu.DXMenuItem item = null;
+            view.PopupMenuShowing += (_, e) => item ??= e.Menu.Items.Single(i => i.Caption == Strings.DebugCell);
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, cell.X + 2, cell.Y + 2, 0) });
+            item.GenerateClickEvent();
+            QueryWindow.Pump();
+        }
+        var debug = Program.DI<IDebugService>();
+
+        // A column computed inline has no measure to debug.
+        DebugCell("[Twice]");
+        Assert.Contains(Strings.UnableToDebug, window.Dialog.Shown);
+        Assert.False(debug.Active);
+
+        DebugCell("[Big]");
+        var callTree = (Control)Program.DI<WelriTia.UI.Utils.IToolViewManager>()[WelriTia.UI.Utils.ToolViewType.DebugCallTree].View;
+        var tree = (TreeList)callTree.GetType().GetField("treeCalls", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(callTree);
+        string Current() => query.DaxEditor.daxscilla.SelectedText;
+        Assert.True(window.Click("DebugStepIn"));
+        Assert.Equal("SUMX(Sales, Sales[Amount] * 2)", Current());
+        Assert.Equal(1, tree.FocusedNode.Level);
+        Assert.True(window.Click("DebugStepIn"));
+        Assert.True(window.Click("DebugStepOver"));
+        // The iterator's expression, drawn with its tag in the call tree.
+        Assert.Equal("Sales[Amount] * 2", Current());
+        Assert.Equal(2, tree.FocusedNode.Level);
+        Assert.True(window.Click("DebugStepOut"));
+        Assert.Equal("SUMX(Sales, Sales[Amount] * 2)", Current());
+        Assert.True(window.Click("DebugStop"));
+        Assert.False(debug.Active);
+        Assert.False(window.Item("DebugStepIn").Enabled);
+    }
 }

@@ -15,6 +15,19 @@ namespace WelriTia.UI.Views
 
         internal IDebugSession DebugSession => debugService?.DebugSession;
 
+        /// <summary>
+        /// The screen's DPI: Mono's WinForms has no Control.DeviceDpi (the call tree's drawing of its tags
+        /// failed with a missing method, which ended the program), so the debug views bind to this one.
+        /// </summary>
+        internal new int DeviceDpi
+        {
+            get
+            {
+                using var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
+                return (int)Math.Round(graphics.DpiX);
+            }
+        }
+
         internal override void RegisterView()
         {
             debugService = Program.DI<IDebugService>();

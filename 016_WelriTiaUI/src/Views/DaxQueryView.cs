@@ -517,10 +517,10 @@ internal partial class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEd
 	                _suspendRefreshDataAsync = true;
 	                // A limit of 0 disables row limiting; the "getAllRows" link reruns the query
 	                // this way.
-	                _telemetry.TrackUserAction("RunDaxQuery", () =>
+	                // A failed or cancelled run returns its outcome: only a successful one can be debugged.
+	                _lastExecutedSuccess = _telemetry.TrackUserAction("RunDaxQuery", () =>
 	                    RunQueryInternal(dax, limitRows ? PreferencesHelper.Current.DataBrowsing.DaxQueryMaxRows : 0, evaluateStatements, transformedQuery),
-	                    _modelManagerService.GetModelTelemetry());
-	                _lastExecutedSuccess = true;
+	                    _modelManagerService.GetModelTelemetry()) == UserActionOutcome.Success;
 	                _lastComparableDax = DaxTokenizer.ToDaxComparableString(dax);
 	            }
 	            finally

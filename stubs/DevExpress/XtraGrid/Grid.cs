@@ -184,7 +184,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public void BeginInit() => updating++;
         public void EndInit() { if (--updating <= 0) { updating = 0; OnDataSourceChanged(); } }
         public void BeginUpdate() => updating++;
-        public void EndUpdate() { if (--updating <= 0) { updating = 0; LayoutChanged(); } }
+        public void EndUpdate() { if (--updating <= 0) { updating = 0; LayoutChanged(); if (sourceChangedWhileUpdating) OnDataSourceChanged(); } }
+        /// <summary>A data source set between BeginUpdate and EndUpdate is bound at EndUpdate.</summary>
+        internal bool sourceChangedWhileUpdating;
         public void BeginDataUpdate() => BeginUpdate();
         public void EndDataUpdate() { EndUpdate(); OnDataSourceChanged(); }
         public void Invalidate() => GridControl?.Invalidate();
@@ -399,7 +401,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                 var menu = new DevExpress.XtraGrid.Menu.GridViewMenu(this);
                 var type = hi.InColumnPanel ? GridMenuType.Column : hi.InRow ? GridMenuType.Row : GridMenuType.User;
                 if (hi.InRow && hi.RowHandle >= 0 && !IsRowSelected(hi.RowHandle)) FocusedRowHandle = hi.RowHandle;
-                menu.MenuType = type;
+                // A row's menu is a plain (user) menu; the event's MenuType tells that it is a row's.
+                menu.MenuType = type == GridMenuType.Row ? GridMenuType.User : type;
                 var args = new PopupMenuShowingEventArgs(type, menu, e.Location, hi);
                 PopupMenuShowing?.Invoke(this, args);
                 if (args.Allow && menu.Items.Count > 0) menu.ShowPopup(Dgv, e.Location);
@@ -433,6 +436,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Binds the data source; creates columns from its fields when there are none.</summary>
         internal override void OnDataSourceChanged()
         {
+            sourceChangedWhileUpdating = updating > 0;
             if (updating > 0) return;
             var ds = GridControl?.DataSource;
             if (Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns && ds != null) PopulateColumns();
@@ -575,7 +579,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
         public void ClearFindFilter() => ApplyFindFilter("");
         public void ClearColumnsFilter() { ActiveFilterString = ""; ActiveFilterCriteria = null; ApplyFindFilter(""); }
-        public void ClearSorting() { foreach (var c in Columns) c.SortOrder = DevExpress.Data.ColumnSortOrder.None; binding.RemoveSort(); }
+        public void ClearSorting() { foreach (var c in Columns) c.SortOrder = DevExpress.Data.ColumnSortOrder.None; if (binding.SupportsSorting) binding.RemoveSort(); }
         public void ClearGrouping() { foreach (var c in Columns) c.GroupIndex = -1; }
         public void ExpandAllGroups() { }
         public void CollapseAllGroups() { }

@@ -72,7 +72,12 @@ namespace WelriTia.UI.Services.Debugging
             }
 
             var target = args[nameIndex + 1];
-            var measureRef = target as MeasureRefNode;
+            // The session debugs a model or query measure: a column computed by an inline expression has none.
+            if (target is not MeasureRefNode measureRef || (measureRef.Measure == null && measureRef.Declaration == null))
+            {
+                error = Strings.DebugOnlyCellsContainingModelMeasureOutput;
+                return null;
+            }
             var rowValues = cell.RowValues;
             if (Descendants(statement).OfType<FunctionNode>()
                     .FirstOrDefault(f => f.Function == DaxFunction.SUBSTITUTEWITHINDEX) is { ArgCount: >= 3 } substitute
@@ -85,7 +90,7 @@ namespace WelriTia.UI.Services.Debugging
             }
 
             var entryPoint = new DebugEntryPoint(queryDax, evaluateStatementIndex, target, new SummarizeColumnsFilterContext(),
-                measureRef?.Measure, DaxProperty.Expression, rowValues, measureRef?.Declaration);
+                measureRef.Measure, DaxProperty.Expression, rowValues, measureRef.Declaration);
             var groupBy = args.Take(firstName < 0 ? args.Count : firstName).OfType<ColumnRefNode>().Where(c => c.TomColumn != null)
                 .GroupBy(c => GridName(c.TomColumn)).ToDictionary(g => g.Key, g => g.First().TomColumn);
             entryPoint.AddColumnFilterContext(rowValues, groupBy);
