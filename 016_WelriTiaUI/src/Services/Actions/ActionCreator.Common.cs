@@ -51,6 +51,7 @@ namespace WelriTia.UI.Services.Actions
                 null, @"Create\Relationship", C.Column | C.Relationships, -1, ActionFlags.Default);
             CreateAction("CreatePerspective", null, (s, m) => GoTo(Perspective.CreateNew(m)),
                 null, @"Create\Perspective", C.Model | C.Perspectives | C.Perspective, -1, ActionFlags.Default);
+            AddCalendarActions();
 
             BeginGroup();
             CreateAction("Delete", (s, m) => s.Direct.Count > 0 && s.Direct.All(o => o.CanDelete()), (s, m) => Delete(s),
