@@ -281,7 +281,7 @@ namespace DevExpress.XtraEditors.Repository
         public override string EditorTypeName => "HypertextLabel";
         public event HyperlinkClickEventHandler HyperlinkClick;
         public void RaiseHyperlinkClick(HyperlinkClickEventArgs e) => HyperlinkClick?.Invoke(this, e);
-        public override string GetDisplayText(object value) => System.Text.RegularExpressions.Regex.Replace(base.GetDisplayText(value), "<[^>]*>", "");
+        public override string GetDisplayText(object value) => System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(base.GetDisplayText(value), "<[^>]*>", ""));
     }
     public class RepositoryItemPictureEdit : RepositoryItem
     {
