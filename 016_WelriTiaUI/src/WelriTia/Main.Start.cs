@@ -201,6 +201,7 @@ namespace WelriTia
             LinkDaxQueryCommands();
             LinkCommandsCommands();
             LinkDataPreviewCommands();
+            LinkTableImportCommands();
         }
     }
 }
