@@ -202,6 +202,7 @@ namespace WelriTia
             LinkCommandsCommands();
             LinkDataPreviewCommands();
             LinkTranslationsCommands();
+            LinkTableImportCommands();
         }
     }
 }
