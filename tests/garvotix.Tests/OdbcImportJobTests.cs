@@ -87,6 +87,7 @@ public class OdbcImportJobTests
         Assert.Equal(["id", "name"], customer.Columns.Select(c => c.Name));
         Assert.Equal(["id", "customer_id", "amount"], handler.Model.Tables["dlg_order"].Columns.Select(c => c.Name));
         Assert.IsType<MPartition>(customer.Partitions[0]);
+        Assert.Equal(Microsoft.AnalysisServices.Tabular.DataType.Decimal, handler.Model.Tables["dlg_order"].Columns["amount"].DataType);
 
         Execute("ALTER TABLE dlg_customer ADD COLUMN city varchar(30)");
         var dialogs = new ImportAndSchemaCompareTests.Dialogs();

@@ -97,7 +97,7 @@ namespace WelriTia.Shared.Services.Connectivity.Odbc
 
         public async Task<IList<SourceColumnInfo>> GetColumnsAsync(TableImportSettings settings, DataObject dataObject, CancellationToken cancellationToken)
         {
-            // Opens without a database override and leaves NumericScale at its default.
+            // Opens without a database override.
             using (var con = await GetOpenConnectionAsync(settings, null, cancellationToken))
             {
                 con.AutoDetectOdbcSettings(settings);
@@ -113,6 +113,7 @@ namespace WelriTia.Shared.Services.Connectivity.Odbc
                             Name = fieldFinder.GetString("COLUMN_NAME", "COLUMNNAME", "NAME"),
                             DataType = fieldFinder.GetString("DATA_TYPE_NAME", "TYPE_NAME", "DATATYPENAME", "TYPENAME"),
                             Description = fieldFinder.GetString("REMARKS", "DESCRIPTION"),
+                            NumericScale = fieldFinder.GetInt("SCALE", "DIGITS", "DECIMAL_DIGITS", "NUMERIC_SCALE") ?? 0
                         });
                     }
                     return result;
