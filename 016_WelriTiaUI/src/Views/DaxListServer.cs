@@ -87,11 +87,13 @@ namespace WelriTia.UI.Views
             try
             {
                 var result = new List<DmvColumn>();
-                using var reader = queryInfoSession.ExecuteReader("SELECT [ExplicitName], [Type], [State], [FormatString] FROM $SYSTEM.TMSCHEMA_COLUMNS WHERE [TableID] = " + metadata.ObjectId);
+                // The session takes no parameters: the table's columns are picked from the whole list.
+                using var reader = queryInfoSession.ExecuteReader("SELECT [TableID], [ExplicitName], [Type], [State], [FormatString] FROM $SYSTEM.TMSCHEMA_COLUMNS");
                 while (reader.Read())
                 {
-                    var type = (TOM.ColumnType)Convert.ToInt32(reader[1]);
-                    if (type != TOM.ColumnType.RowNumber) result.Add(new DmvColumn(Convert.ToString(reader[0]), type, (TOM.ObjectState)Convert.ToInt32(reader[2]), reader[3] as string));
+                    if (Convert.ToInt64(reader[0]) != metadata.ObjectId) continue;
+                    var type = (TOM.ColumnType)Convert.ToInt32(reader[2]);
+                    if (type != TOM.ColumnType.RowNumber) result.Add(new DmvColumn(Convert.ToString(reader[1]), type, (TOM.ObjectState)Convert.ToInt32(reader[3]), reader[4] as string));
                 }
                 return result;
             }
