@@ -19,11 +19,19 @@ namespace WelriTia.UI
         /// <summary>Limits the width only.</summary>
         public static void SetScaledMaximumSize(this Control owner, Control control, int width) => SetScaledMaximumSize(owner, control, width, 0);
 
+        /// <summary>The screen's DPI (Control.DeviceDpi is missing under Mono); the program runs on one monitor's DPI.</summary>
+        public static float ScreenDpi
+        {
+            get
+            {
+                using var graphics = Graphics.FromHwnd(IntPtr.Zero);
+                return graphics.DpiX;
+            }
+        }
+
         private static Size Scale(Control owner, int width, int height)
         {
-            // the screen's DPI (Control.DeviceDpi is missing under Mono); the program runs on one monitor's DPI
-            using var graphics = Graphics.FromHwnd(IntPtr.Zero);
-            var factor = graphics.DpiX / 96f;
+            var factor = ScreenDpi / 96f;
             return new Size((int)(width * factor), (int)(height * factor));
         }
     }

@@ -19,14 +19,7 @@ namespace WelriTia.UI.Views
         /// The screen's DPI: Mono's WinForms has no Control.DeviceDpi (the call tree's drawing of its tags
         /// failed with a missing method, which ended the program), so the debug views bind to this one.
         /// </summary>
-        internal new int DeviceDpi
-        {
-            get
-            {
-                using var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
-                return (int)Math.Round(graphics.DpiX);
-            }
-        }
+        internal new int DeviceDpi => (int)Math.Round(ScaledSizeConstraints.ScreenDpi);
 
         internal override void RegisterView()
         {

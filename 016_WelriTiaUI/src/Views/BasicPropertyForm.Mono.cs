@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace WelriTia.UI.Views;
@@ -14,11 +13,7 @@ internal partial class BasicPropertyForm
     /// A size in logical pixels (96 DPI) scaled to the screen's DPI, as Control.LogicalToDeviceUnits
     /// does; Mono's WinForms has no such member, so the form scales its widths itself.
     /// </summary>
-    internal new int LogicalToDeviceUnits(int value)
-    {
-        using var g = Graphics.FromHwnd(IntPtr.Zero);
-        return (int)Math.Round(value * g.DpiX / 96f);
-    }
+    internal new int LogicalToDeviceUnits(int value) => (int)Math.Round(value * ScaledSizeConstraints.ScreenDpi / 96f);
 
     /// <summary>
     /// Validates the fields, so a pending edit is committed (each field writes only what changed);
