@@ -97,10 +97,11 @@ namespace WelriTia
             Text = DesignerStrings.Main_this_Text
                 + string.Format(VersionFormat, PublicVersion.DisplayBuild)
                 + (licensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
-            if (licensed || suspendActivationStateChange || state == ActivationState.NotChecked) return;
+            if (licensed || suspendActivationStateChange || state == ActivationState.NotChecked || licenseInvalidCloseRequest) return;
 
-            messageDialogService.ShowError(Strings.ManualActivationRequiredTitle, Strings.ManualActivationRequiredText);
             licenseInvalidCloseRequest = true;
+            Update(); // the window is painted before the message covers it
+            messageDialogService.ShowError(Strings.ManualActivationRequiredTitle, Strings.ManualActivationRequiredText);
             Close();
         }
 
@@ -108,8 +109,9 @@ namespace WelriTia
         {
             if (Program.DesignMode) return;
             UILinker.Invalidate();
-            // A licence state reached before the window had its handle was not shown yet.
-            if (activationFlow.State != ActivationState.NotChecked) OnActivationStateChanged();
+            // A licence state reached before the window had its handle was not shown yet: it is shown once
+            // the window is.
+            if (activationFlow.State != ActivationState.NotChecked) BeginInvoke(new Action(OnActivationStateChanged));
         }
 
         /// <summary>Once the main window is really closing, work posted to the UI thread is refused.</summary>
