@@ -172,4 +172,18 @@ public class CommandsTests
             Assert.False(window.Click("FileSave"));
         });
     }
+
+    [Fact]
+    public void A_notification_of_the_services_shows_as_the_main_window_toast()
+    {
+        InFolder(folder =>
+        {
+            using var window = new Window(folder);
+            Program.DI<INotificationService>().ShowSimpleNotification("Model saved");
+            Window.Pump();
+            var toasts = (DevExpress.XtraBars.ToastNotifications.ToastNotificationsManager)typeof(Main)
+                .GetField("toastNotificationsManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window.Main);
+            Assert.Equal("Model saved", toasts.Notifications[0].Body);
+        });
+    }
 }

@@ -51,6 +51,7 @@ namespace WelriTia
             statusBarColorizer = new StatusBarColorizer(barStatus);
 
             activationFlow.ActivationStateChanged += ActivationFlow_ActivationStateChanged;
+            notificationService.ShowNotification += (_, e) => BeginInvoke(new Action(() => ShowToast(e.Message)));
             LinkCommands();
             DisableUnlinkedCommands();
         }
@@ -119,6 +120,14 @@ namespace WelriTia
         {
             base.OnFormClosing(e);
             if (!e.Cancel && !Program.DesignMode) Program.DI<IUiService>().IsClosing = true;
+        }
+
+        /// <summary>A notification of the program's services shows as the form's toast, the message as its body.</summary>
+        private void ShowToast(string message)
+        {
+            var toast = (DevExpress.XtraBars.ToastNotifications.ToastNotification)toastNotificationsManager.Notifications[0];
+            toast.Body = message;
+            toastNotificationsManager.ShowNotification(toast);
         }
 
         /// <summary>Help > About: the one About window, shown over the main form.</summary>
