@@ -196,6 +196,19 @@ namespace WelriTia.TOMWrapper.Tests
         }
 
         [Fact]
+        public void TheFirstFolderBuildOfATableHoldsItsObjects()
+        {
+            var handler = Load();
+            var sales = handler.Model.Tables["Sales"];
+            Set.CreateNew(sales, "A").DisplayFolder = "Sets";
+
+            var root = new FolderCache().BuildFoldersForContainer(sales);
+
+            Assert.Contains(root.Children, c => c is Folder { Path: "Sets" });
+            Assert.Contains(root.Children, c => c is Column);
+        }
+
+        [Fact]
         public void ASessionNeedsAServer()
         {
             Assert.Throws<InvalidOperationException>(() => Load().NewServerSession());

@@ -162,10 +162,7 @@ namespace WelriTia.TOMWrapper
             {
                 root = new Folder(container, this, "");
             }
-            else
-            {
-                cache.Add(string.Empty, root);
-            }
+            cache.Add(string.Empty, root);
 
             var tabularFolderObjects = container.GetChildren().OfType<IFolderObject>();
 
