@@ -163,10 +163,9 @@ public partial class PreferencesDialog
         _ = Program.DI<IUpgradeService>().UpgradeCheckAsync(false, tePrefs.CheckForUpdatesMajorOnly ? UpgradeMode.MajorOnly : UpgradeMode.Default);
     }
 
-    /// <summary>The program keeps no recent-file or recent-model list yet (the most-recently-used manager holds none), so there is nothing to clear.</summary>
-    private void ClearRecentFilesList() { }
+    private void ClearRecentFilesList() => Program.DI<IMruManager>().ClearFiles();
 
-    private void ClearRecentModelsList() { }
+    private void ClearRecentModelsList() => Program.DI<IMruManager>().ClearModels();
 
     private void ClearRecentServersList() => Program.DI<IRecentServersManager>().Clear();
 

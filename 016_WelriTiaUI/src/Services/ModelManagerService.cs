@@ -251,6 +251,7 @@ namespace WelriTia.UI.Services
                 return;
             }
             SetHandler(loaded, Directory.Exists(filePath) ? filePath : loaded.Source ?? filePath);
+            Program.DI<IMruManager>()?.AddModel(ModelPath);
         }
 
         public void OpenFromFolder()
@@ -370,6 +371,7 @@ namespace WelriTia.UI.Services
             if (!Saved(() => ((TabularModelHandler)handler).Save(path, format))) return false;
             if (IsDbConnected) handler.Database.Server.Disconnect();
             ModelPath = path;
+            Program.DI<IMruManager>()?.AddModel(path);
             return true;
         }
 

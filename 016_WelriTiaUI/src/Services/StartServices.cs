@@ -6,10 +6,6 @@ using WelriTia.TOMWrapper;
 // on it; those the main form only keeps for its later commands have none yet.
 namespace WelriTia.UI.Services
 {
-    /// <summary>The most recently used files of the File menu.</summary>
-    internal interface IMruManager { }
-    internal class MruManager : IMruManager { }
-
     /// <summary>The MCP server's state as the main form's status bar shows it.</summary>
     internal interface IMcpServerUiService { }
     internal class McpServerUiService : IMcpServerUiService { }

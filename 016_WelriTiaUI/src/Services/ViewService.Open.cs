@@ -76,6 +76,7 @@ namespace WelriTia.UI.Services
             view.Caption = Path.GetFileName(filePath);
             if (document.ShouldSetSavePointAfterLoad()) document.SetSavePoint();
             New(view);
+            Program.DI<IMruManager>()?.AddFile(filePath);
         }
 
         public bool CanDuplicate(BaseUIView view) => view is IWorkDocumentView document && CanCreate(document.Type);

@@ -19,6 +19,7 @@ namespace WelriTia.UI.Services
             if (string.IsNullOrEmpty(view.FileName)) return SaveAs(view);
             File.WriteAllText(view.FileName, view.Content);
             view.SetSavePoint();
+            Program.DI<IMruManager>()?.AddFile(view.FileName);
             return true;
         }
 
@@ -32,6 +33,7 @@ namespace WelriTia.UI.Services
             view.Caption = Path.GetFileName(result.Path);
             File.WriteAllText(view.FileName, view.Content);
             view.SetSavePoint();
+            Program.DI<IMruManager>()?.AddFile(view.FileName);
             return true;
         }
 

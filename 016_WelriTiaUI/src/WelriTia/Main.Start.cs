@@ -205,6 +205,7 @@ namespace WelriTia
             LinkDataPreviewCommands();
             LinkTranslationsCommands();
             LinkTableImportCommands();
+            LinkMruCommands();
         }
     }
 }
