@@ -7,7 +7,7 @@ namespace WelriTia
     public partial class Main
     {
         /// <summary>
-        /// File > Recent models and Recent files, above Exit: filled from the most-recently-used manager when
+        /// File > Recent models and Recent files, at the end of File: filled from the most-recently-used manager when
         /// they open; a click reopens the entry as the Open commands do (a model through the model manager,
         /// after asking about unsaved changes; another file through the view service).
         /// </summary>
@@ -16,9 +16,8 @@ namespace WelriTia
             var models = Program.DI<IModelManagerService>();
             menuFileRecentModels.Caption = Strings.MenuFileRecentModelsCaption;
             menuFileRecent.Caption = Strings.MenuFileRecentCaption;
-            var exit = menuFile.ItemLinks.FirstOrDefault(l => l.Item == FileExit);
-            menuFile.InsertItem(exit, menuFileRecentModels).BeginGroup = true;
-            menuFile.InsertItem(exit, menuFileRecent);
+            menuFile.AddItem(menuFileRecentModels).BeginGroup = true;
+            menuFile.AddItem(menuFileRecent);
             menuFileRecentModels.Popup += (s, e) => FillRecent(menuFileRecentModels, mruManager.RecentModels, path =>
             {
                 if (models.UnsavedModelCheck()) models.OpenFromFile(path, true);
