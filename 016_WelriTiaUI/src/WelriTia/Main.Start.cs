@@ -214,6 +214,7 @@ namespace WelriTia
             LinkDataPreviewCommands();
             LinkTranslationsCommands();
             LinkTableImportCommands();
+            LinkMruCommands();
         }
     }
 }
