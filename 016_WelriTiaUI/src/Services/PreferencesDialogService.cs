@@ -15,13 +15,15 @@ namespace WelriTia.UI.Services
     /// <summary>
     /// Shows <see cref="PreferencesDialog"/> on the preferences in effect. OK writes the pages' values to
     /// them and saves both files (Preferences.json and UiPreferences.json), so they are read back on the
-    /// next start; Cancel leaves them as they were.
+    /// next start, and tells the user when a changed language or UI font needs a restart; Cancel leaves them
+    /// as they were.
     /// </summary>
-    internal class PreferencesDialogService(IPreferencesService preferencesService, IPreferencesProvider preferencesProvider, IPolicies policies) : IPreferencesDialogService
+    internal class PreferencesDialogService(IPreferencesService preferencesService, IPreferencesProvider preferencesProvider, IPolicies policies, IMessageDialogService messageDialogService) : IPreferencesDialogService
     {
         public bool Show()
         {
             var uiPrefs = UiPreferences.Current;
+            var (language, fontFamily, fontScale) = (uiPrefs.Language, uiPrefs.UiFontFamily, uiPrefs.UiFontSizeScale);
             using var dialog = new PreferencesDialog(preferencesProvider.Current, uiPrefs, policies) { Dock = DockStyle.Fill };
             using var form = new XtraBaseForm
             {
@@ -39,6 +41,13 @@ namespace WelriTia.UI.Services
             dialog.Apply();
             preferencesService.Save(PreferencesService.PreferencesFileName, preferencesProvider.Current);
             uiPrefs.Save(preferencesService);
+
+            var languageChanged = uiPrefs.Language != language;
+            var fontChanged = uiPrefs.UiFontFamily != fontFamily || uiPrefs.UiFontSizeScale != fontScale;
+            if (languageChanged || fontChanged)
+                messageDialogService.ShowInformation(Strings.RestartRequiredCaption,
+                    languageChanged && fontChanged ? Strings.FontAndLanguageChangeRestartMessage
+                    : languageChanged ? Strings.LanguageChangeRestartMessage : Strings.FontChangeRestartMessage);
             return true;
         }
     }

@@ -1,5 +1,8 @@
 using System.ComponentModel;
 using DevExpress.XtraBars;
+using WelriTia.Shared.Services;
+using WelriTia.UI.Resources;
+using WelriTia.UI.Services;
 
 namespace WelriTia.UI
 {
@@ -21,8 +24,38 @@ namespace WelriTia.UI.Utils
     /// <summary>The theme (skin) menu of the Window menu.</summary>
     internal class CustomSkinBarSubItem : SkinBarSubItem { }
 
-    /// <summary>The UI language menu of the Window menu.</summary>
-    internal class CustomLanguageBarSubItem : BarSubItem { }
+    /// <summary>
+    /// The UI language menu of the Window menu: the languages the installer sets up, the one in the UI
+    /// preferences checked. A click stores the chosen one (the start applies it) and tells the user that it
+    /// takes effect after a restart.
+    /// </summary>
+    internal class CustomLanguageBarSubItem : BarSubItem
+    {
+        public CustomLanguageBarSubItem() { Popup += (s, e) => CreateItems(); }
+
+        private void CreateItems()
+        {
+            foreach (var link in ItemLinks.ToList()) link.Item.Dispose();
+            var codes = LanguageHelper.GetCultureCodes();
+            var names = LanguageHelper.GetDisplayNames();
+            for (var i = 0; i < codes.Length; i++)
+            {
+                var code = codes[i];
+                var item = new BarCheckItem { Caption = names[i], Checked = code == UiPreferences.Current.Language };
+                item.ItemClick += (s, e) => SetLanguage(code);
+                ItemLinks.Add(item);
+            }
+        }
+
+        private static void SetLanguage(string code)
+        {
+            var preferences = UiPreferences.Current;
+            if (preferences.Language == code) return;
+            preferences.Language = code;
+            preferences.Save(Program.DI<IPreferencesService>());
+            Program.DI<IMessageDialogService>().ShowInformation(Strings.LanguageChangeRestartCaption, Strings.LanguageChangeRestartMessage);
+        }
+    }
 
     /// <summary>The context menu of the recent-files lists (pin / remove an entry).</summary>
     internal class PinDeleteItemPopupMenu : PopupMenu

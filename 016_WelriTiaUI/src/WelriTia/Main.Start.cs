@@ -174,10 +174,10 @@ namespace WelriTia
             menuView.AddItems([menuViewToolbars, menuAutoToolbars]);
         }
 
-        /// <summary>A command button that no behaviour is linked to stays disabled.</summary>
+        /// <summary>A command button that no behaviour is linked to stays disabled (the palette menu applies its palettes itself).</summary>
         private void DisableUnlinkedCommands()
         {
-            foreach (var field in typeof(Main).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(BarButtonItem).IsAssignableFrom(f.FieldType)))
+            foreach (var field in typeof(Main).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(BarButtonItem).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(CustomSkinPaletteDropDownButtonItem)))
                 if (field.GetValue(this) is BarButtonItem item && !UILinker.IsLinked(item)) item.Enabled = false;
         }
 

@@ -1,7 +1,9 @@
 using System.Diagnostics;
+using System.Globalization;
 using DevExpress.XtraSplashScreen;
 using Microsoft.Extensions.DependencyInjection;
 using WelriTia.Licensing.Client;
+using WelriTia.UI.Services;
 
 namespace WelriTia;
 
@@ -34,6 +36,19 @@ internal static partial class Program
         return main;
     }
 
+    /// <summary>
+    /// Shows the UI in the language stored in the UI preferences (empty: the system's), for the forms created
+    /// from here on and the threads they start.
+    /// </summary>
+    internal static void ApplyUiLanguage()
+    {
+        var language = UiPreferences.Current.Language;
+        if (string.IsNullOrEmpty(language)) return;
+        var culture = CultureInfo.GetCultureInfo(language);
+        Thread.CurrentThread.CurrentUICulture = culture;
+        CultureInfo.DefaultThreadCurrentUICulture = culture;
+    }
+
     [STAThread]
     private static void Main()
     {
@@ -44,6 +59,7 @@ internal static partial class Program
         SplashScreenManager.ShowForm(typeof(WelriTiaSplashScreen));
 
         BuildServices();
+        ApplyUiLanguage();
         var main = CreateMain();
 
         // The licence check runs while the main window opens; its outcome reaches the form through

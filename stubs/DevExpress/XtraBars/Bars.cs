@@ -493,8 +493,8 @@ namespace DevExpress.XtraBars
         }
     }
     public class WorkspaceMenuItemOptions { }
-    public class SkinBarSubItem : BarSubItem { }
-    public class SkinPaletteDropDownButtonItem : BarButtonItem { }
+    public partial class SkinBarSubItem : BarSubItem { }
+    public partial class SkinPaletteDropDownButtonItem : BarButtonItem { }
     public class BarManagerCategory
     {
         public BarManagerCategory() { }
