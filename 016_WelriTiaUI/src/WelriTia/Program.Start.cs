@@ -60,6 +60,7 @@ internal static partial class Program
 
         BuildServices();
         ApplyUiLanguage();
+        FontProvider.Initialize(UiPreferences.Current);
         var main = CreateMain();
 
         // The licence check runs while the main window opens; its outcome reaches the form through
