@@ -174,6 +174,20 @@ public class CommandsTests
     }
 
     [Fact]
+    public void A_query_file_opened_without_a_model_is_refused_with_a_warning()
+    {
+        InFolder(folder =>
+        {
+            using var window = new Window(folder);
+            window.Dialog.Path = Path.Combine(folder, "Query.dax");
+            File.WriteAllText(window.Dialog.Path, "EVALUATE Sales");
+            Assert.True(window.Click("FileOpenOtherFile"));
+            Assert.Equal([Strings.OpenFile], window.Dialog.Shown);
+            Assert.Empty(window.Views.Documents);
+        });
+    }
+
+    [Fact]
     public void A_notification_of_the_services_shows_as_the_main_window_toast()
     {
         InFolder(folder =>

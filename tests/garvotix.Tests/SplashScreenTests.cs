@@ -26,9 +26,9 @@ public class SplashScreenTests
 
         splash.DrawToBitmap(bitmap, new Rectangle(0, 0, 1000, 600));
 
-        // Footers come from the Strings resource (each key returns its own name) and the build number.
-        Assert.Equal("FooterText", splash.Options.LeftFooter);
-        Assert.Equal("BuildNumberFooter", splash.Options.RightFooter);
+        // Footers come from the Strings resource (each key returns its own name and format slots): the year and the build number.
+        Assert.Equal("FooterText " + System.DateTime.Today.Year, splash.Options.LeftFooter);
+        Assert.Equal("BuildNumberFooter 0.0.0.0", splash.Options.RightFooter);
         // Logo: 80% of the width, height from the aspect ratio, centred, its middle at 35% of the height.
         Assert.Equal(new Rectangle(100, 210 - 144 / 2, 800, 144), splash.Logo);
         // Four 22 px dots with 22 px gaps, centred, their middle at 65% of the height (at 96 DPI).

@@ -69,6 +69,12 @@ namespace WelriTia.UI.Services
             }
             var extension = Path.GetExtension(filePath).TrimStart('.');
             var type = DocumentTypes.FirstOrDefault(t => string.Equals(t.GetDefaultExtension(), extension, StringComparison.OrdinalIgnoreCase), WorkDocumentType.DaxQuery);
+            // only a C# script opens without a model (the other views read the model as they start)
+            if (type != WorkDocumentType.CSharpScript && modelHandlerProvider.ModelHandler == null)
+            {
+                Program.DI<IMessageDialogService>().ShowWarning(Strings.OpenFile, Strings.NoModelLoadedWarning);
+                return;
+            }
             var view = CreateView(type);
             var document = (IWorkDocumentView)view;
             document.Content = File.ReadAllText(filePath);
