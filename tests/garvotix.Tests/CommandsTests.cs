@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -23,27 +24,31 @@ namespace garvotix.Tests;
 [Collection(ProgramServices.Name)]
 public class CommandsTests
 {
-    private sealed class Window : IDisposable
+    /// <summary>The program's start: its services (preferences in a folder) and main window, shown; the user answers prompts as the test sets.</summary>
+    internal sealed class Window : IDisposable
     {
         public readonly ModelDriver.Dialogs Dialog = new();
         public readonly string Folder;
         public readonly Main Main;
         private readonly ServiceProvider services;
+        private readonly bool ownFolder;
 
-        /// <summary>The program's start: its services (preferences in the folder) and main window, shown; the user answers prompts with <paramref name="answer"/>.</summary>
-        public Window(string folder, DialogResult answer = DialogResult.Cancel)
+        /// <summary>Preferences in <paramref name="folder"/> (a new temporary folder, deleted at the end, when none is given); the user answers prompts with <paramref name="answer"/>.</summary>
+        public Window(string folder = null, DialogResult answer = DialogResult.Cancel)
         {
-            Folder = folder;
+            ownFolder = folder == null;
+            Folder = folder ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "garvotix-window-" + Guid.NewGuid().ToString("N"))).FullName;
             Dialog.Answer = answer;
             var collection = new ServiceCollection();
             WelriTiaModule.ConfigureServices(collection);
-            collection.Replace(ServiceDescriptor.Singleton<IPreferencesService>(new PreferencesService(folder)));
+            collection.Replace(ServiceDescriptor.Singleton<IPreferencesService>(new PreferencesService(Folder)));
             // WelriTia 2 as installed in the test's folder (its settings in WelriTia\Preferences.json)
-            collection.Replace(ServiceDescriptor.Transient(p => new WelriTia2SettingsImport(folder, p.GetRequiredService<IPreferencesService>())));
+            collection.Replace(ServiceDescriptor.Transient(p => new WelriTia2SettingsImport(Folder, p.GetRequiredService<IPreferencesService>())));
             collection.AddSingleton<IMessageDialogService>(Dialog);
             collection.AddSingleton<IFileDialogService>(Dialog);
             services = collection.BuildServiceProvider();
             typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, services);
+            UiPreferences.Current = null;
             Program.DI<IPreferencesProvider>().Current.CollectTelemetry = false;
             Main = Program.CreateMain();
             Main.Show();
@@ -66,6 +71,23 @@ public class CommandsTests
             return true;
         }
 
+        /// <summary>Opens the main menu <paramref name="menu"/> and its sub-menu <paramref name="item"/> as the user does; the entries shown.</summary>
+        public List<ToolStripMenuItem> OpenMenu(string menu, string item)
+        {
+            static ToolStripMenuItem Find(ToolStripItemCollection items, string name) =>
+                items.OfType<ToolStripMenuItem>().Single(t => (t.Tag as BarItemLink)?.Item.Name == name);
+            var top = Find(All(Main).OfType<MenuStrip>().Single().Items, menu);
+            top.ShowDropDown();
+            var sub = Find(top.DropDownItems, item);
+            Assert.True(sub.Enabled, item + " is enabled");
+            sub.ShowDropDown();
+            Pump();
+            return sub.DropDownItems.OfType<ToolStripMenuItem>().ToList();
+        }
+
+        public static IEnumerable<Control> All(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
         public static void Pump()
         {
             for (var i = 0; i < 20; i++)
@@ -75,15 +97,25 @@ public class CommandsTests
             }
         }
 
+        /// <summary>Closes the open menus (a menu left open would keep the menu mode of the strips for the next window).</summary>
+        public void CloseMenus()
+        {
+            foreach (var menu in All(Main).OfType<MenuStrip>().SelectMany(m => m.Items.OfType<ToolStripMenuItem>())) menu.HideDropDown();
+            Pump();
+        }
+
         public void Dispose()
         {
+            CloseMenus();
             Main.Dispose();
             typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            UiPreferences.Current = null;
             services.Dispose();
+            if (ownFolder) try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
     }
 
-    private static void InFolder(Action<string> job)
+    internal static void InFolder(Action<string> job)
     {
         var folder = Path.Combine(Path.GetTempPath(), "garvotix-commands-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);

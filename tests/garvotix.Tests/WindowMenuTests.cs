@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -8,10 +7,8 @@ using System.Threading;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Skins;
-using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
 using WelriTia;
 using WelriTia.Shared.Services;
 using WelriTia.UI.Dialogs;
@@ -23,6 +20,8 @@ using Xunit;
 
 namespace garvotix.Tests;
 
+using Window = CommandsTests.Window;
+
 /// <summary>
 /// The Window menu's Theme, Palette and Language menus of the main window, the UI language the start
 /// applies and the restart notice of the preferences dialog, in the program as its composition root builds
@@ -31,73 +30,11 @@ namespace garvotix.Tests;
 [Collection(ProgramServices.Name)]
 public class WindowMenuTests
 {
-    private sealed class Window : IDisposable
+    private static void Choose(Window window, string item, string entry)
     {
-        public readonly ModelDriver.Dialogs Dialog = new();
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "garvotix-window-" + Guid.NewGuid().ToString("N"));
-        public readonly Main Main;
-        private readonly ServiceProvider services;
-
-        public Window()
-        {
-            Directory.CreateDirectory(Folder);
-            var collection = new ServiceCollection();
-            WelriTiaModule.ConfigureServices(collection);
-            collection.Replace(ServiceDescriptor.Singleton<IPreferencesService>(new PreferencesService(Folder)));
-            collection.AddSingleton<IMessageDialogService>(Dialog);
-            collection.AddSingleton<IFileDialogService>(Dialog);
-            services = collection.BuildServiceProvider();
-            typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, services);
-            UiPreferences.Current = null;
-            Program.DI<IPreferencesProvider>().Current.CollectTelemetry = false;
-            Main = Program.CreateMain();
-            Main.Show();
-            Pump();
-        }
-
-        /// <summary>Opens the menus of the path (the Window menu, then its bar item <paramref name="item"/>) as the user does; returns the entries shown.</summary>
-        public List<ToolStripMenuItem> OpenWindowMenu(string item)
-        {
-            var strip = All(Main).OfType<MenuStrip>().Single();
-            var window = strip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Window");
-            window.ShowDropDown();
-            var sub = window.DropDownItems.OfType<ToolStripMenuItem>().Single(i => (i.Tag as BarItemLink)?.Item.Name == item);
-            Assert.True(sub.Enabled, item + " is enabled");
-            sub.ShowDropDown();
-            Pump();
-            return sub.DropDownItems.OfType<ToolStripMenuItem>().ToList();
-        }
-
-        public void Choose(string item, string entry)
-        {
-            OpenWindowMenu(item).Single(i => i.Text == entry).PerformClick();
-            Pump();
-        }
-
-        public static void Pump()
-        {
-            for (var i = 0; i < 20; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(5);
-            }
-        }
-
-        public void Dispose()
-        {
-            // a menu left open would keep the menu mode of the strips for the next window
-            foreach (var menu in All(Main).OfType<MenuStrip>().SelectMany(m => m.Items.OfType<ToolStripMenuItem>())) menu.HideDropDown();
-            Pump();
-            Main.Dispose();
-            typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            UiPreferences.Current = null;
-            services.Dispose();
-            try { Directory.Delete(Folder, true); } catch (IOException) { }
-        }
+        window.OpenMenu("menuWindow", item).Single(i => i.Text == entry).PerformClick();
+        Window.Pump();
     }
-
-    private static IEnumerable<Control> All(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
     [Fact]
     public void Theme_menu_lists_the_skins_and_the_clicked_skin_and_palette_apply_to_the_open_views()
@@ -116,20 +53,20 @@ public class WindowMenuTests
             var editor = Assert.IsType<DaxQueryView>(Program.DI<IViewService>().CurrentDocument).DaxEditor.daxscilla;
             var light = editor.Styles[ScintillaNET.Style.LineNumber].BackColor;
 
-            var skins = window.OpenWindowMenu("menuWindowTheme");
+            var skins = window.OpenMenu("menuWindow", "menuWindowTheme");
             Assert.Equal(SkinManager.Default.Skins.Select(s => s.SkinName), skins.Select(i => i.Text));
             Assert.Equal(["Basic"], skins.Where(i => i.Checked).Select(i => i.Text));
-            window.Choose("menuWindowTheme", "The Bezier");
+            Choose(window, "menuWindowTheme", "The Bezier");
             Assert.Equal("The Bezier", UserLookAndFeel.Default.ActiveSkinName);
 
-            var palettes = window.OpenWindowMenu("menuWindowPalette");
+            var palettes = window.OpenMenu("menuWindow", "menuWindowPalette");
             Assert.Contains("VS Dark", palettes.Select(i => i.Text));
             Assert.Equal(["Default"], palettes.Where(i => i.Checked).Select(i => i.Text));
-            window.Choose("menuWindowPalette", "VS Dark");
+            Choose(window, "menuWindowPalette", "VS Dark");
             Assert.Equal("VS Dark", UserLookAndFeel.Default.ActiveSvgPaletteName);
             // the open query's editor follows the dark palette (BaseUIView.OnSkinChanged), and the light skin again
             Assert.NotEqual(light, editor.Styles[ScintillaNET.Style.LineNumber].BackColor);
-            window.Choose("menuWindowTheme", "Basic");
+            Choose(window, "menuWindowTheme", "Basic");
             Assert.Equal(light, editor.Styles[ScintillaNET.Style.LineNumber].BackColor);
         }
         finally
@@ -143,16 +80,16 @@ public class WindowMenuTests
     {
         var culture = Thread.CurrentThread.CurrentUICulture;
         using var window = new Window();
-        var languages = window.OpenWindowMenu("menuWindowLanguage");
+        var languages = window.OpenMenu("menuWindow", "menuWindowLanguage");
         Assert.Equal(LanguageHelper.GetDisplayNames(), languages.Select(i => i.Text));
         Assert.Equal([Strings.Default], languages.Where(i => i.Checked).Select(i => i.Text));
 
-        window.Choose("menuWindowLanguage", CultureInfo.GetCultureInfo("de-DE").NativeName);
+        Choose(window, "menuWindowLanguage", CultureInfo.GetCultureInfo("de-DE").NativeName);
 
         Assert.Equal([Strings.LanguageChangeRestartCaption], window.Dialog.Shown);
         Assert.Equal("de-DE", new PreferencesService(window.Folder).Load<UiPreferences>(UiPreferences.FileName, out _).Language);
         Assert.Same(culture, Thread.CurrentThread.CurrentUICulture);
-        Assert.Equal([CultureInfo.GetCultureInfo("de-DE").NativeName], window.OpenWindowMenu("menuWindowLanguage").Where(i => i.Checked).Select(i => i.Text));
+        Assert.Equal([CultureInfo.GetCultureInfo("de-DE").NativeName], window.OpenMenu("menuWindow", "menuWindowLanguage").Where(i => i.Checked).Select(i => i.Text));
     }
 
     [Fact]
@@ -201,13 +138,13 @@ public class WindowMenuTests
         var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (_, _) =>
         {
-            var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && All(f).OfType<PreferencesDialog>().Any());
+            var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && Window.All(f).OfType<PreferencesDialog>().Any());
             if (form == null) return;
             timer.Dispose();
-            var dialog = All(form).OfType<PreferencesDialog>().Single();
+            var dialog = Window.All(form).OfType<PreferencesDialog>().Single();
             var combo = (ComboBoxEdit)dialog.Search(Strings.LanguageSelectionLabel).First(i => i.PreferenceControl != null).PreferenceControl;
             combo.SelectedIndex = Array.IndexOf(LanguageHelper.GetCultureCodes(), "fr-FR");
-            All(form).OfType<SimpleButton>().Single(b => b.Name == "btnOk").PerformClick();
+            Window.All(form).OfType<SimpleButton>().Single(b => b.Name == "btnOk").PerformClick();
         };
         timer.Start();
         Main.Singleton.BarManager.Items["ToolsPreferences"].PerformClick();
