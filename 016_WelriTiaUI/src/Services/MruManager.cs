@@ -59,7 +59,8 @@ namespace WelriTia.UI.Services
             if (string.IsNullOrEmpty(path)) return;
             list.RemoveAll(p => string.Equals(p, path, StringComparison.OrdinalIgnoreCase));
             list.Insert(0, path);
-            if (list.Count > count) list.RemoveRange(Math.Max(0, count), list.Count - Math.Max(0, count));
+            var keep = Math.Max(0, count);
+            if (list.Count > keep) list.RemoveRange(keep, list.Count - keep);
             Save();
         }
 

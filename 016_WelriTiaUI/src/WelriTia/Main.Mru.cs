@@ -1,6 +1,5 @@
 using DevExpress.XtraBars;
 using WelriTia.Shared.Services;
-using WelriTia.UI.Resources;
 
 namespace WelriTia
 {
@@ -14,8 +13,6 @@ namespace WelriTia
         private void LinkMruCommands()
         {
             var models = Program.DI<IModelManagerService>();
-            menuFileRecentModels.Caption = Strings.MenuFileRecentModelsCaption;
-            menuFileRecent.Caption = Strings.MenuFileRecentCaption;
             menuFile.AddItem(menuFileRecentModels).BeginGroup = true;
             menuFile.AddItem(menuFileRecent);
             menuFileRecentModels.Popup += (s, e) => FillRecent(menuFileRecentModels, mruManager.RecentModels, path =>

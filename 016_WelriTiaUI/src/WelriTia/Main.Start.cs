@@ -149,6 +149,8 @@ namespace WelriTia
         /// </summary>
         private void CreateBarItems()
         {
+            // Field names and string names differ in case at times (menuFile, MenuFileCaption); no two strings differ only in case.
+            Strings.ResourceManager.IgnoreCase = true;
             var fields = typeof(Main).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                 .Where(f => typeof(BarItem).IsAssignableFrom(f.FieldType) && f.GetValue(this) == null);
             foreach (var field in fields)
