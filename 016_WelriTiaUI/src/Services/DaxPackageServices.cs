@@ -107,7 +107,8 @@ namespace WelriTia.UI.Services
         public async Task<IReadOnlyList<Function>> InstallAsync(ITabularModelHandler handler, Te3PackageKey key, CancellationToken cancellationToken = default)
         {
             Microsoft.AnalysisServices.Tabular.Model packageModel;
-            using (var package = await cache.GetPackageAsync(client.Value, key, cancellationToken).ConfigureAwait(false))
+            // Resumes on the caller's (UI) thread: the model is edited there.
+            using (var package = await cache.GetPackageAsync(client.Value, key, cancellationToken))
                 packageModel = DaxPackageUtils.CreateModelFromDocuments(package.GetDocuments());
 
             var model = handler.Model;

@@ -59,7 +59,7 @@ namespace WelriTia.UI.Services
         public LocalInstance LocalInstance => null;
         public IModelGovernance ModelGovernance => null;
         public IModelProcessingService ProcessingService => processingService ??= new ModelProcessingService(this);
-        public ModelSourceDetail ModelSourceDetail => ModelSourceDetail.FullPath;
+        public ModelSourceDetail ModelSourceDetail => UiPreferences.Current.ModelSourceDetail;
 
         /// <summary>The file or folder the model was loaded from or last saved to (null for a new or a server model).</summary>
         public string ModelPath { get; private set; }
@@ -368,9 +368,13 @@ namespace WelriTia.UI.Services
         /// </summary>
         internal bool SaveTo(string path, SaveFormat format)
         {
-            if (!Saved(() => ((TabularModelHandler)handler).Save(path, format))) return false;
-            if (IsDbConnected) handler.Database.Server.Disconnect();
-            ModelPath = path;
+            // The model is where it was saved to before ModelSaved is raised.
+            if (!Saved(() =>
+            {
+                ((TabularModelHandler)handler).Save(path, format);
+                if (IsDbConnected) handler.Database.Server.Disconnect();
+                ModelPath = path;
+            })) return false;
             Program.DI<IMruManager>()?.AddModel(path);
             return true;
         }

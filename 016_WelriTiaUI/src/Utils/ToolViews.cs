@@ -60,14 +60,17 @@ namespace WelriTia.UI.Utils
             panel.ControlContainer.Controls.Add(control);
             info.ParentPanel = panel;
             info.View = view;
+            info.ViewButton.Visibility = BarItemVisibility.Always;
             viewService.RegisterView(control);
             return view;
         }
 
         public void AddToViewMenu(BarSubItem viewMenu, BarSubItem viewDebugMenu)
         {
-            foreach (var info in infos.Values)
+            // One entry per tool view (some were added where they are linked); a view the program has not made stays hidden.
+            foreach (var info in infos.Values.Where(i => !barManagerProvider.BarManager.Items.Contains(i.ViewButton)))
             {
+                if (info.View == null) info.ViewButton.Visibility = BarItemVisibility.Never;
                 barManagerProvider.BarManager.Items.Add(info.ViewButton);
                 (info.IsDebug ? viewDebugMenu : viewMenu).AddItem(info.ViewButton);
             }

@@ -19,7 +19,12 @@ namespace WelriTia.UI.Views
             Tree = (TabularModelHandler)handler;
             Tree.ObjectAdded += (s, e) => OnStructureChanged(e.TabularObject, added: true);
             Tree.ObjectDeleted += (s, e) => OnStructureChanged(e.TabularObject, added: false);
-            Tree.ObjectChanged += (s, e) => { if (e.PropertyName is nameof(Column.InPerspective) or "Name") TreeList?.RefreshDataSource(); };
+            Tree.ObjectChanged += (s, e) =>
+            {
+                // a renamed perspective's column goes by its new name (the filter matches columns by name)
+                if (e.TabularObject is Perspective p && TreeList?.Columns.FirstOrDefault(c => c.Tag == p) is { } column) column.Name = column.Caption = column.FieldName = p.Name;
+                if (e.PropertyName is nameof(Column.InPerspective) or "Name") TreeList?.RefreshDataSource();
+            };
         }
 
         /// <summary>The model handler whose model is shown.</summary>

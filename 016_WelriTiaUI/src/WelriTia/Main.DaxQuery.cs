@@ -54,6 +54,8 @@ namespace WelriTia
             UILinker.Link(EditShowAutoComplete, () => CurrentCodeEditor.Editor.ShowAutoComplete(), () => CurrentCodeEditor?.Editor.CanShowAutoComplete == true, edit: true);
             UILinker.Link(EditShowCalltip, () => CurrentCodeEditor.Editor.ShowCalltip(), () => CurrentCodeEditor?.Editor.CanShowCalltip == true, edit: true);
             UILinker.Link(EditRefactor, () => CurrentCodeEditor.Editor.RenameSelection(), () => CurrentCodeEditor?.Editor.CanRenameSelection == true, edit: true);
+            UILinker.Link(EditMoveLinesUp, () => CurrentCodeEditor.Editor.MoveLinesUp(), () => CurrentCodeEditor?.Editor.CanMoveLinesUp == true, edit: true);
+            UILinker.Link(EditMoveLinesDown, () => CurrentCodeEditor.Editor.MoveLinesDown(), () => CurrentCodeEditor?.Editor.CanMoveLinesDown == true, edit: true);
 
             var stepper = debugService.Stepper;
             UILinker.Link(DebugStepOver, stepper.StepOver, stepper.CanStepOver);

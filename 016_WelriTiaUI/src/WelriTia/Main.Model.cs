@@ -22,12 +22,13 @@ namespace WelriTia
             UILinker.Link(FileOpenModelFromDatabase, models.OpenFromDB, models.CanOpenFromDb);
             UILinker.Link(FileSaveModel, () => models.Save(), models.CanSave);
             UILinker.Link(FileSaveAs, () => models.SaveAs(), models.CanSaveAs);
-            UILinker.Link(FileSaveAsFolder, () => models.SaveAsFolder(true), models.CanSaveAsFolder);
+            UILinker.Link(FileSaveAsFolder, () => models.SaveAsFolder(Program.DI<IPreferencesProvider>().Current.SaveToFolder_UseTmdl), models.CanSaveAsFolder);
             UILinker.Link(FileRevert, models.Revert, models.CanRevert);
             UILinker.Link(FileCloseModel, models.CloseModel, () => models.IsModelLoaded);
-            models.ModelLoaded += (s, e) => UILinker.Invalidate();
-            models.ModelUnloaded += (s, e) => UILinker.Invalidate();
-            models.ModelDirtyChanged += (s, e) => UILinker.Invalidate();
+            models.ModelLoaded += (s, e) => { UILinker.Invalidate(); UpdateTitle(); };
+            models.ModelUnloaded += (s, e) => { UILinker.Invalidate(); UpdateTitle(); };
+            models.ModelDirtyChanged += (s, e) => { UILinker.Invalidate(); UpdateTitle(); };
+            models.ModelSaved += (s, e) => UpdateTitle();
 
             var explorer = Program.DI<TabularExplorerViewModel>();
             LinkToggle(TomExplorerToggleMeasures, explorer, nameof(explorer.ShowMeasures));

@@ -95,15 +95,24 @@ namespace WelriTia
             Status = "";
             var state = activationFlow.State;
             var licensed = state is ActivationState.Activated or ActivationState.SeatReservationExpired;
-            Text = DesignerStrings.Main_this_Text
-                + string.Format(VersionFormat, PublicVersion.DisplayBuild)
-                + (licensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
+            UpdateTitle();
             if (licensed || suspendActivationStateChange || state == ActivationState.NotChecked || licenseInvalidCloseRequest) return;
 
             licenseInvalidCloseRequest = true;
             Update(); // the window is painted before the message covers it
             messageDialogService.ShowError(Strings.ManualActivationRequiredTitle, Strings.ManualActivationRequiredText);
             Close();
+        }
+
+        /// <summary>The title: the open model (its source as the preferences say, "*" for unsaved changes), the product and the licence state.</summary>
+        private void UpdateTitle()
+        {
+            var models = Program.DI<IModelManagerService>();
+            var licensed = activationFlow.State is ActivationState.Activated or ActivationState.SeatReservationExpired;
+            Text = (models.IsModelLoaded ? models.GetModelTitle() + (models.IsDirty ? "*" : "") + " - " : "")
+                + DesignerStrings.Main_this_Text
+                + string.Format(VersionFormat, PublicVersion.DisplayBuild)
+                + (licensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
         }
 
         private void Main_Load(object sender, EventArgs e)
@@ -182,7 +191,7 @@ namespace WelriTia
                     menu.AddItem(item);
             }
             menuWindow.AddItems([menuAutoDocuments, menuAutoWorkspaces, menuWindowTheme, menuWindowPalette, menuWindowLanguage]);
-            menuView.AddItems([menuViewToolbars, menuAutoToolbars]);
+            menuView.AddItems([menuDebugView, menuViewToolbars, menuAutoToolbars]);
         }
 
         /// <summary>A command button that no behaviour is linked to stays disabled (the palette menu applies its palettes itself).</summary>
@@ -217,6 +226,7 @@ namespace WelriTia
             LinkTranslationsCommands();
             LinkTableImportCommands();
             LinkMruCommands();
+            toolViewManager.AddToViewMenu(menuView, menuDebugView);
         }
     }
 }

@@ -147,6 +147,9 @@ namespace WelriTia.TOMWrapper
             return Add(parent, new Table(tom, parent.Handler));
         }
 
+        /// <summary>Adds a measure to the table (the scripts' way of creating one).</summary>
+        public Measure AddMeasure(string name = null, string expression = null) => Measure.CreateNew(this, name, expression);
+
         private protected static T Add<T>(Model parent, T table) where T : Table
         {
             parent.Handler.BeginUpdate("Add table");
