@@ -30,8 +30,8 @@ namespace WelriTia.AI.Mcp;
 /// (b) Optional bearer token — when a token is supplied, every request must send
 ///     <c>Authorization: Bearer &lt;token&gt;</c>; an empty token means no check.
 ///
-/// An <see cref="HttpListenerException"/> with error code 32 or 183 at start is translated to
-/// <see cref="McpPortInUseException"/>.
+/// An <see cref="HttpListenerException"/> with error code 32 or 183 at start, or (under Mono) a socket
+/// error for an address in use, is translated to <see cref="McpPortInUseException"/>.
 /// </remarks>
 internal sealed class McpServerHost : IAsyncDisposable
 {
@@ -133,6 +133,12 @@ internal sealed class McpServerHost : IAsyncDisposable
             }
 
             throw;
+        }
+        catch (System.Net.Sockets.SocketException ex) when (ex.SocketErrorCode == System.Net.Sockets.SocketError.AddressAlreadyInUse)
+        {
+            // Mono's listener binds its socket itself and reports a taken port this way.
+            listener.Close();
+            throw new McpPortInUseException(_port, ex);
         }
 
         _listener = listener;

@@ -6,10 +6,6 @@ using WelriTia.TOMWrapper;
 // on it; those the main form only keeps for its later commands have none yet.
 namespace WelriTia.UI.Services
 {
-    /// <summary>The MCP server's state as the main form's status bar shows it.</summary>
-    internal interface IMcpServerUiService { }
-    internal class McpServerUiService : IMcpServerUiService { }
-
     /// <summary>The find and replace dialog of the Edit menu.</summary>
     public interface IFindReplaceDialogService { }
     internal class FindReplaceDialogService : IFindReplaceDialogService { }

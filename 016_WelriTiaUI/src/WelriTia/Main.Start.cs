@@ -217,6 +217,7 @@ namespace WelriTia
             LinkTranslationsCommands();
             LinkTableImportCommands();
             LinkMruCommands();
+            mcpServerUiService.Join(this, barStatus, barStatusMcp, toolsMcpServerDetails, UILinker);
         }
     }
 }
