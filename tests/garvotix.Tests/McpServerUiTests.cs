@@ -47,11 +47,9 @@ public class McpServerUiTests
         {
             var port = FreePort();
             File.WriteAllText(Path.Combine(folder, "Preferences.json"), $$$"""{"Mcp": {"Enabled": true, "AutoStart": true, "Port": {{{port}}}, "RequireToken": true}}""");
-            var stage = "start";
             UiThread.Run(() =>
             {
                 using var window = new CommandsTests.Window(folder);
-                stage = "shown";
                 var status = window.Item("barStatusMcp");
                 Assert.Equal((Strings.McpStatusStarted, Strings.McpStatusTooltipRunning), (status.Caption, status.Hint));
 
@@ -68,9 +66,7 @@ public class McpServerUiTests
                     form.Close();
                 };
                 timer.Start();
-                stage = "details";
                 Assert.True(window.Click("toolsMcpServerDetails"));
-                stage = "client";
                 Assert.Equal($"http://127.0.0.1:{port}/", url);
 
                 var client = Task.Run(() =>
@@ -89,7 +85,6 @@ public class McpServerUiTests
                     button.ShowDropDown();
                     return button.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == caption);
                 }
-                stage = "stop";
                 Entry(Strings.McpMenuStopServer).PerformClick();
                 for (var i = 0; i < 100 && status.Caption != Strings.McpStatusStopped; i++) CommandsTests.Window.Pump();
                 Assert.Equal((Strings.McpStatusStopped, Strings.McpStatusTooltipStopped), (status.Caption, status.Hint));
@@ -97,7 +92,6 @@ public class McpServerUiTests
 
                 var taken = new TcpListener(IPAddress.Loopback, port);
                 taken.Start();
-                stage = "start again";
                 try
                 {
                     Entry(Strings.McpMenuStartServer).PerformClick();
@@ -106,7 +100,7 @@ public class McpServerUiTests
                 finally { taken.Stop(); }
                 Assert.Equal([Strings.McpServerDialogTitle + ": " + string.Format(Strings.McpServerPortInUseError, port)], window.Dialog.Shown);
                 Assert.Equal(Strings.McpStatusStopped, status.Caption);
-            }, 1, () => stage + ": " + string.Join("|", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text)));
+            }, 1, () => "open forms: " + string.Join("|", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text)));
         });
     }
 }
