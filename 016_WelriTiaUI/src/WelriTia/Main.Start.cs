@@ -227,6 +227,7 @@ namespace WelriTia
             LinkTableImportCommands();
             LinkMruCommands();
             toolViewManager.AddToViewMenu(menuView, menuDebugView);
+            mcpServerUiService.Join(this, barStatus, barStatusMcp, toolsMcpServerDetails, UILinker);
         }
     }
 }
