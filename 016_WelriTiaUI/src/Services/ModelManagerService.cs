@@ -453,8 +453,10 @@ namespace WelriTia.UI.Services
         #endregion
 
         #region Deployment and settings
-        public bool CanDeploy() => false;
-        public void Deploy() => throw new NotSupportedException();
+        public bool CanDeploy() => handler != null;
+
+        /// <summary>Deploys the open model (with its unsaved changes) through the deployment service.</summary>
+        public void Deploy() => Program.DI<IDeploymentService>().Deploy(this);
 
         public bool CanShowSerializeOptions() => handler != null && (ModelDiskMode is ModelDiskMode.Folder or ModelDiskMode.TmdlFolder);
 

@@ -6,8 +6,4 @@ namespace WelriTia.UI.Services
     /// <summary>Notices when the program's window becomes active again.</summary>
     internal interface IApplicationActivationMonitor { }
     internal class ApplicationActivationMonitor : IApplicationActivationMonitor { }
-
-    /// <summary>Deploys the loaded model to a server.</summary>
-    internal interface ITabularDeployer { }
-    internal class TabularDeployer : ITabularDeployer { }
 }

@@ -9,8 +9,8 @@ namespace WelriTia
     public partial class Main
     {
         /// <summary>
-        /// The model commands: new, open (file, folder, database), save, save to folder, revert and
-        /// close through the model manager; the explorer's view toggles through its view model; the
+        /// The model commands: new, open (file, folder, database), save, save to folder, revert,
+        /// close and Tools > Deploy through the model manager; the explorer's view toggles through its view model; the
         /// model actions of the context menu; and the TOM Explorer tool window.
         /// </summary>
         private void LinkModelCommands()
@@ -25,6 +25,7 @@ namespace WelriTia
             UILinker.Link(FileSaveAsFolder, () => models.SaveAsFolder(true), models.CanSaveAsFolder);
             UILinker.Link(FileRevert, models.Revert, models.CanRevert);
             UILinker.Link(FileCloseModel, models.CloseModel, () => models.IsModelLoaded);
+            UILinker.Link(ToolsDeploy, models.Deploy, models.CanDeploy);
             models.ModelLoaded += (s, e) => UILinker.Invalidate();
             models.ModelUnloaded += (s, e) => UILinker.Invalidate();
             models.ModelDirtyChanged += (s, e) => UILinker.Invalidate();

@@ -76,6 +76,7 @@ public static class WelriTiaModule
 		services.AddTransient<INewModelService, NewModelService>();
 		services.AddTransient<IWorkspacePromptsService, WorkspacePromptsService>();
 		services.AddTransient<ITabularDeployer, TabularDeployer>();
+		services.AddTransient<IDeploymentService, DeploymentService>();
 		services.AddTransient<ITabularModelHandlerFactory, TabularModelHandlerFactory>();
 		services.AddTransient<IViewFactory, ViewFactory>();
 		services.AddTransient<IMiscModelActionsService, MiscModelActionsService>();
