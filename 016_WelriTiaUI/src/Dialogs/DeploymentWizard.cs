@@ -65,9 +65,9 @@ namespace WelriTia.UI.Dialogs
             // Next on the server page asks for the server; a cancelled prompt or a server out of reach stays there.
             pg01Connect.PageValidating += (s, e) => e.Valid = Connect();
             pg02Database.PageValidating += (s, e) => e.Valid = !string.IsNullOrWhiteSpace(DatabaseName);
-            pg03Options.PageValidating += (s, e) => { if (!IsNewDatabase) foreach (var kind in kinds) Set(kind.Kind, kind.Check.Checked); };
             wizard.SelectedPageChanged += (s, e) =>
             {
+                if (e.PrevPage == pg03Options && !IsNewDatabase) foreach (var kind in kinds) Set(kind.Kind, kind.Check.Checked);
                 if (e.Page == pg03Options) ShowOptions();
                 if (e.Page == pg04Summary) txtSummary.Text = Summary();
             };
