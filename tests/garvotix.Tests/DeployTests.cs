@@ -73,6 +73,30 @@ public class DeployTests
         });
     }
 
+    [Fact]
+    public void Redeploy_with_the_default_options_takes_the_models_roles_and_keeps_the_servers_data_sources_and_role_members()
+    {
+        const string Bim = """
+            {"name":"Sales","model":{"dataSources":[{"name":"Sql","connectionString":"$"}],
+             "tables":[{"name":"Sales","columns":[{"name":"Amount","dataType":"decimal","sourceColumn":"Amount"}]}],
+             "roles":[{"name":"Readers","description":"$","members":[{"memberName":"$"}]}, ROLE]}}
+            """;
+        CommandsTests.InFolder(server =>
+        {
+            File.WriteAllText(Path.Combine(server, "Sales.bim"), Bim.Replace("$", "server").Replace(", ROLE", ""));
+            var model = TOM.JsonSerializer.DeserializeDatabase(Bim.Replace("$", "model").Replace("ROLE", """{"name":"Writers","members":[{"memberName":"carl"}]}"""));
+
+            new WelriTia.UI.Services.TabularDeployer().Deploy(model, server, "Sales", new WelriTia.Shared.Models.DeploymentPreferences());
+
+            using var tom = Connect(server);
+            var deployed = tom.Databases.GetByName("Sales").Model;
+            Assert.Equal("server", ((TOM.ProviderDataSource)deployed.DataSources["Sql"]).ConnectionString);
+            Assert.Equal("model", deployed.Roles["Readers"].Description);
+            Assert.Equal(["server"], deployed.Roles["Readers"].Members.Select(m => m.MemberName));
+            Assert.Empty(deployed.Roles["Writers"].Members);
+        });
+    }
+
     private static TOM.Server Connect(string folder)
     {
         var server = new TOM.Server();
