@@ -141,6 +141,33 @@ namespace WelriTia.UI.Services
             return true;
         }
 
+        /// <summary>Selects the last match before the selection (wrapping round); false when there is none.</summary>
+        public bool FindPrevious(ScintillaNET.Scintilla editor, string search, StringSearchOptions options)
+        {
+            var matches = FindReplaceService.Matches(editor.Text, search, options).ToList();
+            if (matches.Count == 0) return false;
+            var previous = matches.LastOrDefault(m => m.from < editor.SelectionStart);
+            if (previous == default) previous = matches[matches.Count - 1];
+            editor.SetSelection(previous.to, previous.from);
+            return true;
+        }
+
+        /// <summary>
+        /// Replaces the selection when it is a match, then selects the next match (the previous one when
+        /// <paramref name="forward"/> is false); false when there is none left.
+        /// </summary>
+        public bool Replace(ScintillaNET.Scintilla editor, string search, string replacement, StringSearchOptions options, bool forward = true)
+        {
+            var text = editor.Text;
+            var selected = FindReplaceService.Matches(text, search, options).FirstOrDefault(m => m.from == editor.SelectionStart && m.to == editor.SelectionEnd);
+            if (selected != default)
+            {
+                editor.ReplaceSelection(options.RegEx ? FindReplaceService.AsRegex(search, options).Match(text, selected.from).Result(replacement) : replacement);
+                if (!forward) editor.SetSelection(selected.from, selected.from);
+            }
+            return forward ? FindNext(editor, search, options) : FindPrevious(editor, search, options);
+        }
+
         /// <summary>Replaces every match in one undo step; returns how many were replaced.</summary>
         public int ReplaceAll(ScintillaNET.Scintilla editor, string search, string replacement, StringSearchOptions options)
         {

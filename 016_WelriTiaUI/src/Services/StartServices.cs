@@ -6,10 +6,6 @@ using WelriTia.TOMWrapper;
 // on it; those the main form only keeps for its later commands have none yet.
 namespace WelriTia.UI.Services
 {
-    /// <summary>The find and replace dialog of the Edit menu.</summary>
-    public interface IFindReplaceDialogService { }
-    internal class FindReplaceDialogService : IFindReplaceDialogService { }
-
     /// <summary>Imports a Databricks metric view (YAML) into the loaded model.</summary>
     internal interface IMetricViewImportService
     {

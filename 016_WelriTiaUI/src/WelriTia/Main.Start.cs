@@ -201,7 +201,7 @@ namespace WelriTia
                 if (field.GetValue(this) is BarButtonItem item && !UILinker.IsLinked(item)) item.Enabled = false;
         }
 
-        /// <summary>The commands the start needs: exit, About, and the edit commands through the edit service.</summary>
+        /// <summary>The commands the start needs: exit, About, the edit commands through the edit service, and find and replace.</summary>
         private void LinkCommands()
         {
             UILinker.Link(FileExit, Close);
@@ -213,6 +213,8 @@ namespace WelriTia
             UILinker.Link(EditPaste, es.Paste, es.CanPaste, edit: true);
             UILinker.Link(EditDelete, es.Delete, es.CanDelete, edit: true);
             UILinker.Link(EditSelectAll, es.SelectAll, es.CanSelectAll, edit: true);
+            UILinker.Link(EditFind, FindReplaceService.ShowFind, FindReplaceService.CanShow, edit: true);
+            UILinker.Link(EditReplace, FindReplaceService.ShowReplace, FindReplaceService.CanShow, edit: true);
             LinkModelCommands();
             LinkEditorsCommands();
             LinkCSharpScriptCommands();
