@@ -381,7 +381,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             Dgv.CellBeginEdit += (s, e) => { var c = new CancelEventArgs(); ShowingEditor?.Invoke(this, c); e.Cancel = c.Cancel; };
             Dgv.CellEndEdit += (s, e) => HiddenEditor?.Invoke(this, EventArgs.Empty);
             Dgv.CellValidating += (s, e) => { if (!Dgv.IsCurrentCellInEditMode || ValidatingEditor == null) return; var a = new BaseContainerValidateEditorEventArgs { Value = e.FormattedValue }; ValidatingEditor(this, a); if (!a.Valid) { e.Cancel = true; Dgv.Rows[e.RowIndex].ErrorText = a.ErrorText; } else Dgv.Rows[e.RowIndex].ErrorText = ""; };
-            Dgv.DoubleClick += (s, e) => DoubleClick?.Invoke(this, e);
+            // as the suite's views, a double-click carries DXMouseEventArgs
+            Dgv.DoubleClick += (s, e) => DoubleClick?.Invoke(this, e is MouseEventArgs m ? DevExpress.Utils.DXMouseEventArgs.GetMouseArgs(m) : e);
             Dgv.Click += (s, e) => Click?.Invoke(this, e);
             Dgv.KeyDown += (s, e) => KeyDown?.Invoke(this, e);
             Dgv.KeyPress += (s, e) => KeyPress?.Invoke(this, e);
