@@ -69,8 +69,8 @@ namespace WelriTia.UI.Dialogs
                 Label(DesignerStrings.FindReplaceDialog_layoutControlItem1_Text), txtFind,
                 Flow(FlowDirection.LeftToRight, btnFindPrevious, btnFindNext),
                 Group(DesignerStrings.FindReplaceDialog_grpRegularOptions_Text, chkFindMatchCase, chkFindWholeWord, chkFindAllowRegex, chkFindAllowBackslash, chkFindDynamicLINQ),
-                Group(DesignerStrings.FindReplaceDialog_grpFindAll_Text, Flow(FlowDirection.LeftToRight, btnFindAll, btnFindAllEntireModel),
-                    Label(DesignerStrings.FindReplaceDialog_layoutFindProperties_Text), lstFindProperties)));
+                Group(DesignerStrings.FindReplaceDialog_grpFindAll_Text, btnFindAll,
+                    Label(DesignerStrings.FindReplaceDialog_layoutFindProperties_Text), lstFindProperties, btnFindAllEntireModel)));
             pgReplace.Controls.Add(Flow(FlowDirection.TopDown,
                 Label(DesignerStrings.FindReplaceDialog_layoutControlItem4_Text), txtReplaceFind,
                 Label(DesignerStrings.FindReplaceDialog_layoutControlItem19_Text), txtReplace,
