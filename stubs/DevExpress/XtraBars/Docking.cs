@@ -356,6 +356,8 @@ namespace DevExpress.XtraBars.Docking2010.Views
             if (e.Cancel) return false;
             if (document.Control is Form f) { var fe = new FormClosingEventArgs(CloseReason.UserClosing, false); f.Close(); if (!f.IsDisposed && f.Visible) return false; }
             Documents.Remove(document);
+            // The last page, selected, goes: select its left neighbour (or none) first, as Mono paints the strip at the selected index while the page goes.
+            if (tabs.SelectedTab == document.Page && tabs.SelectedIndex == tabs.TabCount - 1) tabs.SelectedIndex--;
             tabs.TabPages.Remove(document.Page);
             if (active == document) { active = null; ActiveDocument = Documents.FirstOrDefault(d => d.Page == tabs.SelectedTab); }
             DocumentClosed?.Invoke(this, new DocumentEventArgs(document));

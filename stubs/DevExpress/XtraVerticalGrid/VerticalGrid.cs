@@ -254,7 +254,14 @@ namespace DevExpress.XtraVerticalGrid
         public void PostEditor()
         {
             if (editor == null || editingRow == null) return;
-            SetCellValue(editingRow, FocusedRecord, editor.Text);
+            try { SetCellValue(editingRow, FocusedRecord, editor.Text); }
+            catch (Exception ex)
+            {
+                // A refused value: the editor closes on the old value and the message is shown.
+                CloseEditor();
+                DevExpress.XtraEditors.XtraMessageBox.Show(FindForm(), ex.Message, DevExpress.XtraEditors.Controls.Localizer.GetString(DevExpress.XtraEditors.Controls.StringId.CaptionError), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             CellValueChanged?.Invoke(this, EventArgs.Empty);
         }
 

@@ -92,7 +92,7 @@ namespace Microsoft.AnalysisServices.Tabular
                         var itemKeyword = prop.Name.EndsWith("ies") ? prop.Name.Substring(0, prop.Name.Length - 3) + "y" : prop.Name.TrimEnd('s');
                         foreach (JObject item in array) WriteNode(sb, itemKeyword, item, depth + 1, o);
                         break;
-                    case JObject child when prop.Name != "connectionDetails" && prop.Name != "credential" && prop.Name != "content":
+                    case JObject child when prop.Name != "connectionDetails" && prop.Name != "credential" && prop.Name != "content" && prop.Name != "translations":
                         WriteNode(sb, prop.Name, child, depth + 1, o);
                         break;
                     default:
