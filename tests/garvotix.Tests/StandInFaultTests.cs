@@ -26,13 +26,13 @@ public class StandInFaultTests
                 window.Views.Open(Path.Combine(folder, name));
             }
             var first = window.Views.Documents.First();
-            // the user has typed in the document: the focus is in it
             window.Main.Activate();
-            Assert.True(Window.All(window.Views.CurrentDocument).Last(c => c.CanFocus).Focus());
+            // the user has typed in the document: the focus is in it
+            bool CloseTyped() => Window.All(window.Views.CurrentDocument).Last(c => c.CanFocus).Focus() && window.Click("FileCloseDocument");
 
-            Assert.True(window.Click("FileCloseDocument"));
+            Assert.True(CloseTyped());
             Assert.Same(first, window.Views.CurrentDocument);
-            Assert.True(window.Click("FileCloseDocument"));
+            Assert.True(CloseTyped());
             Assert.Empty(window.Views.Documents);
         });
     }
