@@ -225,6 +225,12 @@ namespace WelriTia.UI.Dialogs
             handler.BeginUpdate(Resources.Strings.ImportTables);
             try
             {
+                // A model that takes no implicit sources gets the new source as one of its own
+                // (structured, or provider below level 1400), in the same undo step as the tables.
+                var types = service.GetSupportedDataSourceTypes();
+                if (cmbSource.EditValue is DetailedServerType type && !types.HasFlag(VirtualDataSourceType.Implicit))
+                    Source = Settings.VirtualDataSource = service.CreateNewSource(types.HasFlag(VirtualDataSourceType.Structured)
+                        ? VirtualDataSourceType.Structured : VirtualDataSourceType.Provider, type, ImpersonationType.ServiceAccount);
                 foreach (var o in selected) CreateTable(o);
             }
             finally
@@ -232,9 +238,10 @@ namespace WelriTia.UI.Dialogs
                 handler.EndUpdate();
             }
 
-            // A new source now stands in the tables' M expressions: the settings are kept under the
-            // name the model's sources give it, so later reads (schema compare) find them.
-            if (cmbSource.EditValue is DetailedServerType)
+            // A new implicit source now stands in the tables' M expressions: the settings are kept
+            // under the name the model's sources give it, so later reads (schema compare) find them;
+            // a new explicit source keeps them under its own name.
+            if (cmbSource.EditValue is DetailedServerType && Source.ExplicitDataSource == null)
             {
                 Source = service.GetExistingDataSources().FirstOrDefault(d => d.ExplicitDataSource == null
                     && d.ImplicitDataSource?.ServerType == Settings.ServerType && d.ImplicitDataSource.Connection == Settings.Server) ?? Source;

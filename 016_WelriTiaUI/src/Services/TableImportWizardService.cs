@@ -8,6 +8,7 @@ using WelriTia.Shared.Services;
 using WelriTia.TOMWrapper;
 using WelriTia.UI.Dialogs;
 using DataSource = WelriTia.TOMWrapper.DataSource;
+using TOM = Microsoft.AnalysisServices.Tabular;
 
 namespace WelriTia.UI.Services
 {
@@ -68,10 +69,14 @@ namespace WelriTia.UI.Services
 
         public IList<VirtualDataSource> GetExistingDataSources() => virtualDataSourceService.GetExistingDataSources();
 
-        /// <summary>Power Query sources (structured and implicit) need compatibility level 1400.</summary>
+        /// <summary>
+        /// Power Query sources (structured and implicit) need compatibility level 1400; implicit sources
+        /// are those of a model in Power BI mode (the model's sources list them only there).
+        /// </summary>
         public VirtualDataSourceType GetSupportedDataSourceTypes() =>
             modelHandlerProvider.ModelHandler?.Database.CompatibilityLevel >= 1400
-                ? VirtualDataSourceType.Provider | VirtualDataSourceType.Structured | VirtualDataSourceType.Implicit
+                ? VirtualDataSourceType.Provider | VirtualDataSourceType.Structured
+                    | (Model.Database.CompatibilityMode == Microsoft.AnalysisServices.CompatibilityMode.PowerBI ? VirtualDataSourceType.Implicit : 0)
                 : VirtualDataSourceType.Provider;
 
         public IEnumerable<DetailedServerType> GetSupportedDataSources(VirtualDataSourceType sourceType) =>
@@ -82,11 +87,28 @@ namespace WelriTia.UI.Services
         public TableImportSettings GetTableImportSettings(VirtualDataSource dataSource) => virtualDataSourceService.GetTableImportSettings(dataSource);
 
         /// <summary>
-        /// An implicit source exists only in the M expressions of the tables imported from it; the
-        /// settings are kept under its name in the user options.
+        /// An implicit source exists only in the M expressions of the tables imported from it; a
+        /// structured or provider source is added to the model under the given or a unique name. The
+        /// settings are kept under the source's name in the user options.
         /// </summary>
-        public VirtualDataSource CreateNewSource(VirtualDataSourceType virtualDataSourceType, DetailedServerType connectionMode, ImpersonationType impersonationType, string explicitDataSourceName = null) =>
-            new VirtualDataSource { ImplicitDataSource = new ImplicitDataSource(connectionMode, null, null), MObject = null };
+        public VirtualDataSource CreateNewSource(VirtualDataSourceType virtualDataSourceType, DetailedServerType connectionMode, ImpersonationType impersonationType, string explicitDataSourceName = null)
+        {
+            if (virtualDataSourceType == VirtualDataSourceType.Implicit)
+                return new VirtualDataSource { ImplicitDataSource = new ImplicitDataSource(connectionMode, null, null), MObject = null };
+            var name = explicitDataSourceName ?? GetUniqueDataSourceName();
+            TOM.DataSource tom = virtualDataSourceType == VirtualDataSourceType.Structured
+                ? new TOM.StructuredDataSource { Name = name }
+                : new TOM.ProviderDataSource { Name = name, ImpersonationMode = impersonationType switch
+                {
+                    ImpersonationType.SpecificAccount => TOM.ImpersonationMode.ImpersonateAccount,
+                    ImpersonationType.UnattendedAccount => TOM.ImpersonationMode.ImpersonateUnattendedAccount,
+                    ImpersonationType.Anonymous => TOM.ImpersonationMode.ImpersonateAnonymous,
+                    _ => TOM.ImpersonationMode.ImpersonateServiceAccount
+                } };
+            var dataSource = (DataSource)WrapperFactory.WrapLoose(tom, (TabularModelHandler)modelHandlerProvider.ModelHandler);
+            Model.DataSources.Add(dataSource);
+            return new VirtualDataSource { ExplicitDataSource = dataSource };
+        }
 
         public void UpdateSource(VirtualDataSource source, TableImportSettings settings)
         {

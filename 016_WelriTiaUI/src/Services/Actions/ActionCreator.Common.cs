@@ -35,7 +35,7 @@ namespace WelriTia.UI.Services.Actions
                 foreach (var column in s.Columns.Where(c => c.Table == s.Table)) hierarchy.AddLevel(column);
                 GoTo(hierarchy);
             }, null, @"Create\Hierarchy", TableObjects, -1, ActionFlags.Default);
-            CreateAction("CreateCalculationItem", (s, m) => s.Table is CalculationGroupTable, (s, m) => GoTo(CalculationItem.CreateNew((CalculationGroupTable)s.Table)),
+            CreateAction("CreateCalculationItem", (s, m) => s.HasTable && s.Table is CalculationGroupTable, (s, m) => GoTo(CalculationItem.CreateNew((CalculationGroupTable)s.Table)),
                 null, @"Create\Calculation Item", TableObjects, -1, ActionFlags.Default);
 
             // Objects of the model.

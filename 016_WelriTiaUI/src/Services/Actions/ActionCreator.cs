@@ -117,14 +117,18 @@ namespace WelriTia.UI.Services.Actions
             }
         }
 
-        /// <summary>Runs an action from its menu item; a failure is shown, not thrown at the menu.</summary>
-        private void Run(ModelAction action, object arg)
+        /// <summary>
+        /// Runs an action from its menu item; a failure is shown, not thrown at the menu. An action that
+        /// reads a source is awaited, so the window's messages (which its continuations need) keep flowing.
+        /// </summary>
+        private async void Run(ModelAction action, object arg)
         {
             try
             {
                 if (arg == null && !action.Enabled(null)) return;
                 telemetry?.TrackEvent("Action:" + action.Id);
-                action.Execute(arg);
+                if (action is MultiAction) action.Execute(arg);
+                else await action.ExecuteAsync(arg);
             }
             catch (Exception ex)
             {
