@@ -52,7 +52,7 @@ namespace WelriTia.UI.Dialogs
 
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
             var cancel = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxCancelButtonText, DialogResult = DialogResult.Cancel, AutoSize = true };
-            var ok = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxOkButtonText, DialogResult = DialogResult.OK };
+            var ok = new SimpleButton { Text = Resources.DevExpressStrings.StringId_XtraMessageBoxOkButtonText, DialogResult = DialogResult.OK, AutoSize = true };
             buttons.Controls.Add(cancel);
             buttons.Controls.Add(ok);
             Controls.Add(treeList);
