@@ -95,15 +95,24 @@ namespace WelriTia
             Status = "";
             var state = activationFlow.State;
             var licensed = state is ActivationState.Activated or ActivationState.SeatReservationExpired;
-            Text = DesignerStrings.Main_this_Text
-                + string.Format(VersionFormat, PublicVersion.DisplayBuild)
-                + (licensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
+            UpdateTitle();
             if (licensed || suspendActivationStateChange || state == ActivationState.NotChecked || licenseInvalidCloseRequest) return;
 
             licenseInvalidCloseRequest = true;
             Update(); // the window is painted before the message covers it
             messageDialogService.ShowError(Strings.ManualActivationRequiredTitle, Strings.ManualActivationRequiredText);
             Close();
+        }
+
+        /// <summary>The title: the open model (its source as the preferences say, "*" for unsaved changes), the product and the licence state.</summary>
+        private void UpdateTitle()
+        {
+            var models = Program.DI<IModelManagerService>();
+            var licensed = activationFlow.State is ActivationState.Activated or ActivationState.SeatReservationExpired;
+            Text = (models.IsModelLoaded ? models.GetModelTitle() + (models.IsDirty ? "*" : "") + " - " : "")
+                + DesignerStrings.Main_this_Text
+                + string.Format(VersionFormat, PublicVersion.DisplayBuild)
+                + (licensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
         }
 
         private void Main_Load(object sender, EventArgs e)
@@ -182,7 +191,7 @@ namespace WelriTia
                     menu.AddItem(item);
             }
             menuWindow.AddItems([menuAutoDocuments, menuAutoWorkspaces, menuWindowTheme, menuWindowPalette, menuWindowLanguage]);
-            menuView.AddItems([menuViewToolbars, menuAutoToolbars]);
+            menuView.AddItems([menuDebugView, menuViewToolbars, menuAutoToolbars]);
         }
 
         /// <summary>A command button that no behaviour is linked to stays disabled (the palette menu applies its palettes itself).</summary>
@@ -192,7 +201,7 @@ namespace WelriTia
                 if (field.GetValue(this) is BarButtonItem item && !UILinker.IsLinked(item)) item.Enabled = false;
         }
 
-        /// <summary>The commands the start needs: exit, About, and the edit commands through the edit service.</summary>
+        /// <summary>The commands the start needs: exit, About, the edit commands through the edit service, and find and replace.</summary>
         private void LinkCommands()
         {
             UILinker.Link(FileExit, Close);
@@ -204,6 +213,8 @@ namespace WelriTia
             UILinker.Link(EditPaste, es.Paste, es.CanPaste, edit: true);
             UILinker.Link(EditDelete, es.Delete, es.CanDelete, edit: true);
             UILinker.Link(EditSelectAll, es.SelectAll, es.CanSelectAll, edit: true);
+            UILinker.Link(EditFind, FindReplaceService.ShowFind, FindReplaceService.CanShow, edit: true);
+            UILinker.Link(EditReplace, FindReplaceService.ShowReplace, FindReplaceService.CanShow, edit: true);
             LinkModelCommands();
             LinkEditorsCommands();
             LinkCSharpScriptCommands();
@@ -217,6 +228,8 @@ namespace WelriTia
             LinkTranslationsCommands();
             LinkTableImportCommands();
             LinkMruCommands();
+            toolViewManager.AddToViewMenu(menuView, menuDebugView);
+            mcpServerUiService.Join(this, barStatus, barStatusMcp, toolsMcpServerDetails, UILinker);
         }
     }
 }
