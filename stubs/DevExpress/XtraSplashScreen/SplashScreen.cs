@@ -303,8 +303,7 @@ namespace DevExpress.XtraWizard
                 host.Controls.Clear();
                 if (value != null) host.Controls.Add(value);
                 back.Enabled = value != null && Pages.IndexOf(value) > 0 && value.AllowBack;
-                next.Text = IsLast ? "Finish" : "Next >";
-                next.Enabled = value != null && (IsLast ? value.AllowFinish : value.AllowNext);
+                UpdateNext();
                 header.Invalidate();
                 SelectedPageChanged?.Invoke(this, new WizardPageChangedEventArgs(prev, value));
             }
@@ -330,7 +329,14 @@ namespace DevExpress.XtraWizard
             if (!e.Cancel && FindForm() is Form f && f.Modal) f.DialogResult = DialogResult.OK;
         }
 
-        internal void PagesChanged() { if (selected == null && Pages.Count > 0) SelectedPage = Pages[0]; }
+        /// <summary>Next reads Finish on the last page only (a page added after the first one makes it Next again).</summary>
+        private void UpdateNext()
+        {
+            next.Text = IsLast ? "Finish" : "Next >";
+            next.Enabled = selected != null && (IsLast ? selected.AllowFinish : selected.AllowNext);
+        }
+
+        internal void PagesChanged() { if (selected == null && Pages.Count > 0) SelectedPage = Pages[0]; else UpdateNext(); }
     }
 
     public class WizardCommandButtonClickEventArgs : EventArgs
