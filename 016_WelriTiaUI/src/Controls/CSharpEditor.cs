@@ -21,9 +21,9 @@ namespace WelriTia.UI.Controls
         }
 
         /// <summary>
-        /// Calltips are offered only while the C# calltip manager holds calltip info.
+        /// Calltips are offered only while the C# calltip manager (created on first use) holds calltip info.
         /// </summary>
-        public override bool CanShowCalltip => scintilla.CSharpCalltipManager.CalltipInfo != null;
+        public override bool CanShowCalltip => ((CSharpCalltipManager)scintilla.CalltipManager).CalltipInfo != null;
 
         public override void ShowCalltip()
         {
