@@ -17,10 +17,13 @@ namespace WelriTia.UI.Utils
         public static void SuspendInvalidations() => suspended++;
         public static void ResumeInvalidations() => suspended = Math.Max(0, suspended - 1);
 
-        /// <summary>The focused control of the application's active form, looking inside containers.</summary>
+        /// <summary>
+        /// The focused control of the application's active form, looking inside containers. Mono names no
+        /// active form where no window manager reports one (Xvfb); the form holding the focus is taken then.
+        /// </summary>
         public static Control FindGlobalActiveControl()
         {
-            Control control = Form.ActiveForm;
+            Control control = Form.ActiveForm ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.ContainsFocus);
             while (control is ContainerControl container && container.ActiveControl != null)
                 control = container.ActiveControl;
             return control;
