@@ -66,6 +66,10 @@ public class EditorFaultTests
         menu.Close();
         const string inverted = "EVALUATE ROW(\"x\", IF(SUM(Sales[Amount]) <= 10, \"low\", \"high\"))";
         Assert.Equal(inverted, query.Content);
+        // the edit itself refreshes the edit commands and the status bar's line/column (no command ran since)
+        Assert.True(window.Item("EditUndo").Enabled);
+        Assert.Equal(string.Format(WelriTia.UI.Resources.Strings.StatusEditorMessage, query.Editor.CurrentLine, query.Editor.CurrentColumn,
+            WelriTia.UI.Resources.Strings.StatusEditorInsert), window.Main.StatusEditor);
 
         Assert.True(window.Click("EditUndo"));
         Assert.Equal(dax, query.Content);

@@ -1,6 +1,7 @@
 using WelriTia.Licensing.Client;
 using WelriTia.Shared.Services;
 using WelriTia.UI.Services;
+using WelriTia.UI.Views;
 using IDocumentView = WelriTia.Shared.Services.Documents.IDocumentView;
 
 namespace WelriTia
@@ -10,7 +11,7 @@ namespace WelriTia
         /// <summary>
         /// The document commands of File through the view service (save the current document, save all,
         /// close the current document, open a document file) and Edit's model undo/redo through the edit
-        /// service, on the model's undo manager.
+        /// service, on the model's undo manager; the editor status of the code editors.
         /// </summary>
         private void LinkCommandsCommands()
         {
@@ -20,10 +21,18 @@ namespace WelriTia
             var saveAll = UILinker.Link(FileSaveAll, () => { if (!models.IsDirty || models.Save()) viewService.SaveAll(); }, () => models.IsDirty || viewService.CanSaveAll());
             UILinker.Link(FileCloseDocument, viewService.CloseDocument, viewService.CanCloseDocument);
             UILinker.Link(FileOpenOtherFile, viewService.Open);
+            // a code editor's caret and text changes update the status bar's line/column and the edit commands
+            var editorStatus = Program.DI<IEditorStatusService>();
             viewService.ViewCreated += (s, e) =>
             {
                 if (e.View is IDocumentView document) document.DirtyChanged += (_, _) => saveAll.Invalidate();
+                if (e.View is ICodeEditorView { Editor: { } editor } code)
+                {
+                    editor.SelectionChanged += (_, _) => editorStatus.InvalidateEditorStatus(code);
+                    editor.ContentChanged += (_, _) => editorStatus.InvalidateEditorStatus(code);
+                }
             };
+            viewService.CurrentDocumentChanged += (s, e) => editorStatus.InvalidateEditorStatus(viewService.CurrentDocument as ICodeEditorView);
 
             var undo = UILinker.Link(menuEditModelUndo, es.ModelUndo, () => { menuEditModelUndo.Caption = es.GetModelUndoText(); return es.CanModelUndo(); });
             var redo = UILinker.Link(menuEditModelRedo, es.ModelRedo, () => { menuEditModelRedo.Caption = es.GetModelRedoText(); return es.CanModelRedo(); });
