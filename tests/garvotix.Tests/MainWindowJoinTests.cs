@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -160,10 +158,7 @@ public class MainWindowJoinTests
     {
         UiThread.Run(() =>
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            var port = OptimizerTests.FreePort();
             // a version never downloaded before, so the package comes from the registry
             var version = "1.0." + new Random().Next(1000, 999999);
             using var window = new Window();

@@ -16,15 +16,6 @@ namespace garvotix.Tests;
 [Collection(ProgramServices.Name)]
 public class McpServerUiTests
 {
-    private static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
     /// <summary>One JSON-RPC message posted as an MCP client posts it; the session id and the reply.</summary>
     private static (string Session, string Reply) Post(string url, string token, string session, string json)
     {
@@ -45,7 +36,7 @@ public class McpServerUiTests
     {
         CommandsTests.InFolder(folder =>
         {
-            var port = FreePort();
+            var port = OptimizerTests.FreePort();
             File.WriteAllText(Path.Combine(folder, "Preferences.json"), $$$"""{"Mcp": {"Enabled": true, "AutoStart": true, "Port": {{{port}}}, "RequireToken": true}}""");
             UiThread.Run(() =>
             {

@@ -54,7 +54,8 @@ public class OptimizerTests
         }
     }
 
-    private static int FreePort()
+    /// <summary>A loopback port free at the time of asking (the tests' servers listen there).</summary>
+    internal static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
