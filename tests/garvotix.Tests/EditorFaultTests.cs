@@ -52,6 +52,18 @@ public class EditorFaultTests
     }
 
     [Fact]
+    public void Index_query_typed_key_by_key_shows_the_calltip_of_each_argument_group()
+    {
+        using var window = new DaxQueryTests.QueryWindow();
+        var editor = window.NewQuery("").DaxEditor.daxscilla;
+        Type(editor, "EVALUATE INDEX(1, ");
+        // the second argument is the relation, or the order-by when the relation is left out
+        var calltip = editor.GetParameterCalltipInfo();
+        Assert.Equal("INDEX", calltip.Function.Name);
+        Assert.Equal(["Relation", "OrderBy"], calltip.SyntaxAlternatives.Select(a => a.Parameter.Name));
+    }
+
+    [Fact]
     public void Edit_undo_and_redo_take_back_and_reapply_a_code_action()
     {
         using var window = new DaxQueryTests.QueryWindow();
