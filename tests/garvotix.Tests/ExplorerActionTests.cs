@@ -89,6 +89,21 @@ public class ExplorerActionTests
         Assert.Contains(menu.ItemLinks.SelectMany(Items), i => i.Caption == "Delete Total" && i.Enabled);
     }
 
+    [Fact]
+    public void Context_menu_on_measures_of_two_tables_offers_the_move_to_either_table()
+    {
+        using var driver = new ModelDriver();
+        var (viewModel, _, _, creator, menu) = Start(driver);
+        driver.ModelManager.OpenFromFile(driver.WriteBim(), true);
+        var model = driver.ModelManager.ModelHandler.Model;
+        viewModel.SetSelection(new ITabularNamedObject[] { model.Tables["Sales"].Measures["Total"], model.Tables["Product"].Measures["Products"] });
+
+        creator.InvalidateItems(); // the menu opens: no action's check may throw at the selection of two tables
+        var move = menu.ItemLinks.SelectMany(Items).OfType<BarSubItem>().First(i => i.Name == "MoveToTable");
+        Assert.True(move.Enabled);
+        Assert.DoesNotContain(menu.ItemLinks.SelectMany(Items), i => i.Name == "NewFolder" && i.Enabled);
+    }
+
     private static System.Collections.Generic.IEnumerable<BarItem> Items(BarItemLink link) =>
         link.Item is BarSubItem sub ? new[] { link.Item }.Concat(sub.ItemLinks.SelectMany(Items)) : new[] { link.Item };
 }

@@ -62,7 +62,7 @@ namespace WelriTia.UI.Services.Actions
                 null, Strings.DuplicateObject, C.OLAP, -1, ActionFlags.Default | ActionFlags.HideWhenDisabled);
             CreateAction("Rename", (s, m) => s.Direct.Count == 1 && s.Direct.First().CanEditName(), (s, m) => ExplorerView?.BeginRename(),
                 null, "Rename", C.OLAP | C.Groups, -1, (ActionFlags.Default & ~ActionFlags.Undoable) | ActionFlags.HideWhenDisabled);
-            CreateAction("NewFolder", (s, m) => s.Direct.Count > 0 && s.Direct.All(o => HasDisplayFolder(o) && (o as ITabularTableObject)?.Table == s.Table),
+            CreateAction("NewFolder", (s, m) => s.Direct.Count > 0 && s.HasTable && s.Direct.All(o => HasDisplayFolder(o) && (o as ITabularTableObject)?.Table == s.Table),
                 (s, m) =>
                 {
                     var folder = FolderHelper.ConcatPath(s.CurrentFolder, Strings.NewFolderName);
@@ -74,7 +74,7 @@ namespace WelriTia.UI.Services.Actions
                 (s, m, folder) => { foreach (var obj in s.Direct.ToList()) SetDisplayFolder(obj, ((Folder)folder).Path); },
                 C.Column | C.Measure | C.Hierarchy);
             CreateMultiAction("MoveToTable", "Move to Table", (s, m) => s.Direct.Count > 0 && s.Direct.All(o => o is Measure),
-                (s, m) => m.Tables.Where(t => t != s.Table),
+                (s, m) => m.Tables.Where(t => !s.HasTable || t != s.Table),
                 (s, m, table) => { foreach (var measure in s.Measures.ToList()) m.Handler.Actions.MoveObject(measure, (Table)table, true, null); },
                 C.Measure);
             CreateAction("ToggleHidden", (s, m) => s.Direct.Count > 0 && s.Direct.All(o => o is IHideableObject),
