@@ -76,8 +76,10 @@ public class MainWindowJoinTests
         Assert.True(window.Click("FileSaveAs"));
         Assert.StartsWith("Sales (Copy.bim) - " + product, window.Main.Text);
 
+        UiPreferences.Current.HideVersionNumber = true;
         Assert.True(window.Click("FileCloseModel"));
         Assert.StartsWith(product, window.Main.Text);
+        Assert.DoesNotContain(PublicVersion.DisplayBuild, window.Main.Text);
     }
 
     [Fact]

@@ -111,7 +111,7 @@ namespace WelriTia
             var licensed = activationFlow.State is ActivationState.Activated or ActivationState.SeatReservationExpired;
             Text = (models.IsModelLoaded ? models.GetModelTitle() + (models.IsDirty ? "*" : "") + " - " : "")
                 + DesignerStrings.Main_this_Text
-                + string.Format(VersionFormat, PublicVersion.DisplayBuild)
+                + (UiPreferences.Current.HideVersionNumber ? "" : string.Format(VersionFormat, PublicVersion.DisplayBuild))
                 + (licensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
         }
 
