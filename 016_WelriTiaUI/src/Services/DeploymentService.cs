@@ -33,7 +33,7 @@ internal class DeploymentService : IDeploymentService
         }
         catch (Exception ex)
         {
-            // The wait action has reported the exception already.
+            // The wait action has passed the exception to telemetry; the user is told here.
             messageDialogService.ShowError(Strings.DeploymentErrorTitle, Strings.DeploymentFailedMessage + Environment.NewLine + Environment.NewLine + ex.Message);
             return;
         }

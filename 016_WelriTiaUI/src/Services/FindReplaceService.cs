@@ -131,24 +131,18 @@ namespace WelriTia.UI.Services
     internal class ScintillaFindReplace
     {
         /// <summary>Selects the next match after the selection (wrapping round); false when there is none.</summary>
-        public bool FindNext(ScintillaNET.Scintilla editor, string search, StringSearchOptions options)
-        {
-            var matches = FindReplaceService.Matches(editor.Text, search, options).ToList();
-            if (matches.Count == 0) return false;
-            var next = matches.FirstOrDefault(m => m.from >= editor.SelectionEnd);
-            if (next == default) next = matches[0];
-            editor.SetSelection(next.to, next.from);
-            return true;
-        }
+        public bool FindNext(ScintillaNET.Scintilla editor, string search, StringSearchOptions options) => Find(editor, search, options, forward: true);
 
         /// <summary>Selects the last match before the selection (wrapping round); false when there is none.</summary>
-        public bool FindPrevious(ScintillaNET.Scintilla editor, string search, StringSearchOptions options)
+        public bool FindPrevious(ScintillaNET.Scintilla editor, string search, StringSearchOptions options) => Find(editor, search, options, forward: false);
+
+        private static bool Find(ScintillaNET.Scintilla editor, string search, StringSearchOptions options, bool forward)
         {
             var matches = FindReplaceService.Matches(editor.Text, search, options).ToList();
             if (matches.Count == 0) return false;
-            var previous = matches.LastOrDefault(m => m.from < editor.SelectionStart);
-            if (previous == default) previous = matches[matches.Count - 1];
-            editor.SetSelection(previous.to, previous.from);
+            var match = forward ? matches.FirstOrDefault(m => m.from >= editor.SelectionEnd) : matches.LastOrDefault(m => m.from < editor.SelectionStart);
+            if (match == default) match = forward ? matches[0] : matches[matches.Count - 1];
+            editor.SetSelection(match.to, match.from);
             return true;
         }
 
@@ -165,7 +159,7 @@ namespace WelriTia.UI.Services
                 editor.ReplaceSelection(options.RegEx ? FindReplaceService.AsRegex(search, options).Match(text, selected.from).Result(replacement) : replacement);
                 if (!forward) editor.SetSelection(selected.from, selected.from);
             }
-            return forward ? FindNext(editor, search, options) : FindPrevious(editor, search, options);
+            return Find(editor, search, options, forward);
         }
 
         /// <summary>Replaces every match in one undo step; returns how many were replaced.</summary>

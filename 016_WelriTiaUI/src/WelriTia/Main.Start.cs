@@ -94,9 +94,8 @@ namespace WelriTia
             startupTelemetry?.OnActivationStateChanged();
             Status = "";
             var state = activationFlow.State;
-            var licensed = state is ActivationState.Activated or ActivationState.SeatReservationExpired;
             UpdateTitle();
-            if (licensed || suspendActivationStateChange || state == ActivationState.NotChecked || licenseInvalidCloseRequest) return;
+            if (IsLicensed || suspendActivationStateChange || state == ActivationState.NotChecked || licenseInvalidCloseRequest) return;
 
             licenseInvalidCloseRequest = true;
             Update(); // the window is painted before the message covers it
@@ -108,12 +107,13 @@ namespace WelriTia
         private void UpdateTitle()
         {
             var models = Program.DI<IModelManagerService>();
-            var licensed = activationFlow.State is ActivationState.Activated or ActivationState.SeatReservationExpired;
             Text = (models.IsModelLoaded ? models.GetModelTitle() + (models.IsDirty ? "*" : "") + " - " : "")
                 + DesignerStrings.Main_this_Text
                 + (UiPreferences.Current.HideVersionNumber ? "" : string.Format(VersionFormat, PublicVersion.DisplayBuild))
-                + (licensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
+                + (IsLicensed ? "" : string.Format(ActivationStringFormat, Strings.NotActivated));
         }
+
+        private bool IsLicensed => activationFlow.State is ActivationState.Activated or ActivationState.SeatReservationExpired;
 
         private void Main_Load(object sender, EventArgs e)
         {
