@@ -35,13 +35,6 @@ public class MainWindowJoinTests
         return bim;
     }
 
-    private static void WaitFor(Func<bool> done, Func<string> state = null)
-    {
-        var until = DateTime.Now.AddSeconds(60);
-        while (!done() && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
-        Assert.True(done(), state?.Invoke());
-    }
-
     [Fact]
     public void View_menu_has_one_entry_per_tool_view_and_shows_a_closed_one_again()
     {
@@ -148,7 +141,7 @@ public class MainWindowJoinTests
             _ = script.Editor.Scintilla.CalltipManager; // made on the first key press, as typing the script does
 
             Assert.True(window.Click("CSharpRunScript"));
-            WaitFor(() => sales.Measures.Contains("Total Sales") || window.Dialog.Shown.Count > 0, () => string.Join(" | ", window.Dialog.Shown));
+            OptimizerTests.Pump(() => sales.Measures.Contains("Total Sales") || window.Dialog.Shown.Count > 0, () => string.Join(" | ", window.Dialog.Shown), seconds: 60);
             Assert.Equal("SUM(Sales[Amount])", sales.Measures["Total Sales"].Expression);
             Assert.True(window.Click("menuEditModelUndo"));
             Assert.Equal(["Total"], sales.Measures.Select(m => m.Name));
@@ -181,9 +174,9 @@ public class MainWindowJoinTests
 
                 Assert.True(window.Click("ViewDaxPackageManager"));
                 var view = (DaxPackageManagerView)Program.DI<IToolViewManager>()[ToolViewType.DaxPackageManager].View;
-                WaitFor(() => view.Loading.IsCompleted && view.Packages.Count == 1 && view.DetailsLoading.IsCompleted && view.SelectedVersion != null, () => view.ErrorText);
+                OptimizerTests.Pump(() => view.Loading.IsCompleted && view.Packages.Count == 1 && view.DetailsLoading.IsCompleted && view.SelectedVersion != null, () => view.ErrorText, seconds: 60);
                 var install = view.InstallSelectedAsync();
-                WaitFor(() => install.IsCompleted);
+                OptimizerTests.Pump(() => install.IsCompleted, seconds: 60);
 
                 Assert.Equal("Lib.Join.Add", window.Models.ModelHandler.Model.Functions.Single().Name);
                 Assert.NotEmpty(threads);

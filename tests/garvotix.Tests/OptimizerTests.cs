@@ -64,9 +64,10 @@ public class OptimizerTests
         return port;
     }
 
-    private static void Pump(Func<bool> done, Func<string> state = null)
+    /// <summary>Runs the UI thread's messages until <paramref name="done"/> holds, at most <paramref name="seconds"/>; else fails with <paramref name="state"/>.</summary>
+    internal static void Pump(Func<bool> done, Func<string> state = null, int seconds = 20)
     {
-        var until = DateTime.Now.AddSeconds(20);
+        var until = DateTime.Now.AddSeconds(seconds);
         while (!done() && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
         Assert.True(done(), state?.Invoke());
     }
