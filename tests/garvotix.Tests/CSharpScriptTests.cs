@@ -12,6 +12,7 @@ using WelriTia;
 using WelriTia.Shared.Scripting;
 using WelriTia.Shared.Services;
 using WelriTia.UI.Controls;
+using WelriTia.UI.Dialogs;
 using WelriTia.UI.Services;
 using WelriTia.UI.Views;
 using Xunit;
@@ -51,7 +52,7 @@ public class CSharpScriptTests
             services.AddSingleton<IMacroJsonLoader>(new MacroJsonLoader(Path.Combine(Folder, "MacroActions.json")));
             Services = services.BuildServiceProvider();
             typeof(Program).GetField("serviceProvider", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Services);
-            Main = new Main();
+            Main = Program.CreateMain();
             // Commands run through the window's message queue.
             _ = Main.Handle;
         }
@@ -189,6 +190,40 @@ public class CSharpScriptTests
             p.WaitFor(() => (item = p.Main.BarManager.Items.OfType<BarItem>().FirstOrDefault(i => i.Caption == "Rename total")) != null);
             item.PerformClick();
             p.WaitFor(() => p.Get<IModelManagerService>().ModelHandler.Model.Tables["Sales"].Measures[0].Name == "Revenue");
+        });
+    }
+
+    [Fact]
+    public void Save_as_macro_dialog_disables_OK_while_the_name_is_blank()
+    {
+        OnUiThread(p =>
+        {
+            p.OpenSales();
+            var load = p.Get<IMacrosService>().LoadAsync(p.Get<WelriTia.UI.Services.Actions.IActionCreator>());
+            p.WaitFor(() => load.IsCompleted);
+            p.Click("FileNewCSharpScript");
+            p.Script.Text = "Info(\"x\");";
+            bool? okWhenBlank = null, okWhenNamed = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (_, _) =>
+            {
+                if (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && CommandsTests.Window.All(f).OfType<SaveMacroDialog>().Any()) is not { } form) return;
+                timer.Dispose();
+                var name = CommandsTests.Window.All(form).OfType<DevExpress.XtraEditors.TextEdit>().Single(t => t.Name == "txtName");
+                var ok = CommandsTests.Window.All(form).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "OK");
+                name.Text = "";
+                okWhenBlank = ok.Enabled;
+                name.Text = "Say x";
+                okWhenNamed = ok.Enabled;
+                if (ok.Enabled) ok.PerformClick(); else form.Close();
+            };
+            timer.Start();
+
+            p.Click("CSharpSaveAsMacro");
+            Assert.False(okWhenBlank);
+            Assert.True(okWhenNamed);
+            Assert.Equal("Say x", p.Script.Caption);
+            Assert.Contains("\"Say x\"", File.ReadAllText(Path.Combine(p.Folder, "MacroActions.json")));
         });
     }
 

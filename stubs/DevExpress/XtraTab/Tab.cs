@@ -127,6 +127,8 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         public DXValidationProvider() { }
         public DXValidationProvider(IContainer container) { container?.Add(this); }
         public ValidationMode ValidationMode { get; set; }
+        /// <summary>Raised by each check of a control that passes, and of one that fails.</summary>
+        public event EventHandler ValidationSucceeded, ValidationFailed;
         public void SetValidationRule(Control control, ValidationRule rule) { if (rule == null) rules.Remove(control); else rules[control] = rule; }
         public ValidationRule GetValidationRule(Control control) => rules.TryGetValue(control, out var r) ? r : null;
         public bool Validate() => rules.Keys.ToList().All(Validate) ;
@@ -136,6 +138,7 @@ namespace DevExpress.XtraEditors.DXErrorProvider
             var value = control is BaseEdit be ? be.EditValue : control.Text;
             bool ok = r.Validate(control, value);
             errors.SetError(control, ok ? "" : r.ErrorText, ok ? ErrorType.None : r.ErrorType);
+            (ok ? ValidationSucceeded : ValidationFailed)?.Invoke(this, EventArgs.Empty);
             return ok;
         }
         public IList<Control> GetInvalidControls() => rules.Keys.Where(c => errors.GetErrorType(c) != ErrorType.None).ToList();
