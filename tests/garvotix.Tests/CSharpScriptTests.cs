@@ -204,11 +204,8 @@ public class CSharpScriptTests
             p.Click("FileNewCSharpScript");
             p.Script.Text = "Info(\"x\");";
             bool? okWhenBlank = null, okWhenNamed = null;
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (_, _) =>
+            PreferencesTests.WhenShown<SaveMacroDialog>((_, form) =>
             {
-                if (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && CommandsTests.Window.All(f).OfType<SaveMacroDialog>().Any()) is not { } form) return;
-                timer.Dispose();
                 var name = CommandsTests.Window.All(form).OfType<DevExpress.XtraEditors.TextEdit>().Single(t => t.Name == "txtName");
                 var ok = CommandsTests.Window.All(form).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "OK");
                 name.Text = "";
@@ -216,8 +213,7 @@ public class CSharpScriptTests
                 name.Text = "Say x";
                 okWhenNamed = ok.Enabled;
                 if (ok.Enabled) ok.PerformClick(); else form.Close();
-            };
-            timer.Start();
+            });
 
             p.Click("CSharpSaveAsMacro");
             Assert.False(okWhenBlank);

@@ -80,7 +80,7 @@ public class PreferencesTests
     [ThreadStatic] private static Exception answerError;
 
     /// <summary>Answers the next window that shows a <typeparamref name="T"/> (runs in the dialog's message loop); other windows are recorded and closed.</summary>
-    private static void WhenShown<T>(Action<T, Form> answer, List<string> others = null) where T : Control
+    internal static void WhenShown<T>(Action<T, Form> answer, List<string> others = null) where T : Control
     {
         var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (_, _) =>
