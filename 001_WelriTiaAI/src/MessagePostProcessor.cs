@@ -43,7 +43,7 @@ internal sealed class MessagePostProcessor : IMessagePostProcessor
         }
 
         // 4. Return a new message only if anything changed
-        if (!ReferenceEquals(text, raw.Text))
+        if (!string.Equals(text, raw.Text, StringComparison.Ordinal))
         {
             var cleaned = new ChatMessage(raw.Role, text) { AuthorName = raw.AuthorName };
             // The properties are copied into a new dictionary so that later edits to the cleaned
@@ -58,8 +58,6 @@ internal sealed class MessagePostProcessor : IMessagePostProcessor
             return cleaned;
         }
 
-        // When null text gives an empty string with no openers, the reference differs from null,
-        // so a new message is still built.
         return raw;
     }
 
