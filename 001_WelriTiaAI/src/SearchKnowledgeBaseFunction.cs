@@ -120,11 +120,11 @@ internal sealed class SearchKnowledgeBaseFunction : TabularToolFunction
             foreach (var r in results)
             {
                 // Cache this item with a unique ID
-                if (_idToItemMap.Count >= MaxCachedItems)
-                    ClearCache(); // simple cap
 
                 // Increment returns the new value, so the first ID after a reset is 2.
                 var itemId = Interlocked.Increment(ref _nextId);
+                // Cap the cache by dropping only the oldest ID, so numbering keeps going
+                _idToItemMap.TryRemove(itemId - MaxCachedItems, out _);
                 _idToItemMap[itemId] = new KnowledgeBaseItem
                 {
                     DatabaseId = r.Id,
