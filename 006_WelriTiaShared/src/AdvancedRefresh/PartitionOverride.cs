@@ -63,7 +63,7 @@ namespace WelriTia.Shared.AdvancedRefresh
             {
                 partitionSource.DataSource = new DataSourceObject()
                 {
-                    Database = jPartitionSource["dataSource"].Value<string>(),
+                    Database = null,
                     DataSource = dataSource
                 };
             }
