@@ -77,11 +77,11 @@ namespace WelriTia.Shared.BPA
                 backgroundBpaTokenSource = new CancellationTokenSource();
                 var token = backgroundBpaTokenSource.Token;
 
-                // The token is also passed to StartNew, so a cancel that arrives before the task
-                // starts keeps the body from running.
+                // The token is not passed to StartNew, so the body always runs and clears the
+                // field when it ends, even if a cancel arrives before the task starts.
                 backgroundBpa = Task.Factory.StartNew(() => {
                     BPABackgroundTask(analyzer, token, analysisCompletedAction);
-                }, token);
+                }, CancellationToken.None);
             }
         }
 
