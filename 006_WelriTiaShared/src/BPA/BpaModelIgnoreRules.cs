@@ -75,9 +75,12 @@ internal static class BpaModelIgnoreRules
         if (removed == 0)
             return false;
 
-        // Removing the last ID deletes the annotation instead of storing an empty list.
+        // Removing the last ID deletes the current and legacy annotations instead of storing an empty list.
         if (ordered.Count == 0)
+        {
             model.RemoveAnnotation(IgnoreRulesAnnotation);
+            model.RemoveAnnotation(LegacyAnnotation);
+        }
         else
             Write(model, ordered);
 
