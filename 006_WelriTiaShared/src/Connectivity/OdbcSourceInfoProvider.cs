@@ -103,7 +103,7 @@ namespace WelriTia.Shared.Connectivity
         }
 
         public IList<SourceColumnInfo> GetColumns(TableImportSettings settings, DataObject dataObject)
-            => GetColumns(settings, dataObject.Catalog.Name, dataObject.Schema, dataObject.Name);
+            => GetColumns(settings, dataObject.Catalog?.Name, dataObject.Schema, dataObject.Name);
         public async Task<IList<SourceColumnInfo>> GetColumnsAsync(TableImportSettings settings, DataObject dataObject, CancellationToken cancellationToken)
         {
             using (var odbcConnection = GetConnection(settings))
@@ -117,7 +117,7 @@ namespace WelriTia.Shared.Connectivity
                 {
                     // The lambda uses the connection from the enclosing using block, which is
                     // disposed only after the awaited task finishes.
-                    using (var reader = odbcConnection.GetColumns(dataObject.Catalog.Name, dataObject.Schema, dataObject.Name))
+                    using (var reader = odbcConnection.GetColumns(dataObject.Catalog?.Name, dataObject.Schema, dataObject.Name))
                     {
                         var result = new List<SourceColumnInfo>();
 
@@ -191,7 +191,7 @@ namespace WelriTia.Shared.Connectivity
                     var result = new List<DataObject>();
                     while(cmd.Read())
                     {
-                        var table = new DataObject(catalog, cmd.GetString(1), cmd.GetString(2), cmd.GetString(3));
+                        var table = new DataObject(catalog, cmd.IsDBNull(1) ? null : cmd.GetString(1), cmd.GetString(2), cmd.GetString(3));
                         result.Add(table);
                     }
                     return result;
@@ -215,7 +215,7 @@ namespace WelriTia.Shared.Connectivity
                         var result = new List<DataObject>();
                         while (cmd.Read())
                         {
-                            var table = new DataObject(catalog, cmd.GetString(1), cmd.GetString(2), cmd.GetString(3));
+                            var table = new DataObject(catalog, cmd.IsDBNull(1) ? null : cmd.GetString(1), cmd.GetString(2), cmd.GetString(3));
                             result.Add(table);
                         }
                         // Returning only on a non-empty result is what lets the schema-collection
@@ -229,8 +229,11 @@ namespace WelriTia.Shared.Connectivity
                         var result = new List<DataObject>();
                         foreach(DataRow row in schemaTable.Rows)
                         {
-                            // The fallback reads the same positions 1 to 3 and ignores the
-                            // requested catalog, so it can return objects from other catalogs.
+                            // The fallback reads the same positions 1 to 3 and keeps only the
+                            // tables and views of the requested catalog.
+                            if (!string.Equals(row[0].ToString(), catalog.Name, System.StringComparison.Ordinal)) continue;
+                            var rowType = row[3].ToString();
+                            if (!string.Equals(rowType, "TABLE", System.StringComparison.OrdinalIgnoreCase) && !string.Equals(rowType, "VIEW", System.StringComparison.OrdinalIgnoreCase)) continue;
                             var table = new DataObject(catalog, row[1].ToString(), row[2].ToString(), row[3].ToString());
                             result.Add(table);
                         }
