@@ -59,9 +59,8 @@ namespace WelriTia.Shared.Connectivity
             {
                 conn.Open();
                 var cmd = conn.CreateCommand();
-                // The database name is spliced into the SQL unquoted, so a name that needs quoting
-                // in Snowflake will not resolve.
-                cmd.CommandText = $"SELECT table_schema, table_name, table_type FROM {catalog.Name}.information_Schema.tables";
+                // The database name is spliced into the SQL as a quoted identifier.
+                cmd.CommandText = $"SELECT table_schema, table_name, table_type FROM {QuoteIdentifier(catalog.Name)}.information_Schema.tables";
                 using (var reader = cmd.ExecuteReader())
                 {
                     var result = new List<DataObject>();
@@ -84,6 +83,8 @@ namespace WelriTia.Shared.Connectivity
         /// </summary>
         private static string EscapeLiteral(string value) => value?.Replace("\\", "\\\\").Replace("'", "''");
 
+        private static string QuoteIdentifier(string name) => "\"" + name.Replace("\"", "\"\"") + "\"";
+
         public IList<SourceColumnInfo> GetColumns(TableImportSettings settings, DataObject dataObject)
         {
             using (var conn = GetConnection(settings))
@@ -91,8 +92,8 @@ namespace WelriTia.Shared.Connectivity
                 conn.Open();
                 var cmd = conn.CreateCommand();
                 // Schema and table name go in as escaped string literals, while the database name
-                // is spliced in unquoted as an identifier.
-                cmd.CommandText = $"SELECT COLUMN_NAME, DATA_TYPE, COMMENT, NUMERIC_SCALE FROM {dataObject.Catalog.Name}.information_Schema.columns WHERE TABLE_SCHEMA = '{EscapeLiteral(dataObject.Schema)}' AND TABLE_NAME = '{EscapeLiteral(dataObject.Name)}'";
+                // is spliced in as a quoted identifier.
+                cmd.CommandText = $"SELECT COLUMN_NAME, DATA_TYPE, COMMENT, NUMERIC_SCALE FROM {QuoteIdentifier(dataObject.Catalog.Name)}.information_Schema.columns WHERE TABLE_SCHEMA = '{EscapeLiteral(dataObject.Schema)}' AND TABLE_NAME = '{EscapeLiteral(dataObject.Name)}'";
                 using (var reader = cmd.ExecuteReader())
                 {
                     var result = new List<SourceColumnInfo>();
@@ -136,7 +137,7 @@ namespace WelriTia.Shared.Connectivity
             // The account is taken as the text before the first dot of the host; for example
             // xy.region.example gives account=xy. A host with no dot adds no account key.
             if (settings.Server.Contains(".")) connectionString = $"account={settings.Server.Split('.')[0]};" + connectionString;
-            if (!string.IsNullOrEmpty(settings.Password)) connectionString += ";password=" + settings.Password;
+            if (!string.IsNullOrEmpty(settings.Password)) connectionString += ";password=\"" + settings.Password.Replace("\"", "\"\"") + "\"";
             // The effective database takes precedence over the default database in the settings;
             // if both are empty, no db key is added.
             if (!string.IsNullOrEmpty(effectiveDatabase)) connectionString += ";db=" + effectiveDatabase;
@@ -152,9 +153,9 @@ namespace WelriTia.Shared.Connectivity
             {
                 conn.Open();
                 var cmd = conn.CreateCommand();
-                // The identifiers are spliced in unquoted, and the limit of 100 caps the size of
+                // The identifiers are spliced in quoted, and the limit of 100 caps the size of
                 // the sample.
-                cmd.CommandText = $"select * from {dataObject.Catalog.Name}.{dataObject.Schema}.{dataObject.Name} limit 100";
+                cmd.CommandText = $"select * from {QuoteIdentifier(dataObject.Catalog.Name)}.{QuoteIdentifier(dataObject.Schema)}.{QuoteIdentifier(dataObject.Name)} limit 100";
                 using (var reader = cmd.ExecuteReader())
                 {
                     sampleData.Load(reader);

@@ -47,9 +47,8 @@ namespace WelriTia.Shared.Services
             {
                 conn.Open();
                 var cmd = conn.CreateCommand();
-                // The catalog name is placed unquoted in the SQL text, so it must be a valid plain
-                // identifier.
-                cmd.CommandText = $"SELECT table_schema, table_name, table_type FROM {catalog.Name}.information_Schema.tables";
+                // The catalog name is placed in the SQL text as a quoted identifier.
+                cmd.CommandText = $"SELECT table_schema, table_name, table_type FROM {QuoteIdentifier(catalog.Name)}.information_Schema.tables";
                 using (var dataReader = cmd.ExecuteReader())
                 {
                     var l = new List<DataObject>();
@@ -75,7 +74,7 @@ namespace WelriTia.Shared.Services
                 var cmd = conn.CreateCommand();
                 // Catalog goes into the text, schema and table are bound as positional parameters;
                 // a null numeric scale becomes 0 and a null comment stays null.
-                cmd.CommandText = $"SELECT COLUMN_NAME, DATA_TYPE, COMMENT, NUMERIC_SCALE FROM {dataObject.Catalog.Name}.information_Schema.columns WHERE TABLE_SCHEMA = ? AND TABLE_NAME = ?";
+                cmd.CommandText = $"SELECT COLUMN_NAME, DATA_TYPE, COMMENT, NUMERIC_SCALE FROM {QuoteIdentifier(dataObject.Catalog.Name)}.information_Schema.columns WHERE TABLE_SCHEMA = ? AND TABLE_NAME = ?";
                 AddParameter(cmd, "1", dataObject.Schema);
                 AddParameter(cmd, "2", dataObject.Name);
                 using (var dataReader = cmd.ExecuteReader())
@@ -94,6 +93,8 @@ namespace WelriTia.Shared.Services
                 }
             }
         }
+
+        private static string QuoteIdentifier(string name) => "\"" + name.Replace("\"", "\"\"") + "\"";
 
         private static void AddParameter(IDbCommand cmd, string name, string value)
         {
@@ -137,7 +138,7 @@ namespace WelriTia.Shared.Services
                 connString = $"account={settings.Server.Split('.')[0]};{connString}";
 
             if(!string.IsNullOrEmpty(settings.Password))
-                connString = $"{connString};password=" + settings.Password;
+                connString = $"{connString};password=\"" + settings.Password.Replace("\"", "\"\"") + "\"";
 
             // An explicit effective database wins over the database in the settings; with neither,
             // no db key is set.
@@ -156,9 +157,8 @@ namespace WelriTia.Shared.Services
             {
                 conn.Open();
                 var cmd = conn.CreateCommand();
-                // Names are joined unquoted, so mixed case or special characters in any of the
-                // three parts will not resolve.
-                cmd.CommandText = $"select * from {dataObject.Catalog.Name}.{dataObject.Schema}.{dataObject.Name} limit 100";
+                // Names are joined as quoted identifiers.
+                cmd.CommandText = $"select * from {QuoteIdentifier(dataObject.Catalog.Name)}.{QuoteIdentifier(dataObject.Schema)}.{QuoteIdentifier(dataObject.Name)} limit 100";
                 using (var dataReader = cmd.ExecuteReader())
                 {
                     dataTable.Reset();
