@@ -8,11 +8,13 @@ namespace WelriTia.Shared
         public static IntPtr GetActiveFormHandle()
         {
             var form = GetActiveForm();
+            if (form == null)
+                return IntPtr.Zero;
             // Handle must be read on the thread that owns the form, so cross-thread callers
             // marshal through Invoke.
             if (form.InvokeRequired)
                 return (IntPtr)form.Invoke(() => form.Handle);
-            return GetActiveForm().Handle;
+            return form.Handle;
         }
 
         /// <summary>
