@@ -193,11 +193,16 @@ internal class MsalHelper
 
     public async Task<AuthenticationResult> AcquireTokenSilentAsync(string userPrincipalName, string clientId, CancellationToken cancellationToken)
     {
+        return await AcquireTokenSilentAsync(userPrincipalName, clientId, PowerBIScopes, cancellationToken).ConfigureAwait(false);
+    }
+
+    private async Task<AuthenticationResult> AcquireTokenSilentAsync(string userPrincipalName, string clientId, string[] scopes, CancellationToken cancellationToken)
+    {
         var extraQueryParameters = MicrosoftAccountOnlyQueryParameter;
 
         // Attempt to login silently
         AcquireTokenSilentParameterBuilder parameterBuilder = GetPublicClientApplication(clientId)
-            .AcquireTokenSilent(PowerBIScopes, userPrincipalName)
+            .AcquireTokenSilent(scopes, userPrincipalName)
             .WithExtraQueryParameters(extraQueryParameters);
 
         // Executes the request to AAD
@@ -219,9 +224,9 @@ internal class MsalHelper
 
         try
         {
-            // Silent sign-in always asks for PowerBIScopes and looks up the cached account by
+            // Silent sign-in asks for the requested scopes and looks up the cached account by
             // userPrincipalName.
-            return await AcquireTokenSilentAsync(userPrincipalName, clientId, cancellationToken).ConfigureAwait(false);
+            return await AcquireTokenSilentAsync(userPrincipalName, clientId, scopes, cancellationToken).ConfigureAwait(false);
         }
         catch (MsalUiRequiredException ex)
         {
