@@ -85,7 +85,7 @@ namespace WelriTia.Shared.Interaction {
         /// <remarks>
         /// This also works for Calculation Groups.
         /// </remarks>
-        public string TableGroup => Direct.OfType<TableGroup>().Select(tg => tg.Name).Concat(Tables.Select(t => t.TableGroup)).Distinct().SingleOrDefault();
+        public string TableGroup => Direct.OfType<TableGroup>().Select(tg => tg.Name).Concat(Tables.Select(t => t.TableGroup)).Distinct().Take(2).ToList() is var g && g.Count == 1 ? g[0] : null;
 
         /// <summary>
         /// The selected top level objects (objects nested in a selected display folder are not included).
