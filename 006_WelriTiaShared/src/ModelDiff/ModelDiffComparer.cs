@@ -526,7 +526,8 @@ namespace WelriTia.Shared.ModelDiff
         }
 
         /// <summary>
-        /// Integers become int and floats become float, so floats compare at single precision.
+        /// Integers become int, or stay wider when outside the int range, and floats become float,
+        /// so floats compare at single precision.
         /// Date, Guid, Uri, TimeSpan, Bytes and Raw compare by their string form. Any non-primitive
         /// throws InvalidCastException.
         /// </summary>
@@ -537,7 +538,7 @@ namespace WelriTia.Shared.ModelDiff
             {
                 JTokenType.Null => null,
                 JTokenType.Boolean => (bool)token,
-                JTokenType.Integer => (int)token,
+                JTokenType.Integer => ((JValue)token).Value is long l && l >= int.MinValue && l <= int.MaxValue ? (int)l : ((JValue)token).Value,
                 JTokenType.Float => (float)token,
                 JTokenType.String => (string)token,
                 JTokenType.Date or JTokenType.Raw or JTokenType.Guid or JTokenType.Uri or JTokenType.TimeSpan or JTokenType.Bytes => (string)token,
