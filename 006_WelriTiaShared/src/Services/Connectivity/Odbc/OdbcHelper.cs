@@ -54,7 +54,7 @@ namespace WelriTia.Shared.Services.Connectivity.Odbc
 
         public static bool IsDatabricksOdbcAvailable()
         {
-            var driverNames = GetOdbcDriverNames();
+            var driverNames = GetOdbcDriverNames() ?? Array.Empty<string>();
 #pragma warning disable CA1310
             // The Databricks driver wins over the Simba Spark driver when both are installed.
             // Names are compared ignoring case.
