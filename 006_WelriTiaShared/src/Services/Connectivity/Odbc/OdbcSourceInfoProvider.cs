@@ -102,7 +102,7 @@ namespace WelriTia.Shared.Services.Connectivity.Odbc
             {
                 con.AutoDetectOdbcSettings(settings);
 
-                using (var columns = await con.GetColumnsAsync(dataObject.Catalog.Name, dataObject.Schema, dataObject.Name, null, cancellationToken).ConfigureAwait(false))
+                using (var columns = await con.GetColumnsAsync(dataObject.Catalog?.Name, dataObject.Schema, dataObject.Name, null, cancellationToken).ConfigureAwait(false))
                 {
                     var result = new List<SourceColumnInfo>();
                     var fieldFinder = new FieldFinder(columns);
@@ -145,7 +145,7 @@ namespace WelriTia.Shared.Services.Connectivity.Odbc
                     var objects = new List<DataObject>();
                     while (tableReader.Read())
                     {
-                        objects.Add(new DataObject(catalog, tableReader.GetString(1), tableReader.GetString(2), tableReader.GetString(3)));
+                        objects.Add(new DataObject(catalog, tableReader.IsDBNull(1) ? null : tableReader.GetString(1), tableReader.GetString(2), tableReader.GetString(3)));
                     }
                     // Only an empty result moves on to GetSchema, so a catalog with no tables
                     // still runs the fallback.
@@ -164,6 +164,10 @@ namespace WelriTia.Shared.Services.Connectivity.Odbc
                     {
                         // The GetSchema rows are read with the same ordinal layout as the ODBC
                         // listing.
+                        var rowCatalog = row[0].ToString();
+                        if (!string.Equals(rowCatalog, catalog.Name, StringComparison.Ordinal)) continue;
+                        var rowType = row[3].ToString();
+                        if (!string.Equals(rowType, "TABLE", StringComparison.OrdinalIgnoreCase) && !string.Equals(rowType, "VIEW", StringComparison.OrdinalIgnoreCase)) continue;
                         objects.Add(new DataObject(catalog, row[1].ToString(), row[2].ToString(), row[3].ToString()));
                     }
                     return objects;
