@@ -360,6 +360,9 @@ namespace WelriTia.Shared.Services.DaxOptimizer {
                     currentVersion.VpaxId,
                     cancellationToken);
 
+                // The selection may have changed while the job request was pending.
+                if (navigationViewModel.ModelVersion?.VpaxId != currentVersion.VpaxId) return;
+
                 navigationViewModel.VersionStatus = job.Status;
 
                 if (navigationViewModel.VersionStatus == VersionStatus.Analyzed) {
