@@ -10,10 +10,10 @@ namespace WelriTia.Shared.Services
         public static Dictionary<string, string> standardStrings = new Dictionary<string, string>
         {
             ["General Date"] = "g",
-            ["Long Date"] = "f",
+            ["Long Date"] = "D",
             ["Medium Date"] = "D",
             ["Short Date"] = "d",
-            ["Long Time"] = "F",
+            ["Long Time"] = "T",
             ["Medium Time"] = "T",
             ["Short Time"] = "t"
         };
@@ -25,7 +25,7 @@ namespace WelriTia.Shared.Services
             [VbFormatStringLexer.DECIMAL_POINT] = ".",
             [VbFormatStringLexer.PERCENT_SIGN] = "%",
             [VbFormatStringLexer.THOUSANDS_SEPARATOR] = ",",
-            [VbFormatStringLexer.SHORT_DATE] = "m/d/yy",
+            [VbFormatStringLexer.SHORT_DATE] = "M/d/yy",
             [VbFormatStringLexer.DAY] = "d",
             [VbFormatStringLexer.DAY_TWO] = "dd",
             [VbFormatStringLexer.DAY_THREE] = "ddd",
