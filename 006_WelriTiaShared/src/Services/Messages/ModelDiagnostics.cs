@@ -154,13 +154,13 @@ internal static class ModelDiagnostics
     /// </summary>
     private static string DescribeLocation(object obj, object source) => obj switch
     {
-        Measure m => m.DaxTableName + m.DaxObjectName,
-        Column c => c.DaxObjectFullName,
-        Table t => t.DaxObjectFullName,
-        Function f => f.Name,
-        CalculationItem ci => $"{((Table)ci.CalculationGroupTable).DaxObjectFullName}[{ci.Name.Replace("]", "]]")}] (calculation item)",
-        TablePermission p => $"{p.Table.DaxObjectFullName} (row filter of role '{p.Role.Name}')",
-        Partition p => $"{p.Table.DaxObjectFullName} (partition '{p.Name}')",
+        WelriTia.TOMWrapper.Measure m => m.DaxTableName + m.DaxObjectName,
+        WelriTia.TOMWrapper.Column c => c.DaxObjectFullName,
+        WelriTia.TOMWrapper.Table t => t.DaxObjectFullName,
+        WelriTia.TOMWrapper.Function f => f.Name,
+        WelriTia.TOMWrapper.CalculationItem ci => $"{((WelriTia.TOMWrapper.Table)ci.CalculationGroupTable).DaxObjectFullName}[{ci.Name.Replace("]", "]]")}] (calculation item)",
+        WelriTia.TOMWrapper.TablePermission p => $"{p.Table.DaxObjectFullName} (row filter of role '{p.Role.Name}')",
+        WelriTia.TOMWrapper.Partition p => $"{p.Table.DaxObjectFullName} (partition '{p.Name}')",
         ITabularNamedObject t => $"{t.ObjectType} '{t.Name}'",
         _ => (source as ReferencingObject)?.Description ?? source?.ToString() ?? string.Empty,
     };
