@@ -244,7 +244,7 @@ namespace WelriTia.Shared.Services.Messages
             => obj switch
             {
                 Measure m => m.MetadataObject.GetText(DaxProperty.Expression),
-                CalculationItem c => c.MetadataObject.GetText(DaxProperty.FormatStringExpression),
+                CalculationItem c => c.MetadataObject.GetText(DaxProperty.Expression),
                 CalculatedColumn c => c.MetadataObject.GetText(),
                 Table t => t.MetadataObject.GetText(DaxProperty.Source),
                 Set s => string.Format(Strings.SetObjectDetails, s.Name, s.Table.Name),
