@@ -131,7 +131,7 @@ namespace WelriTia.Shared.Services
                     // The parent path is the object path minus ".ObjectName". For example,
                     // "db.Model.Sales" with name "Sales" gives "db.Model". If the path is the name
                     // itself, or not longer than it, the item hangs directly under this job.
-                    var parentPath = progress.ObjectPath == progress.ObjectName ? null : progress.ObjectPath.Length > progress.ObjectName.Length ? progress.ObjectPath.Substring(0, progress.ObjectPath.Length - progress.ObjectName.Length - 1) : null;
+                    var parentPath = path == progress.ObjectName ? null : path.Length > progress.ObjectName.Length ? path.Substring(0, path.Length - progress.ObjectName.Length - 1) : null;
 
                     // A parent row's id is built from the job id plus the parent path, so it is
                     // the same for every child of that path. Child rows get sequential ids.
