@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -10,7 +11,7 @@ namespace WelriTia.Shared.Services
     internal static class OdbcHelper
     {
         [DllImport("odbc32.dll")]
-        private static extern int SQLDataSources(int EnvHandle,
+        private static extern int SQLDataSources(IntPtr EnvHandle,
                                                  int Direction,
                                     StringBuilder ServerName,
                                                  int ServerNameBufferLenIn,
@@ -19,10 +20,10 @@ namespace WelriTia.Shared.Services
                                                  int DriverBufferLenIn,
                                           ref    int DriverBufferLenOut);
         [DllImport("odbc32.dll")]
-        private static extern int SQLAllocEnv(ref int EnvHandle);
+        private static extern int SQLAllocEnv(ref IntPtr EnvHandle);
         public static List<OdbcSource> ListOdbcsources()
         {
-            int EnvHandle = 0;
+            IntPtr EnvHandle = IntPtr.Zero;
             List<OdbcSource> result = new List<OdbcSource>();
             // An allocation failure returns an empty list rather than throwing.
             if (SQLAllocEnv(ref EnvHandle) != -1)
