@@ -83,7 +83,7 @@ namespace WelriTia.Shared.Services
         }
 
         public System.Collections.Generic.IList<SourceColumnInfo> GetColumns(TableImportSettings settings, DataObject dataObject)
-            => GetColumns(settings, dataObject.Catalog.Name, dataObject.Schema, dataObject.Name);
+            => GetColumns(settings, dataObject.Catalog?.Name, dataObject.Schema, dataObject.Name);
 
         public async Task<System.Collections.Generic.IList<SourceColumnInfo>> GetColumnsAsync(TableImportSettings settings, DataObject dataObject, CancellationToken cancellationToken)
         {
@@ -99,7 +99,7 @@ namespace WelriTia.Shared.Services
             return await Task.Run(
                 () =>
                 {
-                    using var rdr = conn.GetColumns(dataObject.Catalog.Name, dataObject.Schema, dataObject.Name, null);
+                    using var rdr = conn.GetColumns(dataObject.Catalog?.Name, dataObject.Schema, dataObject.Name, null);
                     var columns = new List<SourceColumnInfo>();
 
                     var colFinder = new FieldFinder(rdr);
@@ -159,7 +159,7 @@ namespace WelriTia.Shared.Services
             var tables = new List<DataObject>();
             while (rdr.Read())
             {
-                tables.Add(new DataObject(catalog, rdr.GetString(1), rdr.GetString(2), rdr.GetString(3)));
+                tables.Add(new DataObject(catalog, rdr.IsDBNull(1) ? null : rdr.GetString(1), rdr.GetString(2), rdr.GetString(3)));
             }
             return tables;
         }
@@ -176,7 +176,7 @@ namespace WelriTia.Shared.Services
                         var tables = new List<DataObject>();
                         while (rdr.Read())
                         {
-                            tables.Add(new DataObject(catalog, rdr.GetString(1), rdr.GetString(2), rdr.GetString(3)));
+                            tables.Add(new DataObject(catalog, rdr.IsDBNull(1) ? null : rdr.GetString(1), rdr.GetString(2), rdr.GetString(3)));
                         }
                         // An empty result from SQLTables falls through to the provider's "Tables"
                         // schema collection, which some drivers fill when SQLTables returns
@@ -190,9 +190,11 @@ namespace WelriTia.Shared.Services
                         var tables = new List<DataObject>();
                         foreach (DataRow row in tablesSchema.Rows)
                         {
-                            // This fallback reads every row of the collection without filtering by
-                            // catalog or type, and takes columns 1 to 3 in the same order as
-                            // above.
+                            // This fallback keeps only the tables and views of the requested catalog and
+                            // takes columns 1 to 3 in the same order as above.
+                            if (!string.Equals(row[0].ToString(), catalog.Name, StringComparison.Ordinal)) continue;
+                            var rowType = row[3].ToString();
+                            if (!string.Equals(rowType, "TABLE", StringComparison.OrdinalIgnoreCase) && !string.Equals(rowType, "VIEW", StringComparison.OrdinalIgnoreCase)) continue;
                             tables.Add(new DataObject(catalog, row[1].ToString(), row[2].ToString(), row[3].ToString()));
                         }
                         return tables;
