@@ -25,9 +25,9 @@ namespace WelriTia.Shared.Services
             using (var conn = GetConnection(settings))
             {
                 conn.Open();
-                // Four null restrictions on the Catalogs rowset mean no filtering, so every
+                // A single null restriction on the Catalogs rowset means no filtering, so every
                 // catalog the provider reports is returned.
-                using (var schema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Catalogs, new string[4]))
+                using (var schema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Catalogs, new string[] { null }))
                 {
                     var l = new List<DataCatalog>();
                     foreach (DataRow dr in schema.Rows)
@@ -69,13 +69,16 @@ namespace WelriTia.Shared.Services
             using (var conn = GetConnection(settings))
             {
                 conn.Open();
-                // Restrictions are catalog, schema, table and type; the type filter asks only for
-                // tables and views.
-                using (var schema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new string[] { catalog.Name, null, null, "TABLE,VIEW" }))
+                // Restrictions are catalog, schema, table and type; the type is left open and the
+                // rows are narrowed to tables and views below.
+                using (var schema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new string[] { catalog.Name, null, null, null }))
                 {
                     var l = new List<DataObject>();
                     foreach (DataRow dr in schema.Rows)
                     {
+                        var type = dr[3].ToString();
+                        if (type != "TABLE" && type != "VIEW")
+                            continue;
                         // Columns 1 to 3 of the Tables rowset are schema, name and type, passed in
                         // that order.
                         l.Add(new DataObject(catalog, dr[1].ToString(), dr[2].ToString(), dr[3].ToString()));
@@ -92,8 +95,8 @@ namespace WelriTia.Shared.Services
                 using (var conn = GetConnection(settings))
                 {
                     conn.Open();
-                    // Unlike the synchronous version, the type restriction is null here, so system
-                    // tables and other object types are also listed.
+                    // Unlike the synchronous version, the rows are not narrowed by type here, so
+                    // system tables and other object types are also listed.
                     using (var schema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new string[] { catalog.Name, null, null, null }))
                     {
                         var l = new List<DataObject>();
