@@ -50,7 +50,7 @@ internal static class RefreshScriptHelper
             // (or when date support requires it) so the serializer's defaults remain intact otherwise.
             if (!config.ApplyRefreshPolicy || config.EffectiveDate.HasValue) refreshToken["applyRefreshPolicy"] = config.ApplyRefreshPolicy;
             // Written as date and time of day only, with no offset or fractional seconds.
-            if (config.EffectiveDate.HasValue) refreshToken["effectiveDate"] = config.EffectiveDate.Value.ToString("yyyy-MM-dd HH:mm:ss");
+            if (config.EffectiveDate.HasValue) refreshToken["effectiveDate"] = config.EffectiveDate.Value.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         // Overrides are attached only to a "refresh" command. Without that property they are

@@ -1014,7 +1014,7 @@ internal partial class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEd
             if (val is string)
                 Clipboard.SetText($"\"{val}\"");
 	            else if (val is DateTime dt)
-	                Clipboard.SetText(daxEditor.scintilla.SemanticEngineFeatures.AllowDateLiterals ? "dt\"" + (dt.TimeOfDay.TotalMilliseconds > 0 ? dt.ToString("s") : dt.ToString("yyyy-MM-dd")) + "\"" :
+	                Clipboard.SetText(daxEditor.scintilla.SemanticEngineFeatures.AllowDateLiterals ? "dt\"" + (dt.TimeOfDay.TotalMilliseconds > 0 ? dt.ToString("s") : dt.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)) + "\"" :
 	                                    $"DATE({dt.Year},{dt.Month},{dt.Day})" + (dt.TimeOfDay.TotalMilliseconds > 0 ? $" + TIME({dt.Hour},{dt.Minute},{dt.Second})" : ""));
 	            else if (val is bool b)
 	                Clipboard.SetText(b ? "true" : "false");
