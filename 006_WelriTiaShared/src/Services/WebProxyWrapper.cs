@@ -107,6 +107,11 @@ namespace WelriTia.Shared.Services
         {
             try
             {
+                var current = this.preferences.Current;
+                if (current.ProxyType == ProxyType.CustomProxy)
+                {
+                    _ = new System.Net.WebProxy(current.ProxyAddress, current.ProxyBypassOnLocal, GetSafeBypassList(current.ProxyBypassList, false), GetCredentials());
+                }
                 GetWebProxy();
             }
             catch (Exception ex)
