@@ -31,7 +31,7 @@ namespace WelriTia.Shared.Snapshot
             list = items.ToList();
             // Building the dictionary throws ArgumentException when two items share a name under
             // the comparer. With the default comparer, "Sales" and "SALES" collide.
-            dictionary = items.ToDictionary(v => v.Name, equalityComparer);
+            dictionary = list.ToDictionary(v => v.Name, equalityComparer);
         }
 
         /// <summary>
