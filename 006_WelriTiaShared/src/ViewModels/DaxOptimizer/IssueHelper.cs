@@ -207,8 +207,8 @@ static class IssueHelper
                 issues.Add(issue);
             }
         }
-        // Sorted by Relevance, ascending.
-        issues.Sort((i1, i2) => i1.Relevance.CompareTo(i2.Relevance));
+        // Sorted by Relevance, descending.
+        issues.Sort((i1, i2) => i2.Relevance.CompareTo(i1.Relevance));
         return (issues.ToImmutable(), new MaxStats(maxWeight, maxIssues, maxCpuScore, maxMaterializationScore));
     }
 }
