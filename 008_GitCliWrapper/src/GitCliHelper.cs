@@ -65,9 +65,9 @@ public static class GitCliHelper
                 continue;
             }
 
-            // Only "git.exe" is looked for, so on systems whose executable has no extension PATH
-            // yields no match.
-            string candidate = Path.Combine(directory, "git.exe");
+            // The executable is "git.exe" on Windows and "git" on systems whose executables
+            // have no extension.
+            string candidate = Path.Combine(directory, OperatingSystem.IsWindows() ? "git.exe" : "git");
             if (File.Exists(candidate))
             {
                 return candidate;

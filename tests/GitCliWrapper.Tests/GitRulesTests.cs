@@ -8,7 +8,7 @@ using Xunit;
 namespace GitCliWrapper.Tests;
 
 /// <summary>The parsing, lookup and failure rules the git jobs rest on.</summary>
-[Collection("git")] // one test changes PATH
+[Collection("git")] // tests change PATH
 public class GitRulesTests
 {
     [Fact]
@@ -90,7 +90,7 @@ public class GitRulesTests
         string path = Environment.GetEnvironmentVariable("PATH")!;
         try
         {
-            string exe = Path.Combine(dir, "git.exe");
+            string exe = Path.Combine(dir, OperatingSystem.IsWindows() ? "git.exe" : "git");
             File.WriteAllText(exe, "");
             string sep = Path.PathSeparator.ToString();
             Environment.SetEnvironmentVariable("PATH", "relative" + sep + sep + "\"" + dir + "\"");
@@ -121,12 +121,18 @@ public class GitRulesTests
         Assert.False(branches.Success);
         Assert.Contains("not a git repository", branches.ErrorMessage);
 
-        // A configured path that names no file, and no git.exe on PATH: git is not found.
+        // A configured path that names no file, and no git on PATH: git is not found.
         var noGit = new GitCli(new GitCliPreferences(() => "/no/such/git")) { WorkingDirectory = repo.Root };
         int started = 0;
         noGit.BeforeGit += (_, _) => started++;
-        Assert.Equal(RepositoryState.GitNotFound, (await noGit.GetRepositoryAsync(repo.Root)).State);
-        await Assert.ThrowsAsync<GitNotFoundException>(() => noGit.CommitAsync("x"));
+        string path = Environment.GetEnvironmentVariable("PATH")!;
+        Environment.SetEnvironmentVariable("PATH", "");
+        try
+        {
+            Assert.Equal(RepositoryState.GitNotFound, (await noGit.GetRepositoryAsync(repo.Root)).State);
+            await Assert.ThrowsAsync<GitNotFoundException>(() => noGit.CommitAsync("x"));
+        }
+        finally { Environment.SetEnvironmentVariable("PATH", path); }
 
         repo.Cli.BeforeGit += (_, _) => started++;
         await repo.Cli.AddAsync(Array.Empty<string>());

@@ -10,7 +10,7 @@ namespace GitCliWrapper.Tests;
 /// <summary>A temporary folder holding a git repository, driven through <see cref="GitCli"/>.</summary>
 internal sealed class TempRepo : IDisposable
 {
-    /// <summary>The git executable on PATH (its name has no ".exe" here, so the wrapper's own search does not find it).</summary>
+    /// <summary>The git executable on PATH.</summary>
     public static readonly string GitPath = Environment.GetEnvironmentVariable("PATH")!.Split(Path.PathSeparator)
         .Select(d => Path.Combine(d, OperatingSystem.IsWindows() ? "git.exe" : "git")).First(File.Exists);
 

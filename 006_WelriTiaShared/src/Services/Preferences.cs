@@ -66,7 +66,7 @@ namespace WelriTia.Shared.Services
 
     internal class GitPreferences
     {
-        /// <summary>The git executable; empty (or a file that does not exist) searches PATH for git.exe.</summary>
+        /// <summary>The git executable; empty (or a file that does not exist) searches PATH for git (git.exe on Windows).</summary>
         public string GitPath { get; set; }
     }
 }
