@@ -361,8 +361,8 @@ public static class DaxscillaCommands
         public override bool CanExecute => true;
 
         /// <summary>
-        /// Toggles only the fold display text of the current line; the fold itself is not changed.
+        /// Toggles the fold display text and the fold of the current line.
         /// </summary>
-        public override void Execute() => CurrentLine(Editor).ToggleFoldShowText(Ellipsis);
+        public override void Execute() => FoldLine(Editor, FoldAction.Toggle);
     }
 }
