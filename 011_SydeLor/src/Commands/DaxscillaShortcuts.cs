@@ -109,8 +109,13 @@ namespace SydeLor.Commands
 
             if (keys != 0)
             {
-                // If another command already used these keys, it loses them here, but its own
-                // reverse entry still names the keys.
+                // If another command already used these keys, it loses them here and is left
+                // unbound.
+                if (shortcutsToCommands.TryGetValue(keys, out var previousCommand))
+                {
+                    commandsToShortcuts[previousCommand] = 0;
+                }
+
                 shortcutsToCommands[keys] = command;
             }
 
