@@ -121,7 +121,7 @@ namespace SydeLor
                 // if the prefix plus the expression would pass the limit, the expression moves to
                 // its own line. Properties always follow on their own lines, each led by a comma.
                 return prefix +
-                    (expressionText.Length - nextLevelIndent.Length + (don.TableName?.Length ?? 0) + don.Name.Length + 8 > maxCharsPerLine ? "\n" + expressionText : expressionText) +
+                    (expressionText.Length - nextLevelIndent.Length + (don.TableName?.Length ?? 0) + don.Name.Length + 8 > maxCharsPerLine ? "\n" + expressionText : " " + expressionText.Substring(nextLevelIndent.Length)) +
                     (don.Properties.Count > 0 ? "\n" + nextLevelIndent + ", " + string.Join("\n" + nextLevelIndent + ", ", don.Properties.Select(p => GetFormattedText(p.Value, tokens, options, maxCharsPerLine, 1).Substring(nextLevelIndent.Length))) : "");
             }
             else if (node is FunctionNode fn)
@@ -921,7 +921,7 @@ namespace SydeLor
                         {
                             // A quoted table keeps its quotes; an unquoted one follows the quoting
                             // options.
-                            string withNewCasing = matchToken.Type == QuotedTableToken ? "'" + tableToCorrect.Name + "'" : tableToCorrect.GetRef(formattingOptions);
+                            string withNewCasing = matchToken.Type == QuotedTableToken ? GetTableRef(tableToCorrect.Name, true) : tableToCorrect.GetRef(formattingOptions);
                             editor.ReplaceRange(matchToken.StartIndex, matchToken.StopIndex + 1, withNewCasing);
                             return;
                         }

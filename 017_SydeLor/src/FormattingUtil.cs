@@ -1003,7 +1003,7 @@ namespace SydeLor
                 if (prevToken.IsMaybeTableRef() && table != null && !wasPrevKeyword)
                 {
                     var objectRef = tokenToReplace.Type == QuotedTableToken ?
-                        "'" + table.Name + "'" : table.GetRef(formattingOptions);
+                        table.GetRef(true) : table.GetRef(formattingOptions);
                     editor.ReplaceRange(tokenToReplace.StartIndex, tokenToReplace.StopIndex + 1, objectRef);
                 }
                 else if (!(added == '[' || added == '\'' || tokenToReplace.Type != IdentifierToken))
