@@ -307,6 +307,13 @@ namespace SydeLor
                 CustomBindings[shortcut] = Command.Null;
             }
 
+            // Default keys of 'commandId' that are requested again go back to their default
+            foreach (var shortcut in shortcuts.Intersect(defaultBindings).Where(k => CustomBindings.ContainsKey(k)).ToList())
+            {
+                changed = true;
+                CustomBindings.Remove(shortcut);
+            }
+
             // Determines how the custom keys are to be bound
             foreach (var shortcut in shortcuts.Except(defaultBindings).ToList())
             {
