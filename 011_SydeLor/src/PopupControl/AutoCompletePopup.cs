@@ -47,11 +47,11 @@ public sealed class AutoCompletePopup : UserControl, IAutoCompletePopup<AutoComp
                 // A page is the number of whole visible rows minus one, so one row stays in view.
                 // For example, a 139 px client area with 17 px rows gives 8 rows and a move of 7.
                 // The setter clamps the result.
-                SelectedIndex = SelectedIndex - ((listView1.ClientRectangle.Height / listView1.GetItemRect(0).Height) - 1);
+                SelectedIndex = SelectedIndex - (listView1.Items.Count == 0 ? 0 : (listView1.ClientRectangle.Height / listView1.GetItemRect(0).Height) - 1);
                 arrowKeysUsed = true;
                 return true;
             case Keys.PageDown:
-                SelectedIndex = SelectedIndex + ((listView1.ClientRectangle.Height / listView1.GetItemRect(0).Height) - 1);
+                SelectedIndex = SelectedIndex + (listView1.Items.Count == 0 ? 0 : (listView1.ClientRectangle.Height / listView1.GetItemRect(0).Height) - 1);
                 arrowKeysUsed = true;
                 return true;
         }
