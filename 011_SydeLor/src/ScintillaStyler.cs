@@ -22,10 +22,15 @@ namespace SydeLor
 			// repaint once, not once per property set.
 			scintilla.LockRefresh();
 
-			// The default style comes only from the custom theme, and StyleClearAll inside it
-			// copies that style to every style, so it has to run before either theme sets per-item
-			// styles or those would be wiped.
-			ApplyDefaultStyle(scintilla, custom);
+			// The default style comes from the base theme with the custom theme's default values
+			// laid over it, and StyleClearAll copies that style to every style, so it has to run
+			// before either theme sets per-item styles or those would be wiped.
+			ApplyDefaultStyle(scintilla, baseTheme);
+			if (custom.ItemStyles.TryGetValue(TextItem.StyleDefault, out var customDefault))
+			{
+				InternalApplyStyle(scintilla, TextItem.StyleDefault, WithEditorFontSize(customDefault));
+				scintilla.StyleClearAll();
+			}
 
 			// The base theme goes first so any value the custom theme also sets wins, while values
 			// the custom theme leaves null keep the base value.
