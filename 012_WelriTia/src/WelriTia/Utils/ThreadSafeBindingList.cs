@@ -18,6 +18,7 @@ public class ThreadSafeBindingList<T> : IBindingList, IEnumerable<T>
     /// SynchronizationContext posts to the thread pool and gives no thread affinity.
     /// </summary>
     readonly SynchronizationContext _syncContext = SynchronizationContext.Current ?? new SynchronizationContext();
+    readonly object _postLock = new object();
 
     public void SafeAdd(T item)
     {
@@ -31,7 +32,7 @@ public class ThreadSafeBindingList<T> : IBindingList, IEnumerable<T>
         else
         {
             // The item is added later. A read right after this call may not see it yet.
-            _syncContext.Post(_ => _bindingList.Add(item), null);
+            _syncContext.Post(_ => { lock (_postLock) _bindingList.Add(item); }, null);
         }
     }
 
@@ -47,7 +48,7 @@ public class ThreadSafeBindingList<T> : IBindingList, IEnumerable<T>
         else
         {
             // The sequence is enumerated when the post runs, not when this method is called.
-            _syncContext.Post(_ => _bindingList.AddRange(items), null);
+            _syncContext.Post(_ => { lock (_postLock) _bindingList.AddRange(items); }, null);
         }
     }
 
@@ -61,9 +62,13 @@ public class ThreadSafeBindingList<T> : IBindingList, IEnumerable<T>
         }
         else
         {
-            // This re-enters on the captured context, where the equality check then passes and the
-            // removal runs directly.
-            _syncContext.Post(_ => SafeRemoveAll(match), null);
+            // This runs the removal on the captured context.
+            _syncContext.Post(_ =>
+            {
+                lock (_postLock)
+                    for (int i = _bindingList.Count - 1; i >= 0; i--)
+                        if (match(_bindingList[i])) _bindingList.RemoveAt(i);
+            }, null);
         }
     }
 
