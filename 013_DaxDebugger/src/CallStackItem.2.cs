@@ -240,7 +240,10 @@ namespace Dax.Debugger
     {
       // A lone placeholder is replaced rather than kept below an empty debug context.
       if (Items.Count == 1 && Items[0].Context is EmptyContext && (callStackItem.Context as DebugContext)?.IsEmpty == true)
+      {
         Items.Clear();
+        jumpToContext = true;
+      }
       Items.Insert(0, callStackItem);
       // Keeps the same item selected after inserting above it.
       _currentIndex++;
