@@ -137,6 +137,9 @@ namespace Dax.Debugger
                 case ExpandedMeasureRefNode node:
                     return CreateExpandedMeasureRefNode(node, config);
 
+                case UnaryNode node:
+                    return CreateUnaryNode(node, config);
+
                 case BinaryNode node:
                     return CreateBinaryNode(node, config);
                 default:
