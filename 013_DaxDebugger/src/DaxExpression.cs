@@ -283,10 +283,12 @@ namespace Dax.Debugger
                 : "")
                 : (entryPoint.DefineStatementDax + string.Join(" ", Defines.Select(d => " " + d)));
 
-            if (!string.IsNullOrWhiteSpace(defines))
-                return defines + "\nEVALUATE " + Expression;
+            var orderBy = OrderBys.Count > 0 ? "\nORDER BY " + string.Join(", ", OrderBys) : "";
 
-            return $"EVALUATE " + Expression;
+            if (!string.IsNullOrWhiteSpace(defines))
+                return defines + "\nEVALUATE " + Expression + orderBy;
+
+            return $"EVALUATE " + Expression + orderBy;
         }
     }
 }
