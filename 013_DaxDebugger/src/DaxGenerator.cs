@@ -145,7 +145,7 @@ namespace Dax.Debugger
 				// SWITCH arguments at odd indexes are the match values or conditions; the results
 				// at even indexes are skipped. Each one gets its own column keyed by the child's
 				// id.
-				for (int i = 1; i < fn.Args.Length; i += 2)
+				for (int i = 1; i < fn.Args.Length - 1; i += 2)
 				{
 					columnName = $"_B{node.Id}_{node.Children[i].Id}";
 					columns.AddRange([
