@@ -38,6 +38,7 @@ namespace Dax.Debugger
 
         private void Provider_DebugSessionChanged(object sender, System.EventArgs e)
         {
+            StepBackStack.Clear();
             if (provider.DebugSession != null)
             {
                 provider.DebugSession.DebugContextChanged += DebugSession_DebugContextChanged;
