@@ -177,9 +177,9 @@ namespace WelriTia
 
         public DesignerTransaction CreateTransaction(string description)
         {
-            // The parameterless overload passes null here, so it always returns null and opens no
-            // batch.
-            if (description == null) return null;
+            // The parameterless overload passes null here, so an empty description is used for
+            // its batch.
+            if (description == null) description = string.Empty;
             // The handler is resolved on each call, so the transaction binds to whichever model
             // handler is current.
             return new UndoableDesignerTransaction(description, GetHandler.Invoke());
