@@ -37,7 +37,7 @@ namespace WelriTia.PropertyGridUI.Converters
         /// CustomCurrencyPosition is a string value of two possibilities
         /// </summary>
         [Obsolete("Use CustomCurrencySymbolPosition instead")]
-        public string CustomCurrencyPosition { get; set; } = "Before number";
+        public string CustomCurrencyPosition { get; set; } = "";
 
         /// <summary>
         /// CustomCurrencySymbolPosition is an enum value, representing where to Position CustomCurrencySymbol
@@ -50,8 +50,8 @@ namespace WelriTia.PropertyGridUI.Converters
         public bool CustomCurrencySpace { get; set; } = false;
 
         /// <summary>
-        /// Because the obsolete property defaults to "Before number", it is never empty unless
-        /// explicitly cleared, so it overwrites CustomCurrencySymbolPosition on every Init.
+        /// The obsolete property defaults to empty, so it only sets CustomCurrencySymbolPosition
+        /// when older saved settings supplied a value for it.
         /// </summary>
         internal static void Init(CurrencyFormatSettings settings)
         {
