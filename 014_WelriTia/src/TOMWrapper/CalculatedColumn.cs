@@ -175,7 +175,7 @@ namespace WelriTia.TOMWrapper {
             if(Model.Database.CompatibilityLevel >= 1540 && !string.IsNullOrEmpty(LineageTag))
                 metadataClone.LineageTag = System.Guid.NewGuid().ToString();            
             
-            metadataClone.Name = Parent.Columns.GetNewName(string.IsNullOrEmpty(newName) ? GetCloneName(metadataClone.Name) : newName);
+            metadataClone.Name = (newParent ?? Parent).Columns.GetNewName(string.IsNullOrEmpty(newName) ? GetCloneName(metadataClone.Name) : newName);
             var newObject = CreateFromMetadata(newParent == null ? Parent : newParent, metadataClone);
             if (includeTranslations) newObject.CopyTranslationsFrom(this);
             newObject.InPerspective.CopyFrom(this.InPerspective);
@@ -187,7 +187,7 @@ namespace WelriTia.TOMWrapper {
 
         TabularNamedObject IClonableObject.Clone(string newName, bool includeTranslations, TabularNamedObject newParent)
         {
-            return Clone(newName);
+            return Clone(newName, includeTranslations, newParent as Table);
         }
 
         #endregion
