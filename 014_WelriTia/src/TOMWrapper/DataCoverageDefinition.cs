@@ -332,9 +332,10 @@ namespace WelriTia.TOMWrapper
 
         public static DataCoverageDefinition CreateNew(Partition parent)
         {
-            // The new TOM object is not attached to the parent; the parent only supplies the
-            // handler.
+            // The new object is attached through the parent's property (so the attachment is
+            // undoable) before Init runs; the parent also supplies the handler.
             var result = new DataCoverageDefinition(new Microsoft.AnalysisServices.Tabular.DataCoverageDefinition(), parent.Handler);
+            parent.DataCoverageDefinition = result;
             result.Init();
             return result;
         }
