@@ -32,6 +32,7 @@ namespace WelriTia.TOMWrapper
             // Calculate depends only on the source type; DirectQuery partitions have already been
             // excluded above.
             if (type == RefreshType.Calculate) return partition.SourceType == PartitionSourceType.Calculated || partition.SourceType == PartitionSourceType.CalculationGroup;
+            if (partition.SourceType == PartitionSourceType.Calculated || partition.SourceType == PartitionSourceType.CalculationGroup) return false;
 
             // All other partitions except for DirectLake partitions support refreshing any refresh type
             if (type == RefreshType.Add) return partition.IsRefreshable() && partition.GetMode() != ModeType.DirectLake;
