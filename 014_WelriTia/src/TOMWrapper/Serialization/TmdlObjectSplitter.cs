@@ -192,11 +192,11 @@ namespace WelriTia.TOMWrapper.Serialization
         };
 
         /// <summary>
-        /// Names holding a quote, dot, equals sign or whitespace are quoted, with inner quotes
+        /// Names holding a quote, dot, equals sign, colon or whitespace are quoted, with inner quotes
         /// doubled, e.g. O'Brien Sales becomes 'O''Brien Sales'.
         /// </summary>
         private static string EscapeName(this string name) =>
-            name.Any(c => c is '\'' or '.' or '=' || char.IsWhiteSpace(c))
+            name.Any(c => c is '\'' or '.' or '=' or ':' || char.IsWhiteSpace(c))
                 ? $"'{name.Replace("'", "''")}'"
                 : name;
 
