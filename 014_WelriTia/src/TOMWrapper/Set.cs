@@ -542,9 +542,9 @@ namespace WelriTia.TOMWrapper
             // The clone's steps are grouped into one update so that one undo removes the copy.
             Handler.BeginUpdate("Clone Set");
             var set = MetadataObject.Clone();
-            // The unique name is computed against the source's table even when newParent is given,
-            // so the name may already be in use in the target table.
-            set.Name = Parent.Sets.GetNewName(string.IsNullOrEmpty(newName) ? GetCloneName(set.Name) : newName);
+            // The unique name is computed against the target table, which is the source's table
+            // when newParent is not given.
+            set.Name = (newParent ?? Parent).Sets.GetNewName(string.IsNullOrEmpty(newName) ? GetCloneName(set.Name) : newName);
             var clone = CreateFromMetadata(newParent ?? Parent, set);
             Handler.EndUpdate();
 
@@ -552,10 +552,9 @@ namespace WelriTia.TOMWrapper
         }
 
         /// <summary>
-        /// This interface path ignores includeTranslations and newParent, so the clone is always
-        /// created in the source's own table.
+        /// This interface path ignores includeTranslations.
         /// </summary>
-        TabularNamedObject IClonableObject.Clone(string newName, bool includeTranslations, TabularNamedObject newParent) => Clone(newName);
+        TabularNamedObject IClonableObject.Clone(string newName, bool includeTranslations, TabularNamedObject newParent) => Clone(newName, newParent as Table);
 
         internal override void RenewMetadataObject()
         {
