@@ -169,12 +169,12 @@ namespace WelriTia.TOMWrapper
         /// </summary>
         public static bool IsDirectQuerySupported(this ITabularModelHandler handler)
         {
-            // DirectQuery is reported unsupported only for Standard or Enterprise edition servers
-            // that are local or whose major version is below 15. A version string that fails to
+            // DirectQuery is reported unsupported only for Standard edition servers
+            // that are local and whose major version is below 15. A version string that fails to
             // parse does not count as old, and a null server means supported.
-            bool isOldAndLocalStandardEdition = handler.Database.Server != null && (handler.Database.Server.Edition == ServerEdition.Standard || handler.Database.Server.Edition == ServerEdition.Enterprise)
+            bool isOldAndLocalStandardEdition = handler.Database.Server != null && handler.Database.Server.Edition == ServerEdition.Standard
                 && (handler.Database.Server.ServerLocation == ServerLocation.Local
-                | (Version.TryParse(handler.Database.Server.Version, out var version) && version.Major < SSAS_2019_MAJOR_VERSION));
+                && (Version.TryParse(handler.Database.Server.Version, out var version) && version.Major < SSAS_2019_MAJOR_VERSION));
 
             if (isOldAndLocalStandardEdition)
             {
