@@ -96,7 +96,7 @@ namespace WelriTia.TOMWrapper.Undo
         public void Undo()
         {
             // When the path no longer resolves, the undo does nothing rather than failing.
-            var tabularObject = TryGetCached(objectPath, () => TabularObjectHelper.ResolveObject(model, objectPath));
+            var tabularObject = ResolveInModel();
             if (tabularObject is null)
                 return;
             TabularPropertyAccessor.SetValue(tabularObject, PropertyInfo, index, oldValue);
@@ -104,7 +104,7 @@ namespace WelriTia.TOMWrapper.Undo
 
         public void Redo()
         {
-            var tabularObject = TryGetCached(objectPath, () => TabularObjectHelper.ResolveObject(model, objectPath));
+            var tabularObject = ResolveInModel();
             if (tabularObject is null)
                 return;
             TabularPropertyAccessor.SetValue(tabularObject, PropertyInfo, index, newValue);
@@ -117,7 +117,16 @@ namespace WelriTia.TOMWrapper.Undo
             // the object looked up by path.
             if (target.TryGetTarget(out tabularObject))
                 return tabularObject;
-            return TryGetCached(objectPath, () => TabularObjectHelper.ResolveObject(model, objectPath));
+            return ResolveInModel();
+        }
+
+        // Uses the cached object only when it belongs to this action's model.
+        private TabularObject ResolveInModel()
+        {
+            var tabularObject = TryGetCached(objectPath, () => TabularObjectHelper.ResolveObject(model, objectPath));
+            if (tabularObject is not null && !ReferenceEquals(tabularObject.Model, model))
+                tabularObject = TabularObjectHelper.ResolveObject(model, objectPath);
+            return tabularObject;
         }
 
         public static string GetActionNameFromProperty(string propertyName)
