@@ -31,11 +31,11 @@ namespace WelriTia.TOMWrapper.Utils
         public static string GetDax(this ReferencingObject refObject) => refObject.Dax;
 
         /// <summary>
-        /// A KPI is resolved as its own wrapper rather than through its owner, so its expressions
+        /// KPI properties resolve to the KPI of the owning measure, so its expressions
         /// are written on the KPI, not on the measure.
         /// </summary>
         internal static void SetDax(this ReferencingObject refObject, TabularModelHandler handler, string expression) =>
-            (handler.GetWrapperObject(refObject.TomObject as Microsoft.AnalysisServices.Tabular.KPI ?? refObject.Owner) as IDaxDependantObject).SetExpression(refObject.DaxProperty.ToExpressionProperty(), expression);
+            GetWrapperObjectInternal(refObject, handler).SetExpression(refObject.DaxProperty.ToExpressionProperty(), expression);
 
         /// <summary>
         /// Returns null when the object is null or removed, has no default DAX property, or has no
