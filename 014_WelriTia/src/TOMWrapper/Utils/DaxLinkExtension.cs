@@ -45,7 +45,7 @@ namespace WelriTia.TOMWrapper.Utils
         public static IEnumerable<ObjectReference> GetRefs(this IDaxDependantObject obj, ExpressionProperty property, IDaxObject targetObject)
         {
             var s = DaxDependencyHelper.GetCachedSemantics(obj, property);
-            return s?.References[targetObject.GetMetadataObject()].Convert(property) ?? Enumerable.Empty<ObjectReference>();
+            return s != null && s.References.TryGetValue(targetObject.GetMetadataObject(), out var links) ? links.Convert(property) : Enumerable.Empty<ObjectReference>();
         }
 
         public static IEnumerable<IDaxObject> GetKeys(this IDaxDependantObject obj, ExpressionProperty property, TabularModelHandler handler, bool directOnly = false)
