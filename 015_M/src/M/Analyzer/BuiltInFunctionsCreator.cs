@@ -240,7 +240,7 @@ namespace M.Analyzer
             {
                 // The combined text is computed only when every item is known text; a missing
                 // separator counts as empty, so {"a","b"} with no separator gives "ab".
-                if (p0 is { Items: { } i } && i.All(i => i is MTextResult))
+                if (p0 is { Items: { } i } && i.All(i => i is MTextResult { Value: not null }) && (p1 == null || p1.Value != null))
                     return new MTextResult(string.Join(p1?.Value ?? "", p0.Items.Cast<MTextResult>().Select(t => t.Value)));
                 return new MTextResult();
             });

@@ -582,7 +582,7 @@ namespace M.Analyzer
             {
                 case MParser.CONCAT:
                     if (left is MTextResult lt && right is MTextResult rt)
-                        return new MTextResult(lt.Value + rt.Value);
+                        return new MTextResult(lt.Value != null && rt.Value != null ? lt.Value + rt.Value : null);
                     if (left is MListResult ll && right is MListResult rl)
                     {
                         return new MListResult(ll.Items.Concat(rl.Items));
