@@ -85,8 +85,9 @@ public abstract class MDataSourceOptions : IReadOnlyDictionary<string, object>
     }
 
     /// <summary>
-    /// Accepts a TimeSpan, a string in TimeSpan format (tried first) or as seconds, or a number
-    /// taken as seconds; anything unconvertible yields null instead of throwing.
+    /// Accepts a TimeSpan, a string of whole seconds, a string in TimeSpan format (tried next) or
+    /// as other seconds, or a number taken as seconds; anything unconvertible yields null instead
+    /// of throwing.
     /// </summary>
     protected TimeSpan? GetTimeSpan(string key)
     {
@@ -104,7 +105,11 @@ public abstract class MDataSourceOptions : IReadOnlyDictionary<string, object>
 
         if (value is string s)
         {
-            if (TimeSpan.TryParse(s, out var parsed))
+            if (long.TryParse(s, out var wholeSeconds))
+            {
+                return TimeSpan.FromSeconds(wholeSeconds);
+            }
+            else if (TimeSpan.TryParse(s, out var parsed))
             {
                 return parsed;
             }
@@ -280,6 +285,7 @@ public abstract class MDataSourceOptions : IReadOnlyDictionary<string, object>
             {
                 if (defaultOptions.TryGetValue(kv.Key, out var defaultValue) &&
                     defaultValue is not null &&
+                    kv.Value is not null &&
                     kv.Value.GetType() != defaultValue.GetType())
                 {
                     try
