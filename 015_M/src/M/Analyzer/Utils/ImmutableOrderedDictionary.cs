@@ -38,9 +38,9 @@ public class ImmutableOrderedDictionary<TKey, TValue>
     /// </summary>
     public TKey this[int index] => _keys[index];
 
-    public IEnumerable<TKey> Keys => _dictionary.Keys;
+    public IEnumerable<TKey> Keys => _keys;
 
-    public IEnumerable<TValue> Values => _dictionary.Values;
+    public IEnumerable<TValue> Values => _keys.Select(k => _dictionary[k]);
 
     public int Count => _dictionary.Count;
 
