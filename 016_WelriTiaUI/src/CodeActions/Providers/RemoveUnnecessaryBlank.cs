@@ -38,7 +38,7 @@ namespace WelriTia.UI.CodeActions.Providers
                     return new(this, node, _ =>
                         TransformFunction(ifNode, DaxFunction.IF, (arg, i) => i switch
                         {
-                            0 => "NOT " + T(arg),
+                            0 => "NOT (" + T(arg) + ")",
                             1 => T(ifNode.Args[2]),
                             _ => null
                         })
