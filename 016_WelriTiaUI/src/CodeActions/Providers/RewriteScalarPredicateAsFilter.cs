@@ -38,19 +38,18 @@ namespace WelriTia.UI.CodeActions.Providers
             // negated.
             if (columns.Count == 1)
             {
-                return F(DaxFunction.FILTER, F(isNot ? DaxFunction.VALUES : DaxFunction.ALL, FormattingUtil.GetRef(columns[0], FormattingOptions)), T(node));
+                return F(DaxFunction.FILTER, F(isNot ? DaxFunction.VALUES : DaxFunction.ALL, FormattingUtil.GetRef(columns[0], FormattingOptions)), isNot ? F(DaxFunction.NOT, T(node)) : T(node));
             }
             else if (columns.Count > 0)
             {
                 // With several columns, FILTER runs over ALL of them, so [A] > [B] gives
-                // FILTER(ALL('T'[A], 'T'[B]), [A] > [B]). Any NOT is put back around the result.
+                // FILTER(ALL('T'[A], 'T'[B]), [A] > [B]). Any NOT is put back around the predicate.
                 var result = F(
                     DaxFunction.FILTER,
                     F(DaxFunction.ALL,
                         columns.Select(c => FormattingUtil.GetRef(c, FormattingOptions)).ToArray()),
-                    T(node));
-                if (!isNot) return result;
-                return F(DaxFunction.NOT, result);
+                    isNot ? F(DaxFunction.NOT, T(node)) : T(node));
+                return result;
             }
             // A predicate without column references yields null.
             return null;
