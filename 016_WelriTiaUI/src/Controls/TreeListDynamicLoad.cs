@@ -93,7 +93,7 @@ namespace WelriTia.UI.Controls
             {
                 var node = GetNodeByVisibleIndex(TopVisibleNodeIndex + i);
 
-                if (node.StateImageIndex == -1)
+                if (node != null && node.StateImageIndex == -1)
                     InvalidateNode(node);
             }
         }
