@@ -65,10 +65,10 @@ namespace WelriTia.UI.Localization
                     return Resources.DevExpressStrings.FilterUI_CustomUIFiltersDurationDescription;
 
                 case FilterUIElementLocalizerStringId.CommonFilterCategoryName:
-                    return Resources.DevExpressStrings.FilterUI_CustomUIFiltersDurationName;
+                    return base.GetLocalizedString(id);
 
                 case FilterUIElementLocalizerStringId.CommonFilterCategoryDescription:
-                    return Resources.DevExpressStrings.FilterUI_CustomUIFiltersDurationDescription;
+                    return base.GetLocalizedString(id);
 
                 // Operator captions from here on mostly reuse the filter clause resources shared
                 // with the vendor's filter editor. Their descriptions use the FilterUI resources
