@@ -190,7 +190,7 @@ namespace WelriTia.UI.Services
                     return new FileDialogResult
                     {
                         Path = saveModelPbitFileDialog.FileName,
-                        SaveAsPbit = saveModelPbitFileDialog.FilterIndex == 0
+                        SaveAsPbit = saveModelPbitFileDialog.FilterIndex == 1
                     };
                 }
             }
