@@ -178,7 +178,7 @@ namespace WelriTia.UI.Services
         }
 
         Database _database;
-        public Database Database { get => _database ??= TomConstructor.TomFromVpax(vpax.DaxModel);  }
+        public Database Database { get => _database ??= vpax.TomDatabase?.Model.Database ?? TomConstructor.TomFromVpax(vpax.DaxModel);  }
         public bool ReconstructedTom { get; }
 
         public void LoadAll()

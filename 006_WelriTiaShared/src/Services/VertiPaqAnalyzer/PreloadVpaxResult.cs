@@ -49,7 +49,7 @@ namespace WelriTia.Shared.Services.VertiPaqAnalyzer
                 if (_database == null)
                 {
                     DeobfuscateIfNeeded();
-                    _database = TomConstructor.TomFromVpax(vpax.DaxModel);
+                    _database = vpax.TomDatabase?.Model.Database ?? TomConstructor.TomFromVpax(vpax.DaxModel);
                 }
                 return _database;
             }
