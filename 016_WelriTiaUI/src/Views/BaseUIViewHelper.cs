@@ -27,6 +27,7 @@ internal static class BaseUIViewHelper
         while (control != null)
         {
             if (control is DevExpress.XtraBars.Docking2010.IDocumentsHostWindow host) return host.DocumentManager.GetDocument(lastControl);
+            lastControl = control;
             control = control.Parent;
         }
         return null;
