@@ -472,6 +472,11 @@ namespace WelriTia.UI.Views
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && scriptService != null)
+            {
+                scriptService.ScriptCompilationFailed -= ScriptService_ScriptCompilationFailed;
+                scriptService.ScriptExecutionFailed -= ScriptService_ScriptExecutionFailed;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
