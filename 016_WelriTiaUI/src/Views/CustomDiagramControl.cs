@@ -234,6 +234,7 @@ namespace WelriTia.UI.Views
                 {
                     _currentDraggingOverTable.HighlightedColumns.Clear();
                     _currentDraggingOverTable.Invalidate();
+                    _targetColumn = null;
                 }
 
                 _currentDraggingOverTable = value;

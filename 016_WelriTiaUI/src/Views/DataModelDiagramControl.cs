@@ -42,7 +42,7 @@ namespace WelriTia.UI.Views
         /// </summary>
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            var activeItem = CalcHitItem(e.Location) as IMouseInteractItem ?? MouseCaptureItem;
+            var activeItem = MouseCaptureItem ?? CalcHitItem(e.Location) as IMouseInteractItem;
             if (activeItem != null)
             {
                 var point = PointToDocument(new PointFloat(e.Location));
@@ -356,8 +356,8 @@ namespace WelriTia.UI.Views
         public Column DraggingColumn { get; set; }
 
         /// <summary>
-        /// Leaving a table clears its highlight. Setting null also forgets the drop target, so a
-        /// drop outside any column creates nothing.
+        /// Leaving a table clears its highlight and forgets the drop target, so a drop outside any
+        /// column creates nothing.
         /// </summary>
         private TableDiagramItem CurrentDraggingOverTable
         {
@@ -367,6 +367,7 @@ namespace WelriTia.UI.Views
                 if (_currentDraggingOverTable != value && _currentDraggingOverTable != null) {
                     _currentDraggingOverTable.HighlightedColumns.Clear();
                     _currentDraggingOverTable.Invalidate();
+                    _targetColumn = null;
                 }
                 _currentDraggingOverTable = value;
                 if(_currentDraggingOverTable is null)

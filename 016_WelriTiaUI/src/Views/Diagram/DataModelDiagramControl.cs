@@ -478,11 +478,11 @@ namespace WelriTia.UI.Views.Diagram
                 {
                     _currentDraggingOverTable.HighlightedColumns.Clear();
                     _currentDraggingOverTable.Invalidate();
+                    _targetColumn = null;
                 }
             }
             _currentDraggingOverTable = value;
-            // The target column is reset only when leaving all tables. Switching tables keeps it
-            // until OnDragOver sets a new column.
+            // Leaving a table forgets the target column; OnDragOver sets the new one.
             if (_currentDraggingOverTable == null)
                 _targetColumn = null;
         }
