@@ -299,13 +299,13 @@ namespace WelriTia.UI.Views
             // If we are currently editing a deleted object, abort editing the object:
             if (_editObject != null && _editObject.IsRemoved)
             {
-                _editObject = null;
                 SetEditObject(null);
+                _editObject = null;
             }
             else
             {
                 // Unsaved edits in the editor are never overwritten by a model update.
-                if (!daxEditor.IsDirty) SetEditObject(_editObject);
+                if (!daxEditor.IsDirty) SetEditObject(_editObject, new Services.GotoBehavior { PreselectEditorProperty = EditProperty });
             }
         }
 
