@@ -153,7 +153,7 @@ internal partial class CalcItemsPage : XtraUserControl
     {
         // The column's cell alignment is applied to each cell, so the alignment set on the number
         // column takes effect.
-        e.Appearance.TextOptions.HAlignment = e.Column.AppearanceCell.HAlignment;
+        e.Appearance.TextOptions.HAlignment = e.Column.AppearanceCell.TextOptions.HAlignment;
     }
 
     public void UpdateView(IDaxOptimizerNavigationViewModel viewModel)
