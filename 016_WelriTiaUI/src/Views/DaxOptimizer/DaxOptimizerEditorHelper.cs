@@ -112,7 +112,7 @@ internal static class DaxOptimizerEditorHelper
 
         if (preselectRange.HasValue)
         {
-            daxEditor.scintilla.SetSelection(preselectRange.Value.start, preselectRange.Value.length);
+            daxEditor.scintilla.SetSelection(preselectRange.Value.start + preselectRange.Value.length, preselectRange.Value.start);
             daxEditor.scintilla.ScrollCaret();
         }
     }
