@@ -468,6 +468,11 @@ internal partial class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEd
 	        // non-empty.
 	        if (mode == ExecuteMode.SelectionOnly || (mode == ExecuteMode.FullOrSelection && selections.Any(s => s.SelectionLength > 0)))
 	        {
+	            // Statements of the full query that end before the selection precede the first
+	            // result grid.
+	            if (evaluateStatements is not null && selections.Count > 0)
+	                _firstSelectedEvaluateStatementIndex = evaluateStatements.Count(st => st.EvaluateToChar < selections[0].SelectionStart);
+
 	            if (PreferencesHelper.Current.DataBrowsing.DaxQuerySmartSelection)
 	            {
 	                try
