@@ -23,8 +23,8 @@ namespace WelriTia.UI.Views.Editors
         private bool[] filters = new bool[7];
         private string _filterString;
         /// <summary>
-        /// Holds the types that produced at least one listed item in the last filtering pass. It
-        /// decides which toggle buttons are shown.
+        /// Holds the types that produced at least one item matching the text in the last filtering
+        /// pass. It decides which toggle buttons are shown.
         /// </summary>
         private bool[] availableItemTypes = new bool[7];
 
@@ -119,12 +119,11 @@ namespace WelriTia.UI.Views.Editors
         private IEnumerable<ImageListBoxItem> GetFilteredListBoxItems()
         {
             var visibleText = AutoCompletePopupHelper.GetVisibleFilterString(_filterString);
-            // Reset on every pass. Types excluded by a toggle or by the text filter stay false.
+            // Reset on every pass. Types excluded by the text filter stay false.
             availableItemTypes = new bool[7];
             foreach (var lbi in allItems)
             {
                 var aci = lbi.Value as AutoCompleteItem;
-                if (!IsAllVisible() && !IsVisible(aci.ItemType)) continue;
                 if (string.IsNullOrEmpty(visibleText))
                 {
                     // With no typed text the plain display text is shown, which drops any bold
@@ -149,6 +148,7 @@ namespace WelriTia.UI.Views.Editors
                     lbi.Description = desc;
                 }
                 availableItemTypes[(int)aci.ItemType] = true;
+                if (!IsAllVisible() && !IsVisible(aci.ItemType)) continue;
                 yield return lbi;
             }
         }
@@ -229,7 +229,7 @@ namespace WelriTia.UI.Views.Editors
         {
             // The page size uses this height. Falling back to 1 avoids dividing by zero on an
             // empty list.
-            var itemHeight = listBox.Items.Count > 0 ? listBox.GetItemRectangle(listBox.SelectedIndex).Height : 1;
+            var itemHeight = listBox.Items.Count > 0 ? listBox.GetItemRectangle(listBox.TopIndex).Height : 1;
             switch (e.KeyCode)
             {
                 // The guards keep the index in range, so keys at either end do nothing.
