@@ -385,9 +385,9 @@ namespace WelriTia.UI.Views.Editors
 
             int index = -1;
             int counter = 0;
-            while (-1 != (index = Text.IndexOf(Environment.NewLine, index + 1)))
+            while (-1 != (index = Text.IndexOf('\n', index + 1)) && index < position)
                 counter++;
-            return counter + 1;
+            return counter;
         }
 
         /// <summary>
