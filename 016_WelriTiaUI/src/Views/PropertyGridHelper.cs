@@ -57,14 +57,21 @@ namespace WelriTia.UI.Views
         }
 
         /// <summary>
-        /// Calls are matched by method name alone, so the target type must expose exactly one
-        /// public method with each name that gets called.
+        /// Calls are matched by method name and parameter types. A call that the target type
+        /// does not expose returns the default value of its return type.
         /// </summary>
         public override IMessage Invoke(IMessage msg)
         {
             var methodCall = (IMethodCallMessage)msg;
             var proxyMethod = (MethodInfo)methodCall.MethodBase;
-            var methodProxy = _proxyType.GetMethod(proxyMethod.Name);
+            var parameterTypes = Array.ConvertAll(proxyMethod.GetParameters(), p => p.ParameterType);
+            var methodProxy = _proxyType.GetMethod(proxyMethod.Name, parameterTypes);
+            if (methodProxy == null)
+            {
+                var returnType = proxyMethod.ReturnType;
+                var defaultValue = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                return new ReturnMessage(defaultValue, null, 0, methodCall.LogicalCallContext, methodCall);
+            }
 
             // Only the return value is passed back. No out or ref arguments are returned.
             return new ReturnMessage(
