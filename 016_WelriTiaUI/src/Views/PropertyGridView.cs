@@ -803,7 +803,7 @@ namespace WelriTia.UI.Views
             chkWithValues.Checked = false;
             withValuesReset = false;
 
-            selection = tabularExplorer.Selection.Direct.ToList();
+            selection = tabularExplorer.Selection?.Direct.ToList();
             changeVerdicts.Invalidate();
             RefreshBasic();
 
