@@ -131,7 +131,16 @@ namespace WelriTia.UI.Views
             gridView1.ShowLoadingPanel();
             Task.Run(() =>
             {
-                var search = searchDelegate();
+                Search search;
+                try
+                {
+                    search = searchDelegate();
+                }
+                catch (Exception ex)
+                {
+                    this.Invoke(() => { gridView1.HideLoadingPanel(); statusService.Status = ex.Message; });
+                    return;
+                }
                 // Grid and status updates must run on the UI thread. Results from here are always
                 // shown in object mode.
                 this.Invoke(() => SetSearchResults(search, false));
