@@ -255,11 +255,15 @@ public class WhatsNewView : BaseUIView, IToolView
 
     private void CoreWebView2_CoreWebView2InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e)
     {
-        // On failed core creation the WebView2 control stays in Controls and webView stays
-        // non-null. The fallback browser is added next to it.
+        // On failed core creation the WebView2 control is removed and the fallback browser
+        // takes its place.
         if (!e.IsSuccess)
         {
+            Controls.Remove(webView);
+            webView = null;
+            pageLoaded = false;
             WebBrowserFallback();
+            OpenWhatsNewPage();
             return;
         }
 
