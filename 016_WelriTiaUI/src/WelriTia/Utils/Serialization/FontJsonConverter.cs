@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System.ComponentModel;
+using System.Globalization;
 using WelriTia.UI.Resources;
 
 namespace WelriTia.Utils.Serialization;
@@ -20,7 +21,9 @@ internal class FontJsonConverter : JsonConverter
             var parts = ((string)reader.Value!).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length != 3) throw new JsonSerializationException(Strings.InvalidFontFormat);
             var fontFamily = parts[0];
-            var fontSize = float.Parse(parts[1]);
+            var fontSize = float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var size)
+                ? size
+                : float.Parse(parts[1]);
             var fontStyle = (FontStyle)Enum.Parse(typeof(FontStyle), parts[2]);
 
             return new Font(fontFamily, fontSize, fontStyle);
@@ -40,7 +43,7 @@ internal class FontJsonConverter : JsonConverter
 
         // E.g. "Arial;9;Bold"; combined styles print as "Bold, Italic", which Enum.Parse reads
         // back.
-        var str = $"{font.Name};{font.Size};{font.Style}";
+        var str = $"{font.Name};{font.Size.ToString(CultureInfo.InvariantCulture)};{font.Style}";
         writer.WriteValue(str);
     }
 }
