@@ -90,15 +90,15 @@ namespace SydeLor
                         result += "\n" + GetIndent(1) + ", DisplayFolder = " + Quote(measure.DisplayFolder);
                     }
 
-                    // A static format string wins; the dynamic format expression is written only
-                    // when no static string is set.
-                    if (!string.IsNullOrEmpty(measure.FormatString))
-                    {
-                        result += "\n" + GetIndent(1) + ", FormatString = " + Quote(measure.FormatString);
-                    }
-                    else if (!string.IsNullOrEmpty(measure.FormatStringDefinition?.Expression))
+                    // A dynamic format expression wins; the static format string is written only
+                    // when no dynamic expression is set.
+                    if (!string.IsNullOrEmpty(measure.FormatStringDefinition?.Expression))
                     {
                         result += "\n" + GetIndent(1) + ", FormatString = " + ScriptExpression(measure.FormatStringDefinition?.Expression, 2);
+                    }
+                    else if (!string.IsNullOrEmpty(measure.FormatString))
+                    {
+                        result += "\n" + GetIndent(1) + ", FormatString = " + Quote(measure.FormatString);
                     }
 
                     if (!string.IsNullOrEmpty(measure.DetailRowsDefinition?.Expression))
