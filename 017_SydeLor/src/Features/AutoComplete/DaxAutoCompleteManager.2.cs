@@ -331,7 +331,7 @@ namespace SydeLor.Features.AutoComplete
 
             // Editor calls go through Invoke so they run on the UI thread, because this may run on
             // another thread.
-            int tableParamLine = calltip.ParameterTokens[0].Line;
+            int tableParamLine = calltip.ParameterTokens[0].Line - 1;
             string indent = (string)editor.Invoke(new Func<string>(() =>
             {
                 return FormattingUtil.GetIndentC(editor.GetIndent(tableParamLine), formatOptions);
