@@ -40,7 +40,7 @@ namespace SydeLor.Features.AutoComplete
                         var currentFn = node as FunctionNode ?? node?.Parent as FunctionNode;
                         // Columns already given in earlier arguments, up to but not including the
                         // one being edited, are left out of the suggestions.
-                        HashSet<DaxColumn> excludedColumns = [.. currentFn.Args.Take(calltipInfo.CurrentParamIndex).OfType<ColumnRefNode>().Select(crn => crn.Column)];
+                        HashSet<DaxColumn> excludedColumns = [.. currentFn?.Args.Take(calltipInfo.CurrentParamIndex).OfType<ColumnRefNode>().Select(crn => crn.Column) ?? Enumerable.Empty<DaxColumn>()];
 
                         // The relationship argument is the sibling of the current function inside
                         // its parent call, e.g. the USERELATIONSHIP next to RELATED in an
@@ -150,7 +150,7 @@ namespace SydeLor.Features.AutoComplete
                     {
                         // Argument 0 is the table, so earlier columns are gathered from argument 1
                         // up to the one being edited; at index 0 or 1 this range is empty.
-                        var prevColumns = Enumerable.Range(1, calltipInfo.CurrentParamIndex - 1).Select(n => GetBaseColumnFromParameter(calltipInfo, n)).ToList();
+                        var prevColumns = Enumerable.Range(1, Math.Max(0, calltipInfo.CurrentParamIndex - 1)).Select(n => GetBaseColumnFromParameter(calltipInfo, n)).ToList();
                         var tableName = GetTableFromParameter(calltipInfo, 0, out var refTable);
                         if (tableName == null)
                             return [];
