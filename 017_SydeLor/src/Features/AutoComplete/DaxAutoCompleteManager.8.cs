@@ -106,7 +106,7 @@ namespace SydeLor.Features.AutoComplete
                 // visibility and not by its own.
                 case KpiAutoCompleteMode.AllMeasures:
                     //yield return autocomplete items for measures (may come up on tables without KPIs)
-                    foreach (var measure in model.Measures().Where(i => (i.IsVisibleInAutoComplete() && i.KPI == null) || i.KPI.IsVisibleInAutoComplete()))
+                    foreach (var measure in model.Measures().Where(i => (i.IsVisibleInAutoComplete() && i.KPI == null) || (i.KPI != null && i.KPI.IsVisibleInAutoComplete())))
                     {
                         //always yield autocomplete items for status, trend, and goal
                         yield return GetACItemForKpi(measure, "_" + measure.Name + " Status", priority);
