@@ -151,7 +151,7 @@ namespace SydeLor.Features.Formatting
                     case UdfInvocationNode fn: FormatFunction(fn, indentLevel); break;
                     case EvaluateNode n: FormatEvaluate(n); break;
                     case BinaryNode n: FormatBinary(n, indentLevel); break;
-                    case VariableDeclarationBlockNode n: FormatVariableBlock(n, indentLevel); break;
+                    case VariableDeclarationBlockNode n: skipBlockIndent = skipIndent; FormatVariableBlock(n, indentLevel); break;
                     case ColumnRefNode n: FormatColumnRef(n); break;
                     case MeasureRefNode n: FormatMeasureRef(n); break;
                     case TableConstructorNode n: FormatTableConstructor(n, indentLevel); break;
@@ -530,7 +530,7 @@ namespace SydeLor.Features.Formatting
                 {
                     if (i > 0)
                     {
-                        builder.Append(',');
+                        builder.Append(locale == Locale.en_US ? ',' : ';');
                     }
 
                     builder.Append("\n");
@@ -582,7 +582,7 @@ namespace SydeLor.Features.Formatting
                 {
                     if (i > 0)
                     {
-                        builder.Append(", ");
+                        builder.Append((locale == Locale.en_US ? ", " : "; "));
                     }
 
                     if (columns > 1)
@@ -865,6 +865,7 @@ namespace SydeLor.Features.Formatting
             builder.Append(")");
         }
 
+        private bool skipBlockIndent;
         private void FormatVariableBlock(VariableDeclarationBlockNode vdbn, int indentLevel)
         {
             // The +7 allows for " RETURN" when deciding whether the whole block fits on one line.
@@ -879,7 +880,10 @@ namespace SydeLor.Features.Formatting
             }
             else
             {
-                builder.Append(Indent(indentLevel));
+                if (!skipBlockIndent)
+                {
+                    builder.Append(Indent(indentLevel));
+                }
                 FormatMultiple(vdbn.Variables, ListMode.Space, 0);
                 builder.Append(' ');
                 builder.Append(Token(DaxLexer.RETURN));
@@ -1256,13 +1260,13 @@ namespace SydeLor.Features.Formatting
 
                         if (GetLineLength(new[] { lastNode, node }, 2) > maxCharsPerLine && !node.IsLeaf)
                         {
-                            // Always writes ",", even when the locale separator is ";".
-                            builder.Append(",\n");
+                            // Writes the locale separator.
+                            builder.Append((locale == Locale.en_US ? ",\n" : ";\n"));
                             FormatNode(node, indentLevel + 1);
                         }
                         else
                         {
-                            builder.Append(", ");
+                            builder.Append((locale == Locale.en_US ? ", " : "; "));
                             FormatNode(node, indentLevel, skipIndent: true);
                         }
                     }
