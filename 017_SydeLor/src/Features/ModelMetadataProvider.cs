@@ -69,10 +69,11 @@ public class ModelMetadataProvider : IModelMetadataProvider
 
     public void Refresh()
     {
-        // Rebuilt from the latest parse. Two document functions whose names differ only in case
-        // make ToDictionary throw.
+        // Rebuilt from the latest parse. Of document functions whose names differ only in case,
+        // the first declaration is kept.
         _daxUdfMetadata = UdfHelper.GetDocumentScopedUDFs(_daxProvider.ParseInfo.SyntaxTree, _daxProvider.Tokens)
-            .ToDictionary(f => f.Name, f => f, StringComparer.OrdinalIgnoreCase);
+            .GroupBy(f => f.Name, StringComparer.OrdinalIgnoreCase)
+            .ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
     }
 
     /// <summary>
