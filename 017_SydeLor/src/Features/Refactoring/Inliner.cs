@@ -133,6 +133,7 @@ public static class Inliner
         }
 
         var insertionCode = new StringBuilder(udfBody);
+        var replacements = new List<(int Start, int Length, string Text)>();
 
         // Update sources for @ params and set parameter reference to the sources
         foreach (var n in DaxNodeHelper.Bfs(node.Body))
@@ -141,20 +142,24 @@ public static class Inliner
             {
                 var requireParentheses = RequireParentheses(n.ParamRefNode, n);
 
-                insertionCode.Remove(n.ParamRefNode.FromChar + delta, n.ParamRefNode.ToChar - n.ParamRefNode.FromChar + 1);
                 // The text at n's own range is placed where its ParamRefNode was.
                 var part = dax.Substring(n.FromChar, n.ToChar - n.FromChar + 1);
-                insertionCode.Insert(n.ParamRefNode.FromChar + delta, requireParentheses ? "(" + part + ")" : part);
+                replacements.Add((n.ParamRefNode.FromChar + delta, n.ParamRefNode.ToChar - n.ParamRefNode.FromChar + 1, requireParentheses ? "(" + part + ")" : part));
             }
             // Update variable references to parameters that can be inlined
             else if (n is VariableRefNode { Variable: UdfParamVariable param } && !paramVars.Contains(param))
             {
                 var argNode = node.Args[param.Index]; // argNode is the expression used to call it inline, e.g. [Sales Amount] in Foo([Sales Amount])
                 var requireParentheses = RequireParentheses(n, argNode);
-                insertionCode.Remove(n.FromChar + delta, n.ToChar - n.FromChar + 1);
                 var part = dax.Substring(argNode.FromChar, argNode.ToChar - argNode.FromChar + 1);
-                insertionCode.Insert(n.FromChar + delta, requireParentheses ? "(" + part + ")" : part);
+                replacements.Add((n.FromChar + delta, n.ToChar - n.FromChar + 1, requireParentheses ? "(" + part + ")" : part));
             }
+        }
+
+        foreach (var r in replacements.OrderByDescending(r => r.Start))
+        {
+            insertionCode.Remove(r.Start, r.Length);
+            insertionCode.Insert(r.Start, r.Text);
         }
 
         // Update the function so it has no params or a local expression to evaluate
@@ -304,18 +309,18 @@ public static class Inliner
             BinaryOperator.CaseInsensitiveEqual => 3,
             
             // Additive (same for both)
-            BinaryOperator.Add => 4, // +
-            BinaryOperator.Subtract => 4, // -
+            BinaryOperator.Add => 5, // +
+            BinaryOperator.Subtract => 5, // -
             
             // Multiplicative (same for both)
-            BinaryOperator.Multiply => 5, // *
-            BinaryOperator.Divide => 5, // /
+            BinaryOperator.Multiply => 6, // *
+            BinaryOperator.Divide => 6, // /
 
             // Exponentiation
-            BinaryOperator.Power => 6, // ^
+            BinaryOperator.Power => 7, // ^
 
             // Concatenation
-            BinaryOperator.Concatenation => 7, // &
+            BinaryOperator.Concatenation => 4, // &
             
             _ => throw new ArgumentException($"Unknown operator: {op}")
         };
@@ -339,9 +344,9 @@ public static class Inliner
             BinaryOperator.GreaterThanOrEqual => false,
             BinaryOperator.LessThan => false,
             BinaryOperator.LessThanOrEqual => false,
-            BinaryOperator.Equal => true,
-            BinaryOperator.NotEqual => true,
-            BinaryOperator.CaseInsensitiveEqual => true,
+            BinaryOperator.Equal => false,
+            BinaryOperator.NotEqual => false,
+            BinaryOperator.CaseInsensitiveEqual => false,
             BinaryOperator.And => true,
             BinaryOperator.Or => true,
             _ => false
