@@ -60,9 +60,9 @@ namespace SydeLor.Features
 
         public void Refresh()
         {
-            // ToDictionary throws if the document defines two functions whose names differ only by
-            // case.
-            _daxUdfMetadata = UdfHelper.GetDocumentScopedUDFs(_daxProvider.ParseInfo.SyntaxTree, _daxProvider.Tokens).ToDictionary(f => f.Name, f => f, StringComparer.OrdinalIgnoreCase);
+            // If the document defines two functions whose names differ only by case, the first
+            // definition is kept.
+            _daxUdfMetadata = UdfHelper.GetDocumentScopedUDFs(_daxProvider.ParseInfo.SyntaxTree, _daxProvider.Tokens).GroupBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
         }
 
         public FunctionMetadata? GetUdfMetadata(string udfName)
