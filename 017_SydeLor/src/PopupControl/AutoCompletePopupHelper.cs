@@ -176,12 +176,12 @@ namespace SydeLor.PopupControl
                 int brlocation = item.DisplayText.IndexOf("[");
                 // A leading quote with no bracket means the user is still typing a table name, so
                 // only the part before "[" is searched for a column.
-                if (filterString.StartsWith("'") && !filterString.Contains("["))
+                if (brlocation >= 0 && filterString.StartsWith("'") && !filterString.Contains("["))
                 {
                     filterString = filterString.Replace("'", "");
                     return new FilterMatchDetails(item.DisplayText.Substring(0, brlocation).IndexOf(filterString, StringComparison.OrdinalIgnoreCase), filterString.Length);
                 }
-                else if (filterString.Contains("["))
+                else if (brlocation >= 0 && filterString.Contains("["))
                 {
                     // "'Sales'[Am" splits into table "Sales" and column "Am"; the table must match
                     // before the bracket and the column at or after it.
