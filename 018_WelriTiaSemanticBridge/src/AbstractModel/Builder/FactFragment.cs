@@ -146,10 +146,11 @@ public class FactFragment : BaseFragment, IHasFieldsFragment
 
     private IEnumerable<BuildError> ResolveFields()
     {
-        // Only fields already pointing at this fact are picked up here; fields listed only in
-        // FieldKeys are not re-checked by this pass.
+        // Fields already pointing at this fact and fields listed in FieldKeys are both checked by
+        // this pass.
         var fieldFragments = Builder.Fragments<FieldFragment>().Where(f => f.TableLikeKey == Key).ToList();
-        foreach (var error in fieldFragments.Select(field => ResolveField(field.Key)).OfType<BuildError>())
+        var fieldKeysToResolve = fieldFragments.Select(f => f.Key).Union(FieldKeys).ToList();
+        foreach (var error in fieldKeysToResolve.Select(ResolveField).OfType<BuildError>())
         {
             yield return error;
         }
@@ -296,6 +297,7 @@ public class FactFragment : BaseFragment, IHasFieldsFragment
         var buildResultKind = BuildResultKind.Success;
         var buildErrors = new List<BuildError>();
         var builtFields = new List<IField>();
+        var builtFieldKeys = new List<string>();
         var builtFieldResultKinds = new List<BuildResultKind>();
 
         foreach (var fieldKey in FieldKeys)
@@ -305,6 +307,7 @@ public class FactFragment : BaseFragment, IHasFieldsFragment
             if (builtField is IField f)
             {
                 builtFields.Add(f);
+                builtFieldKeys.Add(fieldKey);
                 // Add throws if the key is already present, so building the same fact twice on one
                 // builder fails here.
                 Builder.BuiltObjects.Add(field.Key, builtField);
@@ -380,13 +383,12 @@ public class FactFragment : BaseFragment, IHasFieldsFragment
                     builtFact.AddField(newField);
                 }
 
-                // Relies on builtFields matching FieldKeys one to one by index; a field that
-                // failed to build shifts this pairing.
-                for(int i = 0; i < FieldKeys.Count; i++)
+                // Relies on builtFields matching builtFieldKeys one to one by index.
+                for(int i = 0; i < builtFieldKeys.Count; i++)
                 {
                     // Overwrites the earlier placeholder-bound entries with the fields now owned
                     // by the fact.
-                    Builder.BuiltObjects[FieldKeys[i]] = builtFact.Fields[builtFields[i].Name];
+                    Builder.BuiltObjects[builtFieldKeys[i]] = builtFact.Fields[builtFields[i].Name];
                 }
 
                 modelObject = builtFact;
