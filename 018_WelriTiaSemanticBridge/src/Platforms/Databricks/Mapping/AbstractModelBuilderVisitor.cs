@@ -174,7 +174,7 @@ internal class AbstractModelBuilderVisitor : IMetricViewVisitor<IAbstractModelBu
         Builder.AddFragment(factSourceFieldFragment);
         viewSourceFragment.AddField(factSourceFieldKey);
 
-        var dimensionColumnKey = View.Dimensions.Contains(dimSideColumn)
+        var dimensionColumnKey = View.Dimensions.Contains(dimSideColumn) && View.Dimensions[dimSideColumn].Path != factColumnKey
             ? View.Dimensions[dimSideColumn].Path
             : join.DimensionFieldKey(dimSideColumn);
 
@@ -280,8 +280,11 @@ internal class AbstractModelBuilderVisitor : IMetricViewVisitor<IAbstractModelBu
                             TechnicalName = singleRef.Column,
                             TableLikeKey = _fact.Key
                         };
-                        _fact.AddField(factFieldFragment.Key);
-                        Builder.AddFragment(factFieldFragment);
+                        if (!Builder.TryGetFragment<FieldFragment>(factFieldFragment.Key, out _))
+                        {
+                            _fact.AddField(factFieldFragment.Key);
+                            Builder.AddFragment(factFieldFragment);
+                        }
 
                         var sourceFragment = Builder.GetFragment<SourceFragment>(View.SourceFragmentKey());
                         var sourceFieldFragment = new FieldFragment
@@ -292,8 +295,11 @@ internal class AbstractModelBuilderVisitor : IMetricViewVisitor<IAbstractModelBu
                             TechnicalName = singleRef.ToSql(),
                             TableLikeKey = sourceFragment.Key
                         };
-                        sourceFragment.AddField(sourceFieldFragment.Key);
-                        Builder.AddFragment(sourceFieldFragment);
+                        if (!Builder.TryGetFragment<FieldFragment>(sourceFieldFragment.Key, out _))
+                        {
+                            sourceFragment.AddField(sourceFieldFragment.Key);
+                            Builder.AddFragment(sourceFieldFragment);
+                        }
 
                         return Builder;
                     }
