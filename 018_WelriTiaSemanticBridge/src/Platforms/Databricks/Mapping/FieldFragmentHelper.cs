@@ -69,7 +69,10 @@ internal class FieldFragmentHelper
         // then create a new (hidden) Dimension from the column.
         if (fieldKey == null)
         {
-            return CreateFieldForMeasure(fieldRef);
+            var newFieldKey = CreateFieldForMeasure(fieldRef);
+            if (newFieldKey != null && aggregationType != AggregationType.Count && aggregationType != AggregationType.DistinctCount)
+                UpdateFieldDataType(newFieldKey, DataType.Decimal);
+            return newFieldKey;
         }
         else
         {
@@ -115,7 +118,7 @@ internal class FieldFragmentHelper
             Key = newFieldKey,
             Name = fieldName,
             TechnicalName = fieldName,
-            DataType = DataType.Decimal,
+            DataType = DataType.Unknown,
             TableLikeKey = _fact.Key
         };
 
@@ -136,7 +139,7 @@ internal class FieldFragmentHelper
             Key = sourceKey,
             Name = fieldName,
             TechnicalName = fieldName,
-            DataType = DataType.Decimal,
+            DataType = DataType.Unknown,
             TableLikeKey = _factSource.Key
         };
 

@@ -259,12 +259,8 @@ internal static partial class MeasureExtensions
     {
         // Adding the synthesized field to the fact lets a later measure on the same column find it
         // here instead of creating a duplicate.
-        var fieldKey = FindFieldFragmentKey(view, builder, fact, fieldRef);
-        if (fieldKey == null)
-        {
-            return CreateFieldForMeasure(view, builder, fact, factSource, fieldRef);
-        }
-        else if (aggregationType is not (AggregationType.Count or AggregationType.DistinctCount))
+        var fieldKey = FindFieldFragmentKey(view, builder, fact, fieldRef) ?? CreateFieldForMeasure(view, builder, fact, factSource, fieldRef);
+        if (aggregationType is not (AggregationType.Count or AggregationType.DistinctCount))
         {
             UpdateFieldDataType(view, builder, fieldKey, DataType.Decimal);
         }
@@ -340,7 +336,7 @@ internal static partial class MeasureExtensions
             Key = expressionKey,
             Name = columnName,
             TechnicalName = columnName,
-            DataType = DataType.Decimal,
+            DataType = DataType.Unknown,
             TableLikeKey = fact.Key
         };
         
@@ -358,7 +354,7 @@ internal static partial class MeasureExtensions
                 Key = sourceFieldKey,
                 Name = columnName,
                 TechnicalName = columnName,
-                DataType = DataType.Decimal,
+                DataType = DataType.Unknown,
                 TableLikeKey = factSource.Key
             };
             
