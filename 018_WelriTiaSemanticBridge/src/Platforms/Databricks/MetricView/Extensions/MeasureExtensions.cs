@@ -301,6 +301,11 @@ internal static partial class MeasureExtensions
                     }
                 }
             }
+            var synthesizedKey = view.SynthesizedFieldKey(fieldRef.Column);
+            if (fact.FieldKeys.Contains(synthesizedKey))
+            {
+                return synthesizedKey;
+            }
         }
         return null;
     }
