@@ -65,9 +65,9 @@ internal static class PathExtensions
     }
 
     /// <summary>
-    /// Splits a path into property and ['key'] segments. A key runs up to the next single quote, so
-    /// the \' escape that FindPath writes is not read back as a quote. Characters that are not
-    /// letters, '[' or '.' are not consumed at all.
+    /// Splits a path into property and ['key'] segments. A key runs up to the next unescaped single
+    /// quote, and the \' escape that FindPath writes is read back as a quote. Characters that are not
+    /// letters, '[' or '.' are rejected as malformed.
     /// </summary>
     private static List<PathSegment> ParsePath(string path)
     {
@@ -75,6 +75,7 @@ internal static class PathExtensions
         int i = 0;
         while (i < path.Length)
         {
+            int before = i;
             if (char.IsLetter(path[i]))
             {
                 int start = i;
@@ -90,15 +91,16 @@ internal static class PathExtensions
                 if (i >= path.Length || path[i] != '\'') throw new MetricViewPathMalformedException(string.Format(Strings.PathExtensions_ParsePath_Expected_single_quote_after_____in_path___0_, path));
                 i++; // skip opening quote
                 int start = i;
-                while (i < path.Length && path[i] != '\'') i++;
+                while (i < path.Length && path[i] != '\'') i += (path[i] == '\\' && i + 1 < path.Length && path[i + 1] == '\'') ? 2 : 1;
                 if (i >= path.Length) throw new MetricViewPathMalformedException(string.Format(Strings.PathExtensions_ParsePath_Unterminated_quoted_key_in_path___0_, path));
-                string key = path[start..i];
+                string key = path[start..i].Replace("\\'", "'");
                 i++; // skip closing quote
                 if (i >= path.Length || path[i] != ']') throw new MetricViewPathMalformedException(string.Format(Strings.PathExtensions_ParsePath_Expected_closing_bracket_after_quoted_key_in_path___0_, path));
                 i++; // skip ']'
                 result.Add(new(PathSegmentType.DictionaryKey, key));
             }
             if (i < path.Length && path[i] == '.') i++; // skip dot
+            if (i == before) throw new MetricViewPathMalformedException($"Unexpected character '{path[i]}' at position {i} in path '{path}'.");
         }
         return result;
     }
