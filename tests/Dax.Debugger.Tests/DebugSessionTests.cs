@@ -103,6 +103,31 @@ namespace Dax.Debugger.Tests
         }
 
         [Fact]
+        public void AUnaryMinusKeepsItsOperandsStepsInTheCallTree()
+        {
+            Connect(("Negative", "-[Total]"));
+            var session = StartAtCell("Negative");
+
+            var minus = session.CallTree.Root.Children.Single();
+            Assert.IsType<UnaryNode>(minus.DaxNode);
+            Assert.Contains(minus.Dfs(), n => n.DaxNode is ColumnRefNode c && c.TomColumn == Model.Tables["Sales"].Columns["Amount"]);
+        }
+
+        [Fact]
+        public void ASwitchsDefaultResultIsNotQueriedAsABranchCondition()
+        {
+            Connect(("Size", "SWITCH(TRUE(), [Total] > 100, \"Big\", \"Small\")"));
+            var session = StartAtCell("Size");
+            var @switch = session.CallTree.Root.Children.Single();
+
+            session.CallTree.Current = @switch;
+
+            var query = LastQuery();
+            Assert.Contains($"_B{@switch.Id}_{@switch.Children[1].Id}", query);
+            Assert.DoesNotContain($"_B{@switch.Id}_{@switch.Children[3].Id}", query);
+        }
+
+        [Fact]
         public void AMeasureThatIsOnlyAReferenceIsDebuggedThroughTheMeasureItNames()
         {
             Connect(("Same", "[Double Total]"));

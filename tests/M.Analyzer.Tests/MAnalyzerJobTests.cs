@@ -24,6 +24,8 @@ namespace M.Analyzer.Tests
         [InlineData("Odbc.DataSource(\"dsn=MyDsn\", [HierarchicalNavigation=true]){[Name=\"db\",Kind=\"Database\"]}[Data]", ServerType.Odbc, "ODBC/dsn=MyDsn;db")]
         [InlineData("Databricks.Catalogs(\"adb-1.net\", \"/sql/1.0/warehouses/abc\", [Catalog=null, Database=null])", ServerType.Databricks, "Databricks/adb-1.net/sql/1.0/warehouses/abc")]
         [InlineData("OleDb.DataSource(\"Provider=SQLOLEDB;Data Source=srv\", [Query=\"select 1 as x\"])", ServerType.OleDb, "OleDb/Provider=SQLOLEDB;Data Source=srv")]
+        // an option of unknown value keeps the source
+        [InlineData("Sql.Database(\"srv\", \"db\", [MaxDegreeOfParallelism=Number.Random()])", ServerType.Sql, "SQL/srv;db")]
         public void OtherSourcesGiveTheirImplicitSource(string m, ServerType serverType, string identifier)
         {
             var analysis = MAnalyzer.ParseExpression(m);

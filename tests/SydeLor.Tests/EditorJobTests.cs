@@ -243,5 +243,18 @@ namespace SydeLor.Tests
             Assert.True(editor.Lines[0].Expanded);
             Assert.True(editor.Lines[1].Visible);
         }
+
+        [Fact]
+        public void Toggle_fold_collapses_and_expands_the_block_at_the_caret()
+        {
+            var editor = Open("SUMX(\n  Sales,\n  1\n)");
+            editor.At(0);
+            Assert.True(editor.ExecuteCommand(1019));
+            Assert.False(editor.Lines[0].Expanded);
+            Assert.False(editor.Lines[1].Visible);
+            Assert.True(editor.ExecuteCommand(1019));
+            Assert.True(editor.Lines[0].Expanded);
+            Assert.True(editor.Lines[1].Visible);
+        }
     }
 }

@@ -37,6 +37,22 @@ namespace SydeLor.Tests
         }
 
         [Fact]
+        public void Inline_udf_substitutes_every_argument_at_its_own_place()
+        {
+            var dax = "DEFINE FUNCTION Plus = (a : SCALAR VAL, b : SCALAR VAL) => a + b\nEVALUATE { Plus(10, 20) }";
+            var call = Call(AstHelper.Parse(new Model(), dax));
+            Assert.Equal("10 + 20", Inliner.InlineUdf(call, new NodeIndentDetails(0, false), dax, DaxFormattingOptions.Default));
+        }
+
+        [Fact]
+        public void Inline_udf_brackets_an_argument_that_binds_looser_than_its_operator()
+        {
+            var dax = "DEFINE FUNCTION Twice = (x : SCALAR VAL) => x * 2\nEVALUATE { Twice(\"1\" & \"2\") }";
+            var call = Call(AstHelper.Parse(new Model(), dax));
+            Assert.Equal("(\"1\" & \"2\") * 2", Inliner.InlineUdf(call, new NodeIndentDetails(0, false), dax, DaxFormattingOptions.Default));
+        }
+
+        [Fact]
         public void Inline_udf_keeps_an_argument_with_a_reference_as_a_variable_and_refuses_a_wrong_argument_count()
         {
             var model = new Model();

@@ -43,6 +43,16 @@ namespace SydeLor.Tests
             Assert.Equal(text, Format(text, SmallModel()));
         }
 
+
+        [Fact]
+        public void Formatting_in_the_semicolon_locale_writes_semicolons_between_paired_arguments()
+        {
+            var dax = "TOPN(10; Sales; Sales[Qty] * Sales[Price] + Sales[Qty] * 1000; DESC; Sales[Price] * Sales[Qty] - Sales[Price] * 1000; ASC; Sales[Qty] + Sales[Price]; DESC)";
+            var all = AstHelper.Tokenize(dax, DaxLocale.European, true);
+            var formatter = new TextFormatter(dax, all, Locale.NonUS, DaxFormattingOptions.Default, DaxCodeAssistSettings.Default, 120, false);
+            Assert.DoesNotContain(",", formatter.GetFormattedText(AstHelper.Parse(SmallModel(), dax, ExpressionType.Auto, locale: DaxLocale.European)));
+        }
+
         [Fact]
         public void Calltip_names_the_parameter_under_the_caret()
         {

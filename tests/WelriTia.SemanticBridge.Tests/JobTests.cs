@@ -69,6 +69,29 @@ public class JobTests
     }
 
     [Fact]
+    public void AJoinOnColumnsOfTheSameNameRelatesTheFactToTheDimension()
+    {
+        var result = Build("""
+            version: 0.1
+            source: main.sales.orders
+            joins:
+              - name: customers
+                source: main.sales.customers
+                on: source.customer_id = customers.customer_id
+            dimensions:
+              - name: customer_id
+                expr: customer_id
+            measures:
+              - name: Total Revenue
+                expr: SUM(amount)
+            """);
+        var fact = Assert.Single(result.Value!.Facts);
+        var reference = Assert.Single(fact.DimensionReferences);
+        Assert.Same(fact, reference.Relationship.Left.Field.Table);
+        Assert.Same(reference.Dimension, reference.Relationship.Right.Field.Table);
+    }
+
+    [Fact]
     public void MetricViewYamlBecomesAbstractModel()
     {
         var result = Build(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sales.metricview.yaml")));

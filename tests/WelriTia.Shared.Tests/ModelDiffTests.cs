@@ -35,5 +35,16 @@ namespace WelriTia.Shared.Tests
             Assert.False(diff.HasChanges);
             Assert.False(DiffResultMapper.Map(diff).HasChanges);
         }
+
+        [Fact]
+        public void IntegersBeyondInt32AreComparedWithoutOverflow()
+        {
+            const string left = @"{ ""name"": ""Db"", ""compatibilityLevel"": 1600, ""model"": { ""tables"": [ { ""name"": ""Sales"",
+  ""extendedProperties"": [ { ""type"": ""json"", ""name"": ""RowCount"", ""value"": { ""rows"": 3000000000 } } ] } ] } }";
+            var comparer = new ModelDiffComparer();
+
+            Assert.False(comparer.CompareBim(left, left).HasChanges);
+            Assert.True(comparer.CompareBim(left, left.Replace("3000000000", "3000000001")).HasChanges);
+        }
     }
 }

@@ -45,6 +45,20 @@ namespace WelriTia.Shared.Tests
             Assert.True(JToken.DeepEquals(JObject.Parse(OverridesJson), written), written.ToString());
         }
 
+        [Fact]
+        public void EffectiveDateIsWrittenInTheGregorianCalendarWhateverTheUsersCulture()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+                var config = new RefreshConfig(RefreshType.Full, EffectiveDate: new DateTime(2024, 3, 5, 14, 30, 0));
+                var tmsl = RefreshScriptHelper.EnhanceRefreshTmsl(@"{ ""refresh"": { ""type"": ""full"", ""objects"": [ { ""database"": ""Sales"" } ] } }", config);
+                Assert.Equal("2024-03-05 14:30:00", (string)JObject.Parse(tmsl)["refresh"]["effectiveDate"]);
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        }
+
         private const string Bim = @"{ ""name"": ""Sales"", ""compatibilityLevel"": 1600, ""model"": { ""tables"": [ { ""name"": ""Sales"",
   ""columns"": [ { ""name"": ""Amount"", ""dataType"": ""double"", ""sourceColumn"": ""Amount"" } ],
   ""partitions"": [ { ""name"": ""P1"", ""source"": { ""type"": ""m"", ""expression"": ""let S = 1 in S"" } } ] } ] } }";

@@ -17,6 +17,8 @@ namespace WelriTia.Shared.Tests
         [InlineData("h:m AM/PM", "h:m\\ tt")]
         // named formats and literal words
         [InlineData("Short Date", "d")]
+        [InlineData("Long Date", "D")]
+        [InlineData("Long Time", "T")]
         [InlineData("mmm d\"th\" at", "MMM\\ d\"th\"\\ \"at\"")]
         public void ConversionRules(string vb, string expected)
         {

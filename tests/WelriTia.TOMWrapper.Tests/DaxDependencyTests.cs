@@ -75,6 +75,23 @@ namespace WelriTia.TOMWrapper.Tests
             Assert.Equal("Sales.Twice", f.Name);
         }
 
+        [Fact]
+        public void UndoOfAFunctionEditWritesToItsOwnModelWhenAnotherModelHasTheSameFunction()
+        {
+            var first = (TabularModelHandler)Factory.FromNewModel(1702);
+            var second = (TabularModelHandler)Factory.FromNewModel(1702);
+            var mine = Function.CreateNew(first.Model, "Twice");
+            var other = Function.CreateNew(second.Model, "Twice");
+            var before = mine.Expression;
+            mine.Expression = "(x) => x * 2";
+            other.Expression = "(x) => x * 3";
+
+            first.UndoManager.Undo();
+
+            Assert.Equal(before, mine.Expression);
+            Assert.Equal("(x) => x * 3", other.Expression);
+        }
+
         private static (TabularModelHandler, Table, Measure, Measure) Orders()
         {
             var h = (TabularModelHandler)Factory.FromNewModel(1600);

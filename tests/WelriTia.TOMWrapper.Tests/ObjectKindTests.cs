@@ -151,6 +151,21 @@ namespace WelriTia.TOMWrapper.Tests
         }
 
         [Fact]
+        public void DataCoverageDefinitionCreatedForAPartitionTakesAnExpressionAndIsUndone()
+        {
+            var handler = Load();
+            var partition = handler.Model.Tables["Sales"].Partitions.First();
+            var dcd = DataCoverageDefinition.CreateNew(partition);
+            dcd.Expression = "TRUE()";
+            Assert.Same(dcd, partition.DataCoverageDefinition);
+            Assert.Same(handler.Model.Tables["Sales"], dcd.Table);
+
+            handler.UndoManager.Undo();
+            handler.UndoManager.Undo();
+            Assert.Null(partition.DataCoverageDefinition);
+        }
+
+        [Fact]
         public void DataCoverageDefinitionIsOwnedByItsPartition()
         {
             var handler = Load();

@@ -152,12 +152,23 @@ public class CollectionTests
     [Fact]
     public void ThreadSafeBindingList_OtherThreadPostsToOwningContext()
     {
-        var list = new ThreadSafeBindingList<string>(); // no context here: posts go to the thread pool
-        var added = new ManualResetEventSlim();
-        ((IBindingList)list).ListChanged += (_, _) => added.Set();
-        list.SafeAdd("x");
-        Assert.True(added.Wait(5000));
-        Assert.Equal(new[] { "x" }, list);
+        var previous = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(null);
+        try
+        {
+            var list = new ThreadSafeBindingList<string>(); // no context here: posts go to the thread pool
+            var added = new ManualResetEventSlim();
+            var removed = new ManualResetEventSlim();
+            ((IBindingList)list).ListChanged += (_, e) => (e.ListChangedType == ListChangedType.ItemDeleted ? removed : added).Set();
+            list.SafeAdd("x");
+            Assert.True(added.Wait(5000));
+            Assert.Equal(new[] { "x" }, list);
+
+            list.SafeRemoveAll(s => s == "x");
+            Assert.True(removed.Wait(5000));
+            Assert.Empty(list);
+        }
+        finally { SynchronizationContext.SetSynchronizationContext(previous); }
     }
 }
 

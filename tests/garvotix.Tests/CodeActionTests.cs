@@ -47,6 +47,20 @@ public class CodeActionTests
     }
 
     [Fact]
+    public void Negated_scalar_predicate_keeps_its_negation_inside_the_filter()
+    {
+        Assert.Equal("CALCULATE(SUM(Sales[Amount]), FILTER(VALUES(Sales[Color]), NOT(Sales[Color] = \"Red\")))",
+            Apply("CALCULATE(SUM(Sales[Amount]), NOT(Sales[Color] = \"Red\"))", "NOT", "CodeActionRewriteUsingFilter"));
+    }
+
+    [Fact]
+    public void Blank_true_branch_is_removed_by_negating_the_whole_condition()
+    {
+        Assert.Equal("IF(NOT (SUM(Sales[Amount]) > 10 || SUM(Sales[Amount]) < 0), 1)",
+            Apply("IF(SUM(Sales[Amount]) > 10 || SUM(Sales[Amount]) < 0, BLANK(), 1)", "IF", "CodeActionRemoveUnnecessaryBlank"));
+    }
+
+    [Fact]
     public void Year_to_date_total_becomes_calculate_over_its_dates()
     {
         Assert.Equal("CALCULATE(SUM(Sales[Amount]), DATESYTD(Sales[Amount]))",

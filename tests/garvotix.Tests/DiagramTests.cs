@@ -87,6 +87,27 @@ public class DiagramTests
     }
 
     [Fact]
+    public void Drop_on_a_table_header_after_passing_over_another_tables_column_creates_no_relationship()
+    {
+        using var driver = new ModelDriver();
+        using var view = OpenDiagram(driver);
+        var handler = driver.ModelManager.ModelHandler;
+        view.AddTables(handler.Model.Tables);
+        var diagram = view.Diagram;
+        var sales = diagram.GetItem(handler.Model.Tables["Sales"]);
+        var product = diagram.GetItem(handler.Model.Tables["Product"]);
+        var onAmount = diagram.PointToScreen(Point.Round(diagram.PointToControl(new PointFloat(sales.X + 20, sales.Y + sales.HeaderHeight + 1.5f * (sales.HeaderHeight - 4)))));
+        var onProductHeader = diagram.PointToScreen(Point.Round(diagram.PointToControl(new PointFloat(product.X + 20, product.Y + product.HeaderHeight / 2))));
+
+        diagram.DraggingColumn = handler.Model.Tables["Product"].Columns["Name"];
+        Invoke(diagram, "OnDragOver", new DragEventArgs(null, 0, onAmount.X, onAmount.Y, DragDropEffects.Link, DragDropEffects.None));
+        Invoke(diagram, "OnDragOver", new DragEventArgs(null, 0, onProductHeader.X, onProductHeader.Y, DragDropEffects.Link, DragDropEffects.None));
+        Invoke(diagram, "OnDragDrop", new DragEventArgs(null, 0, onProductHeader.X, onProductHeader.Y, DragDropEffects.Link, DragDropEffects.Link));
+
+        Assert.Single(handler.Model.Relationships);
+    }
+
+    [Fact]
     public void Saved_diagram_reopens_with_its_tables_and_tells_of_a_table_the_model_lost()
     {
         using var driver = new ModelDriver();
