@@ -808,8 +808,7 @@ namespace Dax.Debugger
             var exprToEvaluate = DebugSyntax.Parse(watchItem.Dax);
 
             // Build expression and column list:
-            var daxExprPre = parsedResult.IsTable ? exprToEvaluate : DaxSyntaxFactory.Call(DaxFunction.FORMAT, DaxSyntaxFactory.Str("Watch Expression"), exprToEvaluate);
-            var daxExpr = daxExprPre;
+            var daxExpr = parsedResult.IsTable ? exprToEvaluate : DaxSyntaxFactory.Call(DaxFunction.FORMAT, DaxSyntaxFactory.Str("Watch Expression"), exprToEvaluate);
 
             var columns = parsedResult.IsTable
                     ? parsedResult.Columns.Select(c => c.Name).ToList()
@@ -835,8 +834,7 @@ namespace Dax.Debugger
             var parsedResult = analysis.EvaluationResult;
 
             // Build expression and column list:
-            var daxExprPre = parsedResult.IsTable ? localItem.Syntax : DaxSyntaxFactory.Call(DaxFunction.FORMAT, DaxSyntaxFactory.Str("Local Expression"), localItem.Syntax);
-            var daxExpr = daxExprPre;
+            var daxExpr = parsedResult.IsTable ? localItem.Syntax : DaxSyntaxFactory.Call(DaxFunction.FORMAT, DaxSyntaxFactory.Str("Local Expression"), localItem.Syntax);
 
             var columns = parsedResult.IsTable
                     ? parsedResult.Columns.Select(c => c.Name).ToList()
