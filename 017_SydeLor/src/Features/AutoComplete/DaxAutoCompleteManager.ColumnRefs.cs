@@ -229,7 +229,7 @@ namespace SydeLor.Features.AutoComplete
 
                                 //  We need to match Table [Column] or Table.[Column], so we need two lookaheads.                                
                                 var colIx = tableRef.TokenIndex + 1;
-                                if (colIx + 1 < tokens.Count && tokens[colIx].Type == 124)
+                                if (colIx + 1 < tokens.Count && tokens[colIx].Type == DaxLexer.COLUMN_REF)
                                 {
                                     // Column names are compared case-insensitively, so a typed
                                     // column in any casing is taken out of the list.

@@ -142,7 +142,7 @@ namespace SydeLor.Features.AutoComplete {
 			var noArgFunction = false;
 
 			// For function names, include the parenthesis pair.
-			if (item.ItemType == AutoCompleteItemType.Function && nextToken.Type != 129) {
+			if (item.ItemType == AutoCompleteItemType.Function && nextToken.Type != DaxLexer.LPAREN) {
 				if (item.Tag is FunctionMetadata fn) {
 					replaceTextString += formatOptions.SpaceAfterFunction ? " ()" : "()";
 					addedSpaceAfterFunction = true;

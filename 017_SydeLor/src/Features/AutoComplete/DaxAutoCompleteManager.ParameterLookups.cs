@@ -57,9 +57,9 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
         if (!DaxParserHelper.IsMaybeTableRef(token)) return null;
 
         var next = DaxParserHelper.GetNext(token, tokens);
-        // The parameter counts as a table only when the token right after the name is of type 131;
+        // The parameter counts as a table only when the token right after the name is a comma;
         // otherwise nothing is suggested from it.
-        if (next.Type != 131) return null;
+        if (next.Type != TokenComma) return null;
 
         string tableName = token.Text;
 
@@ -79,9 +79,9 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
         var token = calltipInfo.GetParam(parameterIndex);
         var next = DaxParserHelper.GetNext(token, tokens);
         var next2 = DaxParserHelper.GetNext(next, tokens);
-        // A column reference is accepted only as a table name, a token of type 124, then a token
-        // of type 131; any other shape returns null.
-        if (!DaxParserHelper.IsMaybeTableRef(token) || next.Type != 124 || next2.Type != 131) return null;
+        // A column reference is accepted only as a table name, a [column] token, then a comma;
+        // any other shape returns null.
+        if (!DaxParserHelper.IsMaybeTableRef(token) || next.Type != DaxLexer.COLUMN_REF || next2.Type != TokenComma) return null;
 
         string tableName = token.Text;
         // The name is looked up as a physical table first, so a model table shadows a query-scoped
@@ -159,10 +159,10 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
         if (lastNonWsToken is not null)
         {
             // Variable definition begin.
-            if (lastNonWsToken.Type == 21 && lastNonWsToken.StopIndex < pos) return true; // Caret may be on the left side of complete token.
+            if (lastNonWsToken.Type == TokenVar && lastNonWsToken.StopIndex < pos) return true; // Caret may be on the left side of complete token.
 
             // Variable name entry.
-            if (DaxParserHelper.GetPrev(lastNonWsToken, tokens)?.Type == 21) return true; // Caret may be on the right side of complete token.
+            if (DaxParserHelper.GetPrev(lastNonWsToken, tokens)?.Type == TokenVar) return true; // Caret may be on the right side of complete token.
         }
 
         return false;
@@ -194,9 +194,9 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
     [Localizable(false)]
     void AddDdlObjectProps(IToken opener, DaxBaseNode node)
     {
-        // Anything other than token type 131 as the opener means properties were already listed,
+        // Anything other than a comma as the opener means properties were already listed,
         // so each inserted property is prefixed with a comma separator.
-        bool hasPrecedingItem = opener.Type != 131; // Tokens before current caret location.
+        bool hasPrecedingItem = opener.Type != TokenComma; // Tokens before current caret location.
         var calcItem = node as DdlCalcItemNode;
 
         // Context is liberal calc item.
@@ -226,9 +226,9 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
             var firstRightToken = tokens.Where(t => t.Channel == TokenConstants.DefaultChannel).SkipWhile(t => t.TokenIndex <= opener.TokenIndex).FirstOrDefault();
             // Once a WITH follows, only that keyword is offered and the closing keywords below are
             // skipped.
-            if (firstRightToken is not null && firstRightToken.Type == 11)
+            if (firstRightToken is not null && firstRightToken.Type == DaxLexer.WITH)
             {
-                items.Add(generator.Keyword(11, 3));
+                items.Add(generator.Keyword(DaxLexer.WITH, 3));
                 return;
             }
         }
@@ -241,9 +241,9 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                 // The data category property is never suggested for tables or calculation groups.
                 foreach (var prop in DdlObjectNode.GetDdlObjectProperties(ddlObjectNode.ObjectType).Where(p => p.Key != DdlPropertyTokens.DataCategory))
                 {
-                    // Property 104 takes a string value, so quotes are inserted and the caret
+                    // Description takes a string value, so quotes are inserted and the caret
                     // moves back one character into them.
-                    if (prop.Key == 104)
+                    if (prop.Key == DdlPropertyTokens.Description)
                         items.Add(generator.GetKeywordItem(prop.Value, (hasPrecedingItem ? ", " : "") + prop.Value + " = \"\"", 2, -1)); // " = \"\"
                     else
                         items.Add(generator.GetKeywordItem(prop.Value, (hasPrecedingItem ? ", " : "") + prop.Value + " = ", 2));
@@ -253,7 +253,7 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                 // closing keywords below.
                 if (ddlObjectNode.ObjectType == ObjectType.CalculationGroup)
                 {
-                    items.Add(generator.Keyword(11, 3));
+                    items.Add(generator.Keyword(DaxLexer.WITH, 3));
                     return;
                 }
             }
@@ -261,9 +261,9 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
 
         if (hasPrecedingItem)
         {
-            items.Add(generator.Keyword(7, 5));
-            items.Add(generator.Keyword(8, 5));
-            items.Add(generator.Keyword(9, 5));
+            items.Add(generator.Keyword(TokenMeasure, 5));
+            items.Add(generator.Keyword(TokenColumn, 5));
+            items.Add(generator.Keyword(TokenTable, 5));
 
             // A model without a database is treated as level 1500, so these keywords are still
             // offered.
@@ -273,7 +273,7 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                 items.Add(generator.Keyword(10, 6));
 
                 if (IsIn<DdlObjectNode>(node, n => n.ObjectType == ObjectType.Table))
-                    items.Add(generator.Keyword(11, 3));
+                    items.Add(generator.Keyword(DaxLexer.WITH, 3));
             }
 
             // The default here is 1702, so without a database this keyword is offered too.
