@@ -42,9 +42,9 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                 // this set.
                 HashSet<string> prevParams =
                     new HashSet<string>(
-                        calltipInfo.ParameterTokens.Where((Func<IToken, bool>)(t => t.Type == 122))
-                            .Select<IToken, string>((Func<IToken, string>)(t => t.Text)),
-                        (IEqualityComparer<string>)StringComparer.OrdinalIgnoreCase);
+                        calltipInfo.ParameterTokens.Where(t => t.Type == 122)
+                            .Select(t => t.Text),
+                        StringComparer.OrdinalIgnoreCase);
                 FunctionNode functionNode;
                 switch (calltipInfo.FunctionToken)
                 {
@@ -57,7 +57,7 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                         // These functions take a new column name here, so only measures are
                         // offered, minus names already used in the call.
                         return GetACItemsForMeasures(10, false, true).Where(
-                            (Func<AutoCompleteItem, bool>)(i => !prevParams.Contains((string)i.OrderText)));
+                            i => !prevParams.Contains(i.OrderText));
                     case DaxFunction.SelectColumns:
                         functionNode = node as FunctionNode;
                         // SELECTCOLUMNS can offer its source's columns only when the first
@@ -73,11 +73,11 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                         return GetACItemsForColumns(
                                 functionNode.Args[0].Result.Columns.Except(
                                     functionNode.Args.OfType<ColumnRefNode>()
-                                        .Select<ColumnRefNode, DaxColumn>((Func<ColumnRefNode, DaxColumn>)(c => c.Column))),
+                                        .Select(c => c.Column)),
                                 5,
                                 true)
                             .Concat(GetACItemsForMeasures(10, false, true))
-                            .Where((Func<AutoCompleteItem, bool>)(i => !prevParams.Contains((string)i.OrderText)))
+                            .Where(i => !prevParams.Contains(i.OrderText))
                             .Concat(GetACItemsForAddAllColumns(0, calltipInfo, functionNode));
                 }
 
@@ -97,9 +97,9 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                 return Enumerable.Empty<AutoCompleteItem>();
             case ParamType.Dates:
                 return GetACItemsForColumns(
-                        model.Columns().Where((Func<Column, bool>)(c => c.DataType == DataType.DateTime)),
+                        model.Columns().Where(c => c.DataType == DataType.DateTime),
                         10)
-                    .Concat(GetACItemsForFunctions(50, DaxMetadata.Functions.Values.Where((Func<FunctionMetadata, bool>)(f => f.Returns == ReturnValue.DateTime))));
+                    .Concat(GetACItemsForFunctions(50, DaxMetadata.Functions.Values.Where(f => f.Returns == ReturnValue.DateTime)));
             case ParamType.Table:
                 // In a GROUPBY iterator position, CURRENTGROUP is the only table offered.
                 if (IsGroupByIteratorTable(node))
@@ -220,7 +220,7 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                         return
                             GetACItemsForFunctions(
                                 10,
-                                DaxMetadata.Functions.Values.Where((Func<FunctionMetadata, bool>)(v => DaxMetadata.IsScalarIterator(v.Token))));
+                                DaxMetadata.Functions.Values.Where(v => DaxMetadata.IsScalarIterator(v.Token)));
                     case DaxFunction.GroupCrossApply:
                         return
                             GetValidColumnRefs(calltipInfo, node, 10).Concat(
@@ -283,7 +283,7 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                 // expanded tables of the first one are offered.
                 List<string> prevTables =
                     Enumerable.Range(0, calltipInfo.CurrentParamIndex)
-                              .Select<int, string>((Func<int, string>)(n => GetTableFromParameter(calltipInfo, n, out Table _)))
+                              .Select(n => GetTableFromParameter(calltipInfo, n, out Table _))
                               .ToList();
                 Table table1;
                 GetTableFromParameter(calltipInfo, 0, out table1);
@@ -293,7 +293,7 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
                     return GetACItemsForTables(priority);
                 var rest =
                     GetExpandedTables(table1).Where(
-                        (Func<Table, bool>)(t => !prevTables.Contains((string)t.Name)));
+                        t => !prevTables.Contains(t.Name));
                 return GetACItemsForTables(rest, priority);
             case DaxFunction.All:
             case DaxFunction.AllCrossFiltered:
@@ -328,10 +328,10 @@ public partial class DaxAutoCompleteManager : IAutoCompleteManager<AutoCompleteI
             // Row-number columns are always excluded. Query column declarations bound to this
             // table are added only when a query declares any.
             if (this.queryNode == null || this.queryNode.ColumnDeclarations.Count == 0)
-                return table.Columns.Where((Func<Column, bool>)(c => c.Type != ColumnType.RowNumber)).Select<Column, DaxColumn>((Func<Column, DaxColumn>)(c => new DaxColumn(c)));
-            return table.Columns.Where((Func<Column, bool>)(c => c.Type != ColumnType.RowNumber)).Select<Column, DaxColumn>((Func<Column, DaxColumn>)(c => new DaxColumn(c)))
-                        .Concat(this.queryNode.ColumnDeclarations.Where((Func<ColumnDeclarationNode, bool>)(cd => cd.Table == table))
-                                .Select<ColumnDeclarationNode, DaxColumn>((Func<ColumnDeclarationNode, DaxColumn>)(cd => new DaxColumn(cd, false))));
+                return table.Columns.Where(c => c.Type != ColumnType.RowNumber).Select(c => new DaxColumn(c));
+            return table.Columns.Where(c => c.Type != ColumnType.RowNumber).Select(c => new DaxColumn(c))
+                        .Concat(this.queryNode.ColumnDeclarations.Where(cd => cd.Table == table)
+                                .Select(cd => new DaxColumn(cd, false)));
         }
 
         // Names not found in the model are looked up among the query's table declarations.
