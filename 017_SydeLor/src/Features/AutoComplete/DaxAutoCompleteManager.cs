@@ -155,7 +155,7 @@ namespace SydeLor.Features.AutoComplete
             // list is empty.
             if (tokenAtPos.Type == (int)ETokenType.EOF && tokens.Count > 0)
                 tokenAtPos = tokens.Last();
-            if (tokenAtPos.Channel == DaxLangLexer.COMMENTS)
+            if (tokenAtPos.Channel == DaxLexer.COMMENTS)
                 return;
             var prevNonWs = DaxParserHelper.GetPrevInclComments(tokenAtPos, tokens);
             // A string or unterminated block comment earlier on the same line means the caret is
