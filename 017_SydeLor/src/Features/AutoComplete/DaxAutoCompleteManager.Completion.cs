@@ -29,11 +29,11 @@ namespace SydeLor.Features.AutoComplete {
 
 		private static readonly int[] DateKeywords = new[]
 		{
-			 33,
-			 37,
-			 34,
-			 35,
-			 36,
+			 DaxLexer.YEAR,
+			 DaxLexer.DAY,
+			 DaxLexer.QUARTER,
+			 DaxLexer.MONTH,
+			 DaxLexer.WEEK,
 		};
 
 		// Generates auto-complete items for functions, filtering by editor language version,
