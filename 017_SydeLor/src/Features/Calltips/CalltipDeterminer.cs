@@ -855,7 +855,7 @@ namespace SydeLor.Features.Calltips
                 // empty argument. A missing slot is left out of the rendered syntax.
                 int firstFromIndex = request.ParameterTokens.Count <= 2 ? -1 : IsWindowBoundType(request.ParameterTokens[1]) ? 1 : -1;
                 int toFromIndex = request.ParameterTokens.Count <= 3 ? -1 : IsWindowBoundType(request.ParameterTokens[2]) ? 2 : IsWindowBoundType(request.ParameterTokens[3]) ? 3 : -1;
-                int[] skipWains = Arr(firstFromIndex == -1 ? new int[] { 1 } : [], toFromIndex == -1 ? new int[] { 3 } : []);
+                int[] skipGroups = Arr(firstFromIndex == -1 ? new int[] { 1 } : [], toFromIndex == -1 ? new int[] { 3 } : []);
 
                 if (request.CurrentParamIndex <= 0)
                 {
@@ -880,21 +880,21 @@ namespace SydeLor.Features.Calltips
                 {
                     if (firstFromIndex == -1 && toFromIndex == -1)
                     {
-                        return GetCalltipUsingParameterGroups(function, 5, 0, 0, skipWains)
-                        .AddAlternativeUsingParameterGroups(6, 0, 0, Arr(skipWains, 5))
-                        .AddAlternativeUsingParameterGroups(7, 0, 0, Arr(skipWains, 5, 6))
-                        .AddAlternativeUsingParameterGroups(8, 0, 0, Arr(skipWains, 5, 6, 7));
+                        return GetCalltipUsingParameterGroups(function, 5, 0, 0, skipGroups)
+                        .AddAlternativeUsingParameterGroups(6, 0, 0, Arr(skipGroups, 5))
+                        .AddAlternativeUsingParameterGroups(7, 0, 0, Arr(skipGroups, 5, 6))
+                        .AddAlternativeUsingParameterGroups(8, 0, 0, Arr(skipGroups, 5, 6, 7));
                     }
                     else if (firstFromIndex > 0 && toFromIndex == -1)
                     {
                         return GetCalltipUsingParameterGroups(function, 3, 0, 0)
-                            .AddAlternativeUsingParameterGroups(4, 0, 0, skipWains)
-                            .AddAlternativeUsingParameterGroups(5, 0, 0, Arr(skipWains, 3, 4));
+                            .AddAlternativeUsingParameterGroups(4, 0, 0, skipGroups)
+                            .AddAlternativeUsingParameterGroups(5, 0, 0, Arr(skipGroups, 3, 4));
                     }
                     else if (firstFromIndex == -1 && toFromIndex > 0)
                     {
-                        return GetCalltipUsingParameterGroups(function, 4, 0, 0, skipWains)
-                            .AddAlternativeUsingParameterGroups(5, 0, 0, Arr(skipWains, 4));
+                        return GetCalltipUsingParameterGroups(function, 4, 0, 0, skipGroups)
+                            .AddAlternativeUsingParameterGroups(5, 0, 0, Arr(skipGroups, 4));
                     }
                 }
                 else if (request.CurrentParamIndex == 4 && toFromIndex == 3)
@@ -905,44 +905,44 @@ namespace SydeLor.Features.Calltips
                 {
                     // Maps the argument index to a group index. Each optional slot that is absent,
                     // or that is already used further left, moves the later groups by one.
-                    int y2 = request.CurrentParamIndex;
+                    int groupIndex = request.CurrentParamIndex;
                     if (firstFromIndex == -1)
                     {
-                        y2++;
+                        groupIndex++;
                     }
                     if (toFromIndex == -1)
                     {
-                        y2++;
+                        groupIndex++;
                     }
                     if (request.ParameterTokens.TakeWhile((t, i) => i < request.CurrentParamIndex).Any(t => t.IsFunction(DaxFunction.ORDERBY)))
                     {
-                        y2++;
+                        groupIndex++;
                     }
                     if (request.ParameterTokens.TakeWhile((t, i) => i < request.CurrentParamIndex).Any(t => blanksKeywords.Contains(t.Type)))
                     {
-                        y2++;
+                        groupIndex++;
                     }
                     if (request.ParameterTokens.TakeWhile((t, i) => i < request.CurrentParamIndex).Any(t => t.IsFunction(DaxFunction.PARTITIONBY)))
                     {
-                        y2++;
+                        groupIndex++;
                     }
 
                     if (request.ParameterTokens[request.CurrentParamIndex - 1].IsFunction(DaxFunction.ORDERBY))
                     {
                         // Overrides after the optional parts: ORDERBY directly before sets group
                         // 6, and a blanks keyword or ORDERBY two back sets group 7.
-                        y2 = 6;
+                        groupIndex = 6;
                     }
                     if (request.ParameterTokens[request.CurrentParamIndex - 2].IsFunction(DaxFunction.ORDERBY) || blanksKeywords.Contains((request.ParameterTokens[request.CurrentParamIndex - 1]).Type) )
                     {
-                        y2 = 7;
+                        groupIndex = 7;
                     }
                     if (request.ParameterTokens[request.CurrentParamIndex - 1].IsFunction(DaxFunction.PARTITIONBY))
                     {
                         return GetSimpleCalltip(function, request.CurrentParamIndex);
                     }
 
-                    return GetCalltipWindowConfig(function, y2, skipWains);
+                    return GetCalltipWindowConfig(function, groupIndex, skipGroups);
                 }
             }
             else if (function.Token == DaxFunction.OFFSET || function.Token == DaxFunction.INDEX)
