@@ -64,7 +64,7 @@ namespace WelriTia.Utils
         {
             StringBuilder resultSb = new StringBuilder();
 
-            int isCurlyBlock = 0;
+            int nestedBraceDepth = 0;
             int formatStartIndex = -1;
             int currentArgIndex = -1;
 
@@ -92,13 +92,13 @@ namespace WelriTia.Utils
                 if(c == '{' && formatStartIndex >= 0)
                 { // If the '{' occurs between the start and end of a block, strip out
                     // everything inside any curly braces:
-                    isCurlyBlock++;
+                    nestedBraceDepth++;
                     continue;
                 }
 
-                if(isCurlyBlock > 0 && c == '}')
+                if(nestedBraceDepth > 0 && c == '}')
                 {
-                    isCurlyBlock--;
+                    nestedBraceDepth--;
                     continue;
                 }
 
