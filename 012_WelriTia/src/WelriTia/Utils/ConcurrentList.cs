@@ -57,12 +57,12 @@ public class ConcurrentList<T>
         }
     }
 
-    public void Add(T jobItem)
+    public void Add(T item)
     {
         itemsLock.EnterWriteLock();
         try
         {
-            Items.Add(jobItem);
+            Items.Add(item);
         }
         finally
         {
@@ -70,12 +70,12 @@ public class ConcurrentList<T>
         }
     }
 
-    public void AddRange(IEnumerable<T> jobItem)
+    public void AddRange(IEnumerable<T> items)
     {
         itemsLock.EnterWriteLock();
         try
         {
-            Items.AddRange(jobItem);
+            Items.AddRange(items);
         }
         finally
         {
