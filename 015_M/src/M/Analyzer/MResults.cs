@@ -32,7 +32,7 @@ namespace M.Analyzer
             {
                 if (DoubleValue != null) return DoubleValue.Value;
                 if (DecimalValue != null) return DecimalValue.Value;
-                if (IntValue != null) return (long)IntValue.Value;
+                if (IntValue != null) return IntValue.Value;
                 if (Infinity) return double.PositiveInfinity;
                 if (NaN) return double.NaN;
                 return null;
