@@ -39,8 +39,7 @@ internal class EnumBrowsableConverter : EnumConverter
     /// </summary>
     public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
     {
-        var myEnvironmentArray = (IEnumerable)Enum.GetValues(_enumType);
-        var list = myEnvironmentArray
+        var list = Enum.GetValues(_enumType)
             .Cast<Enum>()
             .Where(e =>
                 _enumType.GetField(e.ToString())?.GetCustomAttribute<EnumBrowsableAttribute>()?.Browsable ?? true)

@@ -19,8 +19,7 @@ namespace WelriTia.PropertyGridUI.Converters
         /// </summary>
         public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
-            var myEnvironmentArray = (IEnumerable)Enum.GetValues(typeof(Format.NumberFormats));
-            var values = myEnvironmentArray
+            var values = Enum.GetValues(typeof(Format.NumberFormats))
                 .OfType<Format.NumberFormats>()
                 .Where(nf => nf != Format.NumberFormats.None)
                 .ToArray();
