@@ -54,7 +54,7 @@ public class SourceFragment : BaseFragment, IHasFieldsFragment
         var result = BuildResultKind.Success;
         var res = sourceSystem.Build(out var sourceModelObject, out var sourceErrors);
         // Compares enum ordinals, relying on Success < PartialModelWithErrors < ErrorsOnly.
-        result = (int)res > (int)result ? res : result;
+        result = res > result ? res : result;
         errorsList.AddRange(sourceErrors);
 
         var fields = new List<Field>();
@@ -62,7 +62,7 @@ public class SourceFragment : BaseFragment, IHasFieldsFragment
         foreach(var field in FieldKeys.Select(Builder.GetFragment<FieldFragment>))
         {
             res = field.Build(out var fieldModelObject, out var fieldErrors);
-            result = (int)res > (int)result ? res : result;
+            result = res > result ? res : result;
             errorsList.AddRange(fieldErrors);
 
             if (fieldModelObject is Field f)
