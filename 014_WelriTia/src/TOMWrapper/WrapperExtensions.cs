@@ -122,7 +122,7 @@ namespace WelriTia.TOMWrapper
             {
                 AsVersion = model.GuessAsVersion(),
                 AllowCalendarRefs = model.Database is not null && !(model.Database.CompatibilityLevel < 1701),
-                AllowUDFs = model.Database is not null && !(model.Database.CompatibilityLevel < 1702),
+                AllowUDFs = model.Database is not null && !(model.Database.CompatibilityLevel < Function.RequiredCompatibilityLevel),
                 AllowMultipleColumnPredicates = model.GuessSupportsMultiColumnPredicate(),
                 AllowDirectionalCrossFilter = model.GuessSupportsDirectionalCrossfilter(),
                 AllowDateLiterals = model.GuessSupportsDateLiterals(),
@@ -169,7 +169,7 @@ namespace WelriTia.TOMWrapper
         {
             // UDFs need level 1702 or above, so a database at level 1701 gets calendar references
             // but not UDFs.
-            return model?.Database is not null && !(model.Database.CompatibilityLevel < 1702);
+            return model?.Database is not null && !(model.Database.CompatibilityLevel < Function.RequiredCompatibilityLevel);
         }
 
         public static bool GetActualMultiColumnPredicateSupport(this TOM.Model model, SemanticEngineFeatureOverride supportsMultiColumnPredicate)
