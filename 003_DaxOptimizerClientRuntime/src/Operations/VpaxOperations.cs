@@ -96,8 +96,7 @@ namespace Dax.Optimizer.Client.Runtime.Operations
             var path = new StringBuilder("/v1/vpax/{workspaceId}/{workspaceModelId}/{vpaxId}/file");
             path.Replace("{workspaceId}", Uri.EscapeDataString(workspaceId));
             path.Replace("{workspaceModelId}", Uri.EscapeDataString(workspaceModelId));
-            // ToString on a string returns the same value, so this behaves like the lines above.
-            path.Replace("{vpaxId}", Uri.EscapeDataString(vpaxId.ToString()));
+            path.Replace("{vpaxId}", Uri.EscapeDataString(vpaxId));
 
             // A null stream becomes an InvalidOperationException, so callers never receive null
             // here.
