@@ -160,25 +160,25 @@ namespace Dax.Optimizer.Contracts.Syntax
                             {
                                 text = text.Substring(1, text.Length - 2);
 
-                                if (IsColumnReference(text, out string? value1, out string? value2))
+                                if (IsColumnReference(text, out string? table, out string? column))
                                 {
                                     // "DimDate[Date]"
                                     //
                                     // text   := DimDate[Date]
-                                    // value1 := DimDate
-                                    // value2 := Date
+                                    // table  := DimDate
+                                    // column := Date
 
-                                    if (context.Dictionary.TryGetValue(value1, out string? obfuscate1) &&
-                                        context.Dictionary.TryGetValue(value2, out string? obfuscate2))
+                                    if (context.Dictionary.TryGetValue(table, out string? deobfuscatedTable) &&
+                                        context.Dictionary.TryGetValue(column, out string? deobfuscatedColumn))
                                     {
-                                        context.Update(stringLiteralToken, $"\"{text}\"", $"\"{obfuscate1}[{obfuscate2}]\"");
+                                        context.Update(stringLiteralToken, $"\"{text}\"", $"\"{deobfuscatedTable}[{deobfuscatedColumn}]\"");
                                     }
                                 }
                                 else
                                 {
-                                    if (context.Dictionary.TryGetValue(text, out string? obfuscateName))
+                                    if (context.Dictionary.TryGetValue(text, out string? deobfuscatedName))
                                     {
-                                        context.UpdateStringLiteral(stringLiteralToken, text, obfuscateName);
+                                        context.UpdateStringLiteral(stringLiteralToken, text, deobfuscatedName);
                                     }
                                 }
                             }
