@@ -142,15 +142,15 @@ public class PackageBuilder
             releaseNotes: _releaseNotes, projectUrl: _projectUrl, repositoryUrl: _repositoryUrl,
             icon: _icon, readme: _readme);
 
-        using (var daxLib = CreateStream(package, "/manifest.daxlib", "application/json"))
+        using (var manifestStream = CreateStream(package, "/manifest.daxlib", "application/json"))
         {
-            manifest.WriteTo(daxLib);
+            manifest.WriteTo(manifestStream);
         }
 
         foreach (var document in _documents.Values)
         {
-            using var libraryDocument = CreateStream(package, document.Path, "text/plain");
-            document.WriteTo(libraryDocument);
+            using var documentStream = CreateStream(package, document.Path, "text/plain");
+            document.WriteTo(documentStream);
         }
 
         // The icon part is created at the manifest's icon path, so the manifest and the part name
