@@ -149,7 +149,7 @@ internal sealed class GetBpaRuleResultsFunction : TabularToolFunction
 
         // Past 24,000 characters the detailed listing is discarded and rebuilt as one line per
         // rule with a count and at most two example object names.
-        if (output.Length > 24_000)
+        if (output.Length > AIFunctionArgumentExtensions.MaxResultChars)
         {
             output.Clear();
             output.AppendLine($"# BPA Results ({filtered.Count} violations across {groups.Count} rules)");

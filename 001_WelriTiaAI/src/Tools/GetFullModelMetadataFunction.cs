@@ -197,7 +197,7 @@ internal sealed class GetFullModelMetadataFunction : TabularToolFunction
         var jsonStr = result.ToString(Formatting.Indented);
 
         // Too large: list the available tables instead of the JSON
-        if (jsonStr.Length > 24_000)
+        if (jsonStr.Length > AIFunctionArgumentExtensions.MaxResultChars)
         {
             // With a filter active this lists only the tables that survived it, not every table in
             // the model.

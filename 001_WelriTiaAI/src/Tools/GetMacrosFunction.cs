@@ -85,7 +85,7 @@ namespace WelriTia.AI.Tools
                 // Output is capped near 24000 characters, but the first macro is always kept even
                 // if it alone exceeds the cap, so the reply is never empty. The omitted macros are
                 // then listed by name and ID only.
-                if (sb.Length > 24000 && emitted > 0)
+                if (sb.Length > AIFunctionArgumentExtensions.MaxResultChars && emitted > 0)
                 {
                     sb.Length = beforeMacro;
                     var remaining = string.Join(", ", sortedMacros.Skip(emitted).Select(m => $"'{m.Name}' (ID: {m.Id})"));

@@ -86,7 +86,7 @@ internal sealed class GetOpenDocumentsFunction : TabularToolFunction
             if (!consent.Granted) includeContent = false;
         }
 
-        const int outputLimit = 24_000;
+        const int outputLimit = AIFunctionArgumentExtensions.MaxResultChars;
         try
         {
             // includeContent is passed through, so the provider is not asked for content unless

@@ -217,7 +217,7 @@ internal sealed class SearchModelFunction : TabularToolFunction
 
             // The size check runs after a hit is written, so the text can pass 24000 characters by
             // one hit before the marker is added and the loop stops.
-            if (sb.Length > 24000)
+            if (sb.Length > AIFunctionArgumentExtensions.MaxResultChars)
             {
                 sb.AppendLine("=== OUTPUT TRUNCATED (too many/large results) — narrow your search or reduce max_results ===");
                 break;
