@@ -147,8 +147,7 @@ internal class MsalHelper
     public async Task<Uri> AcquireAuthorizationCodeAsync(Uri authorizationUri, Uri redirectUri, CancellationToken cancellationToken)
     {
         var customWebUi = GetCustomWebUi();
-        var authorizationResult = await customWebUi.AcquireAuthorizationCodeAsync(authorizationUri, redirectUri, cancellationToken);
-        return authorizationResult;
+        return await customWebUi.AcquireAuthorizationCodeAsync(authorizationUri, redirectUri, cancellationToken);
     }
 
     public async Task<AuthenticationResult> AcquireTokenInteractiveAsync(string userPrincipalName, string claims, string clientId, string[] scopes, CancellationToken cancellationToken)

@@ -148,8 +148,7 @@ namespace WelriTia.Shared.Services
 					domain = parts[0];
 					user = parts[1];
 				}
-				var result = new NetworkCredential(user, password, domain);
-				return result;
+				return new NetworkCredential(user, password, domain);
 			}
 			return CredentialCache.DefaultCredentials;
 		}

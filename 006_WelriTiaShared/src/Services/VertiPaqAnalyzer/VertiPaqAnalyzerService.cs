@@ -59,8 +59,7 @@ namespace WelriTia.Shared.Services.VertiPaqAnalyzer
         {
             // The file is read now, but FullLoad only runs when the caller invokes LoadAll on the
             // result.
-            var step1 = new PreloadVpaxResult(path, FullLoad);
-            return step1;
+            return new PreloadVpaxResult(path, FullLoad);
         }
 
         public ObfuscationDictionary SaveVpax(string path, bool obfuscated)
