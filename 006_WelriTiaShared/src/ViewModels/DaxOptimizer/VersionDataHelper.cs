@@ -65,14 +65,14 @@ internal static class VersionDataHelper
         if (avoidNaN && double.IsNaN(value))
             value = 0.0;
 
-        const double zero = 0.01;
-        const double one = 0.99;
+        const double nearZero = 0.01;
+        const double nearOne = 0.99;
         // Values strictly between 0 and 1% show "<1%", and those between 99% and 100% show ">99%",
         // so neither rounds to 0% or 100%.
         return value switch
         {
-            > 0 and < zero => "<" + zero.ToString("P0"),
-            > one and < 1 => ">" + one.ToString("P0"),
+            > 0 and < nearZero => "<" + nearZero.ToString("P0"),
+            > nearOne and < 1 => ">" + nearOne.ToString("P0"),
             _ => value.ToString("P0"),
         };
     }
