@@ -11,13 +11,13 @@ using WelriTia.UI.Views;
 namespace WelriTia.UI.Views
 {
     /// <summary>
-    /// The form-controls rendering of the basic property form (§7.4): a native control per field,
-    /// or the ordinary text-box editor for a TextBoxes form (§7.5). Every access to the model goes
-    /// through the checked calls of §3.
+    /// The form-controls rendering of the basic property form: a native control per field,
+    /// or the ordinary text-box editor for a TextBoxes form. Every access to the model goes
+    /// through the checked calls.
     /// </summary>
     internal partial class BasicPropertyForm : DevExpress.XtraEditors.XtraUserControl
     {
-        /// <summary>A list binding (§7.3): the model owns the order, the control shows it.</summary>
+        /// <summary>A list binding: the model owns the order, the control shows it.</summary>
         private sealed partial class RowListBinding : FittedListBinding
         {
             public RowListBinding(BasicPropertyForm form, BasicFieldState state) : base(form, state)
@@ -61,7 +61,7 @@ namespace WelriTia.UI.Views
             public override IReadOnlyList<string> RowNames => State.ListRows.Select(r => r.Name).ToList();
 
             /// <summary>
-            /// An open inline name field or a row being dragged (§7.9): the list mutates only at
+            /// An open inline name field or a row being dragged: the list mutates only at
             /// commit, so refreshes are held until it settles.
             /// </summary>
             public override bool HasPendingEdit => list.IsRenaming || list.IsDragging;
@@ -71,7 +71,7 @@ namespace WelriTia.UI.Views
                 list.Show(State.ListRows, Form.showChangeIndicators, State.IsReadOnly);
                 if (State.Editor == BasicEditor.ItemList)
                 {
-                    // A calculation group's items (§8.2): a name, an ordering and no per-item actions.
+                    // A calculation group's items: a name, an ordering and no per-item actions.
                     list.ShowAdd(State.IsReadOnly ? null : Resources.Strings.BasicAddCalculationItem,
                         Form.AddCalculationItem);
                 }
@@ -101,7 +101,7 @@ namespace WelriTia.UI.Views
 
         /// <summary>
         /// A label field, and the header of a combined section: the facet name in bold on the
-        /// section's own colour band (§7.6).
+        /// section's own colour band.
         /// </summary>
         private sealed class LabelBinding : FieldBinding
         {
@@ -140,7 +140,7 @@ namespace WelriTia.UI.Views
 
         /// <summary>
         /// A macro field (command, translations, perspectives, measure groups), or a whole-object
-        /// editor's button in a combined section: a button that opens the checked view (§7.8, §7.6).
+        /// editor's button in a combined section: a button that opens the checked view.
         /// </summary>
         private sealed class ButtonBinding : FieldBinding
         {
@@ -169,7 +169,7 @@ namespace WelriTia.UI.Views
             public override Control Editor => button;
 
             /// <summary>
-            /// §7.6: in a combined section the button takes its natural size rather than filling
+            /// In a combined section the button takes its natural size rather than filling
             /// the row, its action text showing alongside where the form has room.
             /// </summary>
             public override void AddTo(DevExpress.XtraLayout.LayoutControlGroup group)
@@ -213,7 +213,7 @@ namespace WelriTia.UI.Views
         #region List controls
 
         /// <summary>
-        /// A column of expression boxes, with an optional add link beneath them (§7.7).
+        /// A column of expression boxes, with an optional add link beneath them.
         /// </summary>
         private sealed class BoxList : Control
         {
@@ -241,7 +241,7 @@ namespace WelriTia.UI.Views
 
             public IReadOnlyList<ExpressionBox> Boxes => boxes;
 
-            /// <summary>Shown where there are no boxes; supplied by the binding (§7.8, §7.7).</summary>
+            /// <summary>Shown where there are no boxes; supplied by the binding.</summary>
             public string EmptyText { get; set; }
 
             /// <summary>
@@ -295,10 +295,10 @@ namespace WelriTia.UI.Views
                 Invalidate();
             }
 
-            /// <summary>The add control, kept for the whole-page binding to lay against its sections (§7.6).</summary>
+            /// <summary>The add control, kept for the whole-page binding to lay against its sections.</summary>
             public AddLink Add => add;
 
-            /// <summary>The add control's entries, resolved where it opens (§7.6).</summary>
+            /// <summary>The add control's entries, resolved where it opens.</summary>
             public IReadOnlyList<BasicPopupEntry> AddEntries => addEntries?.Invoke() ?? Array.Empty<BasicPopupEntry>();
 
             private void OpenAdd()
@@ -362,7 +362,7 @@ namespace WelriTia.UI.Views
 
         /// <summary>
         /// A rename convention's excerpt box with its action label: a raised square in the field
-        /// colour, language tag and icon in the top-right corner (§7.7).
+        /// colour, language tag and icon in the top-right corner.
         /// </summary>
         private sealed class ExpressionBox : Control
         {
@@ -442,7 +442,7 @@ namespace WelriTia.UI.Views
             /// 30px tag and a 12px icon: 8 + 34 + 12 + 4 = 58.
             /// </summary>
             private int Reserve => Pad * 2 + (Tagged ? TagSize.Width + Pad : 0) + IconSize + Pad;
-            /// <summary>The box proper, beneath its label (§7.7) — at its full, unstretched width.</summary>
+            /// <summary>The box proper, beneath its label — at its full, unstretched width.</summary>
             private Rectangle BoxBounds(int width, int height) =>
                 new(0, LabelHeight, Math.Max(1, width - 1), Math.Max(1, height - LabelHeight - 1));
             /// <summary>An empty box keeps room for a handful of lines, so placeholder text never clips.</summary>
@@ -542,7 +542,7 @@ namespace WelriTia.UI.Views
                     }
                 }
 
-                // The tag and icon, top-right, inside the box (§7.7).
+                // The tag and icon, top-right, inside the box.
                 var iconRect = new Rectangle(box.Right - Pad - IconSize, top + (TagSize.Height - IconSize) / 2, IconSize, IconSize);
                 if (Tagged)
                 {
@@ -563,7 +563,7 @@ namespace WelriTia.UI.Views
             }
 
             /// <summary>Drawn, not font-dependent: a corner arrow could render as tofu in the
-            /// user's font (§7.7) — a diagonal arrow out of a two-quadrant square.</summary>
+            /// user's font — a diagonal arrow out of a two-quadrant square.</summary>
             private static void DrawExpand(Graphics g, Rectangle r, Color color, float width)
             {
                 // For example, a 12px icon gives a scale of 0.75 per grid unit.
@@ -645,9 +645,9 @@ namespace WelriTia.UI.Views
         }
 
         /// <summary>
-        /// The add control: a link-painted hand line (§7.7), highlighted on hover, pressed down on
+        /// The add control: a link-painted hand line, highlighted on hover, pressed down on
         /// click and opening its (possibly two-part) catalogue — the dialogue's add button, in
-        /// controls (§7.11).
+        /// controls.
         /// </summary>
         private sealed partial class AddLink : Control
         {
