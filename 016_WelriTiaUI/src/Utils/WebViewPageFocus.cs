@@ -14,7 +14,7 @@ namespace WelriTia.UI.Utils
     /// WebView2 hosts the browser out-of-process and doesn't reliably forward its in-page focus to the host.
     /// The Monaco editor reports an in-page focus while its content area has focus, but neither the host
     /// control nor its internal renderer gets focus, so Ctrl+C/Ctrl+V keep going to the editor's native
-    /// <c>ScintillaControl</c> and paste into the wrong document (#2849).
+    /// <c>ScintillaControl</c> and paste into the wrong document.
     ///
     /// The WebView2 renderer only receives keyboard input once it has Win32 focus, so detect the in-page focus
     /// and focus the control. This mirrors mouse behavior, where a click inside the control gives it focus.
