@@ -1022,12 +1022,12 @@ namespace WelriTia.UI.ViewModels
 
                 case BasicFieldKind.Model_CompatibilityLevel:
                     // A null or non-string value is parsed as an empty string and throws.
-                    string compatibility1 = (value as string ?? string.Empty).Trim();
+                    string levelText = (value as string ?? string.Empty).Trim();
                     // NumberStyles.None accepts digits only: no sign, no thousands separator and
                     // no inner spaces. Outer spaces are already trimmed. Empty or null input also
                     // fails and throws.
-                    if (!int.TryParse(compatibility1, NumberStyles.None, CultureInfo.InvariantCulture, out int level))
-                        throw new FormatException(string.Format(Strings.BasicCompatibilityLevelInvalid, compatibility1));
+                    if (!int.TryParse(levelText, NumberStyles.None, CultureInfo.InvariantCulture, out int level))
+                        throw new FormatException(string.Format(Strings.BasicCompatibilityLevelInvalid, levelText));
                     var database = ((Model)Objects[0]).Database;
                     BasicCompositeWriters.Batch(database.Handler, undoName, () => database.CompatibilityLevel = level);
                     break;

@@ -342,11 +342,11 @@ namespace WelriTia.UI.Views
                     {
                         // Leaves a 2-pixel gap when the link follows detail text.
                         if (text != Rectangle.Empty) y += 2;
-                        int width1 = Math.Min(inner, TextRenderer.MeasureText(target.Text, TextFont, Size.Empty,
+                        int linkWidth = Math.Min(inner, TextRenderer.MeasureText(target.Text, TextFont, Size.Empty,
                             TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix).Width);
                         // The link is no wider than the inner width. Longer link text is
                         // ellipsised when painted.
-                        link = new(PadX, y, width1, TextFont.Height);
+                        link = new(PadX, y, linkWidth, TextFont.Height);
                         y += link.Height;
                     }
 
