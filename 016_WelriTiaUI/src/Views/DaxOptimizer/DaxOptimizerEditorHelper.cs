@@ -58,7 +58,7 @@ internal static class DaxOptimizerEditorHelper
         iteratorColor.Alpha = 255;
         iteratorColor.OutlineAlpha = 255;
         iteratorColor.Flags = IndicatorFlags.None;
-        iteratorColor.ForeColor = daxEditor.scintilla.Styles[32].ForeColor;
+        iteratorColor.ForeColor = daxEditor.scintilla.Styles[Style.Default].ForeColor;
     }
 
     /// <summary>
