@@ -134,7 +134,7 @@ public partial class PreferencesDialog : DevExpress.XtraEditors.XtraUserControl
             ? Strings.UiFontFamilyConfigDefault
             : Strings.UiFontFamilyDefault;
         // A null entry shows the default caption. Every other entry shows its own name.
-        var fontFamilyDisplayNames = fontFamilyMap.Select(f => (string)f ?? defaultFamilyCaption).ToArray();
+        var fontFamilyDisplayNames = fontFamilyMap.Select(f => f ?? defaultFamilyCaption).ToArray();
 
         // This gives the multipliers 8 to 14, seven values in all. The same list drives both the
         // UI font size and the code editor font size, and both combos share one set of display

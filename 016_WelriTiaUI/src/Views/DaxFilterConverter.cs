@@ -208,7 +208,7 @@ public class DaxFilterConverter
 
     private string Visit(ConstantValue constant)
     {
-        return ConvertConstant(((OperandValue)constant).Value);
+        return ConvertConstant(constant.Value);
     }
 
     private string Visit(InOperator inOperator)

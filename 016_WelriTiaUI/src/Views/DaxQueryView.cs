@@ -572,7 +572,7 @@ internal partial class DaxQueryView : MessagePosterView, IDaxEditorView, ICodeEd
 	            long serializationDuration;
 
 	            // Execute the DAX query:
-	            using (var reader = ((IQueryableObject)_session).ExecuteReader(dax) as AmoDataReader)
+	            using (var reader = _session.ExecuteReader(dax) as AmoDataReader)
 	            {
 	                // queryDuration covers the time until the reader is returned.
 	                // serializationDuration covers only the Fill into the DataSet. Both are in

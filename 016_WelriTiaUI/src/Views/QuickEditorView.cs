@@ -220,7 +220,7 @@ namespace WelriTia.UI.Views
             {
                 barPropertyNavigation.Enabled = true;
                 barItemLink.Enabled = true;
-                ObjectLinkService.UpdateLink(barItemLink, Strings.OnObject, (ITabularObject)Controller.EditObject);
+                ObjectLinkService.UpdateLink(barItemLink, Strings.OnObject, Controller.EditObject);
             }
         }
 
