@@ -9,6 +9,7 @@ using WelriTia.Shared.Services;
 using WelriTia.TOMWrapper;
 using WelriTia.TOMWrapper.Utils;
 using WelriTia.UI.Resources;
+using WelriTia.UI.Services;
 using Calendar = WelriTia.TOMWrapper.Calendar;
 using PartitionSourceType = Microsoft.AnalysisServices.Tabular.PartitionSourceType;
 using CompatibilityMode = Microsoft.AnalysisServices.CompatibilityMode;
@@ -789,7 +790,7 @@ namespace WelriTia.UI.ViewModels
             // The current level is always appended. Only levels at or above it are kept, sorted
             // and without duplicates. For example, a current level of 1550 in the first mode gives
             // 1550, 1600 and 1700. A current level of 1700 gives only 1700.
-            int[] levels = database.CompatibilityMode == CompatibilityMode.PowerBI ? [1706] : [1200, 1400, 1500, 1600, 1700];
+            int[] levels = database.CompatibilityMode == CompatibilityMode.PowerBI ? [NewModelService.PowerBILevel] : NewModelService.AnalysisServicesLevels;
 
             return new BasicFieldState
             {

@@ -431,7 +431,7 @@ namespace WelriTia.UI.Views
             /// <summary>
             /// A missing row means four lines and a tag.
             /// </summary>
-            private int MaxLines => row?.MaxLines ?? 4;
+            private int MaxLines => row?.MaxLines ?? BasicFormModel.ExcerptLines;
             private bool Tagged => row?.Tagged ?? true;
             private string Language => BasicHelp.LanguageName(row?.Language ?? ExpressionPropertyType.None);
             private string EmptyText => row?.Placeholder ?? string.Format(Resources.Strings.BasicExpressionNotSet, Language);
