@@ -1017,8 +1017,8 @@ namespace WelriTia.UI.ViewModels
                     BasicCompositeWriters.SetCardinality(Objects.Cast<SingleColumnRelationship>().ToList(), from, to, undoName);
                     break;
                 case BasicFieldKind.Model_CompatibilityMode:
-                    var compatibility = ((Model)Objects[0]).Database;
-                    BasicCompositeWriters.Batch(compatibility.Handler, undoName, () => compatibility.CompatibilityMode = (CompatibilityMode)value);
+                    var db = ((Model)Objects[0]).Database;
+                    BasicCompositeWriters.Batch(db.Handler, undoName, () => db.CompatibilityMode = (CompatibilityMode)value);
                     break;
 
                 case BasicFieldKind.Model_CompatibilityLevel:
