@@ -449,8 +449,8 @@ namespace WelriTia.UI.ViewModels
 
             var list = new List<BasicOption> { raw };
             // numberPresets already excludes General and Custom. General is added separately as
-            // the raw option and Custom is added last. The first remaining preset is not offered
-            // as well.
+            // the raw option and Custom is added last. The first remaining entry, None (no number
+            // format), is not offered either.
             list.AddRange(numberPresets.Skip(1).Select(kind =>
                 new BasicOption(EnumText(typeof(Format.NumberFormats), kind), NumberPreset(current, dataType, kind))));
             list.Add(custom);
