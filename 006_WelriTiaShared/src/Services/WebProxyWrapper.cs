@@ -80,10 +80,7 @@ namespace WelriTia.Shared.Services
                     {
                         if (_customProxy == null)
                         {
-                            var credentials = GetCredentials();
-                            var bypassList = GetSafeBypassList(preferences.ProxyBypassList, false);
-                            var webProxy = new System.Net.WebProxy(preferences.ProxyAddress, preferences.ProxyBypassOnLocal, bypassList, credentials);
-                            _customProxy = webProxy;
+                            _customProxy = CreateCustomWebProxy(preferences);
                         }
                     }
                 }
@@ -100,6 +97,9 @@ namespace WelriTia.Shared.Services
             }
         }
 
+        private System.Net.WebProxy CreateCustomWebProxy(Preferences preferences) =>
+            new System.Net.WebProxy(preferences.ProxyAddress, preferences.ProxyBypassOnLocal, GetSafeBypassList(preferences.ProxyBypassList, false), GetCredentials());
+
         /// <summary>
         /// The message is null when validation succeeds.
         /// </summary>
@@ -110,7 +110,7 @@ namespace WelriTia.Shared.Services
                 var current = this.preferences.Current;
                 if (current.ProxyType == ProxyType.CustomProxy)
                 {
-                    _ = new System.Net.WebProxy(current.ProxyAddress, current.ProxyBypassOnLocal, GetSafeBypassList(current.ProxyBypassList, false), GetCredentials());
+                    CreateCustomWebProxy(current);
                 }
                 GetWebProxy();
             }
