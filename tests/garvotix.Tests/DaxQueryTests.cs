@@ -193,6 +193,16 @@ public class DaxQueryTests
         Assert.False(debug.Active);
     }
     [Fact]
+    public void The_call_tree_scrolls_with_the_wheel_when_ctrl_is_up()
+    {
+        using var tree = new WelriTia.UI.DxExtensions.TreeListZoomable { Width = 200, Height = 80 };
+        tree.Columns.Add().Visible = true;
+        for (var i = 0; i < 30; i++) tree.AppendNode(new object[] { "call " + i }, null);
+        typeof(Control).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { new HandledMouseEventArgs(MouseButtons.None, 0, 10, 40, -120) });
+        Assert.True(tree.TopVisibleNodeIndex > 0);
+        Assert.Equal(0, tree.ZoomFactor);
+    }
+    [Fact]
     public void Stepping_moves_the_debugged_call_and_the_call_tree_and_query_text_follow()
     {
         using var window = new QueryWindow();

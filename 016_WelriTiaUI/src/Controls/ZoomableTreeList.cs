@@ -69,6 +69,8 @@ namespace WelriTia.UI.DxExtensions
                 EndUpdate();
                 ZoomFactorChanged?.Invoke(this, System.EventArgs.Empty);
             }
+            else
+                base.OnMouseWheelCore(e);
         }
     }
 }
