@@ -23,7 +23,8 @@ namespace WelriTia.Shared.Tests
     { ""originalObject"": { ""dataSource"": ""SQL"" }, ""connectionString"": ""Data Source=other"", ""impersonationMode"": ""ImpersonateServiceAccount"", ""timeout"": 30 },
     { ""originalObject"": { ""dataSource"": ""Lake"" }, ""connectionDetails"": { ""protocol"": ""tds"", ""address"": { ""server"": ""other"" } }, ""credential"": { ""AuthenticationKind"": ""UsernamePassword"", ""Username"": ""u"" } }
   ],
-  ""partitions"": [ { ""originalObject"": { ""database"": ""Sales"", ""table"": ""Sales"", ""partition"": ""P1"" }, ""source"": { ""expression"": ""let S = 1 in S"" } } ],
+  ""partitions"": [ { ""originalObject"": { ""database"": ""Sales"", ""table"": ""Sales"", ""partition"": ""P1"" }, ""source"": { ""expression"": ""let S = 1 in S"" } },
+    { ""originalObject"": { ""table"": ""Sales"", ""partition"": ""P2"" }, ""source"": { ""dataSource"": { ""dataSource"": ""SQL"" }, ""query"": ""SELECT 1"" } } ],
   ""columns"": [ { ""originalObject"": { ""table"": ""Sales"", ""column"": ""Amount"" }, ""sourceColumn"": ""Amt"" } ],
   ""expressions"": [ { ""originalObject"": { ""expression"": ""Server"" }, ""expression"": ""\""other\"""" } ]
 }";

@@ -57,7 +57,8 @@ namespace WelriTia.Shared.AdvancedRefresh
         internal static QueryPartitionSourceOverride FromJson(JObject jPartitionSource)
         {
             var partitionSource = new QueryPartitionSourceOverride();
-            // DataSourceChanged is set only when dataSource is a string.
+            // DataSourceChanged is set only when dataSource is a string or, as the converter
+            // writes it, a data source reference object.
             if (jPartitionSource["dataSource"] is JValue jDataSource &&
                 jDataSource.Value is string dataSource)
             {
@@ -65,6 +66,14 @@ namespace WelriTia.Shared.AdvancedRefresh
                 {
                     Database = null,
                     DataSource = dataSource
+                };
+            }
+            else if (jPartitionSource["dataSource"] is JObject jDataSourceReference)
+            {
+                partitionSource.DataSource = new DataSourceObject()
+                {
+                    Database = jDataSourceReference["database"]?.Value<string>(),
+                    DataSource = jDataSourceReference["dataSource"]?.Value<string>()
                 };
             }
             if (jPartitionSource["query"] is JValue jQuery &&
