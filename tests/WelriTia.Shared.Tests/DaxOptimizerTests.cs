@@ -90,6 +90,20 @@ namespace WelriTia.Shared.Tests
             Assert.Empty(dialogs.Warnings);
         }
 
+        [Fact]
+        public void IssueCountsReadWhenTheRecommendationsChangeCountFromTheNewRecommendations()
+        {
+            var analysis = Newtonsoft.Json.JsonConvert.DeserializeObject<Dax.Optimizer.Contracts.ModelAnalysis>(@"{ ""version"": ""1.0"", ""messages"": [], ""rules"": [], ""objectAnalyses"": [ {
+  ""objectName"": ""Revenue"", ""dax"": ""1"", ""daxFingerprint"": ""d"", ""referencedMeasures"": [], ""syntaxTokens"": [], ""syntaxTree"": {},
+  ""recommendationNodes"": [ { ""recommendations"": [ { ""ruleDocId"": ""R1"", ""weight"": 1, ""fingerprint"": ""f1"" } ] } ] } ] }");
+            var nav = new DaxOptimizerNavigationViewModel { Data = new VersionData("Sales.vpax", null, null, analysis), ModelVersion = new WorkspaceModelVersion("v1", "v1", "", "Sales.vpax", DateTime.Now) };
+            var ignored = new System.Collections.Generic.List<int>();
+            nav.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(nav.Recommendations)) ignored.Add(nav.IgnoredIssues); };
+            nav.Recommendations = new[] { new Recommendation(null, "f1", false, true, null) };
+            nav.Recommendations = new Recommendation[0];
+            Assert.Equal(new[] { 1, 0 }, ignored);
+        }
+
         private sealed class Prefs : IPreferencesProvider
         {
             public Preferences Current { get; } = new Preferences();

@@ -161,10 +161,11 @@ internal class DaxOptimizerNavigationViewModel : NotifyPropertyChangedBase, IDax
         get => recommendations;
         internal set
         {
-            SetValue(ref recommendations, value);
-            // The lookup is rebuilt even when SetValue sees no change; duplicate fingerprints make
+            // The lookup is rebuilt before SetValue raises the change, so listeners count from the
+            // new list, and even when SetValue sees no change; duplicate fingerprints make
             // ToDictionary throw.
             recommendationsByFingerprint = value?.ToDictionary(r => r.Fingerprint) ?? null;
+            SetValue(ref recommendations, value);
         }
     }
 
