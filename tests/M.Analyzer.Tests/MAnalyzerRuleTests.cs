@@ -25,6 +25,12 @@ namespace M.Analyzer.Tests
             Assert.Equal(expectedText, Assert.IsType<MTextResult>(analysis.Result).Value);
         }
 
+        [Fact]
+        public void DateTypeNameIsTheDateType()
+        {
+            Assert.Same(MTypes.Date, MAnalyzer.ParseExpression("Date.Type").Result);
+        }
+
         [Theory]
         [InlineData("[a = 1][a /* c */ b]", "SyntaxError")]
         [InlineData("[a = 1][a\tb]", "SyntaxError")]

@@ -387,7 +387,7 @@ namespace M.Analyzer
 
             customTypes.Add("Any.Type", MTypes.Any);
             customTypes.Add("Binary.Type", MTypes.Binary);
-            customTypes.Add("Date.Type", MTypes.Binary);
+            customTypes.Add("Date.Type", MTypes.Date);
             customTypes.Add("DateTime.Type", MTypes.DateTime);
             customTypes.Add("DateTimeZone.Type", MTypes.DateTimeZone);
             customTypes.Add("Duration.Type", MTypes.Duration);
