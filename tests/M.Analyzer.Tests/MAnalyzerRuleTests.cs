@@ -38,6 +38,7 @@ namespace M.Analyzer.Tests
         [InlineData("[a = 1][b]", "Unknown field [b]. Did you use the [field] shorthand for a _[field] outside of an 'each' expression?")]
         [InlineData("let f = (x as number) => x in f()", "Function expects at least 1 parameter(s).")]
         [InlineData("let f = (x as number) => x in f(\"t\")", "Function expected an expression of type 'Number' as parameter number 1.")]
+        [InlineData("let f = (x as time) => x in f(\"t\")", "Function expected an expression of type 'Time' as parameter number 1.")]
         [InlineData("Table.RenameColumns(#table({\"A\"}, {}), {\"A\"})", "Unexpected parameter.")]
         [InlineData("missing", "Unknown identifier 'missing'.")]
         public void SemanticErrorsAreReported(string m, string message)

@@ -41,6 +41,8 @@ internal static class TypeHelper
                 return MType.Table;
             case MParser.TEXT:
                 return MType.Text;
+            case MParser.TIME:
+                return MType.Time;
             case MParser.TYPE:
                 return MType.Type;
 
