@@ -309,8 +309,8 @@ namespace M.Analyzer
 
         public override MResult VisitRecordExpression([NotNull] MParser.RecordExpressionContext context)
         {
-            // Field names are case-insensitive. A repeated name, even with different case, makes
-            // Dictionary.Add throw.
+            // Field names are case-insensitive. A repeated name, even with different case, is
+            // reported and the first value is kept.
             var result = new Dictionary<string, MResult>(StringComparer.OrdinalIgnoreCase);
 
             var fields = context._fields;
@@ -327,7 +327,8 @@ namespace M.Analyzer
                     // Each field is pushed as a variable so later fields can refer to earlier ones
                     // by name. All are popped only after the whole record is built.
                     PushVariable(name.Value, expr);
-                    result.Add(name.Value, expr);
+                    if (result.ContainsKey(name.Value)) Error("A field named '{0}' already exists in the record.", field, name.Value);
+                    else result.Add(name.Value, expr);
                 }
                 else if (fieldNameResult is MErrorResult error) return error;
                 else return Error("Syntax error at line {0}: invalid field name definition", context, context._field.Start.Line + 1);
