@@ -36,6 +36,7 @@ namespace M.Analyzer.Tests
         [InlineData("[a = 1][a\tb]", "SyntaxError")]
         [InlineData("[a = 1][#\"a\" b]", "SyntaxError")]
         [InlineData("[a = 1][b]", "Unknown field [b]. Did you use the [field] shorthand for a _[field] outside of an 'each' expression?")]
+        [InlineData("Table.TransformColumns(Table.TransformColumnTypes(#table({\"A\"}, {}), {{\"A\", type record}}), {{\"A\", each [x]}})", "Unknown field [x].")]
         [InlineData("[a = 1, A = 2]", "A field named 'A' already exists in the record.")]
         [InlineData("let t = Table.AddColumn(#table({\"A\"}, {}), \"C\", each [a = 1, a = 2]) in a", "Unknown identifier 'a'.")]
         [InlineData("let f = (x as number) => x in f()", "Function expects at least 1 parameter(s).")]

@@ -277,7 +277,7 @@ namespace M.Analyzer
                 // The bare [field] form reads from the innermost record pushed with
                 // PushDiscardResult. With none on the stack, it is reported as an error.
                 if (discardResult.Count > 0)
-                    return discardResult.Peek().Get(fieldName);
+                    return discardResult.Peek().Get(fieldName) ?? Error("Unknown field [{0}].", context, fieldName);
 
                 return Error("Unknown field [{0}]. Did you use the [field] shorthand for a _[field] outside of an 'each' expression?", context, fieldName);
             }
