@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using M.Analyzer;
 using Xunit;
@@ -83,6 +84,14 @@ namespace M.Analyzer.Tests
             var analysis = MAnalyzer.ParseExpression("let a = Sql.Databases(\"srv\"), b = Sql.Database(\"srv\", \"db\") in {a, b}");
 
             Assert.Equal("db", Assert.Single(analysis.ImplicitSources).Database);
+        }
+
+        [Fact]
+        public void OneLakeOptionsAreBuiltFromAnOptionsDictionary()
+        {
+            var options = MDataSourceOptions.From(ServerType.OneLake, new Dictionary<string, object> { ["BlockSize"] = 4 });
+
+            Assert.Equal(4, Assert.IsType<MDataLakeOptions>(options).BlockSize);
         }
 
         [Fact]

@@ -341,6 +341,7 @@ public abstract class MDataSourceOptions : IReadOnlyDictionary<string, object>
         ServerType.Snowflake => new MSnowflakeOptions(options),
         ServerType.Dataflow => new MDataflowOptions(options),
         ServerType.Databricks => new MDatabricksOptions(options),
+        ServerType.OneLake => new MDataLakeOptions(options),
         _ => throw new ArgumentException($"Unknown server type: {serverType}")
     };
 
