@@ -53,6 +53,21 @@ namespace WelriTia.TOMWrapper.Tests
         }
 
         [Fact]
+        public void AnInferredDataTypeSetBySemanticAnalysisStaysInferredAndOffTheUndoStack()
+        {
+            var h = Load();
+            var label = (CalculatedColumn)h.Model.Tables["Product"].Columns["Label"];
+            label.MetadataObject.IsDataTypeInferred = true;
+            var steps = h.UndoManager.UndoSize;
+            label.SemanticAnalysisInProgress = true;
+            label.DataType = Microsoft.AnalysisServices.Tabular.DataType.Int64;
+            label.SemanticAnalysisInProgress = false;
+            Assert.Equal(Microsoft.AnalysisServices.Tabular.DataType.Int64, label.DataType);
+            Assert.True(label.IsDataTypeInferred);
+            Assert.Equal(steps, h.UndoManager.UndoSize);
+        }
+
+        [Fact]
         public void RenamingAFunctionRewritesItsCallsAsOneUndoStep()
         {
             var h = (TabularModelHandler)Factory.FromNewModel(1702);

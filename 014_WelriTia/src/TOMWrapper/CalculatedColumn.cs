@@ -282,7 +282,7 @@ namespace WelriTia.TOMWrapper {
                     // then we need to restore this property again when SemanticAnalysis has completed
                     restoreInferDataType = true;
                 }
-                else if(SemanticAnalysisInProgress)
+                if(SemanticAnalysisInProgress)
                 {
                     // The semantic analysis routine may also explicitly change the DataType (but only for the first assignment in a cascade chain), in which case
                     // the actions are annotated with 'undoable = false'.
