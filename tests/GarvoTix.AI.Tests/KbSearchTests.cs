@@ -86,6 +86,16 @@ INSERT INTO doc_labels (doc_id, label) VALUES ($r, $label);";
     }
 
     [Fact]
+    public void Search_reads_punctuation_and_operator_words_as_plain_words()
+    {
+        using var searcher = new CorpusSearcher(_dbPath);
+
+        Assert.Equal("kb-rls", searcher.Search("what's row-level security?").First().Id);
+        Assert.Equal("kb-rls", searcher.Search("users NOT roles").First().Id);
+        Assert.Equal("kb-rls", searcher.Search("security? \"row level\"").First().Id);
+    }
+
+    [Fact]
     public void Chosen_answers_rank_first_only_when_prioritized()
     {
         using (var conn = new SqliteConnection($"Data Source={_dbPath}"))

@@ -233,7 +233,9 @@ WHERE fts MATCH $match");
     }
 
     /// <summary>
-    /// Strips FTS5 special characters and leading hyphens from a token.
+    /// Strips FTS5 special characters and leading hyphens from a token, turns every other character
+    /// that an FTS5 bareword cannot hold into a space and lowercases the rest, so the words left are
+    /// barewords and never the AND, OR and NOT operators.
     /// </summary>
     internal static string SanitizeFts5Token(string token)
     {
@@ -243,11 +245,12 @@ WHERE fts MATCH $match");
         {
             if (c is '"' or '#' or '(' or ')' or '*' or '+' or ':' or '^' or '{' or '}') continue;
             // Only hyphens before the first kept character are dropped: "--abc" becomes "abc",
-            // "a-b" stays.
+            // "a-b" becomes "a b".
             if (c == '-' && sb.Length == 0) continue; // no leading hyphens
-            sb.Append(c);
+            // A bareword holds letters, digits, '_' and non-ASCII characters only.
+            sb.Append(char.IsLetterOrDigit(c) || c == '_' || c > 127 ? c : ' ');
         }
-        return sb.ToString();
+        return sb.ToString().ToLowerInvariant();
     }
 
     /// <summary>
@@ -273,7 +276,7 @@ WHERE fts MATCH $match");
 
             var before = remaining[..q].Trim();
             if (!string.IsNullOrEmpty(before))
-                bareWords.AddRange(before.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                bareWords.AddRange(SanitizeFts5Token(before).Split(' ', StringSplitOptions.RemoveEmptyEntries));
 
             // Phrase contents are sanitized as one string, so inner spaces survive and the phrase
             // stays multi-word.
@@ -290,7 +293,7 @@ WHERE fts MATCH $match");
             {
                 var sanitized = SanitizeFts5Token(t);
                 if (!string.IsNullOrEmpty(sanitized))
-                    bareWords.Add(sanitized);
+                    bareWords.AddRange(sanitized.Split(' ', StringSplitOptions.RemoveEmptyEntries));
             }
         }
 
