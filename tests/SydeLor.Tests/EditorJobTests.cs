@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.AnalysisServices.Tabular;
 using SydeLor;
+using SydeLor.Contracts;
 using SydeLor.Features.AutoComplete;
 using SydeLor.PopupControl;
 using Xunit;
@@ -125,6 +126,30 @@ namespace SydeLor.Tests
             // '[' is closed to "[]" with the caret inside: the list is for the bracket's name
             Assert.Contains(TypeAndList(editor, "SUMX(Sales, ", "["), i => i.ItemType == AutoCompleteItemType.Measure && i.DisplayText == "[Total]");
             Assert.Equal("SUMX(Sales, []", editor.Text);
+        }
+
+        /// <summary>A shown popup that notes the thread of each call that hides it.</summary>
+        private class ThreadNotingPopup : IAutoCompletePopup<AutoCompleteItem>
+        {
+            public readonly List<int> HiddenOn = new List<int>();
+            public bool Visible => true;
+            public AutoCompleteItem SelectedItem => null;
+            public void Hide() { lock (HiddenOn) HiddenOn.Add(System.Threading.Thread.CurrentThread.ManagedThreadId); }
+            public bool HandleKey(KeyEventArgs key) => false;
+            public void FilterItems(string filterString) { }
+            public void Show(int position, IReadOnlyList<AutoCompleteItem> items, string filterString) { }
+        }
+
+        [Fact]
+        public void Autocomplete_parsed_off_the_UI_thread_closes_the_popup_on_the_UI_thread()
+        {
+            var editor = Open("DEFINE VAR x", DaxEditMode.Query);
+            var popup = new ThreadNotingPopup();
+            editor.AutoCompleteManager.Popup = popup;
+            // a variable's name is being typed: nothing is offered, so the popup is closed
+            editor.AutoCompleteManager.ShowAutoComplete();
+            Assert.True(WaitFor(() => popup.HiddenOn.Count > 0));
+            Assert.Equal(System.Threading.Thread.CurrentThread.ManagedThreadId, popup.HiddenOn[0]);
         }
 
         [Fact]

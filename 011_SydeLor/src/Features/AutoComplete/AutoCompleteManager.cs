@@ -525,8 +525,8 @@ namespace SydeLor.Features.AutoComplete
             calltipInfo = editor.GetParameterCalltipInfo();
             if (settings.AsyncAutoCompleteParsing)
             {
-                // Parsing may run on a worker thread. Item lists are therefore mutated under
-                // lock(items), and the popup is shown through BeginInvoke.
+                // Parsing may run on a worker thread. The rest of StartAutoComplete, which reads
+                // and changes the fields that typing rewrites, runs on the UI thread through Invoke.
                 System.Threading.Tasks.Task.Run(() => StartAutoComplete(dax, opener, position, showPopup));
             }
             else
@@ -537,37 +537,41 @@ namespace SydeLor.Features.AutoComplete
 
         private void StartAutoComplete(string dax, IToken opener, int position, bool showPopup)
         {
-            // isVisible is set before the analysis, so State already reports Visible or Filtering
-            // while items are being built.
-            isVisible = showPopup;
             try
             {
                 if (showPopup)
                 {
                     var res = editor.GetSemanticAnalysis(dax);
-
-                    // start of the autocomplete
-                    int tokenPos = opener.Type == DaxLexer.Dot || !IsAutoCompleteOpener(opener) ? opener.StopIndex : position;
-
-                    var n = res.SemanticTree.GetNodeAtPos(tokenPos);
-                    // When the cursor sits on a reference to a variable that ends at or after
-                    // replaceFrom, replacement restarts at the cursor with an empty filter, so the
-                    // variable name itself is not overwritten.
-                    if (n is VariableRefNode v && v.Variable != null && replaceFrom <= v.ToChar)
+                    editor.Invoke(new Action(() =>
                     {
-                        // special case: references to variable names in var declarations
-                        replaceFrom = position;
-                        filterString = "";
-                    }
+                        // isVisible is set only once the analysis is done, so typing during an
+                        // async analysis still finds State Hidden and sets the replace range and
+                        // filter. State then reports Visible or Filtering while items are built.
+                        isVisible = showPopup;
 
-                    lock (items)
-                    {
-                        // Query-scoped declarations (measures, columns and tables defined in the
-                        // query) are read only from a QueryNode root in Query mode. Elsewhere
-                        // queryNode is null and only model objects are offered.
-                        queryNode = editor.Mode == DaxEditMode.Query ? res.SemanticTree as QueryNode : null;
-                        DetermineItemsAndShow(n, opener, position, showPopup);
-                    }
+                        // start of the autocomplete
+                        int tokenPos = opener.Type == DaxLexer.Dot || !IsAutoCompleteOpener(opener) ? opener.StopIndex : position;
+
+                        var n = res.SemanticTree.GetNodeAtPos(tokenPos);
+                        // When the cursor sits on a reference to a variable that ends at or after
+                        // replaceFrom, replacement restarts at the cursor with an empty filter, so the
+                        // variable name itself is not overwritten.
+                        if (n is VariableRefNode v && v.Variable != null && replaceFrom <= v.ToChar)
+                        {
+                            // special case: references to variable names in var declarations
+                            replaceFrom = position;
+                            filterString = "";
+                        }
+
+                        lock (items)
+                        {
+                            // Query-scoped declarations (measures, columns and tables defined in the
+                            // query) are read only from a QueryNode root in Query mode. Elsewhere
+                            // queryNode is null and only model objects are offered.
+                            queryNode = editor.Mode == DaxEditMode.Query ? res.SemanticTree as QueryNode : null;
+                            DetermineItemsAndShow(n, opener, position, showPopup);
+                        }
+                    }));
                 }
             }
             finally

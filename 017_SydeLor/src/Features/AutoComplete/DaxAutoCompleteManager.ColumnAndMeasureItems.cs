@@ -163,8 +163,8 @@ namespace SydeLor.Features.AutoComplete
 
         private void ShowAutoCompleteInternal(int position, bool showPopup)
         {
-            // Any is read without the lock, so it can be stale by the time the snapshot is taken
-            // under the lock below.
+            // Any is read without the lock, which is safe as the list is changed only on the UI
+            // thread.
             if (items.Any())
             {
                 if (showPopup && isVisible)

@@ -329,8 +329,7 @@ namespace SydeLor.Features.AutoComplete
             if (calltip.CurrentParamIndex != 1 && fn.Args.Length > 2)
                 return Array.Empty<AutoCompleteItem>();
 
-            // Editor calls go through Invoke so they run on the UI thread, because this may run on
-            // another thread.
+            // Editor calls go through Invoke so they run on the UI thread.
             int tableParamLine = calltip.ParameterTokens[0].Line - 1;
             string indent = (string)editor.Invoke(new Func<string>(() =>
             {

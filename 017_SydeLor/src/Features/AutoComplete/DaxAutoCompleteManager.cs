@@ -473,8 +473,8 @@ namespace SydeLor.Features.AutoComplete
                     : DaxParserHelper.GetPrevNonWhitespace(tokens, opener.TokenIndex - 1);
             }
 
-            // When async, StartAutoComplete runs on a pool thread and touches shared fields; items
-            // is guarded by lock, the other fields are not.
+            // When async, StartAutoComplete analyses on a pool thread and hands the rest, which
+            // reads and changes the fields that typing rewrites, to the UI thread.
             if (settings.AsyncAutoCompleteParsing)
                 Task.Run(() => StartAutoComplete(dax, opener, position, showPopup));
             else
@@ -483,49 +483,54 @@ namespace SydeLor.Features.AutoComplete
 
         private void StartAutoComplete(string dax, IToken opener, int position, bool showPopup)
         {
-            // Set before analysis so State reports Visible or Filtering while the analysis runs.
-            isVisible = showPopup;
             try
             {
                 if (showPopup)
                 {
                     var semanticAnalysis = editor.GetSemanticAnalysis(dax);
-                    // Variable definitions and non-openers look up the node at the token's end;
-                    // openers use the caret, where the placeholder was inserted.
-                    var nodePosition = opener.Type == (int)ETokenType.VAR_DEF || !IsAutoCompleteOpener(opener)
-                        ? opener.StopIndex
-                        : position;
-                    var node = semanticAnalysis.SemanticTree.GetNodeAtPos(nodePosition);
-                    openerNode = semanticAnalysis.SemanticTree.GetNodeAtPos(opener.StopIndex);
-                    if (SetOuterContextCallback != null)
-                        SetOuterContextCallback(node.And(n => { while (n.Parent != null && !(n.Parent is UnknownNode)) n = n.Parent; return n; }));
-
-                    // Measure selection is offered for these object properties, or inside a
-                    // calculation item, expression property or measure expression.
-                    isCalcItem =
-                        editor.Object.And(k => k.DaxProperty == DaxProperty.DefaultMeasure) ||
-                        editor.Object.And(k => k.DaxProperty == DaxProperty.MemberProperty) ||
-                        editor.Object.And(k => k.DaxProperty == DaxProperty.CalculatedColumnExpression) ||
-                        editor.Object.And(k => k.DaxProperty == DaxProperty.CalculatedTableExpression) ||
-                        editor.Object.And(k => k.DaxProperty == DaxProperty.UnderlyingObject) ||
-                        editor.Object.And(k => k.DaxProperty == DaxProperty.BaseItem) ||
-                        editor.Object.And(k => k.DaxProperty == DaxProperty.FilterExpression) ||
-                        node.HasAncestor(CanChildrenUseMeasureSelection);
-
-                    // A caret on an already resolved variable reference restarts the replacement
-                    // at the caret with an empty filter.
-                    if (node is VariableRefNode varRefNode && varRefNode.Variable != null
-                        && replaceFrom <= varRefNode.ToChar)
+                    editor.Invoke(new Action(() =>
                     {
-                        replaceFrom = position;
-                        filterString = "";
-                    }
+                        // Set only now, so typing during an async analysis still finds State
+                        // Hidden and sets the replace range and filter that the items are shown
+                        // with.
+                        isVisible = showPopup;
+                        // Variable definitions and non-openers look up the node at the token's end;
+                        // openers use the caret, where the placeholder was inserted.
+                        var nodePosition = opener.Type == (int)ETokenType.VAR_DEF || !IsAutoCompleteOpener(opener)
+                            ? opener.StopIndex
+                            : position;
+                        var node = semanticAnalysis.SemanticTree.GetNodeAtPos(nodePosition);
+                        openerNode = semanticAnalysis.SemanticTree.GetNodeAtPos(opener.StopIndex);
+                        if (SetOuterContextCallback != null)
+                            SetOuterContextCallback(node.And(n => { while (n.Parent != null && !(n.Parent is UnknownNode)) n = n.Parent; return n; }));
 
-                    lock (items)
-                    {
-                        queryNode = editor.Mode == DaxEditMode.Query ? semanticAnalysis.SemanticTree as QueryNode : null;
-                        DetermineItemsAndShow(node, opener, position, showPopup);
-                    }
+                        // Measure selection is offered for these object properties, or inside a
+                        // calculation item, expression property or measure expression.
+                        isCalcItem =
+                            editor.Object.And(k => k.DaxProperty == DaxProperty.DefaultMeasure) ||
+                            editor.Object.And(k => k.DaxProperty == DaxProperty.MemberProperty) ||
+                            editor.Object.And(k => k.DaxProperty == DaxProperty.CalculatedColumnExpression) ||
+                            editor.Object.And(k => k.DaxProperty == DaxProperty.CalculatedTableExpression) ||
+                            editor.Object.And(k => k.DaxProperty == DaxProperty.UnderlyingObject) ||
+                            editor.Object.And(k => k.DaxProperty == DaxProperty.BaseItem) ||
+                            editor.Object.And(k => k.DaxProperty == DaxProperty.FilterExpression) ||
+                            node.HasAncestor(CanChildrenUseMeasureSelection);
+
+                        // A caret on an already resolved variable reference restarts the replacement
+                        // at the caret with an empty filter.
+                        if (node is VariableRefNode varRefNode && varRefNode.Variable != null
+                            && replaceFrom <= varRefNode.ToChar)
+                        {
+                            replaceFrom = position;
+                            filterString = "";
+                        }
+
+                        lock (items)
+                        {
+                            queryNode = editor.Mode == DaxEditMode.Query ? semanticAnalysis.SemanticTree as QueryNode : null;
+                            DetermineItemsAndShow(node, opener, position, showPopup);
+                        }
+                    }));
                 }
             }
             finally
