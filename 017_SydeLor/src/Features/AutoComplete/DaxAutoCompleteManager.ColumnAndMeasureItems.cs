@@ -173,8 +173,8 @@ namespace SydeLor.Features.AutoComplete
 
                     lock (items)
                     {
-                        // The deduplicated snapshot is taken under the same lock as the list, so
-                        // the UI thread never enumerates items while another thread changes it.
+                        // The deduplicated snapshot is taken under the list's lock; the popup
+                        // shows the snapshot, so a later rebuild of the list does not change it.
                         copiedItems = items.Distinct(AutoCompleteItemTextComparer.Instance).ToArray();
                     }
 
