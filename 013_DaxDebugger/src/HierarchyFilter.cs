@@ -44,7 +44,7 @@ internal static class HierarchyFilter
         if (available.Count == 1)
         {
             var filter = context.GetOrCreate(available[0], false, true);
-            // One value gives Equal or NotEqual, and several give Inn or NotIn.
+            // One value gives Equal or NotEqual, and several give In or NotIn.
             filter.FilterType = (nodes.Length == 1, exclude) switch
             {
                 (true, false) => ColumnFilterType.Equal,
